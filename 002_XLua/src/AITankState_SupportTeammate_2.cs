@@ -1,0 +1,22 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.AI;
+using Synolio.BattlefieldData;
+
+/// <summary>
+/// Identical behaviour to SupportTeammate_1. It exists only to give the selector a separate state
+/// type.
+/// </summary>
+public class AITankState_SupportTeammate_2 : AITankState_SupportTeammate_1
+{
+    /// <summary>
+    /// 状态类型
+    /// </summary>
+    public override AITankStateType StateType
+    {
+        get
+        {
+            return AITankStateType.SupportTeammate_2;
+        }
+    }
+}

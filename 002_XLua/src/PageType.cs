@@ -1,0 +1,11 @@
+/// <summary>
+/// Implicit values 0 to 4 in order; reordering changes the number each name carries.
+/// </summary>
+public enum PageType
+{
+    BasePage,
+    PopPage,
+    TabPage,
+    MaskPage,
+    BlockPage,
+}

@@ -1,0 +1,5 @@
+public class ScenePage
+{
+    public int ParentId;
+    public string PageName;
+}

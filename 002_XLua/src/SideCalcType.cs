@@ -1,0 +1,13 @@
+/// <summary>
+/// Unknown is last, at value 6, after the six directions.
+/// </summary>
+public enum SideCalcType
+{
+    Top,
+    Bottom,
+    Left,
+    Right,
+    Forward,
+    Backward,
+    Unknown
+}
