@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Hotfix2;
 
 /// <summary>
 /// 根据条件 进入某个状态

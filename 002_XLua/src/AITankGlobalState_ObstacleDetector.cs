@@ -317,7 +317,7 @@ public class AITankGlobalState_ObstacleDetector : IAITankState, IAIBasicState
         Vector3 checkDir = self.AITrans.forward;
         int layerMask = (int)LayerMgr.LayerMask_Tank | (int)LayerMgr.LayerMask_Building | (int)LayerMgr.LayerMask_InvisibleWall;
 
-        Vector3 moveDir = Misc.MathUtil.RotateVector3(checkDir, self.AITrans.up, oriention);
+        Vector3 moveDir = MathUtil.RotateVector3(checkDir, self.AITrans.up, oriention);
 
         float xLength = self.TankApproximatelySize.x;
         RaycastHit hit;

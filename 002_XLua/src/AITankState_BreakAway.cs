@@ -1,9 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.AI;
-using Synolio.BattlefieldData;
-using Framework.Common.Debug;
-using Framework.Battlefield.Logic;
 
 /// <summary>
 /// Breaks the tank free when it is stuck. Step 1 pivots in place until a clear straight run is

@@ -2,7 +2,6 @@ using DG.Tweening;
 using System;
 using UnityEngine;
 using UnityEngine.AI;
-using Synolio.BattlefieldData;
 
 /// <summary>
 /// Drives straight at the target's current ground position for a random 8 to 12 seconds. The

@@ -2,7 +2,6 @@ using DG.Tweening;
 using System;
 using UnityEngine;
 using UnityEngine.AI;
-using Synolio.BattlefieldData;
 
 /// <summary>
 /// Holds still with the turret in its idle mode for a random 4 to 8 seconds, then asks for a new

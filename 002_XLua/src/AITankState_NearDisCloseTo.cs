@@ -2,7 +2,6 @@ using DG.Tweening;
 using System;
 using UnityEngine;
 using UnityEngine.AI;
-using Synolio.BattlefieldData;
 
 /// <summary>
 /// Closes in along a line up to 10 degrees off the bearing to the target, stopping at 60% of the

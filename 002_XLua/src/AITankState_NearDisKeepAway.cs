@@ -2,7 +2,6 @@ using DG.Tweening;
 using System;
 using UnityEngine;
 using UnityEngine.AI;
-using Synolio.BattlefieldData;
 
 /// <summary>
 /// 近距离围绕目标

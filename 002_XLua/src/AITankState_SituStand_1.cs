@@ -2,7 +2,6 @@ using DG.Tweening;
 using System;
 using UnityEngine;
 using UnityEngine.AI;
-using Synolio.BattlefieldData;
 
 /// <summary>
 /// Stands still and aims for 8 to 12 seconds. It leaves early once the attack-target check reports

@@ -2,7 +2,6 @@ using DG.Tweening;
 using System;
 using UnityEngine;
 using UnityEngine.AI;
-using Synolio.BattlefieldData;
 
 /// <summary>
 /// 横向变机动状态，朝向目标垂直方向的左或右进行大规模机动靠近目标

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CustomLitJson;
 using System;
 using LeanCloud;
 using LeanCloud.Realtime;

@@ -1,4 +1,3 @@
-using Deep;
 using UIBinding;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using UIBinding;
-using UIExtension;
 
 
 public class Activity_DailyFight : AbstractPage

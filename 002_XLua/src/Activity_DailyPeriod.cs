@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UIBinding;
-using UIExtension;
 
 
 public class DailyPeriodModel : UIBinding.ItemContext

@@ -1,5 +1,4 @@
 using UIBinding;
-using UIExtension;
 
 
 public class DailyShareModel : UIBinding.ItemContext

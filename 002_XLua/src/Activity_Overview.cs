@@ -2,7 +2,6 @@ using UIBinding;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Overview banner page: heading, subheading, period and artwork all keyed by the active festival's

@@ -2,7 +2,6 @@ using UIBinding;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// New-player reward pointer page: shows period and description and sends the player to the

@@ -2,7 +2,6 @@ using UIBinding;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Daily sign-in pointer page; same flow as the register page but with the SignReward period and

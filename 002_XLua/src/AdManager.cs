@@ -1,4 +1,3 @@
-using Loading;
 using LitJson;
 using UnityEngine;
 

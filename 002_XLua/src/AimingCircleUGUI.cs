@@ -1,6 +1,5 @@
 using UnityEngine.UI;
 using UnityEngine;
-using DarkTonic.MasterAudio;
 using System;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using XLua;
-using Config;
 
 /// <summary>
 /// Hotfix lets XLua swap these methods at runtime, which is why this class wraps GameAnalysis

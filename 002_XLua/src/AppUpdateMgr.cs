@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using BsDiff;
 using LM;
 using MiniJSON;
 using UnityEngine;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Loading;
 #if !USE_NEW_RESOURCE_MGR
-using ResNS;
 #else
 using ResourceManagement;
 #endif

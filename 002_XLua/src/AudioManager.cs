@@ -1,5 +1,4 @@
 #if !USE_NEW_RESOURCE_MGR
-using ResNS;
 #else
 using ResourceManagement;
 #endif

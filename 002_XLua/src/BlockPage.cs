@@ -1,4 +1,3 @@
-using gd.garvivo.coin;
 using UnityEngine;
 using XLua;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DataUtils;
 using MiniJSON;
 using UnityEngine;
 using XLua;

@@ -2,11 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using UIWidgets;
-using UIModel;
 using UIBinding;
-using UIControls;
-using Region = UIWidgets.Region;
 
 /// <summary>
 /// Backs the create/edit team screen; every displayed field is a bound property, and type and

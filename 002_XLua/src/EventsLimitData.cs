@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using MiniJSON;
-using CommonData;
 
         /// <summary>
         /// Holds the limited-event gift and vehicle bundle periods read from the "eventsLimitData"

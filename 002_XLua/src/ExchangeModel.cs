@@ -1,6 +1,5 @@
 using UnityEngine;
 using UIBinding;
-using UIExtension;
 using System;
 
 public class ExchangeModel : UIBinding.ItemContext

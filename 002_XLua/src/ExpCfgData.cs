@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using CommonData;
 using LitJson;
 using MiniJSON;
 using UnityEngine;

@@ -1,8 +1,5 @@
 #region using
 
-using DarkTonic.MasterAudio;
-using ObviLia.LeanCloud;
-using ObviLia.Network.API.ILProtocol;
 using UnityEngine;
 
 #endregion

@@ -1,8 +1,5 @@
 #region using
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
-using ObviLia.LeanCloud;
-using ObviLia.Network.API.ILProtocol;
 using LeanCloud.Realtime;
 using UnityEngine;
 #endregion

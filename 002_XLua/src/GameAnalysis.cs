@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Config;
 
 /// <summary>
 /// TalkingData埋点分析_奇幻战舰

@@ -5,7 +5,6 @@ using UIBinding;
 using UnityEditor;
 #endif
 
-using UnityCLI;
 
 //GENERATED START Mod=IGUR Ver=1.2 T=29C81C2E
 [UIBindingMgr.UIBinding("/Tank/GameOverSharePage")]public class GameOverSharePage : AbstractPage

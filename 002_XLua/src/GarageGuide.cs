@@ -743,7 +743,7 @@ public class GarageGuide : MonoBehaviour {
 /// <summary>
 /// 引导中断处理
 /// </summary>
-class GarageGuideInterruptHandler : MonoBehaviour {
+partial class GarageGuideInterruptHandler : MonoBehaviour {
 
     /// <summary>
     /// Releases its own object back to the pool after 0.5 s.

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class GarageGuideInterruptHandler : MonoBehaviour
+public partial class GarageGuideInterruptHandler : MonoBehaviour
 {
     void Awake()
     {

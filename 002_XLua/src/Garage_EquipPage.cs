@@ -3,7 +3,6 @@ using UnityEngine;
 using UIBinding;
 using System.Collections.Generic;
 
-using UnityCLI;
 using XLua;
 
 [UIBindingMgr.UIBinding("/Tank/Garage_EquipPage")]public class Garage_EquipPage : AbstractPage

@@ -2,7 +2,6 @@ using ExitGames.Client.Photon;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Common.Loom;
 using DG.Tweening;
 
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using AVOSCloud;
 
 
 public static class IdentifysHelper

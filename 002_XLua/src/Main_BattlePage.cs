@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using SGF;
 using UnityEngine.UI;
 using UIBinding;
 using UnityEngine.SceneManagement;

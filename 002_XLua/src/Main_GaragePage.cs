@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using Assets.Scripts.GameSystem;
-using Config;
-using Session;
 using UIBinding;
 using UnityEngine;
 using XLua;

@@ -262,7 +262,7 @@ public class ObjectEntity_AITank : ObjectEntity
         // Reload interval and top speed are taken from the proxy, not from attr.
         ReloadInterval = Proxy.ReloadInterval;
         MaxSpeed = Proxy.MaxSpeed;
-        var attr = Core.Class.TankAttrMgr.Inst.CalcAiTankFinalAttr(aiID, coatId);
+        var attr = TankAttrMgr.Inst.CalcAiTankFinalAttr(aiID, coatId);
         // Config angles are in degrees and this is stored in radians, e.g. 90 becomes about 1.571.
         MaxAngularVelocity = attr.MaxAngularVelocity * Mathf.Deg2Rad;
         Mass = attr.Mass;

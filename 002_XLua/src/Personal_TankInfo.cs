@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using XLua;
 using UIBinding;
-using Serializable;
 
 public class Personal_TankInfo : AbstractPage
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using XLua;
 using UIBinding;
-using Serializable;
 
 public class PopPage : AbstractPage
 {

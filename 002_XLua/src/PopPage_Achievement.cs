@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using UIBinding;
-using UIWidgets;
 using UnityEngine;
 using UnityEngine.UI;
 

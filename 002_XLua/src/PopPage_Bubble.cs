@@ -1,4 +1,3 @@
-using GameDatas;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using DataModel;
 using Data;
 using UnityEngine;
 using XLua;

@@ -1,5 +1,3 @@
-using Mortal.BindingCore;
-using Mortal.UGUIBinding;
 
 public class PopPage_PaintingConfirm : AbstractPage
 {

@@ -478,7 +478,7 @@ public class PopPage_PurchaseDailySelection : AbstractPage<PopPage_PurchaseDaily
                     StandardModel.Icon = "Icon_Gold_Big";
                     StandardModel.TopMetalIcon = "Icon_Gold";
                     StandardModel.MetalAmount = ProfileMgr.PlayerWallet.Gold;
-                    StandardModel.Title = LocalizeUtils.GetCostName(Cfg.Share.CostType.JB);
+                    StandardModel.Title = LocalizeUtils.GetCostName(CostType.JB);
                     break;
                 }
             case "ZS":
@@ -486,7 +486,7 @@ public class PopPage_PurchaseDailySelection : AbstractPage<PopPage_PurchaseDaily
                     StandardModel.Icon = "Icon_Diamond_Big";
                     StandardModel.TopMetalIcon = "Icon_Diamond";
                     StandardModel.MetalAmount = ProfileMgr.PlayerWallet.Diamond;
-                    StandardModel.Title = LocalizeUtils.GetCostName(Cfg.Share.CostType.ZS);
+                    StandardModel.Title = LocalizeUtils.GetCostName(CostType.ZS);
                     break;
                 }
             case "LJ":
@@ -494,7 +494,7 @@ public class PopPage_PurchaseDailySelection : AbstractPage<PopPage_PurchaseDaily
                     StandardModel.Icon = "Icon_Part_Big";
                     StandardModel.TopMetalIcon = "Icon_Part";
                     StandardModel.MetalAmount = ProfileMgr.PlayerWallet.Metal;
-                    StandardModel.Title = LocalizeUtils.GetCostName(Cfg.Share.CostType.LJ);
+                    StandardModel.Title = LocalizeUtils.GetCostName(CostType.LJ);
                     break;
                 }
         }

@@ -1,4 +1,3 @@
-using Common.Item;
 using DG.Tweening;
 using System;
 using System.Collections.Generic;

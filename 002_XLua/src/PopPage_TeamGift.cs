@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UIBinding;
-using bbproto;
 using LitJson;
 
 /// <summary>

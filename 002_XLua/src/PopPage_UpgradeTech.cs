@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UIBinding;
 using DG.Tweening;
-using Analysis;
 
 public class PopPage_UpgradeTech : AbstractPage
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Crosstales;
 
 public class PopPage_VersusPage : AbstractPage
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.EventSystems;
 using DG.Tweening;
-using Assets.Scripts.Sea;
-using RenveFen;
 
 public class PopPage_VipDes : AbstractPage
 {

@@ -3,8 +3,6 @@ using Client;
 using System.Reflection;
 using UnityEngine;
 using System.Collections.Generic;
-using DeepPonder;
-using Impression;
 using XLua;
 
 public partial class RPCModelServer : MonoSingleton<RPCModelServer>

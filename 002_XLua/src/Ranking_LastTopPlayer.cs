@@ -3,7 +3,6 @@ using System.Diagnostics;
 using XLua;
 using UnityEngine;
 using UIBinding;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 

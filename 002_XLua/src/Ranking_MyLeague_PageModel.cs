@@ -2,7 +2,6 @@ using System.Diagnostics;
 using XLua;
 using UnityEngine;
 using UIBinding;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// One league tier row on the player's league page. Each setter updates a bindable property that

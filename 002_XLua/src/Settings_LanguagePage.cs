@@ -1,4 +1,3 @@
-using LC.XGameUI.UIBinding;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UIBinding;
-using BindingCore;
 
 /// <summary>
 /// Tab page whose view is bound to a Settings_MorePageModel; the return control is hidden while it

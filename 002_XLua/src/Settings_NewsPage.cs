@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UIBinding;
-using BindingCore;
 
 public class Settings_NewsPageModel : AbstractMode
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UIBinding;
-using BindingCore;
 
 /// <summary>
 /// Tab page shown when the player is not signed in to the platform's game service or has no bound

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UIBinding;
-using BindingCore;
 
 /// <summary>
 /// Tab page where the player chooses between linking a device on the same system and one on another

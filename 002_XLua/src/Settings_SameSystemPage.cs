@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UIBinding;
-using BindingCore;
 
 /// <summary>
 /// Tab page with instructions for linking a device that runs the same system.

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UIBinding;
-using BindingCore;
 
 /// <summary>
 /// Asks the server for a security code and counts down its lifetime in whole seconds.

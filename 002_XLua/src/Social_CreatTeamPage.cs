@@ -3,8 +3,6 @@ using System;
 using System.IO;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using UIWidgets;
-using UIControls;
 
 /// <summary>
 /// Page for creating or editing a team; owns the name checks whose results the model reads on

@@ -3,10 +3,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using UIWidgets;
 using UIBinding;
-using UIModel;
-using UIControls;
 
 /// <summary>
 /// Mailbox tab listing team invites and action notices from the message handler, reusing item

@@ -1,7 +1,6 @@
 using UIBinding;
 using UnityEngine;
 using UnityEngine.UI;
-using UGUIBinding;
 
 /// <summary>
 /// 搜索队伍页面

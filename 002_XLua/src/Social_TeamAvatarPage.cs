@@ -1,7 +1,6 @@
 using UIBinding;
 using UnityEngine;
 using UnityEngine.UI;
-using UGUIBinding;
 
 /// <summary>
 /// 选择队徽和队旗页面

@@ -1,5 +1,4 @@
 using UIBinding;
-using UIPath;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using System;
-using UI;
 using UIBinding;
 using UnityEngine;
 using UnityEngine.UI;

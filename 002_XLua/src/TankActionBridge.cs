@@ -1,4 +1,3 @@
-using DataResource;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DataResource;
 using UnityEngine;
 
 public class TankAgent_Offline : PhotonTank

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Common.Enums;
 using Photon;
-using Polyglot;
 using UnityEngine;
 
 /// <summary>

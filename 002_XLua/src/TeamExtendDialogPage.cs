@@ -1,5 +1,4 @@
 using System;
-using BindingCore;
 using UIBinding;
 using UnityEngine;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
-using UIWidgets;
 using UIBinding;
-using UIModel;
 
 /// <summary>
 /// List entry for one team; click opens own-team details as a tab or another team's details as a

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using MiniJSON;
 using LM;
-using LM.Threading;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataModel;
 
 /// <summary>
 /// Transform扩展类

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using LC.Newtonsoft.Json.Linq;
-using LeanCloud.Common;
 
 namespace CYBEVIO
 {

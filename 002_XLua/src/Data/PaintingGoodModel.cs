@@ -1,5 +1,4 @@
 using System;
-using DataModel;
 using Data;
 using UnityEngine.UI;
 using XLua;
