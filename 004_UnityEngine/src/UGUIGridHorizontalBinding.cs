@@ -8,7 +8,6 @@ using UnityEngine.UI;
 [RequireComponent(typeof(GridLayoutGroup))]
 public class UGUIGridHorizontalBinding : SingleBinding 
 {
-	Property _property;
 
 	GridLayoutGroup grid;
 

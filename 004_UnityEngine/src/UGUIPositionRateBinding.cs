@@ -6,7 +6,6 @@ using UIBinding;
 [DisallowMultipleComponent]
 public class UGUIPositionRateBinding : SingleBinding 
 {
-	Property _property;
 
 	RectTransform rect;
 	

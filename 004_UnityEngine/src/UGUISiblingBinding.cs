@@ -5,7 +5,6 @@ using UIBinding;
 [DisallowMultipleComponent]
 public class UGUISiblingBinding : SingleBinding 
 {
-	Property _property;
 	
 	public override void OnChange()
 	{

@@ -7,6 +7,10 @@ public enum MessengerMode
     DontRequireListener = 0,
 
     RequireListener = 1,
+
+    DONT_REQUIRE_LISTENER = DontRequireListener,
+
+    IMMEDIATE = 2,
 }
 
 namespace Messegers

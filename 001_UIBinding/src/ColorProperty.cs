@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+namespace UIBinding
+{
+    [Serializable]
+    public class ColorProperty : Property<Color>
+    {
+    }
+}

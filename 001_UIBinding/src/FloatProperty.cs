@@ -1,0 +1,9 @@
+using System;
+
+namespace UIBinding
+{
+    [Serializable]
+    public class FloatProperty : Property<float>
+    {
+    }
+}

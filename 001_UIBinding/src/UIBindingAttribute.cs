@@ -1,0 +1,18 @@
+using System;
+
+namespace UIBinding
+{
+    /// <summary>
+    /// Publishes the marked member to bindings under Name.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public class UIBindingAttribute : Attribute
+    {
+        public UIBindingAttribute(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+    }
+}

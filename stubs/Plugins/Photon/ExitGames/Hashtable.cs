@@ -1,0 +1,29 @@
+// Stands in for ExitGames.Client.Photon.Hashtable (Photon3Unity3D): an object-keyed table whose indexer answers null for a missing key.
+using System.Collections.Generic;
+
+namespace ExitGames.Client.Photon
+{
+    public class Hashtable : Dictionary<object, object>
+    {
+        public Hashtable()
+        {
+        }
+
+        public Hashtable(int capacity) : base(capacity)
+        {
+        }
+
+        public new object this[object key]
+        {
+            get
+            {
+                object value;
+                return TryGetValue(key, out value) ? value : null;
+            }
+            set
+            {
+                base[key] = value;
+            }
+        }
+    }
+}

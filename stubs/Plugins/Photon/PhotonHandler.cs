@@ -1,0 +1,8 @@
+// Stands in for PUN classic's PhotonHandler: the hidden object whose Update dispatches PhotonNetwork's queued callbacks and events, one batch a frame.
+public sealed class PhotonHandler : UnityEngine.MonoBehaviour
+{
+    private void Update()
+    {
+        PhotonNetwork.DispatchQueued();
+    }
+}

@@ -1,0 +1,73 @@
+// Stand-in for the Unity engine: the host's handle on the player (paths, scene builder, frames, reset).
+using System;
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public static class EngineHost
+    {
+        /// <summary>Builds the root objects of scene &lt;name&gt;; false = unknown scene (it loads empty).</summary>
+        public static Func<string, bool> SceneBuilder;
+
+        /// <summary>The scenes "in the build settings", for build indices; optional.</summary>
+        public static List<string> BuildScenes = new List<string>();
+
+        /// <summary>The time one frame advances (seconds of unscaled time).</summary>
+        public static float FrameStep
+        {
+            get => Time.s_step;
+            set => Time.s_step = value;
+        }
+
+        public static void SetPaths(string dataPath, string streamingAssetsPath, string persistentDataPath)
+        {
+            Application.SetPaths(dataPath, streamingAssetsPath, persistentDataPath);
+        }
+
+        /// <summary>Runs one frame.</summary>
+        public static void Step() => PlayerLoop.Step();
+
+        /// <summary>Runs frames until Application.Quit or <paramref name="maxFrames"/>; returns the frames run.</summary>
+        public static int Run(int maxFrames)
+        {
+            int frames = 0;
+            while (frames < maxFrames && !Application.s_quitRequested)
+            {
+                Step();
+                frames++;
+            }
+            if (Application.s_quitRequested)
+            {
+                Application.DoQuit();
+            }
+            return frames;
+        }
+
+        /// <summary>Destroys every object and scene and clears the engine's statics.</summary>
+        public static void Reset()
+        {
+            foreach (GameObject root in SceneRegistry.AllRootGameObjects())
+            {
+                LifeCycle.Destroy(root);
+            }
+            foreach (ScriptableObject so in ScriptableObject.Live.ToArray())
+            {
+                so.OnDestroyNow();
+            }
+            ScriptableObject.Live.Clear();
+            SceneRegistry.Reset();
+            PlayerLoop.Reset();
+            Coroutines.Reset();
+            Invoker.Reset();
+            AsyncOperation.Reset();
+            SceneManager.Reset();
+            Time.Reset();
+            Application.Reset();
+            PlayerPrefs.Reset();
+            Resources.Reset();
+            AssetBundle.Reset();
+            Random.Reset();
+        }
+    }
+}

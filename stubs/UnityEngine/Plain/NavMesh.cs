@@ -1,0 +1,284 @@
+// Stand-in for the Unity engine: UnityEngine.AI navigation (every point is on the mesh, paths are straight lines).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.AI
+{
+    public enum NavMeshPathStatus
+    {
+        PathComplete = 0,
+        PathPartial = 1,
+        PathInvalid = 2
+    }
+
+    public enum NavMeshObstacleShape
+    {
+        Capsule = 0,
+        Box = 1
+    }
+
+    public enum ObstacleAvoidanceType
+    {
+        NoObstacleAvoidance = 0,
+        LowQualityObstacleAvoidance = 1,
+        MedQualityObstacleAvoidance = 2,
+        GoodQualityObstacleAvoidance = 3,
+        HighQualityObstacleAvoidance = 4
+    }
+
+    public struct NavMeshHit
+    {
+        public Vector3 position { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public int mask { get; set; }
+        public bool hit { get; set; }
+    }
+
+    public struct NavMeshQueryFilter
+    {
+        public int areaMask { get; set; }
+        public int agentTypeID { get; set; }
+    }
+
+    public sealed class NavMeshPath
+    {
+        internal Vector3[] m_Corners = new Vector3[0];
+
+        public NavMeshPath() { }
+
+        public Vector3[] corners => (Vector3[])m_Corners.Clone();
+        public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
+
+        public int GetCornersNonAlloc(Vector3[] results)
+        {
+            int n = Math.Min(results.Length, m_Corners.Length);
+            Array.Copy(m_Corners, results, n);
+            return n;
+        }
+
+        public void ClearCorners()
+        {
+            m_Corners = new Vector3[0];
+            status = NavMeshPathStatus.PathInvalid;
+        }
+    }
+
+    public static class NavMesh
+    {
+        public const int AllAreas = -1;
+
+        public static float avoidancePredictionTime { get; set; } = 2f;
+        public static int pathfindingIterationsPerFrame { get; set; } = 100;
+
+        private static readonly Dictionary<string, int> s_Areas = new Dictionary<string, int> { { "Walkable", 0 }, { "Not Walkable", 1 }, { "Jump", 2 } };
+
+        public static int GetAreaFromName(string areaName) => s_Areas.TryGetValue(areaName ?? string.Empty, out int a) ? a : -1;
+        public static float GetAreaCost(int areaIndex) => 1f;
+        public static void SetAreaCost(int areaIndex, float cost) { }
+
+        // Nothing blocks: the ray reaches its target.
+        public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
+        {
+            hit = new NavMeshHit
+            {
+                position = targetPosition,
+                normal = Vector3.zero,
+                distance = Vector3.Distance(sourcePosition, targetPosition),
+                mask = areaMask,
+                hit = false
+            };
+            return false;
+        }
+
+        public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, NavMeshQueryFilter filter) =>
+            Raycast(sourcePosition, targetPosition, out hit, filter.areaMask);
+
+        // Every point is on the mesh: the sample is the point itself.
+        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+        {
+            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = areaMask, hit = true };
+            return true;
+        }
+
+        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, NavMeshQueryFilter filter) =>
+            SamplePosition(sourcePosition, out hit, maxDistance, filter.areaMask);
+
+        public static bool FindClosestEdge(Vector3 sourcePosition, out NavMeshHit hit, int areaMask)
+        {
+            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.zero, distance = float.PositiveInfinity, mask = areaMask, hit = false };
+            return false;
+        }
+
+        public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
+        {
+            path.m_Corners = new[] { sourcePosition, targetPosition };
+            path.status = NavMeshPathStatus.PathComplete;
+            return true;
+        }
+
+        public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, NavMeshQueryFilter filter, NavMeshPath path) =>
+            CalculatePath(sourcePosition, targetPosition, filter.areaMask, path);
+    }
+
+    public sealed class NavMeshObstacle : Behaviour
+    {
+        public NavMeshObstacleShape shape { get; set; } = NavMeshObstacleShape.Box;
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 1f;
+        public bool carving { get; set; }
+        public bool carveOnlyStationary { get; set; } = true;
+        public float carvingMoveThreshold { get; set; } = 0.1f;
+        public float carvingTimeToStationary { get; set; } = 0.5f;
+        public Vector3 velocity { get; set; }
+    }
+
+    public sealed class NavMeshAgent : Behaviour
+    {
+        private Vector3 m_Destination;
+        private readonly NavMeshPath m_Path = new NavMeshPath();
+        private bool m_HasPath;
+
+        public float speed { get; set; } = 3.5f;
+        public float angularSpeed { get; set; } = 120f;
+        public float acceleration { get; set; } = 8f;
+        public float stoppingDistance { get; set; }
+        public bool autoBraking { get; set; } = true;
+        public bool autoRepath { get; set; } = true;
+        public bool autoTraverseOffMeshLink { get; set; } = true;
+        public bool updatePosition { get; set; } = true;
+        public bool updateRotation { get; set; } = true;
+        public bool updateUpAxis { get; set; } = true;
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        public float baseOffset { get; set; }
+        public int areaMask { get; set; } = NavMesh.AllAreas;
+        public int agentTypeID { get; set; }
+        public int avoidancePriority { get; set; } = 50;
+        public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
+        public bool isStopped { get; set; }
+        public Vector3 velocity { get; set; }
+        public bool isOnNavMesh => isActiveAndEnabled;
+        public bool isOnOffMeshLink => false;
+        public bool isPathStale => false;
+        public bool pathPending => false;
+        public bool hasPath => m_HasPath;
+        public NavMeshPathStatus pathStatus => m_HasPath ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathInvalid;
+        public Vector3 steeringTarget => m_HasPath ? m_Destination : Position;
+        public Vector3 pathEndPosition => m_HasPath ? m_Destination : Position;
+        public Vector3 desiredVelocity => m_HasPath && !isStopped ? (m_Destination - Position).normalized * speed : Vector3.zero;
+        public Vector3 nextPosition { get => Position; set => Warp(value); }
+
+        private Vector3 Position => transform != null ? transform.position : Vector3.zero;
+
+        public Vector3 destination
+        {
+            get => m_HasPath ? m_Destination : Position;
+            set => SetDestination(value);
+        }
+
+        public float remainingDistance => m_HasPath ? Vector3.Distance(Position, m_Destination) : 0f;
+
+        public NavMeshPath path
+        {
+            get => m_Path;
+            set => SetPath(value);
+        }
+
+        public bool SetDestination(Vector3 target)
+        {
+            m_Destination = target;
+            m_HasPath = true;
+            NavMesh.CalculatePath(Position, target, areaMask, m_Path);
+            return true;
+        }
+
+        public bool SetPath(NavMeshPath path)
+        {
+            if (path == null || path.m_Corners.Length == 0)
+            {
+                ResetPath();
+                return false;
+            }
+            m_Path.m_Corners = (Vector3[])path.m_Corners.Clone();
+            m_Path.status = path.status;
+            m_Destination = path.m_Corners[path.m_Corners.Length - 1];
+            m_HasPath = true;
+            return true;
+        }
+
+        public bool CalculatePath(Vector3 targetPosition, NavMeshPath path) => NavMesh.CalculatePath(Position, targetPosition, areaMask, path);
+
+        public void ResetPath()
+        {
+            m_HasPath = false;
+            m_Path.ClearCorners();
+            velocity = Vector3.zero;
+        }
+
+        public void Stop() => isStopped = true;
+        public void Resume() => isStopped = false;
+
+        public bool Warp(Vector3 newPosition)
+        {
+            if (transform != null)
+            {
+                transform.position = newPosition;
+            }
+            return true;
+        }
+
+        public void Move(Vector3 offset)
+        {
+            if (transform != null)
+            {
+                transform.position += offset;
+            }
+        }
+
+        public bool Raycast(Vector3 targetPosition, out NavMeshHit hit) => NavMesh.Raycast(Position, targetPosition, out hit, areaMask);
+
+        public bool SamplePathPosition(int areaMask, float maxDistance, out NavMeshHit hit)
+        {
+            Vector3 target = m_HasPath ? Vector3.MoveTowards(Position, m_Destination, maxDistance) : Position;
+            hit = new NavMeshHit { position = target, distance = Vector3.Distance(Position, target), mask = areaMask, hit = false };
+            return false;
+        }
+
+        public bool FindClosestEdge(out NavMeshHit hit) => NavMesh.FindClosestEdge(Position, out hit, areaMask);
+        public void CompleteOffMeshLink() { }
+        public void ActivateCurrentOffMeshLink(bool activated) { }
+
+        // The simplest step each frame: straight toward the destination at speed, turning at angularSpeed.
+        private void Update()
+        {
+            if (!m_HasPath || isStopped || transform == null)
+            {
+                velocity = Vector3.zero;
+                return;
+            }
+            Vector3 pos = transform.position;
+            Vector3 to = m_Destination - pos;
+            float dist = to.magnitude;
+            if (dist <= Math.Max(stoppingDistance, 1e-4f))
+            {
+                velocity = Vector3.zero;
+                return;
+            }
+            float step = speed * Time.deltaTime;
+            Vector3 next = Vector3.MoveTowards(pos, m_Destination, Math.Min(step, dist - stoppingDistance));
+            velocity = Time.deltaTime > 0f ? (next - pos) / Time.deltaTime : Vector3.zero;
+            if (updatePosition)
+            {
+                transform.position = next;
+            }
+            Vector3 flat = new Vector3(to.x, 0f, to.z);
+            if (updateRotation && flat.sqrMagnitude > 1e-8f)
+            {
+                transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(flat), angularSpeed * Time.deltaTime);
+            }
+        }
+    }
+}

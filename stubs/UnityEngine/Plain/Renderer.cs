@@ -1,0 +1,312 @@
+// Stand-in for the Unity engine: renderers (keep their materials and settings; draw nothing).
+using System;
+using System.Collections.Generic;
+using UnityEngine.Rendering;
+
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        private Material[] m_SharedMaterials = new Material[0];
+        private bool m_Instanced;
+        private MaterialPropertyBlock m_Block;
+
+        public bool enabled { get; set; } = true;
+        public bool isVisible => enabled && gameObject != null && gameObject.activeInHierarchy;
+        public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
+        public bool receiveShadows { get; set; } = true;
+        public LightProbeUsage lightProbeUsage { get; set; } = LightProbeUsage.BlendProbes;
+        public ReflectionProbeUsage reflectionProbeUsage { get; set; } = ReflectionProbeUsage.BlendProbes;
+        public Transform probeAnchor { get; set; }
+        public bool useLightProbes
+        {
+            get => lightProbeUsage != LightProbeUsage.Off;
+            set => lightProbeUsage = value ? LightProbeUsage.BlendProbes : LightProbeUsage.Off;
+        }
+
+        public int lightmapIndex { get; set; } = -1;
+        public Vector4 lightmapScaleOffset { get; set; } = new Vector4(1f, 1f, 0f, 0f);
+        public int realtimeLightmapIndex { get; set; } = -1;
+        public int sortingLayerID { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingOrder { get; set; }
+        public bool allowOcclusionWhenDynamic { get; set; } = true;
+        public bool motionVectors { get; set; }
+        public Matrix4x4 localToWorldMatrix => transform != null ? transform.localToWorldMatrix : Matrix4x4.identity;
+        public Matrix4x4 worldToLocalMatrix => transform != null ? transform.worldToLocalMatrix : Matrix4x4.identity;
+
+        internal virtual Bounds LocalBounds => new Bounds(Vector3.zero, Vector3.zero);
+
+        public Bounds bounds
+        {
+            get
+            {
+                Transform t = transform;
+                Bounds local = LocalBounds;
+                if (t == null)
+                {
+                    return local;
+                }
+                Vector3 h = local.extents;
+                var b = new Bounds(t.TransformPoint(local.center), Vector3.zero);
+                for (int i = 0; i < 8; i++)
+                {
+                    b.Encapsulate(t.TransformPoint(local.center + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z)));
+                }
+                return b;
+            }
+        }
+
+        public Material sharedMaterial
+        {
+            get => m_SharedMaterials.Length > 0 ? m_SharedMaterials[0] : null;
+            set
+            {
+                if (m_SharedMaterials.Length == 0)
+                {
+                    m_SharedMaterials = new Material[1];
+                }
+                m_SharedMaterials[0] = value;
+            }
+        }
+
+        public Material[] sharedMaterials
+        {
+            get => (Material[])m_SharedMaterials.Clone();
+            set => m_SharedMaterials = value != null ? (Material[])value.Clone() : new Material[0];
+        }
+
+        // The first read gives this renderer its own copies of the shared materials, as Unity does.
+        private void InstantiateMaterials()
+        {
+            if (m_Instanced)
+            {
+                return;
+            }
+            m_Instanced = true;
+            for (int i = 0; i < m_SharedMaterials.Length; i++)
+            {
+                Material src = m_SharedMaterials[i];
+                if (src != null)
+                {
+                    m_SharedMaterials[i] = new Material(src) { name = src.name + " (Instance)" };
+                }
+            }
+        }
+
+        public Material material
+        {
+            get
+            {
+                InstantiateMaterials();
+                return sharedMaterial;
+            }
+            set
+            {
+                sharedMaterial = value;
+                m_Instanced = true;
+            }
+        }
+
+        public Material[] materials
+        {
+            get
+            {
+                InstantiateMaterials();
+                return sharedMaterials;
+            }
+            set
+            {
+                sharedMaterials = value;
+                m_Instanced = true;
+            }
+        }
+
+        public void GetSharedMaterials(List<Material> m)
+        {
+            m.Clear();
+            m.AddRange(m_SharedMaterials);
+        }
+
+        public void GetMaterials(List<Material> m)
+        {
+            m.Clear();
+            m.AddRange(materials);
+        }
+
+        public bool HasPropertyBlock() => m_Block != null && !m_Block.isEmpty;
+
+        public void SetPropertyBlock(MaterialPropertyBlock properties)
+        {
+            if (properties == null)
+            {
+                m_Block = null;
+                return;
+            }
+            m_Block = new MaterialPropertyBlock();
+            m_Block.m_Props.CopyFrom(properties.m_Props);
+        }
+
+        public void SetPropertyBlock(MaterialPropertyBlock properties, int materialIndex) => SetPropertyBlock(properties);
+
+        public void GetPropertyBlock(MaterialPropertyBlock dest)
+        {
+            if (m_Block != null)
+            {
+                dest.m_Props.CopyFrom(m_Block.m_Props);
+            }
+            else
+            {
+                dest.Clear();
+            }
+        }
+
+        public void GetPropertyBlock(MaterialPropertyBlock dest, int materialIndex) => GetPropertyBlock(dest);
+    }
+
+    public class MeshRenderer : Renderer
+    {
+        public Mesh additionalVertexStreams { get; set; }
+
+        internal override Bounds LocalBounds
+        {
+            get
+            {
+                MeshFilter f = gameObject != null ? gameObject.GetComponent<MeshFilter>() : null;
+                return f != null && f.sharedMesh != null ? f.sharedMesh.bounds : base.LocalBounds;
+            }
+        }
+    }
+
+    public enum SkinQuality
+    {
+        Auto = 0,
+        Bone1 = 1,
+        Bone2 = 2,
+        Bone4 = 4
+    }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+        public Mesh sharedMesh { get; set; }
+        public Transform[] bones { get; set; } = new Transform[0];
+        public Transform rootBone { get; set; }
+        public SkinQuality quality { get; set; }
+        public bool updateWhenOffscreen { get; set; }
+        public bool skinnedMotionVectors { get; set; }
+        public Bounds localBounds { get; set; }
+
+        private readonly Dictionary<int, float> m_Weights = new Dictionary<int, float>();
+
+        public float GetBlendShapeWeight(int index) => m_Weights.TryGetValue(index, out float w) ? w : 0f;
+        public void SetBlendShapeWeight(int index, float value) => m_Weights[index] = value;
+
+        public void BakeMesh(Mesh mesh)
+        {
+            if (sharedMesh != null)
+            {
+                mesh.vertices = sharedMesh.vertices;
+                mesh.triangles = sharedMesh.triangles;
+            }
+        }
+
+        internal override Bounds LocalBounds => sharedMesh != null ? sharedMesh.bounds : localBounds;
+    }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        public bool flipY { get; set; }
+        public SpriteDrawMode drawMode { get; set; }
+        public Vector2 size { get; set; }
+
+        internal override Bounds LocalBounds => sprite != null ? sprite.bounds : base.LocalBounds;
+    }
+
+    public sealed class TrailRenderer : Renderer
+    {
+        private readonly List<Vector3> m_Points = new List<Vector3>();
+
+        public float time { get; set; } = 5f;
+        public float startWidth { get; set; } = 1f;
+        public float endWidth { get; set; } = 1f;
+        public float widthMultiplier { get; set; } = 1f;
+        public AnimationCurve widthCurve { get; set; } = AnimationCurve.Constant(0f, 1f, 1f);
+        public Color startColor { get; set; } = Color.white;
+        public Color endColor { get; set; } = Color.white;
+        public float minVertexDistance { get; set; } = 0.1f;
+        public bool autodestruct { get; set; }
+        public bool emitting { get; set; } = true;
+        public int numCornerVertices { get; set; }
+        public int numCapVertices { get; set; }
+        public LineTextureMode textureMode { get; set; }
+        public LineAlignment alignment { get; set; }
+        public int positionCount => m_Points.Count;
+
+        public void Clear() => m_Points.Clear();
+        public Vector3 GetPosition(int index) => m_Points[index];
+        public int GetPositions(Vector3[] positions)
+        {
+            int n = Math.Min(positions.Length, m_Points.Count);
+            m_Points.CopyTo(0, positions, 0, n);
+            return n;
+        }
+
+        public void AddPosition(Vector3 position) => m_Points.Add(position);
+    }
+
+    public sealed class LineRenderer : Renderer
+    {
+        private Vector3[] m_Positions = new Vector3[2];
+
+        public float startWidth { get; set; } = 1f;
+        public float endWidth { get; set; } = 1f;
+        public float widthMultiplier { get; set; } = 1f;
+        public AnimationCurve widthCurve { get; set; } = AnimationCurve.Constant(0f, 1f, 1f);
+        public Color startColor { get; set; } = Color.white;
+        public Color endColor { get; set; } = Color.white;
+        public bool useWorldSpace { get; set; } = true;
+        public bool loop { get; set; }
+        public int numCornerVertices { get; set; }
+        public int numCapVertices { get; set; }
+        public LineTextureMode textureMode { get; set; }
+        public LineAlignment alignment { get; set; }
+
+        public int positionCount
+        {
+            get => m_Positions.Length;
+            set => Array.Resize(ref m_Positions, Math.Max(0, value));
+        }
+
+        public void SetVertexCount(int count) => positionCount = count;
+        public void SetWidth(float start, float end)
+        {
+            startWidth = start;
+            endWidth = end;
+        }
+
+        public void SetColors(Color start, Color end)
+        {
+            startColor = start;
+            endColor = end;
+        }
+
+        public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
+        public Vector3 GetPosition(int index) => m_Positions[index];
+
+        public void SetPositions(Vector3[] positions)
+        {
+            int n = Math.Min(positions.Length, m_Positions.Length);
+            Array.Copy(positions, m_Positions, n);
+        }
+
+        public int GetPositions(Vector3[] positions)
+        {
+            int n = Math.Min(positions.Length, m_Positions.Length);
+            Array.Copy(m_Positions, positions, n);
+            return n;
+        }
+    }
+}
