@@ -1275,7 +1275,7 @@ public class AITankEntity
 			return false;
 
 		// 相同阵营并且不是默认阵营
-		if (targetObject.Proxy.Camp == TankEntity.Proxy.Camp && targetObject.Proxy.Camp != PlayerCamp.None)
+		if (targetObject.Proxy.Camp == TankEntity.Proxy.Camp && targetObject.Proxy.Camp != Camp.NoCamp)
 		{
 			return false;
 		}
@@ -1326,7 +1326,7 @@ public class AITankEntity
 	public ObjectEntity FindNeedSupportTeammate()
 	{
 		// Picks the lowest absolute HP, not ratio; the first in the list wins ties; null if none.
-		// PlayerCamp.None counts as the same camp here, though IsEnemy treats None tanks as
+		// Camp.NoCamp counts as the same camp here, though IsEnemy treats NoCamp tanks as
 		// enemies.
 		var tanks = MonoSingleton<BattlefieldUnitsMgr>.Inst.AllAliveMembers;
 

@@ -98,7 +98,7 @@ public class Main_StorePage : AbstractPage<Main_StorePageModel>
         }
         // An unbought weekly or monthly card sends the page to the premium tab unless a "Row"
         // request asks for the discount tab.
-        if (ProfileMgr.WeeklyCardProfile.Statu == WeeklyCardProfile.CardStatu.Unbuy || ProfileMgr.MonthlyCardProfile.Statu == MonthlyCardProfile.CardStatu.Unbuy)
+        if (ProfileMgr.WeeklyCardProfile.Statu == CardStatus.CanBuy || ProfileMgr.MonthlyCardProfile.Statu == CardStatus.CanBuy)
         {
             if (!Param.ContainsKey("Row"))
             {

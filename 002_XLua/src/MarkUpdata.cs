@@ -399,8 +399,8 @@ public class MarkUpdata : MonoSingleton<MarkUpdata>
         // This second check can show the Store badge but never hides it, so the result of the
         // daily-selection check above is kept.
         if ((
-            ProfileMgr.WeeklyCardProfile.Statu == BillingCardStatus.New) ||
-            (ProfileMgr.MonthlyCardProfile.Statu == BillingCardStatus.New))
+            ProfileMgr.WeeklyCardProfile.Statu == CardStatus.CanReceive) ||
+            (ProfileMgr.MonthlyCardProfile.Statu == CardStatus.CanReceive))
         {
             CommandProcessor.Execute(
                  CommandStream.CreateParam("Store",

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Component singleton. Inst returns the live instance; with none in the scene it creates one on a
-/// GameObject of its own, which belongs to the active scene unless Construct keeps it with
-/// DontDestroyOnLoad. Construct runs when an instance wakes and Release when it is destroyed.
+/// GameObject of its own that is kept across scene loads. An instance placed in a scene lives with
+/// that scene. Construct runs when an instance wakes and Release when it is destroyed.
 /// </summary>
 public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
 {
@@ -19,6 +19,7 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
                 if (_inst == null)
                 {
                     var go = new GameObject(typeof(T).Name);
+                    DontDestroyOnLoad(go);
                     _inst = go.AddComponent<T>();
                 }
             }

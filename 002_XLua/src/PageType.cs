@@ -1,5 +1,5 @@
 /// <summary>
-/// Implicit values 0 to 4 in order; reordering changes the number each name carries.
+/// Implicit values 0 to 5 in order; reordering changes the number each name carries.
 /// </summary>
 public enum PageType
 {
@@ -8,4 +8,5 @@ public enum PageType
     TabPage,
     MaskPage,
     BlockPage,
+    CommonPage,
 }

@@ -44,7 +44,7 @@ public class PropObj : MonoBehaviour
         Debug.Log(String.Format("{2} CollectProp:{0}, At:{1}", _prop.Id, DateTime.Now, actorNr), gameObject);
         SetVisible(false);
         var content = new Dictionary<byte, object> { { (byte)0, actorNr }, { (byte)1, _prop.Id }, { (byte)2, position }, { (byte)3, PhotonNetwork.ServerTimestamp } };
-        PhotonNetwork.RaiseEvent((byte)EventCustomTypes.CollectProp, content, true, RaiseEventOptions.Default);
+        PhotonNetwork.RaiseEvent(TankEventCode.CollectProp, content, true, RaiseEventOptions.Default);
         // Invoked by method name, so renaming Reproduce silently stops the thirty-second
         // reappearance.
         Invoke("Reproduce", 30);

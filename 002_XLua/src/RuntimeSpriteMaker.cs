@@ -15,7 +15,6 @@ public class RuntimeSpriteMaker : MonoSingletonAC<RuntimeSpriteMaker>
 
     protected override void Construct()
     {
-        DontDestroyOnLoad(gameObject);
         IsProcessCompleted = true;
     }
 

@@ -1,5 +1,6 @@
 /// <summary>
-/// Unknown is last, at value 6, after the six directions.
+/// Unknown is 6, after the six directions. Up, Down, Front and Back are other names for Top,
+/// Bottom, Forward and Backward.
 /// </summary>
 public enum SideCalcType
 {
@@ -9,5 +10,9 @@ public enum SideCalcType
     Right,
     Forward,
     Backward,
-    Unknown
+    Unknown,
+    Up = Top,
+    Down = Bottom,
+    Front = Forward,
+    Back = Backward
 }

@@ -123,7 +123,7 @@ public class Social_TeamInfoPage : AbstractPage<Social_TeamInfoModel>
                         StandardModel.JoinVisible = true;
                         StandardModel.AlreadySendRequestVisible = false;
                     }
-                    else if (profile.TeamType == (byte)Lite_Command.TeamType.Free)
+                    else if (profile.TeamType == TeamTypeEnum.Free)
                     {
                         StandardModel.CanJoin = true;
                         StandardModel.JoinVisible = true;

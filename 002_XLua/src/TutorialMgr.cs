@@ -15,15 +15,6 @@ public class TutorialMgr : MonoSingleton<TutorialMgr>
 
     public bool IsWork { get; private set; }
 
-    protected override void Construct()
-    {
-        DontDestroyOnLoad(gameObject);
-    }
-
-    protected override void Release()
-    {
-    }
-
     public bool IsInTrainingCamp()
     {
         return GetTrainingCampStage() < TrainingCampStageCount;

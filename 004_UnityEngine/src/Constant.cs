@@ -6,13 +6,18 @@ public enum Platform
 {
     /// <summary>
     /// Only Official is pinned to 0. AppStore through Amazon take 1 to 4 in declaration order, so
-    /// inserting or reordering members changes their numbers.
+    /// inserting or reordering members changes their numbers. AppleStore, IOS and iOS are other
+    /// names for AppStore, and Android for GooglePlay.
     /// </summary>
     Official = 0,
     AppStore,
     GooglePlay,
     China,
-    Amazon
+    Amazon,
+    AppleStore = AppStore,
+    IOS = AppStore,
+    iOS = AppStore,
+    Android = GooglePlay
 }
 
 public enum ServerRegion

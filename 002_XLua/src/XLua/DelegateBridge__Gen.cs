@@ -207,7 +207,7 @@ namespace XLua
                 
             }
         }
-        public IAPState __Gen_Delegate_Imp158(object p0)
+        public IAPPurchaseState __Gen_Delegate_Imp158(object p0)
         {
             lock (luaEnv.luaEnvLock)
             {
@@ -221,7 +221,7 @@ namespace XLua
                 
                 // Get with an out parameter is used for value types such as this enum, where
                 // GetObject with a cast would need boxing; a nil result leaves the default value.
-                IAPState __gen_ret;translator.Get(_L, oldTop + 1, out __gen_ret);
+                IAPPurchaseState __gen_ret;translator.Get(_L, oldTop + 1, out __gen_ret);
                 LuaAPI.lua_settop(_L, oldTop - 1);
                 return __gen_ret;
                 

@@ -58,9 +58,10 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Jumps to the end, firing OnComplete.
+        /// Jumps to the end, firing OnComplete. Sequences here hold no callbacks of their own, so
+        /// withCallbacks changes nothing.
         /// </summary>
-        public static void Complete(this Tween t)
+        public static void Complete(this Tween t, bool withCallbacks = false)
         {
             if (IsUsable(t))
             {

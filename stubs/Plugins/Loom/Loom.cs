@@ -15,8 +15,7 @@ namespace LM
         /// <summary>
         /// Runs the action on the main thread: at once when called there, otherwise on the next
         /// frame, waiting for it first when waitForExecution is true. In safe mode an exception is
-        /// logged instead of thrown. The first call sets Loom up, and the game makes it on the
-        /// main thread.
+        /// logged instead of thrown.
         /// </summary>
         public static void DispatchToMainThread(Action dispatchCall, bool waitForExecution = false, bool safeMode = true)
         {
@@ -92,23 +91,20 @@ namespace LM
         }
 
         /// <summary>
-        /// The hidden runner is made on the main thread, by the first call or after the engine
-        /// dropped it.
+        /// The hidden runner is made by the first call, or the first after the engine dropped it;
+        /// that call's thread is taken for the main thread until the runner sees the frames.
         /// </summary>
         private static void EnsureRunner()
         {
-            if (_mainThread != null && Thread.CurrentThread != _mainThread)
+            if (_runner != null)
             {
                 return;
             }
-            if (_runner == null)
-            {
-                _mainThread = Thread.CurrentThread;
-                var go = new GameObject("[Loom]");
-                go.hideFlags = HideFlags.HideAndDontSave;
-                UnityEngine.Object.DontDestroyOnLoad(go);
-                _runner = go.AddComponent<LoomRunner>();
-            }
+            _mainThread = Thread.CurrentThread;
+            var go = new GameObject("[Loom]");
+            go.hideFlags = HideFlags.HideAndDontSave;
+            UnityEngine.Object.DontDestroyOnLoad(go);
+            _runner = go.AddComponent<LoomRunner>();
         }
 
         /// <summary>

@@ -38,6 +38,11 @@ namespace XLua.LuaDLL
             State(L).PushInteger(value);
         }
 
+        public static void lua_pushint64(IntPtr L, long value)
+        {
+            State(L).PushInteger(value);
+        }
+
         public static void lua_pushboolean(IntPtr L, bool value)
         {
             State(L).PushBoolean(value);
@@ -60,6 +65,12 @@ namespace XLua.LuaDLL
         {
             var state = State(L);
             return state.IsInteger(index) ? (int)state.ToInteger(index) : (int)state.ToNumber(index);
+        }
+
+        public static long lua_toint64(IntPtr L, int index)
+        {
+            var state = State(L);
+            return state.IsInteger(index) ? state.ToInteger(index) : (long)state.ToNumber(index);
         }
 
         public static bool lua_toboolean(IntPtr L, int index)

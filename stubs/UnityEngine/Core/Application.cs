@@ -80,10 +80,10 @@ namespace UnityEngine
 
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 
-        /// <summary>No signature can be checked on this host, so integrity can't be confirmed.</summary>
-        public static bool genuineCheckAvailable => false;
+        /// <summary>The integrity check is available, and no build here can be confirmed genuine.</summary>
+        public static bool genuineCheckAvailable => true;
 
-        public static bool genuine => true;
+        public static bool genuine => false;
 
         public static event LowMemoryCallback lowMemory;
 

@@ -35,6 +35,7 @@ namespace UnityEngine
             {
                 t._parent = parent;
                 parent._children.Add(t);
+                t.OnTransformParentChangedInternal();
                 if (worldSpace && !position.HasValue)
                 {
                     Transform src = sourceGo.transform;
@@ -249,7 +250,7 @@ namespace UnityEngine
             }
             if (type.IsValueType)
             {
-                if (type.Assembly == s_engine || type.IsPrimitive || !ContainsReferences(type))
+                if (!ContainsReferences(type))
                 {
                     return value;
                 }
@@ -316,6 +317,19 @@ namespace UnityEngine
 
         static readonly MethodInfo s_containsReferences = typeof(RuntimeHelpers).GetMethod(nameof(RuntimeHelpers.IsReferenceOrContainsReferences));
 
-        static bool ContainsReferences(Type type) => (bool)s_containsReferences.MakeGenericMethod(type).Invoke(null, null);
+        static readonly Dictionary<Type, bool> s_hasReferences = new Dictionary<Type, bool>();
+
+        static bool ContainsReferences(Type type)
+        {
+            lock (s_hasReferences)
+            {
+                if (!s_hasReferences.TryGetValue(type, out bool has))
+                {
+                    has = (bool)s_containsReferences.MakeGenericMethod(type).Invoke(null, null);
+                    s_hasReferences[type] = has;
+                }
+                return has;
+            }
+        }
     }
 }

@@ -10,6 +10,9 @@ namespace UnityEngine
         /// <summary>Builds the root objects of scene &lt;name&gt;; false = unknown scene (it loads empty).</summary>
         public static Func<string, bool> SceneBuilder;
 
+        /// <summary>Raised by Reset after the core is cleared, for the engine's other parts to clear their statics.</summary>
+        internal static event Action Resetting;
+
         /// <summary>The scenes "in the build settings", for build indices; optional.</summary>
         public static List<string> BuildScenes = new List<string>();
 
@@ -19,6 +22,9 @@ namespace UnityEngine
             get => Time.s_step;
             set => Time.s_step = value;
         }
+
+        /// <summary>When true, Run waits so that each frame takes FrameStep of wall-clock time (a live player); tests leave it false.</summary>
+        public static bool PaceToWallClock { get; set; }
 
         public static void SetPaths(string dataPath, string streamingAssetsPath, string persistentDataPath)
         {
@@ -32,10 +38,19 @@ namespace UnityEngine
         public static int Run(int maxFrames)
         {
             int frames = 0;
+            var clock = System.Diagnostics.Stopwatch.StartNew();
             while (frames < maxFrames && !Application.s_quitRequested)
             {
                 Step();
                 frames++;
+                if (PaceToWallClock)
+                {
+                    double ahead = frames * (double)FrameStep - clock.Elapsed.TotalSeconds;
+                    if (ahead > 0)
+                    {
+                        System.Threading.Thread.Sleep(TimeSpan.FromSeconds(ahead));
+                    }
+                }
             }
             if (Application.s_quitRequested)
             {
@@ -68,6 +83,7 @@ namespace UnityEngine
             Resources.Reset();
             AssetBundle.Reset();
             Random.Reset();
+            Resetting?.Invoke();
         }
     }
 }

@@ -231,7 +231,10 @@ namespace UnityEngine.SceneManagement
             SceneRegistry.s_building = data;
             try
             {
-                EngineHost.SceneBuilder?.Invoke(sceneName);
+                if (EngineHost.SceneBuilder == null || !EngineHost.SceneBuilder(sceneName))
+                {
+                    Debug.LogWarning($"Scene '{sceneName}' is not known to the host; it loads empty.");
+                }
             }
             catch (Exception e)
             {

@@ -58,7 +58,7 @@ namespace UnityEngine
         internal override void OnDestroyNow()
         {
             base.OnDestroyNow();
-            Live.Remove(this);
+            Live.RemoveAll(o => ReferenceEquals(o, this));
         }
 
         public void SetDirty()

@@ -88,28 +88,6 @@ namespace UnityEngine
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
     }
 
-    public class AnimatorOverrideController : RuntimeAnimatorController
-    {
-        private readonly Dictionary<string, AnimationClip> m_Overrides = new Dictionary<string, AnimationClip>();
-
-        public AnimatorOverrideController() { }
-        public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
-
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-
-        public AnimationClip this[string name]
-        {
-            get => m_Overrides.TryGetValue(name, out AnimationClip c) ? c : null;
-            set => m_Overrides[name] = value;
-        }
-    }
-
-    public class Avatar : Object
-    {
-        public bool isValid => true;
-        public bool isHuman => false;
-    }
-
     public struct AnimatorStateInfo
     {
         internal int m_Name;
@@ -139,11 +117,6 @@ namespace UnityEngine
         public bool IsTag(string tag) => Animator.StringToHash(tag) == m_Tag;
     }
 
-    public struct AnimatorClipInfo
-    {
-        public AnimationClip clip { get; set; }
-        public float weight { get; set; }
-    }
 
     public abstract class StateMachineBehaviour : ScriptableObject
     {
@@ -167,7 +140,6 @@ namespace UnityEngine
         private readonly Dictionary<int, float> m_LayerStart = new Dictionary<int, float>();
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public Avatar avatar { get; set; }
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
@@ -277,8 +249,6 @@ namespace UnityEngine
         }
 
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
-        public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
 
         public T GetBehaviour<T>() where T : StateMachineBehaviour => null;
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour => new T[0];

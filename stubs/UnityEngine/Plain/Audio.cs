@@ -32,15 +32,6 @@ namespace UnityEngine
         Dynamic = 2
     }
 
-    public enum AudioType
-    {
-        UNKNOWN = 0,
-        ACC = 1,
-        AIFF = 2,
-        OGGVORBIS = 14,
-        MPEG = 13,
-        WAV = 20
-    }
 
     public sealed class AudioClip : Object
     {
@@ -99,19 +90,8 @@ namespace UnityEngine
         public static bool pause { get; set; }
         public AudioVelocityUpdateMode velocityUpdateMode { get; set; }
 
-        public static void GetOutputData(float[] samples, int channel) => Array.Clear(samples, 0, samples.Length);
-        public static void GetSpectrumData(float[] samples, int channel, FFTWindow window) => Array.Clear(samples, 0, samples.Length);
     }
 
-    public enum FFTWindow
-    {
-        Rectangular = 0,
-        Triangle = 1,
-        Hamming = 2,
-        Hanning = 3,
-        Blackman = 4,
-        BlackmanHarris = 5
-    }
 
     public sealed class AudioSource : Behaviour
     {
@@ -222,7 +202,5 @@ namespace UnityEngine
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 
-        public void GetOutputData(float[] samples, int channel) => Array.Clear(samples, 0, samples.Length);
-        public void GetSpectrumData(float[] samples, int channel, FFTWindow window) => Array.Clear(samples, 0, samples.Length);
     }
 }

@@ -113,7 +113,6 @@ namespace UnityEngine
         public void SetTriangles(List<int> triangles, int submesh) => this.triangles = triangles.ToArray();
         public int[] GetTriangles(int submesh) => triangles;
         public int[] GetIndices(int submesh) => triangles;
-        public void SetIndices(int[] indices, MeshTopology topology, int submesh) => triangles = indices;
         public void GetVertices(List<Vector3> vertices)
         {
             vertices.Clear();

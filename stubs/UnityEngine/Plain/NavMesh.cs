@@ -17,14 +17,6 @@ namespace UnityEngine.AI
         Box = 1
     }
 
-    public enum ObstacleAvoidanceType
-    {
-        NoObstacleAvoidance = 0,
-        LowQualityObstacleAvoidance = 1,
-        MedQualityObstacleAvoidance = 2,
-        GoodQualityObstacleAvoidance = 3,
-        HighQualityObstacleAvoidance = 4
-    }
 
     public struct NavMeshHit
     {
@@ -35,11 +27,6 @@ namespace UnityEngine.AI
         public bool hit { get; set; }
     }
 
-    public struct NavMeshQueryFilter
-    {
-        public int areaMask { get; set; }
-        public int agentTypeID { get; set; }
-    }
 
     public sealed class NavMeshPath
     {
@@ -91,8 +78,6 @@ namespace UnityEngine.AI
             return false;
         }
 
-        public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, NavMeshQueryFilter filter) =>
-            Raycast(sourcePosition, targetPosition, out hit, filter.areaMask);
 
         // Every point is on the mesh: the sample is the point itself.
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
@@ -101,8 +86,6 @@ namespace UnityEngine.AI
             return true;
         }
 
-        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, NavMeshQueryFilter filter) =>
-            SamplePosition(sourcePosition, out hit, maxDistance, filter.areaMask);
 
         public static bool FindClosestEdge(Vector3 sourcePosition, out NavMeshHit hit, int areaMask)
         {
@@ -116,9 +99,6 @@ namespace UnityEngine.AI
             path.status = NavMeshPathStatus.PathComplete;
             return true;
         }
-
-        public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, NavMeshQueryFilter filter, NavMeshPath path) =>
-            CalculatePath(sourcePosition, targetPosition, filter.areaMask, path);
     }
 
     public sealed class NavMeshObstacle : Behaviour
@@ -135,6 +115,8 @@ namespace UnityEngine.AI
         public Vector3 velocity { get; set; }
     }
 
+    // Plain agent: keeps its destination and settings; it does not move by itself (steeringTarget and
+    // desiredVelocity point straight at the destination for whoever moves it).
     public sealed class NavMeshAgent : Behaviour
     {
         private Vector3 m_Destination;
@@ -146,30 +128,24 @@ namespace UnityEngine.AI
         public float acceleration { get; set; } = 8f;
         public float stoppingDistance { get; set; }
         public bool autoBraking { get; set; } = true;
-        public bool autoRepath { get; set; } = true;
-        public bool autoTraverseOffMeshLink { get; set; } = true;
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
-        public bool updateUpAxis { get; set; } = true;
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         public float baseOffset { get; set; }
         public int areaMask { get; set; } = NavMesh.AllAreas;
-        public int agentTypeID { get; set; }
         public int avoidancePriority { get; set; } = 50;
-        public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
         public bool isStopped { get; set; }
         public Vector3 velocity { get; set; }
         public bool isOnNavMesh => isActiveAndEnabled;
         public bool isOnOffMeshLink => false;
-        public bool isPathStale => false;
         public bool pathPending => false;
         public bool hasPath => m_HasPath;
         public NavMeshPathStatus pathStatus => m_HasPath ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathInvalid;
         public Vector3 steeringTarget => m_HasPath ? m_Destination : Position;
-        public Vector3 pathEndPosition => m_HasPath ? m_Destination : Position;
         public Vector3 desiredVelocity => m_HasPath && !isStopped ? (m_Destination - Position).normalized * speed : Vector3.zero;
         public Vector3 nextPosition { get => Position; set => Warp(value); }
+        public float remainingDistance => m_HasPath ? Vector3.Distance(Position, m_Destination) : 0f;
 
         private Vector3 Position => transform != null ? transform.position : Vector3.zero;
 
@@ -178,8 +154,6 @@ namespace UnityEngine.AI
             get => m_HasPath ? m_Destination : Position;
             set => SetDestination(value);
         }
-
-        public float remainingDistance => m_HasPath ? Vector3.Distance(Position, m_Destination) : 0f;
 
         public NavMeshPath path
         {
@@ -218,9 +192,6 @@ namespace UnityEngine.AI
             velocity = Vector3.zero;
         }
 
-        public void Stop() => isStopped = true;
-        public void Resume() => isStopped = false;
-
         public bool Warp(Vector3 newPosition)
         {
             if (transform != null)
@@ -239,46 +210,5 @@ namespace UnityEngine.AI
         }
 
         public bool Raycast(Vector3 targetPosition, out NavMeshHit hit) => NavMesh.Raycast(Position, targetPosition, out hit, areaMask);
-
-        public bool SamplePathPosition(int areaMask, float maxDistance, out NavMeshHit hit)
-        {
-            Vector3 target = m_HasPath ? Vector3.MoveTowards(Position, m_Destination, maxDistance) : Position;
-            hit = new NavMeshHit { position = target, distance = Vector3.Distance(Position, target), mask = areaMask, hit = false };
-            return false;
-        }
-
-        public bool FindClosestEdge(out NavMeshHit hit) => NavMesh.FindClosestEdge(Position, out hit, areaMask);
-        public void CompleteOffMeshLink() { }
-        public void ActivateCurrentOffMeshLink(bool activated) { }
-
-        // The simplest step each frame: straight toward the destination at speed, turning at angularSpeed.
-        private void Update()
-        {
-            if (!m_HasPath || isStopped || transform == null)
-            {
-                velocity = Vector3.zero;
-                return;
-            }
-            Vector3 pos = transform.position;
-            Vector3 to = m_Destination - pos;
-            float dist = to.magnitude;
-            if (dist <= Math.Max(stoppingDistance, 1e-4f))
-            {
-                velocity = Vector3.zero;
-                return;
-            }
-            float step = speed * Time.deltaTime;
-            Vector3 next = Vector3.MoveTowards(pos, m_Destination, Math.Min(step, dist - stoppingDistance));
-            velocity = Time.deltaTime > 0f ? (next - pos) / Time.deltaTime : Vector3.zero;
-            if (updatePosition)
-            {
-                transform.position = next;
-            }
-            Vector3 flat = new Vector3(to.x, 0f, to.z);
-            if (updateRotation && flat.sqrMagnitude > 1e-8f)
-            {
-                transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(flat), angularSpeed * Time.deltaTime);
-            }
-        }
     }
 }

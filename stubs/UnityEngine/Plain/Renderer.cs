@@ -178,41 +178,6 @@ namespace UnityEngine
         }
     }
 
-    public enum SkinQuality
-    {
-        Auto = 0,
-        Bone1 = 1,
-        Bone2 = 2,
-        Bone4 = 4
-    }
-
-    public class SkinnedMeshRenderer : Renderer
-    {
-        public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; } = new Transform[0];
-        public Transform rootBone { get; set; }
-        public SkinQuality quality { get; set; }
-        public bool updateWhenOffscreen { get; set; }
-        public bool skinnedMotionVectors { get; set; }
-        public Bounds localBounds { get; set; }
-
-        private readonly Dictionary<int, float> m_Weights = new Dictionary<int, float>();
-
-        public float GetBlendShapeWeight(int index) => m_Weights.TryGetValue(index, out float w) ? w : 0f;
-        public void SetBlendShapeWeight(int index, float value) => m_Weights[index] = value;
-
-        public void BakeMesh(Mesh mesh)
-        {
-            if (sharedMesh != null)
-            {
-                mesh.vertices = sharedMesh.vertices;
-                mesh.triangles = sharedMesh.triangles;
-            }
-        }
-
-        internal override Bounds LocalBounds => sharedMesh != null ? sharedMesh.bounds : localBounds;
-    }
-
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
@@ -241,8 +206,6 @@ namespace UnityEngine
         public bool emitting { get; set; } = true;
         public int numCornerVertices { get; set; }
         public int numCapVertices { get; set; }
-        public LineTextureMode textureMode { get; set; }
-        public LineAlignment alignment { get; set; }
         public int positionCount => m_Points.Count;
 
         public void Clear() => m_Points.Clear();
@@ -255,58 +218,5 @@ namespace UnityEngine
         }
 
         public void AddPosition(Vector3 position) => m_Points.Add(position);
-    }
-
-    public sealed class LineRenderer : Renderer
-    {
-        private Vector3[] m_Positions = new Vector3[2];
-
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public float widthMultiplier { get; set; } = 1f;
-        public AnimationCurve widthCurve { get; set; } = AnimationCurve.Constant(0f, 1f, 1f);
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public bool useWorldSpace { get; set; } = true;
-        public bool loop { get; set; }
-        public int numCornerVertices { get; set; }
-        public int numCapVertices { get; set; }
-        public LineTextureMode textureMode { get; set; }
-        public LineAlignment alignment { get; set; }
-
-        public int positionCount
-        {
-            get => m_Positions.Length;
-            set => Array.Resize(ref m_Positions, Math.Max(0, value));
-        }
-
-        public void SetVertexCount(int count) => positionCount = count;
-        public void SetWidth(float start, float end)
-        {
-            startWidth = start;
-            endWidth = end;
-        }
-
-        public void SetColors(Color start, Color end)
-        {
-            startColor = start;
-            endColor = end;
-        }
-
-        public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-        public Vector3 GetPosition(int index) => m_Positions[index];
-
-        public void SetPositions(Vector3[] positions)
-        {
-            int n = Math.Min(positions.Length, m_Positions.Length);
-            Array.Copy(positions, m_Positions, n);
-        }
-
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Math.Min(positions.Length, m_Positions.Length);
-            Array.Copy(m_Positions, positions, n);
-            return n;
-        }
     }
 }

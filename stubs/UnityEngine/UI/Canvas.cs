@@ -36,10 +36,6 @@ namespace UnityEngine
 
         public Camera worldCamera { get; set; }
 
-        public int sortingOrder { get; set; }
-
-        public bool overrideSorting { get; set; }
-
         public float scaleFactor
         {
             get { return _scaleFactor; }
@@ -56,21 +52,6 @@ namespace UnityEngine
             {
                 Transform p = transform.parent;
                 return p == null || p.GetComponentInParent<Canvas>() == null;
-            }
-        }
-
-        public Canvas rootCanvas
-        {
-            get
-            {
-                Canvas root = this;
-                for (Transform t = transform.parent; t != null; t = t.parent)
-                {
-                    Canvas c = t.GetComponent<Canvas>();
-                    if (c != null)
-                        root = c;
-                }
-                return root;
             }
         }
 
@@ -113,21 +94,15 @@ namespace UnityEngine
 
         public bool blocksRaycasts { get; set; } = true;
 
-        public bool ignoreParentGroups { get; set; }
-
-        /// <summary>Whether the groups from go up to the first ignoreParentGroups group let its selectables interact.</summary>
+        /// <summary>Whether every enabled group from go upwards lets its selectables interact.</summary>
         internal static bool AllowsInteraction(GameObject go)
         {
             for (Transform t = go.transform; t != null; t = t.parent)
             {
                 foreach (CanvasGroup group in t.GetComponents<CanvasGroup>())
                 {
-                    if (!group.enabled)
-                        continue;
-                    if (!group.interactable)
+                    if (group.enabled && !group.interactable)
                         return false;
-                    if (group.ignoreParentGroups)
-                        return true;
                 }
             }
             return true;
@@ -136,33 +111,6 @@ namespace UnityEngine
 
     public sealed class CanvasRenderer : Component
     {
-        private Color _color = Color.white;
-
-        public bool cull { get; set; }
-
-        public void SetColor(Color color)
-        {
-            _color = color;
-        }
-
-        public Color GetColor()
-        {
-            return _color;
-        }
-
-        public void SetAlpha(float alpha)
-        {
-            _color.a = alpha;
-        }
-
-        public float GetAlpha()
-        {
-            return _color.a;
-        }
-
-        public void Clear()
-        {
-        }
     }
 
     public static class RectTransformUtility
@@ -171,16 +119,6 @@ namespace UnityEngine
         /// Screen-space canvases sit in screen-pixel world space here, so a screen point is taken as a world point
         /// in the rect's plane whatever the camera.
         /// </summary>
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            localPoint = Vector2.zero;
-            if (rect == null)
-                return false;
-            Vector3 local = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, rect.position.z));
-            localPoint = new Vector2(local.x, local.y);
-            return true;
-        }
-
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
         {
             return RectangleContainsScreenPoint(rect, screenPoint, null);
@@ -188,15 +126,11 @@ namespace UnityEngine
 
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
         {
-            Vector2 local;
-            return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local) && rect.rect.Contains(local);
-        }
-
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
-        {
-            if (cam == null)
-                return new Vector2(worldPoint.x, worldPoint.y);
-            return cam.WorldToScreenPoint(worldPoint);
+            if (rect == null)
+                return false;
+            rect.SyncUpwards();
+            Vector3 local = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, rect.position.z));
+            return rect.rect.Contains(new Vector2(local.x, local.y));
         }
     }
 }

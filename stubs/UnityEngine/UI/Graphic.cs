@@ -22,8 +22,6 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_RaycastTarget = true;
 
         [System.NonSerialized] private RectTransform m_RectTransform;
-        [System.NonSerialized] private CanvasRenderer m_CanvasRenderer;
-        [System.NonSerialized] private readonly List<UIVertex> m_Mesh = new List<UIVertex>();
 
         public static Material defaultGraphicMaterial
         {
@@ -88,22 +86,6 @@ namespace UnityEngine.UI
         public Canvas canvas
         {
             get { return GetComponentInParent<Canvas>(); }
-        }
-
-        public CanvasRenderer canvasRenderer
-        {
-            get
-            {
-                if (ReferenceEquals(m_CanvasRenderer, null))
-                    m_CanvasRenderer = GetComponent<CanvasRenderer>();
-                return m_CanvasRenderer;
-            }
-        }
-
-        /// <summary>The triangle stream of the last rebuild (three vertices a triangle), after the mesh modifiers.</summary>
-        internal List<UIVertex> mesh
-        {
-            get { return m_Mesh; }
         }
 
         public virtual void SetAllDirty()
@@ -177,20 +159,12 @@ namespace UnityEngine.UI
             OnPopulateMesh(vh);
             foreach (IMeshModifier modifier in GetComponents<IMeshModifier>())
                 modifier.ModifyMesh(vh);
-            vh.GetUIVertexStream(m_Mesh);
             vh.Clear();
         }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
-        [SerializeField] private bool m_Maskable = true;
-
-        public bool maskable
-        {
-            get { return m_Maskable; }
-            set { m_Maskable = value; }
-        }
     }
 
     [ExecuteInEditMode]

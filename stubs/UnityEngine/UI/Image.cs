@@ -3,7 +3,16 @@ namespace UnityEngine.UI
 {
     public class Image : MaskableGraphic, ILayoutElement
     {
+        public enum Type
+        {
+            Simple = 0,
+            Sliced = 1,
+            Tiled = 2,
+            Filled = 3
+        }
+
         [SerializeField] private Sprite m_Sprite;
+        [SerializeField] private Type m_Type = Type.Simple;
         [SerializeField] private float m_FillAmount = 1f;
 
         public Sprite sprite
@@ -15,6 +24,18 @@ namespace UnityEngine.UI
                     return;
                 m_Sprite = value;
                 SetAllDirty();
+            }
+        }
+
+        public Type type
+        {
+            get { return m_Type; }
+            set
+            {
+                if (m_Type == value)
+                    return;
+                m_Type = value;
+                SetVerticesDirty();
             }
         }
 

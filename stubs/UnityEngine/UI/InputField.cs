@@ -46,26 +46,6 @@ namespace UnityEngine.UI
             set { m_CharacterLimit = Math.Max(0, value); }
         }
 
-        public Text textComponent
-        {
-            get { return m_TextComponent; }
-            set
-            {
-                m_TextComponent = value;
-                UpdateLabel();
-            }
-        }
-
-        public Graphic placeholder
-        {
-            get { return m_Placeholder; }
-            set
-            {
-                m_Placeholder = value;
-                UpdateLabel();
-            }
-        }
-
         public SubmitEvent onEndEdit
         {
             get { return m_OnEndEdit; }

@@ -122,11 +122,6 @@ namespace UnityEngine.UI
             CanvasUpdateRegistry.RegisterLayoutRoot(root);
         }
 
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)
-        {
-            Rebuild(layoutRoot);
-        }
-
         internal static void Rebuild(RectTransform root)
         {
             try
@@ -210,11 +205,6 @@ namespace UnityEngine.UI
             return axis == 0 ? GetPreferredWidth(rect) : GetPreferredHeight(rect);
         }
 
-        public static float GetFlexibleSize(RectTransform rect, int axis)
-        {
-            return axis == 0 ? GetFlexibleWidth(rect) : GetFlexibleHeight(rect);
-        }
-
         public static float GetMinWidth(RectTransform rect)
         {
             return GetLayoutProperty(rect, e => e.minWidth, 0f);
@@ -225,11 +215,6 @@ namespace UnityEngine.UI
             return Mathf.Max(GetLayoutProperty(rect, e => e.minWidth, 0f), GetLayoutProperty(rect, e => e.preferredWidth, 0f));
         }
 
-        public static float GetFlexibleWidth(RectTransform rect)
-        {
-            return GetLayoutProperty(rect, e => e.flexibleWidth, 0f);
-        }
-
         public static float GetMinHeight(RectTransform rect)
         {
             return GetLayoutProperty(rect, e => e.minHeight, 0f);
@@ -238,11 +223,6 @@ namespace UnityEngine.UI
         public static float GetPreferredHeight(RectTransform rect)
         {
             return Mathf.Max(GetLayoutProperty(rect, e => e.minHeight, 0f), GetLayoutProperty(rect, e => e.preferredHeight, 0f));
-        }
-
-        public static float GetFlexibleHeight(RectTransform rect)
-        {
-            return GetLayoutProperty(rect, e => e.flexibleHeight, 0f);
         }
 
         /// <summary>The value from the highest-priority element that sets one (>= 0); among equals the largest.</summary>
@@ -351,12 +331,6 @@ namespace UnityEngine.UI
             set { SetProperty(ref m_Padding, value); }
         }
 
-        public TextAnchor childAlignment
-        {
-            get { return m_ChildAlignment; }
-            set { SetProperty(ref m_ChildAlignment, value); }
-        }
-
         protected RectTransform rectTransform
         {
             get
@@ -435,8 +409,8 @@ namespace UnityEngine.UI
         protected float GetAlignmentOnAxis(int axis)
         {
             if (axis == 0)
-                return ((int)childAlignment % 3) * 0.5f;
-            return ((int)childAlignment / 3) * 0.5f;
+                return ((int)m_ChildAlignment % 3) * 0.5f;
+            return ((int)m_ChildAlignment / 3) * 0.5f;
         }
 
         protected void SetLayoutInputForAxis(float totalMin, float totalPreferred, float totalFlexible, int axis)
@@ -544,11 +518,8 @@ namespace UnityEngine.UI
         [SerializeField] protected Constraint m_Constraint = Constraint.Flexible;
         [SerializeField] protected int m_ConstraintCount = 2;
 
-        public Corner startCorner { get { return m_StartCorner; } set { SetProperty(ref m_StartCorner, value); } }
-        public Axis startAxis { get { return m_StartAxis; } set { SetProperty(ref m_StartAxis, value); } }
         public Vector2 cellSize { get { return m_CellSize; } set { SetProperty(ref m_CellSize, value); } }
         public Vector2 spacing { get { return m_Spacing; } set { SetProperty(ref m_Spacing, value); } }
-        public Constraint constraint { get { return m_Constraint; } set { SetProperty(ref m_Constraint, value); } }
         public int constraintCount { get { return m_ConstraintCount; } set { SetProperty(ref m_ConstraintCount, Mathf.Max(1, value)); } }
 
         public override void CalculateLayoutInputHorizontal()
@@ -641,10 +612,10 @@ namespace UnityEngine.UI
                     : Mathf.Max(1, Mathf.FloorToInt((height - padding.vertical + spacing.y + 0.001f) / (cellSize.y + spacing.y)));
             }
 
-            int cornerX = (int)startCorner % 2;
-            int cornerY = (int)startCorner / 2;
+            int cornerX = (int)m_StartCorner % 2;
+            int cornerY = (int)m_StartCorner / 2;
             int cellsPerMainAxis, actualCellCountX, actualCellCountY;
-            if (startAxis == Axis.Horizontal)
+            if (m_StartAxis == Axis.Horizontal)
             {
                 cellsPerMainAxis = cellCountX;
                 actualCellCountX = Mathf.Clamp(cellCountX, 1, count);
@@ -665,7 +636,7 @@ namespace UnityEngine.UI
             for (int i = 0; i < count; i++)
             {
                 int positionX, positionY;
-                if (startAxis == Axis.Horizontal)
+                if (m_StartAxis == Axis.Horizontal)
                 {
                     positionX = i % cellsPerMainAxis;
                     positionY = i / cellsPerMainAxis;

@@ -138,8 +138,7 @@ namespace UnityEngine
                 return;
             }
             GetLocalCorners(fourCornersArray);
-            for (Transform t = this; t != null; t = t.parent)
-                (t as RectTransform)?.Resync();
+            SyncUpwards();
             for (int i = 0; i < 4; i++)
                 fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
         }
@@ -191,6 +190,13 @@ namespace UnityEngine
             }
             _syncedParent = p;
             _syncedLocal = local;
+        }
+
+        /// <summary>Resyncs this transform and its ancestors, so world positions read after it are Unity's.</summary>
+        internal void SyncUpwards()
+        {
+            for (Transform t = this; t != null; t = t.parent)
+                (t as RectTransform)?.Resync();
         }
 
         internal override void OnTransformParentChangedInternal()
@@ -248,47 +254,28 @@ namespace UnityEngine
     public enum DrivenTransformProperties
     {
         None = 0,
-        All = -1,
         AnchoredPositionX = 2,
         AnchoredPositionY = 4,
-        AnchoredPositionZ = 8,
-        Rotation = 16,
-        ScaleX = 32,
-        ScaleY = 64,
-        ScaleZ = 128,
         AnchorMinX = 256,
         AnchorMinY = 512,
         AnchorMaxX = 1024,
         AnchorMaxY = 2048,
         SizeDeltaX = 4096,
         SizeDeltaY = 8192,
-        PivotX = 16384,
-        PivotY = 32768,
         AnchoredPosition = AnchoredPositionX | AnchoredPositionY,
-        AnchoredPosition3D = AnchoredPosition | AnchoredPositionZ,
-        Scale = ScaleX | ScaleY | ScaleZ,
-        AnchorMin = AnchorMinX | AnchorMinY,
-        AnchorMax = AnchorMaxX | AnchorMaxY,
-        Anchors = AnchorMin | AnchorMax,
-        SizeDelta = SizeDeltaX | SizeDeltaY,
-        Pivot = PivotX | PivotY
+        Anchors = AnchorMinX | AnchorMinY | AnchorMaxX | AnchorMaxY,
+        SizeDelta = SizeDeltaX | SizeDeltaY
     }
 
-    /// <summary>Records which properties a layout component drives; Unity uses it only in the editor.</summary>
+    /// <summary>Marks properties a layout component drives; Unity uses the marks only in its editor, so nothing is kept.</summary>
     public struct DrivenRectTransformTracker
     {
-        private List<RectTransform> _driven;
-
         public void Add(Object driver, RectTransform rectTransform, DrivenTransformProperties drivenProperties)
         {
-            if (_driven == null)
-                _driven = new List<RectTransform>();
-            _driven.Add(rectTransform);
         }
 
         public void Clear()
         {
-            _driven?.Clear();
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.UI.ScrollRect (normalized positions from the content and viewport rects; drags move the content).
+// Stand-in for the Unity engine: UnityEngine.UI.ScrollRect (normalized positions from the content and viewport rects).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
-    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
+    public class ScrollRect : UIBehaviour
     {
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2>
@@ -17,20 +17,15 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_Horizontal = true;
         [SerializeField] private bool m_Vertical = true;
         [SerializeField] private RectTransform m_Viewport;
-        [SerializeField] private float m_ScrollSensitivity = 1f;
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
         private Vector2 m_Velocity;
         private Vector2 m_PrevPosition;
-        private Vector2 m_PointerStartLocalCursor;
-        private Vector2 m_ContentStartPosition;
-        private bool m_Dragging;
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
         public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
         public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-        public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
         public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 
@@ -62,74 +57,6 @@ namespace UnityEngine.UI
             set { SetNormalizedPosition(value, 1); }
         }
 
-        public virtual void StopMovement()
-        {
-            m_Velocity = Vector2.zero;
-        }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData)
-        {
-            m_Velocity = Vector2.zero;
-        }
-
-        public virtual void OnBeginDrag(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || m_Content == null)
-                return;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, null, out m_PointerStartLocalCursor);
-            m_ContentStartPosition = m_Content.anchoredPosition;
-            m_Dragging = true;
-        }
-
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-            if (!m_Dragging || eventData.button != PointerEventData.InputButton.Left || !IsActive() || m_Content == null)
-                return;
-            Vector2 localCursor;
-            if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, null, out localCursor))
-                return;
-            Vector2 position = m_ContentStartPosition + (localCursor - m_PointerStartLocalCursor);
-            SetContentAnchoredPosition(position);
-        }
-
-        public virtual void OnEndDrag(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left)
-                return;
-            m_Dragging = false;
-        }
-
-        public virtual void OnScroll(PointerEventData data)
-        {
-            if (!IsActive() || m_Content == null)
-                return;
-            Vector2 delta = data.scrollDelta;
-            delta.y *= -1;
-            if (m_Vertical && !m_Horizontal)
-            {
-                if (Mathf.Abs(delta.x) > Mathf.Abs(delta.y))
-                    delta.y = delta.x;
-                delta.x = 0;
-            }
-            if (m_Horizontal && !m_Vertical)
-            {
-                if (Mathf.Abs(delta.y) > Mathf.Abs(delta.x))
-                    delta.x = delta.y;
-                delta.y = 0;
-            }
-            SetContentAnchoredPosition(m_Content.anchoredPosition + delta * m_ScrollSensitivity);
-        }
-
-        protected virtual void SetContentAnchoredPosition(Vector2 position)
-        {
-            if (!m_Horizontal)
-                position.x = m_Content.anchoredPosition.x;
-            if (!m_Vertical)
-                position.y = m_Content.anchoredPosition.y;
-            if (position != m_Content.anchoredPosition)
-                m_Content.anchoredPosition = position;
-        }
-
         /// <summary>Raises onValueChanged once a frame when the content has moved, as Unity does.</summary>
         protected virtual void LateUpdate()
         {
@@ -152,7 +79,6 @@ namespace UnityEngine.UI
 
         protected override void OnDisable()
         {
-            m_Dragging = false;
             m_Velocity = Vector2.zero;
             base.OnDisable();
         }

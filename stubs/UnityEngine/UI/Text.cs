@@ -67,30 +67,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool supportRichText
-        {
-            get { return m_RichText; }
-            set
-            {
-                if (m_RichText == value)
-                    return;
-                m_RichText = value;
-                SetAllDirty();
-            }
-        }
-
-        public float lineSpacing
-        {
-            get { return m_LineSpacing; }
-            set
-            {
-                if (m_LineSpacing == value)
-                    return;
-                m_LineSpacing = value;
-                SetAllDirty();
-            }
-        }
-
         public virtual void CalculateLayoutInputHorizontal()
         {
         }

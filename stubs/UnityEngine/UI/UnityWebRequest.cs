@@ -12,30 +12,18 @@ namespace UnityEngine.Networking
     public class UnityWebRequest : IDisposable
     {
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbHEAD = "HEAD";
         public const string kHttpVerbPOST = "POST";
         public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbDELETE = "DELETE";
 
         private static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = true }) { Timeout = Timeout.InfiniteTimeSpan };
 
         private readonly Dictionary<string, string> _requestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        private Dictionary<string, string> _responseHeaders;
         private UnityWebRequestAsyncOperation _operation;
         private CancellationTokenSource _cancel;
 
-        public UnityWebRequest()
-        {
-            method = kHttpVerbGET;
-        }
-
-        public UnityWebRequest(string url) : this()
+        public UnityWebRequest(string url, string method)
         {
             this.url = url;
-        }
-
-        public UnityWebRequest(string url, string method) : this(url)
-        {
             this.method = method;
         }
 
@@ -50,35 +38,20 @@ namespace UnityEngine.Networking
         public int timeout { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
-        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
-        public bool disposeUploadHandlerOnDispose { get; set; } = true;
-        public bool chunkedTransfer { get; set; }
-        public bool useHttpContinue { get; set; } = true;
-        public int redirectLimit { get; set; } = 32;
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
         public bool isDone { get; private set; }
-        public bool isModifiable { get { return _operation == null; } }
-        public float downloadProgress { get { return isDone ? 1f : (_operation != null ? 0.5f : -1f); } }
-        public float uploadProgress { get { return isDone ? 1f : (_operation != null ? 0.5f : -1f); } }
-        public ulong downloadedBytes { get; private set; }
-        public ulong uploadedBytes { get; private set; }
+
+        public bool isError
+        {
+            get { return isNetworkError; }
+        }
 
         public static UnityWebRequest Get(string uri)
         {
             return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-        }
-
-        public static UnityWebRequest Delete(string uri)
-        {
-            return new UnityWebRequest(uri, kHttpVerbDELETE);
-        }
-
-        public static UnityWebRequest Head(string uri)
-        {
-            return new UnityWebRequest(uri, kHttpVerbHEAD);
         }
 
         /// <summary>Posts postData as a urlencoded form body.</summary>
@@ -107,17 +80,6 @@ namespace UnityEngine.Networking
             return request;
         }
 
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
-        {
-            var form = new WWWForm();
-            if (formFields != null)
-            {
-                foreach (KeyValuePair<string, string> field in formFields)
-                    form.AddField(field.Key, field.Value);
-            }
-            return Post(uri, form);
-        }
-
         public static UnityWebRequest Put(string uri, byte[] bodyData)
         {
             return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
@@ -128,40 +90,13 @@ namespace UnityEngine.Networking
             return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? string.Empty));
         }
 
-        public static string EscapeURL(string s)
-        {
-            return s == null ? null : Uri.EscapeDataString(s);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' '));
-        }
-
         public void SetRequestHeader(string name, string value)
         {
             if (string.IsNullOrEmpty(name))
                 throw new ArgumentException("Cannot set a Request Header with a null or empty name");
-            if (!isModifiable)
+            if (_operation != null)
                 throw new InvalidOperationException("UnityWebRequest has already been sent and its request headers cannot be altered");
             _requestHeaders[name] = value;
-        }
-
-        public string GetRequestHeader(string name)
-        {
-            string value;
-            return _requestHeaders.TryGetValue(name, out value) ? value : null;
-        }
-
-        public string GetResponseHeader(string name)
-        {
-            string value;
-            return _responseHeaders != null && _responseHeaders.TryGetValue(name, out value) ? value : null;
-        }
-
-        public Dictionary<string, string> GetResponseHeaders()
-        {
-            return _responseHeaders;
         }
 
         /// <summary>Starts the request on a worker; the returned operation completes on a later frame.</summary>
@@ -182,31 +117,19 @@ namespace UnityEngine.Networking
             return SendWebRequest();
         }
 
-        public void Abort()
-        {
-            _cancel?.Cancel();
-        }
-
         public void Dispose()
         {
             _cancel?.Cancel();
-            if (disposeDownloadHandlerOnDispose)
-                downloadHandler?.Dispose();
-            if (disposeUploadHandlerOnDispose)
-                uploadHandler?.Dispose();
+            downloadHandler?.Dispose();
+            uploadHandler?.Dispose();
         }
 
         /// <summary>Called on the frame loop when the worker has finished.</summary>
         internal void Finish(Response response)
         {
             responseCode = response.Code;
-            _responseHeaders = response.Headers;
             if (response.Body != null)
-            {
-                downloadedBytes = (ulong)response.Body.Length;
                 downloadHandler?.ReceiveData(response.Body);
-            }
-            uploadedBytes = (ulong)(uploadHandler?.data?.Length ?? 0);
             if (response.NetworkError != null)
             {
                 isNetworkError = true;
@@ -225,7 +148,6 @@ namespace UnityEngine.Networking
             public long Code;
             public string Reason;
             public byte[] Body;
-            public Dictionary<string, string> Headers;
             public string NetworkError;
         }
 
@@ -268,11 +190,6 @@ namespace UnityEngine.Networking
                     {
                         response.Code = (long)reply.StatusCode;
                         response.Reason = reply.ReasonPhrase;
-                        response.Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                        foreach (var header in reply.Headers)
-                            response.Headers[header.Key] = string.Join(", ", header.Value);
-                        foreach (var header in reply.Content.Headers)
-                            response.Headers[header.Key] = string.Join(", ", header.Value);
                         response.Body = await reply.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false);
                     }
                 }
@@ -313,35 +230,16 @@ namespace UnityEngine.Networking
 
     public class DownloadHandler : IDisposable
     {
-        private byte[] _data;
-
-        public bool isDone { get; private set; }
-
-        public byte[] data
-        {
-            get { return GetData(); }
-        }
+        public byte[] data { get; private set; }
 
         public string text
         {
-            get { return GetText(); }
+            get { return data == null ? null : Encoding.UTF8.GetString(data); }
         }
 
-        protected virtual byte[] GetData()
+        internal void ReceiveData(byte[] bytes)
         {
-            return _data;
-        }
-
-        protected virtual string GetText()
-        {
-            byte[] bytes = GetData();
-            return bytes == null ? null : Encoding.UTF8.GetString(bytes);
-        }
-
-        internal virtual void ReceiveData(byte[] bytes)
-        {
-            _data = bytes;
-            isDone = true;
+            data = bytes;
         }
 
         public virtual void Dispose()

@@ -1,47 +1,22 @@
 // Stand-in for the Unity engine: UnityEngine.UI.VertexHelper (real vertex and index lists).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.UI
 {
-    public class VertexHelper : IDisposable
+    public class VertexHelper
     {
         private readonly List<UIVertex> _vertices = new List<UIVertex>();
         private readonly List<int> _indices = new List<int>();
-
-        public VertexHelper()
-        {
-        }
 
         public int currentVertCount
         {
             get { return _vertices.Count; }
         }
 
-        public int currentIndexCount
-        {
-            get { return _indices.Count; }
-        }
-
         public void Clear()
         {
             _vertices.Clear();
             _indices.Clear();
-        }
-
-        public void Dispose()
-        {
-            Clear();
-        }
-
-        public void PopulateUIVertex(ref UIVertex vertex, int i)
-        {
-            vertex = _vertices[i];
-        }
-
-        public void SetUIVertex(UIVertex vertex, int i)
-        {
-            _vertices[i] = vertex;
         }
 
         public void AddVert(Vector3 position, Color32 color, Vector2 uv0)

@@ -41,22 +41,12 @@ namespace UnityEngine
             _operation = _request.SendWebRequest();
         }
 
-        public string url
-        {
-            get { return _request.url; }
-        }
-
         public bool isDone
         {
             get { return _operation.isDone; }
         }
 
         public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
-
-        public float uploadProgress
         {
             get { return isDone ? 1f : 0f; }
         }
@@ -76,29 +66,9 @@ namespace UnityEngine
             get { return isDone && _request.downloadHandler.data != null ? _request.downloadHandler.data : new byte[0]; }
         }
 
-        public int bytesDownloaded
-        {
-            get { return bytes.Length; }
-        }
-
         public string text
         {
             get { return isDone ? Encoding.UTF8.GetString(bytes) : string.Empty; }
-        }
-
-        public Dictionary<string, string> responseHeaders
-        {
-            get { return _request.GetResponseHeaders() ?? new Dictionary<string, string>(); }
-        }
-
-        public static string EscapeURL(string s)
-        {
-            return UnityWebRequest.EscapeURL(s);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return UnityWebRequest.UnEscapeURL(s);
         }
 
         public void Dispose()
@@ -121,22 +91,7 @@ namespace UnityEngine
             Add(fieldName, Encoding.UTF8.GetBytes(value ?? string.Empty), null, "text/plain; charset=\"utf-8\"");
         }
 
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents)
-        {
-            AddBinaryData(fieldName, contents, null, null);
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName)
-        {
-            AddBinaryData(fieldName, contents, fileName, null);
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
         {
             _containsFiles = true;
             Add(fieldName, contents ?? new byte[0], fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream");

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Attribute values of every bot, by AI id.
+/// </summary>
+public class AITankAttrData : ScriptableObject
+{
+    public IntDictionaryTankAttrDictionary TanksAttr = new IntDictionaryTankAttrDictionary();
+}

@@ -1,0 +1,11 @@
+public enum ActModeStatus
+{
+    None,
+    AdvanceNotice,
+    WaitParticipate,
+    Participating,
+    DeferCalc,
+    GotDeferReward,
+    GotCompleteReward,
+    Hide
+}

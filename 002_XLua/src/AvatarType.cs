@@ -1,0 +1,9 @@
+public enum AvatarType
+{
+    Free,
+    Charge,
+    Vip,
+    Flag,
+    Timed,
+    Common
+}

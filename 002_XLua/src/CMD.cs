@@ -1,0 +1,7 @@
+/// <summary>
+/// Commands sent by name in a team conversation's command message.
+/// </summary>
+public enum CMD
+{
+    DELETE_BATTLEMSG
+}

@@ -1,0 +1,6 @@
+public enum CardStatus
+{
+    CanBuy,
+    CanReceive,
+    AlreadyReceived
+}

@@ -1,0 +1,7 @@
+public enum DailyGiftState
+{
+    Idle,
+    Waiting,
+    WaitReceive,
+    Received
+}

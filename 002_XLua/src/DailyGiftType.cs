@@ -1,0 +1,7 @@
+public enum DailyGiftType
+{
+    GenResource,
+    Blueprint,
+    Chest,
+    Gift
+}

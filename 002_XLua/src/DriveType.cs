@@ -1,0 +1,6 @@
+public enum DriveType
+{
+    AWD,
+    Front,
+    Rear
+}

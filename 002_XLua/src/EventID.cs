@@ -1,0 +1,7 @@
+/// <summary>
+/// Messenger event names.
+/// </summary>
+public static class EventID
+{
+    public const string UserProfileUpdate = "UserProfileUpdate";
+}

@@ -1,0 +1,25 @@
+public enum GarageGuideStep
+{
+    g00_init,
+    g01_Welcome,
+    g02_IntroChest,
+    g03_TapChest,
+    g04_UnlockChest,
+    g05_IntroChestTiming,
+    g06_OpenChest,
+    g07_WaitShowReward,
+    g08_ChangeName,
+    g09_EnterGarage,
+    g10_TapBasicTank,
+    g11_EnterUpgradeTank,
+    g12_TapUpgradeTank,
+    g13_ClosePageTankUpgrade,
+    g14_EnterSubassembly,
+    g15_IntroSubassembly,
+    g16_TapWeapon,
+    g17_TapUpgradeWeapon,
+    g18_ClosePageUpgradeSubassembly,
+    g19_EnterBattlePage,
+    g20_StartBattle,
+    g99_Finish
+}

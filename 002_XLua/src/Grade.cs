@@ -1,0 +1,6 @@
+public enum Grade
+{
+    Low,
+    Middle,
+    High
+}

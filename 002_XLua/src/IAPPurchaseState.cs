@@ -1,0 +1,6 @@
+public enum IAPPurchaseState
+{
+    PurchaseStarted,
+    PurchaseSuccessful,
+    PurchaseFailed
+}

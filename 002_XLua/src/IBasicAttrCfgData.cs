@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public interface IBasicAttrCfgData : ICfgData
+{
+    IDictionary<TankAttrType, float> GetDefaultAttr();
+}

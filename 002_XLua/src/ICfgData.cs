@@ -1,0 +1,4 @@
+public interface ICfgData
+{
+    void LoadConfig();
+}

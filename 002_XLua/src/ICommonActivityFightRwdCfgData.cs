@@ -1,0 +1,6 @@
+using System;
+
+public interface ICommonActivityFightRwdCfgData : ICfgData
+{
+    RewardTaskPeriod GetActivePeriod(DateTime dateTime);
+}

@@ -1,0 +1,6 @@
+using System;
+
+public interface ICommonActivityResRwdCfgData : ICfgData
+{
+    RewardTaskPeriod GetActivePeriod(DateTime dateTime);
+}

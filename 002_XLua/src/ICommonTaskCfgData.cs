@@ -1,0 +1,4 @@
+public interface ICommonTaskCfgData : ICfgData
+{
+    CommonTaskCfgDetail GetCommonTaskCfgDetail(int taskId, out bool exist);
+}

@@ -1,0 +1,4 @@
+public interface IDailySelectionCfgData : ICfgData
+{
+    int GetSlotUnlockLevel(int slotId);
+}

@@ -1,0 +1,6 @@
+public interface IEventsLimitData : ICfgData
+{
+    FestivalPackage GetActivePeriod();
+
+    FestivalTankPackage GetActiveFestivalTankPackage();
+}

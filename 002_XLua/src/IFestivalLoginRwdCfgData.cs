@@ -1,0 +1,6 @@
+using System;
+
+public interface IFestivalLoginRwdCfgData : ICfgData
+{
+    FestivalLoginCfgItem GetActiveFestival(DateTime dateTime);
+}

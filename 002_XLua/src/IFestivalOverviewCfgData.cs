@@ -1,0 +1,6 @@
+using System;
+
+public interface IFestivalOverviewCfgData : ICfgData
+{
+    FestivalOverviewCfgItem GetActiveFestival(DateTime dateTime);
+}

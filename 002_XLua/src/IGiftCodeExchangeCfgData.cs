@@ -1,0 +1,6 @@
+using System;
+
+public interface IGiftCodeExchangeCfgData : ICfgData
+{
+    GiftCodeExchangePeriod GetActivePeriod(DateTime dateTime);
+}

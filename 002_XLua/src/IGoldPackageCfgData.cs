@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public interface IGoldPackageCfgData : ICfgData
+{
+    List<GoldItem> GetAllGoldPackage();
+}

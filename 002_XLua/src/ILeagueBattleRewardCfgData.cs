@@ -1,0 +1,4 @@
+public interface ILeagueBattleRewardCfgData : ICfgData
+{
+    int CalcPvpRewardGoldAmount(int leagueLevel);
+}

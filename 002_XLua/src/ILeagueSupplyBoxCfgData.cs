@@ -1,0 +1,8 @@
+public interface ILeagueSupplyBoxCfgData : ICfgData
+{
+    int GetRewardBlueprintAmount(int leagueLevel, int boxId);
+
+    IntValueRange GetRewardGoldAmountRange(int leagueLevel, int boxId);
+
+    IntValueRange GetRewardMetalAmountRange(int leagueLevel, int boxId);
+}

@@ -1,0 +1,6 @@
+public interface ILocalSettings
+{
+    bool MusicOn { get; set; }
+
+    bool SoundOn { get; set; }
+}

@@ -1,0 +1,6 @@
+using System;
+
+[Serializable]
+public class StringStringDictionary : SerializableDictionary<string, string>
+{
+}

@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class StringVector4Dictionary : SerializableDictionary<string, Vector4>
+{
+}

@@ -1,0 +1,4 @@
+public enum TeamStatusEnum
+{
+    TEAM_AVAILABLE
+}

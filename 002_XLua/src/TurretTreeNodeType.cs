@@ -1,0 +1,6 @@
+public enum TurretTreeNodeType
+{
+    Turret,
+    Barrel,
+    Armor
+}

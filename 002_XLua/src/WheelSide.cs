@@ -1,0 +1,5 @@
+public enum WheelSide
+{
+    Left,
+    Right
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// One language's text table, an asset of the "languages" bundle named after the language.
+/// </summary>
+public class Language : ScriptableObject
+{
+    public SerializableDictionary<string, string> Dict = new SerializableDictionary<string, string>();
+}

@@ -1,0 +1,121 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using Messegers;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class ManagersTests : IDisposable
+{
+    private readonly string _root = Path.Combine(Path.GetTempPath(), "managers-tests-" + Guid.NewGuid().ToString("N"));
+
+    public ManagersTests()
+    {
+        EngineHost.Reset();
+        EngineHost.SetPaths(Path.Combine(_root, "data"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        Directory.Delete(_root, true);
+    }
+
+    [Fact]
+    public void PauseIsBroadcastOnceToListenersUntilTheyLeave()
+    {
+        var received = new List<bool>();
+        Callback<bool> listener = paused => received.Add(paused);
+        Messenger<bool>.AddListener("ManualPauseGame", listener);
+        try
+        {
+            TimeEx.PauseTime();
+            TimeEx.PauseTime();
+            TimeEx.ResumeTime();
+        }
+        finally
+        {
+            Messenger<bool>.RemoveListener("ManualPauseGame", listener);
+        }
+        TimeEx.PauseTime();
+        TimeEx.ResumeTime();
+
+        Assert.Equal(new[] { true, false }, received);
+    }
+
+    [Fact]
+    public void BroadcastWithoutListenerThrowsOnlyWhenOneIsRequired()
+    {
+        Messenger.Broadcast("ManagersTests.Nobody");
+        Messenger.Broadcast("ManagersTests.Nobody", MessengerMode.IMMEDIATE);
+        Assert.Throws<InvalidOperationException>(() => Messenger.Broadcast("ManagersTests.Nobody", MessengerMode.RequireListener));
+
+        int calls = 0;
+        Callback<int> listener = value => calls += value;
+        Messenger<int>.AddListener("ManagersTests.Count", listener);
+        Messenger<int>.Broadcast("ManagersTests.Count", 2, MessengerMode.RequireListener);
+        Messenger<int>.RemoveListener("ManagersTests.Count", listener);
+        Assert.Throws<InvalidOperationException>(() => Messenger<int>.Broadcast("ManagersTests.Count", 2, MessengerMode.RequireListener));
+        Assert.Equal(2, calls);
+    }
+
+    [Fact]
+    public void SceneDataIsDroppedWithTheSingletonAndGameDataIsKept()
+    {
+        SGData.Put("scene", 1);
+        SGData.Put("game", 2, SGData.DataScope.Game);
+        Assert.True(MonoSingletonAC<SGData>.Exist());
+
+        UnityEngine.Object.DestroyImmediate(SGData.Inst.gameObject);
+
+        Assert.False(MonoSingletonAC<SGData>.Exist());
+        Assert.Equal(0, SGData.GetInt("scene"));
+        Assert.Equal(2, SGData.GetInt("game", 0, SGData.DataScope.Game));
+    }
+
+    [Fact]
+    public void FilterWordManagerMasksListedWordsIgnoringCaseAndLongestFirst()
+    {
+        string bundle = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), "filterwords");
+        Directory.CreateDirectory(bundle);
+        File.WriteAllText(Path.Combine(bundle, "FilterWords.json"), "{\"Words\":[\"bad\",\"badword\"]}");
+        ABManager.Initialize();
+        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+
+        FilterWordManager.Init();
+
+        string text = null;
+        bool contains = false;
+        Assert.True(SpinWait.SpinUntil(() =>
+        {
+            text = InputFilter.Filter("A BadWord, not bad", out contains);
+            return contains;
+        }, 5000));
+        Assert.Equal("A *******, not ***", text);
+        Assert.Equal("all good", InputFilter.Filter("all good", out contains));
+        Assert.False(contains);
+    }
+
+    [Fact]
+    public void QuikSortPutsAnElementAfterThoseItIsGreaterThan()
+    {
+        var hits = new RaycastHit[3];
+        hits[0].distance = 30f;
+        hits[1].distance = 10f;
+        hits[2].distance = 20f;
+
+        Sort.QuikSort(hits, (left, right) => left.distance > right.distance);
+
+        Assert.Equal(new[] { 10f, 20f, 30f }, Array.ConvertAll(hits, hit => hit.distance));
+    }
+
+    private static void Run(IEnumerator routine)
+    {
+        while (routine.MoveNext())
+        {
+        }
+    }
+}
