@@ -101,7 +101,7 @@ public class AITankGlobalState_ObstacleDetector : IAITankState, IAIBasicState
                 {
                     // Re-entering while still choosing a path, or within the first second of
                     // moving, would restart avoidance before it takes effect.
-                    if (sdbg.SubState == AITankState_AvoidBuildingObstacle.AvoidBuildingObstacleSubState.CheckAndSelectPath)
+                    if (sdbg.SubState == AITankState_AvoidBuildingObstacle.AvoidBuildingObstacleSubState.Prepare)
                     {
                         canEnter = false;
                     }

@@ -140,7 +140,7 @@ public class AITankState_Ambush : IAITankState
                 var enemy = relativeEnemyList[j];
                 var enemyPos = enemy.EntityTrans.position;
                 var enemyDir = tacticPoint - enemyPos;
-                var enemySightRange = enemy.Proxy.SightRange;
+                float enemySightRange = enemy.Proxy.SightRange;
                 // Sight range shrinks by this tank's hidden degree; for example sight 50 and
                 // degree 0.4 give an effective 30, so the point must be at least 30 from that
                 // enemy.
@@ -195,7 +195,7 @@ public class AITankState_Ambush : IAITankState
             var unit = allUnits[i];
             if (unit == entity.TankEntity) continue;
 
-            if (MonoSingleton<GameRoomMgr>.Exist() && MonoSingleton<GameRoomMgr>.Inst.GameMode == EnumGameMode.BOSS_BATTLE)
+            if (MonoSingleton<GameRoomMgr>.Exist() && MonoSingleton<GameRoomMgr>.Inst.GameMode == (GameMode)EnumGameMode.BOSS_BATTLE)
             {
                 if (entity.IsEnemyAttackMeInPeriod(unit.Proxy.ActorNr))
                 {

@@ -327,7 +327,7 @@ public class AITankState_SeekShelter : IAITankState, IAIBasicState
 
 
             //遍历的对象必须和自己是敌对关系
-            if (MonoSingleton<GameRoomMgr>.Exist() && MonoSingleton<GameRoomMgr>.Inst.GameMode == (byte)ENUM_GameMode.PK)
+            if (MonoSingleton<GameRoomMgr>.Exist() && (byte)MonoSingleton<GameRoomMgr>.Inst.GameMode == (byte)ENUM_GameMode.PK)
             {
                 if(entity.IsEnemyAttackMeInPeriod(member.Proxy.ActorNr))
                 {

@@ -83,9 +83,9 @@ public static class BattleEntrance
         float combatPower = TankAttrMgr.Inst.CalcTankCombatPower(tank);
         // The match config is fetched three times; each step feeds the next: factor from tank,
         // medal and power, then area from factor, then range parameters from area.
-        int matchFactor = CfgDataCollection.GetPvpMathcCfgData(bInitRoot: true).CalcPlayerMatchFactor(tank, playerMedal, combatPower, actMode);
-        int matchArea = CfgDataCollection.GetPvpMathcCfgData(bInitRoot: true).GetMatchArea(matchFactor);
-        PvpMatchParam para = CfgDataCollection.GetPvpMathcCfgData(bInitRoot: true).GetPvpMatchParam(matchArea);
+        int matchFactor = CfgDataCollection.GetPvpMathcCfgData(true).CalcPlayerMatchFactor(tank, playerMedal, combatPower, actMode);
+        int matchArea = CfgDataCollection.GetPvpMathcCfgData(true).GetMatchArea(matchFactor);
+        PvpMatchParam para = CfgDataCollection.GetPvpMathcCfgData(true).GetPvpMatchParam(matchArea);
         // The range is widened outward by rounding, e.g. factor 1000 with lower 0.85 and upper
         // 1.15 gives 850 and 1150.
         int MinMatchFac = Mathf.FloorToInt((float)matchFactor * para.lower);
@@ -150,7 +150,7 @@ public static class BattleEntrance
         }
         else
         {
-            result = CfgDataCollection.GetAICfgData(bInitRoot: true).GetAllMatchInfos(matchFactor, MinMatchFac, MaxMatchFac, aiCnt);
+            result = CfgDataCollection.GetAICfgData(true).GetAllMatchInfos(matchFactor, MinMatchFac, MaxMatchFac, aiCnt);
             // Each slot is swapped with a random index over the whole list, so the order is
             // shuffled, though not with uniform odds.
             for (int i = 0; i < result.Count; i++)
@@ -240,7 +240,7 @@ public static class BattleEntrance
         for (int i = 0; i < ids.Length; i++)
         {
             // Each id is looked up as is and the result added without a null check.
-            var info = CfgDataCollection.GetAICfgData(bInitRoot: true).GetAIEtcInfo(ids[i]);
+            var info = CfgDataCollection.GetAICfgData(true).GetAIEtcInfo(ids[i]);
             list.Add(info);
         }
         return list;
@@ -264,7 +264,7 @@ public static class BattleEntrance
     public static string CollectPlayerBackupInfo()
     {
         int tank = ProfileMgr.LocalUserProfile.ActiveTank;
-        TankType tankType = CfgDataCollection.GetTankEtcInfoCfgData(bInitRoot: true).GetTankType(tank);
+        TankType tankType = CfgDataCollection.GetTankEtcInfoCfgData(true).GetTankType(tank);
         string json = string.Empty;
         json = MiniJSON.Json.Serialize(new Dictionary<string, object>
         {

@@ -201,7 +201,7 @@ public class Main_EventsPage : AbstractPage
             // This reads a fresh config object instead of actCfg. The loop stops at the first
             // stage that has an unclaimed reward, so any pending stage reward switches the card to
             // the stage-reward display.
-            List<int> rewardStageList = CfgDataCollection.GetActModeCfgData(usePreFix: true).GetRewardStageList(actMode);
+            List<int> rewardStageList = CfgDataCollection.GetActModeCfgData(true).GetRewardStageList(actMode);
             foreach (int item5 in rewardStageList)
             {
                 bool flag2 = actModeRecord.HasStageReward(item5);
@@ -734,7 +734,7 @@ public class Main_EventsPage : AbstractPage
 	public override void OnCreate()
 	{
         firstShow = true;
-        actCfg = CfgDataCollection.GetActModeCfgData(usePreFix: true);
+        actCfg = CfgDataCollection.GetActModeCfgData(true);
         actProfile = ProfileMgr.ActModeProfile;
         // If the saved key exists, this is not treated as the first show. The page scrolls to the
         // bottom for the two challenge modes, and the baseline counts are left alone so pending

@@ -253,7 +253,7 @@ public class ObjectEntity_AITank : ObjectEntity
     /// </summary>
     private void ConfigAttributes(int aiID, int tankId, int coatId)
     {
-        AIEtcInfo aiEtcInfo = CfgDataCollection.GetAICfgData(isFight: true)
+        AIEtcInfo aiEtcInfo = CfgDataCollection.GetAICfgData(true)
                                                .GetAIEtcInfo(aiID);
         BehaviourLevel = aiEtcInfo.AiBehaviourLevel;
         TankLevel = aiEtcInfo.TankLevel;

@@ -8,7 +8,7 @@ public class PageScaleTweener : DoTweenPageTweener
     /// </summary>
     private void Awake()
     {
-        AnimationCfg animationCfgData = CfgDataCollection.GetAnimationCfgData(true);
+        IAnimationCfgData animationCfgData = CfgDataCollection.GetAnimationCfgData(true);
         this.Delay = animationCfgData.PageScaleTweenDelay;
         this.Duration = animationCfgData.PageScaleTweenDuration;
         this.Ease = animationCfgData.PageScaleTweenEase;

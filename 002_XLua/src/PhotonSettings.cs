@@ -219,6 +219,38 @@ public class TankGameData
         }
     }
 
+    /// <summary>
+    /// The name the player's Photon client joined with; empty for AI tanks.
+    /// </summary>
+    public string NickName
+    {
+        get
+        {
+            PhotonPlayer player = PhotonPlayer.Find(ActorNr);
+            return player != null ? player.NickName : string.Empty;
+        }
+    }
+
+    /// <summary>
+    /// The avatar id the player's client published as "AID".
+    /// </summary>
+    public string Avatar
+    {
+        get
+        {
+            PhotonPlayer player = PhotonPlayer.Find(ActorNr);
+            return player != null ? player.CustomProperties["AID"] as string : string.Empty;
+        }
+    }
+
+    /// <summary>
+    /// The local player's tank level comes from the profile, everyone else's from the room data.
+    /// </summary>
+    public int GetTankLevel()
+    {
+        return IsMyself ? ProfileMgr.TankLevelProfile.GetTankLevel(TankId) : Level;
+    }
+
     public override string ToString()
     {
         return DataUtil.ToString(this);

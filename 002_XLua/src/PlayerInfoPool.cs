@@ -127,6 +127,25 @@ public class PlayerProfile : IPrimeProfile
     public float ExpProgress { get; private set; }
 
     #endregion IPrimeProfile
+
+    /// <summary>
+    /// Sets each property a key of the server's player data names; nested objects reach the
+    /// sub-profile setters as JSON text.
+    /// </summary>
+    public void Load(Dictionary<string, object> content)
+    {
+        foreach (var item in content)
+        {
+            var property = GetType().GetProperty(item.Key);
+            if (property != null && property.CanWrite && item.Value != null)
+            {
+                property.SetValue(this, property.PropertyType == typeof(string)
+                    ? item.Value as string ?? MiniJSON.Json.Serialize(item.Value)
+                    : System.Convert.ChangeType(item.Value, property.PropertyType), null);
+            }
+        }
+        UpdateTime = MonoSingleton<TimeManager>.Inst.ServerTimestamp_MS;
+    }
 }
 
 /// <summary>
@@ -257,14 +276,14 @@ public class PlayerInfoPool : Singleton<PlayerInfoPool>
         playerProile.TeamName = ProfileMgr.TeamProfile.TeamName;
         playerProile.TeamAvatar = ProfileMgr.TeamProfile.TeamAvatar;
         // The sub-profiles are shared with ProfileMgr, so this entry follows their changes.
-        playerProile.VipProfile = ProfileMgr.VipProfile;
-        playerProile.SeasonProfile = ProfileMgr.SeasonProfile;
-        playerProile.TankMedalProfile = ProfileMgr.TankMedalProfile;
-        playerProile.BattleRecordProfile = ProfileMgr.BattleRecordProfile;
-        playerProile.TankProfile = ProfileMgr.TankProfile;
-        playerProile.TankLevelProfile = ProfileMgr.TankLevelProfile;
-        playerProile.ReputationProfile = ProfileMgr.ReputationProfile;
-        playerProile.DonationProfile = ProfileMgr.DonationProfile;
+        playerProile.VipProfile = (VipProfile)ProfileMgr.VipProfile;
+        playerProile.SeasonProfile = (SeasonProfile)ProfileMgr.SeasonProfile;
+        playerProile.TankMedalProfile = (TankMedalProfile)ProfileMgr.TankMedalProfile;
+        playerProile.BattleRecordProfile = (BattleRecordProfile)ProfileMgr.BattleRecordProfile;
+        playerProile.TankProfile = (TankProfile)ProfileMgr.TankProfile;
+        playerProile.TankLevelProfile = (TankLevelProfile)ProfileMgr.TankLevelProfile;
+        playerProile.ReputationProfile = (ReputationProfile)ProfileMgr.ReputationProfile;
+        playerProile.DonationProfile = (DonationProfile)ProfileMgr.DonationProfile;
         _pools.Add(userProfile.id, playerProile);
     }
 

@@ -4,6 +4,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using UIBinding;
+using Data;
 
 
 /// <summary>

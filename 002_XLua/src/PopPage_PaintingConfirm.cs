@@ -115,7 +115,7 @@ public class PopPage_PaintingConfirm : AbstractPage
 	public override void OnCreate()
 	{
 		coatProfile = ProfileMgr.CoatProfile;
-		coatCfg = CfgDataCollection.GetCoatCfgData(bLoadIfEmpty: true);
+		coatCfg = CfgDataCollection.GetCoatCfgData(true);
 		Title = LanguageManager.GetValue("ConsumeConfirm");
 	}
 

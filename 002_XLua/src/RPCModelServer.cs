@@ -1,5 +1,4 @@
 using System;
-using Client;
 using System.Reflection;
 using UnityEngine;
 using System.Collections.Generic;
@@ -504,7 +503,7 @@ public partial class RPCModelServer : MonoSingleton<RPCModelServer>
                 Debug.LogErrorFormat("{0}-{1}", code, message);
                 // Unknown codes are looked up as localisation keys and shown in a dialog.
                 var msg = LanguageManager.GetValue(code);
-                DialogPage.Show("Tip", msg, "Ok");
+                DialogPage.Show("Tip", msg, "Ok", null);
             }
                
         }

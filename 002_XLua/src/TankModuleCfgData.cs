@@ -87,7 +87,7 @@ public class TankModuleCfgData : ITankModuleCfgData, ICfgData
 
     private TankModuleAttr GetTankModuleAttr(int key, out bool exist)
     {
-        TankModuleAttr model = null;
+        TankModuleAttr model = default(TankModuleAttr);
         exist = this.tankModuleData.AttrDic.TryGetValue(key, out model);
         return model;
     }

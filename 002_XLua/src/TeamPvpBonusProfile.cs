@@ -12,6 +12,14 @@ public class TeamPvpBonusProfile : ITeamPvpBonusProfile
     public const int TEAM_PVP_BONUS_TAG_INIT = 0;
     public const int TEAM_PVP_BONUS_TAG_OPENING = 1;
     public const int TEAM_PVP_BONUS_TAG_CLOSING = 2;
+
+    public enum TeamPvpBonusState
+    {
+        Init = TEAM_PVP_BONUS_TAG_INIT,
+        Opening = TEAM_PVP_BONUS_TAG_OPENING,
+        End = TEAM_PVP_BONUS_TAG_CLOSING
+    }
+
     private int currentBonusId;
     private double joinTeamTime;
     private string monthDayFlag;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public class TipsMar : MonoSingletonAC<TipsMar>
+public class TipsMar : MonoSingletonAC<TipsMar>, ITipsMar
 {
 
 

@@ -53,6 +53,17 @@ public static class TransformHelper
         }
 	}
 
+    /// <summary>
+    /// Puts trans under father at father's origin, unrotated and unscaled.
+    /// </summary>
+    public static void SetFather(this Transform trans, Transform father)
+    {
+        trans.SetParent(father, false);
+        trans.localPosition = Vector3.zero;
+        trans.localRotation = Quaternion.identity;
+        trans.localScale = Vector3.one;
+    }
+
     //---------------------------------------------------------------------
     public static string GetHierarchy(this Transform trans)
     {

@@ -21,6 +21,25 @@ namespace CYBEVIO
 		}
 
 		/// <summary>
+		/// Turns a loosely typed server value into type t: lists, arrays and dictionaries through
+		/// the readers below, anything else through Convert. A null value gives null.
+		/// </summary>
+		public static object ReadType(object obj, Type t)
+		{
+			if (obj == null || t.IsInstanceOfType(obj)) return obj;
+			if (t.IsArray)
+			{
+				List<object> list = obj as List<object>;
+				return ReadArrayType(list != null ? list.ToArray() : obj as object[], t);
+			}
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				return ReadListType(obj as List<object>, t);
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+				return ReadDictType(obj as Dictionary<string, object>, t);
+			return Convert.ChangeType(obj, t);
+		}
+
+		/// <summary>
 		/// Turns a loosely typed server list into a typed list. Only List&lt;string&gt;,
 		/// List&lt;int&gt;, List&lt;float&gt; and List&lt;bool&gt; are handled; any other type
 		/// gives null, as does a null input. An empty input gives an empty list.

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using XLua;
 using System.Collections;
+using Data;
 using LuaAPI = XLua.LuaDLL.Lua;
 
 

@@ -258,7 +258,7 @@ namespace XLua
             }
         }
 
-        public Vector3 __Gen_Delegate_Imp43(BubbleCorner p0)
+        public Vector3 __Gen_Delegate_Imp43(UIDataUtils.BubbleCorner p0)
         {
             lock (luaEnv.luaEnvLock)
             {

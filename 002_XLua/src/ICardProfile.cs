@@ -1,0 +1,8 @@
+public interface ICardProfile
+{
+    void LoadProfile(string txt);
+
+    CardStatus Statu { get; }
+
+    int RemainingTimes { get; }
+}

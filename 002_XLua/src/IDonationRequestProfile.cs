@@ -1,0 +1,8 @@
+public interface IDonationRequestProfile
+{
+    void LoadProfile(string content);
+
+    long RequestCoolingTime { get; }
+
+    bool CanRequest(out int reason);
+}

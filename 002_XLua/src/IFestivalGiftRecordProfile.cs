@@ -1,0 +1,6 @@
+public interface IFestivalGiftRecordProfile
+{
+    void LoadProfile(string conte);
+
+    bool this[int index] { get; }
+}

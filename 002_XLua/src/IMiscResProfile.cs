@@ -1,0 +1,8 @@
+public interface IMiscResProfile
+{
+    void LoadProfile(string content);
+
+    int GetResAmount(string resName);
+
+    bool IsResEnough(ActivityRes res);
+}

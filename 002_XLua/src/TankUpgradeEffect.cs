@@ -1,0 +1,9 @@
+/// <summary>
+/// What a tank level raises.
+/// </summary>
+public enum TankUpgradeEffect
+{
+    Armor = 1,
+    Damage,
+    ROF
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Collections;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class ConfigTests : IDisposable
+{
+    private readonly string _root = Path.Combine(Path.GetTempPath(), "config-tests-" + Guid.NewGuid().ToString("N"));
+
+    public ConfigTests()
+    {
+        EngineHost.Reset();
+        EngineHost.SetPaths(Path.Combine(_root, "data"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
+        Run(ABManager.Unload());
+    }
+
+    public void Dispose()
+    {
+        Run(ABManager.Unload());
+        EngineHost.Reset();
+        Directory.Delete(_root, true);
+    }
+
+    [Fact]
+    public void TankAttrFallsBackToTheFirstTankAndShowsAtLeastOne()
+    {
+        WriteBundleFile("scriptableconfig", "TankAttrData.json",
+            "{\"TanksAttrDic\":{\"_keys\":[7,9],\"_values\":[{\"Attr\":{\"_keys\":[\"HP\"],\"_values\":[700]}},{\"Attr\":{\"_keys\":[\"HP\"],\"_values\":[900]}}]}," +
+            "\"DisplayMaxValueDic\":{\"_keys\":[\"HP\",\"Damage\"],\"_values\":[3000,0]}}");
+        var cfg = new TankAttrCfgData();
+        cfg.LoadConfig();
+
+        Assert.Equal(900f, cfg.GetTankAttrDic(9)[TankAttrType.HP]);
+        Assert.Equal(700f, cfg.GetTankAttrDic(42)[TankAttrType.HP]);
+        Assert.Equal(3000f, cfg.GetAttrDisplayMaxValue(TankAttrType.HP));
+        Assert.Equal(1f, cfg.GetAttrDisplayMaxValue(TankAttrType.Damage));
+        Assert.Equal(1f, cfg.GetAttrDisplayMaxValue(TankAttrType.MaxSpeed));
+    }
+
+    [Fact]
+    public void SharePeriodIsActiveOnlyStrictlyInsideItsWindow()
+    {
+        WriteBundleFile("configfile", "festivalShareRwd.json",
+            "[{\"id\":3,\"tag\":\"Spring\",\"s\":\"2024-02-01 00:00:00\",\"e\":\"2024-02-08 00:00:00\",\"amt\":2,\"rwd\":\"BX1\"}]");
+        var cfg = new FestivalShareCfgData();
+        cfg.LoadConfig();
+
+        Assert.Equal(3, cfg.GetActivePeriod(new DateTime(2024, 2, 5)).id);
+        Assert.Null(cfg.GetActivePeriod(new DateTime(2024, 2, 1)));
+        Assert.Null(cfg.GetActivePeriod(new DateTime(2024, 2, 9)));
+    }
+
+    [Fact]
+    public void PriceParsesTypeAndValueAndABadOneCostsNone()
+    {
+        Cost cost = DataUtil.ParseCost("zs|150");
+
+        Assert.Equal(CostType.ZS, cost.CostType);
+        Assert.Equal(150, cost.Value);
+        Assert.True(Cost.IsEqual(Cost.None, DataUtil.ParseCost("150")));
+    }
+
+    private static void WriteBundleFile(string bundle, string name, string json)
+    {
+        string folder = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), "encrypted", bundle);
+        Directory.CreateDirectory(folder);
+        File.WriteAllText(Path.Combine(folder, name), json);
+        ABManager.Initialize();
+        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+    }
+
+    private static void Run(IEnumerator routine)
+    {
+        while (routine.MoveNext())
+        {
+        }
+    }
+}
