@@ -888,7 +888,7 @@ public class BattleControllerPage : AbstractPage
 
     IEnumerator PlayTankPropAnim(int propId)
     {
-        var spriteNameList = UIDataUtils.GetPropAnimSpriteList(propId);
+        var spriteNameList = UIDataUtils.GetPropAnimIcons(propId);
         // Each sprite is shown for a single frame; PropAnimInterval is not read here.
         for (int i = 0; i < spriteNameList.Count; i++)
         {

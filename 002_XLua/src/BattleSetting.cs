@@ -44,7 +44,7 @@ public static class BattleSetting
     /// <param name="actMode"></param>
     /// <param name="isOnlineMode"></param>
     /// <param name="isFriendlyBattle"></param>
-    public static void PrepareBattle(GameMode gameMode, ActMode actMode, bool isOnlineMode, bool isFriendlyBattle)
+    public static void PrepareBattle(GameMode gameMode, ActMode actMode, bool isOnlineMode = true, bool isFriendlyBattle = false)
     {
         GameMode = gameMode;
         ActMode = actMode;

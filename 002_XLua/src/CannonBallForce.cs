@@ -155,7 +155,7 @@ public class CannonBallForce : MonoBehaviour
     /// Must run after each CreateCannon, because a pooled ball keeps its old velocity, timer and
     /// ignore list.
     /// </summary>
-    public void Init(Camp firerCamp, List<Collider> ignoreColliders, Vector3 initPosition, bool isHited, Transform hitOther, Vector3 hitPoint, bool isMirror)
+    public void Init(Camp firerCamp, List<Collider> ignoreColliders, Vector3 initPosition, bool isHited, Transform hitOther, Vector3 hitPoint = default(Vector3), bool isMirror = false)
     {
         this.ignoreColliders = ignoreColliders;
 

@@ -59,7 +59,7 @@ public abstract class ChatMsgItem : MonoBehaviourContext {
     /// Silently does nothing, and never invokes cb, when the config or RectTransform is missing or
     /// chat animation is disabled.
     /// </summary>
-    public void Play( bool forward, System.Action cb = null )
+    public void Play( bool forward = true, System.Action cb = null )
     {
         if (_animationCfgData == null)
         {

@@ -15,6 +15,9 @@ public class Level4 : MonoBehaviour
 {
     public Transform CanvasTrans;
 
+    /// <summary>The battle's HUD page, shown by this name.</summary>
+    public class BattlePage : BattleControllerPage { }
+
     /// <summary>
     /// Keeps the device awake for the whole battle, then points page creation at this scene's
     /// canvas before the battle page is shown.

@@ -297,7 +297,7 @@ public sealed class PhotonConnect : MonoBehaviour
         {
             var lobby = new TypedLobby("myLobby", LobbyType.SqlLobby);
 
-            string roomName = BattleSetting.GetRoomName();
+            string roomName = BattleSetting.GetRoomName(false);
 
             // PlayerTtl int.MaxValue keeps a dropped player's slot for good, so they can rejoin
             // the same room.

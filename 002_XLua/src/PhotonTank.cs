@@ -129,6 +129,11 @@ public abstract class PhotonTank : MonoBehaviour
     public int AiID { get { return GameData.AiID; } }
 
     /// <summary>
+    /// 是否是AI
+    /// </summary>
+    public bool IsAI { get { return GameData.IsAI == 1; } }
+
+    /// <summary>
     /// 坦克类型
 
     /// </summary>

@@ -137,7 +137,7 @@ public class PlayerProfile : IPrimeProfile
         foreach (var item in content)
         {
             var property = GetType().GetProperty(item.Key);
-            if (property != null && property.CanWrite && item.Value != null)
+            if (property != null && property.GetSetMethod() != null && item.Value != null)
             {
                 property.SetValue(this, property.PropertyType == typeof(string)
                     ? item.Value as string ?? MiniJSON.Json.Serialize(item.Value)

@@ -49,7 +49,7 @@ public sealed class TankActionBridge_LocalTank : TankActionBridge
     private void ExitSniperMode()
     {
         // The sniper audio flag is set before switching, so leaving the mode is silent.
-        MonoSingletonAC<PelraRix.KVRepositoryLite>.Inst.Set("BlockSniperAudio", 1);
+        MonoSingletonAC<PelraRix.KVRepositoryLite>.Inst.Set("BlockSniperAudio", true, 1);
         if (_tankConsole.ViewSystem.InSniperMode)
             _tankConsole.ViewSystem.SwitchMode(); //退出狙击模式
     }

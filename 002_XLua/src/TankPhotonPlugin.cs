@@ -57,6 +57,7 @@ public partial class TankPhotonPlugin : PunBehaviour
     /// </summary>
     private void Awake()
     {
+        DontDestroyOnLoad(gameObject);
         PhotonNetwork.autoJoinLobby = false;
         TankTypes.Register();
 

@@ -49,26 +49,28 @@ public class BindingTests : IDisposable
     [Fact]
     public void CollectionChangesReachTheCollectionBinding()
     {
-        var page = NewPage<PopPage_GiftCodeReward>();
+        var view = new GameObject("Store_IAPChest").AddComponent<RootModelView>();
+        var model = new Store_IAPChestModel(null);
+        view.SetContext(model);
         var list = new GameObject("List");
-        list.transform.SetParent(page.transform);
+        list.transform.SetParent(view.transform);
         var binding = list.AddComponent<UGUIItemCollectionBinding>();
-        binding.Path = "GiftList";
-        binding.ItemPrefab = "GiftItem";
-        var prefab = new GameObject("GiftItem");
-        NewLabel(prefab.transform, "RwdCount");
-        UGUIItemCollectionBinding.PrefabLoader = name => name == "GiftItem" ? prefab : null;
+        binding.Path = "IAPChest";
+        binding.ItemPrefab = "ChestItem";
+        var prefab = new GameObject("ChestItem");
+        NewLabel(prefab.transform, "Name");
+        UGUIItemCollectionBinding.PrefabLoader = name => name == "ChestItem" ? prefab : null;
         EngineHost.Step();
 
-        page.GiftList.Add(new GiftCodeModel { RwdCount = "x5" });
-        page.GiftList.Add(new GiftCodeModel { RwdCount = "x9" });
+        model.IAPChest.Add(new IAPChest { Name = "Gold" });
+        model.IAPChest.Add(new IAPChest { Name = "Silver" });
         EngineHost.Step();
         Assert.Equal(2, list.transform.childCount);
-        Assert.Equal("x9", list.transform.GetChild(1).GetComponentInChildren<Text>().text);
+        Assert.Equal("Silver", list.transform.GetChild(1).GetComponentInChildren<Text>().text);
 
-        page.GiftList.Remove(0);
+        model.IAPChest.Remove(0);
         Assert.Equal(1, list.transform.childCount);
-        Assert.Equal("x9", list.transform.GetChild(0).GetComponentInChildren<Text>().text);
+        Assert.Equal("Silver", list.transform.GetChild(0).GetComponentInChildren<Text>().text);
     }
 
     [Fact]

@@ -12,7 +12,7 @@ public class PhotonPlayer
 
     public int ID { get; internal set; }
 
-    internal string NickName { get; set; }
+    public string NickName { get; internal set; }
 
     internal string UserId { get; set; }
 

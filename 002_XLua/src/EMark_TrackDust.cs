@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks where a track throws slip dust: the track side it belongs to and the direction (1 or
+/// -1) of wheel movement it faces; it emits while the wheels turn the other way.
+/// </summary>
+public class EMark_TrackDust : MonoBehaviour
+{
+    public WheelSide side;
+    public int direction = 1;
+}

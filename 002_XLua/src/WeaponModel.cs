@@ -1,0 +1,8 @@
+using UIBinding;
+
+/// <summary>
+/// One weapon in a weapon list.
+/// </summary>
+public class WeaponModel : ItemContext
+{
+}

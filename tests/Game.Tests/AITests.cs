@@ -1,0 +1,167 @@
+using System;
+using System.Collections;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class AITests : IDisposable
+{
+    private readonly string _root = Path.Combine(Path.GetTempPath(), "ai-tests-" + Guid.NewGuid().ToString("N"));
+
+    public AITests()
+    {
+        EngineHost.Reset();
+        EngineHost.SetPaths(Path.Combine(RepoRoot(), "Assets"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
+        Run(ABManager.Unload());
+        string bundles = Path.Combine(Application.persistentDataPath, "Android");
+        CopyFolder(Path.Combine(RepoRoot(), "Assets", "StreamingAssets", "Android"), bundles);
+        Directory.CreateDirectory(Path.Combine(bundles, "tank", "prefabs"));
+        File.WriteAllText(Path.Combine(bundles, "tank", "prefabs", "Tank_LT01_AI.txt"), "");
+        ABManager.Initialize();
+        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        BuildAITankPrefab(Loader.TankPrefabLoader("Tank_LT01_AI"));
+        new GameObject("TankConsole", typeof(TankControlSystem), typeof(TankConsole));
+    }
+
+    public void Dispose()
+    {
+        Run(ABManager.Unload());
+        EngineHost.Reset();
+        Directory.Delete(_root, true);
+    }
+
+    [Fact]
+    public void AnAITankStartsInInitAndThenEntersThePickedState()
+    {
+        AITankEntity ai = AddAITank(1001, 1, new Vector3(0, 0, 0));
+        Assert.Equal(AITankStateType.Init, ai.MajorStateMachine.CurrentStateType);
+
+        // Init waits 3 to 5 seconds; with no enemy the picker has only the target-less states,
+        // and NoTargetStand weighs nothing.
+        StepSeconds(5.5f);
+
+        Assert.Equal(AITankStateType.NoTargetMove, ai.MajorStateMachine.CurrentStateType);
+        Assert.Equal(AITankStateType.Init, ai.MajorStateMachine.PreviousStateType);
+    }
+
+    [Fact]
+    public void IgnoredStatesAreNeverPickedAndAZeroWeightOneIsTheLastResort()
+    {
+        AITankEntity ai = AddAITank(1001, 1, Vector3.zero);
+
+        ai.IgnoreStateList.Add(AITankStateType.NoTargetMove);
+        Assert.Equal(AITankStateType.NoTargetStand, ai.MajorStateMachine.StatePicker.PickAIStateType());
+
+        ai.IgnoreStateList.Add(AITankStateType.NoTargetStand);
+        Assert.Equal(AITankStateType.Null, ai.MajorStateMachine.StatePicker.PickAIStateType());
+    }
+
+    [Fact]
+    public void ReselectingTooOftenIdlesAndACrowdIsAvoidedFirst()
+    {
+        AITankEntity ai = AddAITank(1001, 1, Vector3.zero);
+        AITankStateMachine machine = ai.MajorStateMachine;
+
+        machine.ReselectState();
+        machine.ReselectState();
+        Assert.Equal(AITankStateType.NoTargetMove, machine.CurrentStateType);
+        machine.ReselectState();
+        Assert.Equal(AITankStateType.Idle, machine.CurrentStateType);
+
+        ai.InCrowd = true;
+        machine.ReselectState();
+        Assert.Equal(AITankStateType.AvoidCrowd, machine.CurrentStateType);
+    }
+
+    private static AITankEntity AddAITank(int actorNr, byte camp, Vector3 position)
+    {
+        var gameData = new TankGameData();
+        gameData.IsAI = 1;
+        gameData.Camp = camp;
+        gameData.AiID = 90301;
+        gameData.ActorNr = actorNr;
+        gameData.TankId = 1;
+        gameData.Level = 1;
+        var coreData = new TankCoreData();
+        coreData.ActorNr = actorNr;
+        coreData.TotalHP = coreData.HP = 300;
+        coreData.MaxSpeed = 8;
+        coreData.ReloadInterval = 5;
+        var born = new BirthPoint();
+        born.position = position;
+
+        MonoSingleton<GameRoomMgr>.Inst.UpdateGameState(gameData);
+        MonoSingleton<BattlefieldMgr>.Inst.OnJoinedBattlefield(coreData, born);
+        EngineHost.Step();
+
+        ObjectEntity entity = MonoSingleton<BattlefieldUnitsMgr>.Inst.GetAliveEntity(actorNr);
+        return entity.Boot.GetComponent<AITankControl>().AiEntity;
+    }
+
+    /// <summary>
+    /// What the AI tank prefab holds: a rigid body, the hierarchy keeper with turret, barrel,
+    /// muzzle and centre of mass, the booter and the AI control.
+    /// </summary>
+    private static void BuildAITankPrefab(GameObject prefab)
+    {
+        Transform model = new GameObject("Model").transform;
+        model.SetParent(prefab.transform, false);
+        Transform turret = new GameObject("Turret").transform;
+        turret.SetParent(model, false);
+        Transform barrel = new GameObject("Barrel").transform;
+        barrel.SetParent(turret, false);
+        Transform barrelOut = new GameObject("BarrelOut").transform;
+        barrelOut.SetParent(barrel, false);
+        barrelOut.localPosition = new Vector3(0, 0, 3);
+        Transform com = new GameObject("COM").transform;
+        com.SetParent(prefab.transform, false);
+
+        prefab.AddComponent<Rigidbody>();
+        var keeper = prefab.AddComponent<AITankHierarchyKeeper>();
+        keeper.Root = prefab.transform;
+        keeper.ModelRoot = model;
+        keeper.Turrets = new[] { new TurretComponent { Turret = turret, Barrels = new[] { new BarrelComponent { Barrel = barrel, BarrelOut = barrelOut } } } };
+        keeper.COM = com;
+        keeper.WheelCollidersL = new WheelCollider[0];
+        keeper.WheelCollidersR = new WheelCollider[0];
+        prefab.AddComponent<EntityBooter>();
+        prefab.AddComponent<AITankControl>();
+    }
+
+    private static void StepSeconds(float seconds)
+    {
+        float end = Time.time + seconds;
+        while (Time.time < end)
+        {
+            EngineHost.Step();
+        }
+    }
+
+    private static void CopyFolder(string from, string to)
+    {
+        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(to, Path.GetRelativePath(from, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target);
+        }
+    }
+
+    private static void Run(IEnumerator routine)
+    {
+        while (routine.MoveNext())
+        {
+        }
+    }
+
+    private static string RepoRoot()
+    {
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
+        {
+            dir = dir.Parent;
+        }
+        return dir.FullName;
+    }
+}
