@@ -340,7 +340,7 @@ public abstract class AbstractPage<T> : AbstractPage where T : AbstractMode
                 {
                     // Any failure to construct the model is logged and swallowed, leaving
                     // StandardModel null and the view without that context.
-                    StandardModel = System.Activator.CreateInstance(typeof(T), this) as T;
+                    StandardModel = System.Activator.CreateInstance(typeof(T), new object[] { this }) as T;
 
                     if (null != StandardModel)
                     {

@@ -46,7 +46,7 @@ public class Main_SocialPage : AbstractPage
     /// Tabs are locked while in a friendly battle; Update recomputes that flag every frame from the
     /// room state.
     /// </summary>
-    public void ClickTab(object[] param)
+    public void ClickTab(params object[] param)
     {
         if (InFriendlyBattle)
         {

@@ -7,7 +7,7 @@ using UnityEngine;
 /// A general purpose collection.
 /// </summary>
 
-public class PageParam
+public class PageParam : IEnumerable
 {
     /// <summary>
     /// The internal dictionary
@@ -81,6 +81,11 @@ public class PageParam
     public void Add(string key, object value)
     {
         this[key] = value;
+    }
+
+    public IEnumerator GetEnumerator()
+    {
+        return _hash.GetEnumerator();
     }
 
 

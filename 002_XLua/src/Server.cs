@@ -11,7 +11,9 @@ using UnityEngine;
 /// </summary>
 public class Server : MonoSingleton<Server>
 {
-    public void HandRequest(string method, params object[] args)
+    private int _lastCallId;
+
+    public int HandRequest(string method, params object[] args)
     {
         MonoSingleton<Request>.Inst.Add(new Dictionary<string, object>
         {
@@ -19,6 +21,7 @@ public class Server : MonoSingleton<Server>
             {"args", args ?? new object[0]},
             {"uid", Identifys.UserId}
         });
+        return ++_lastCallId;
     }
 
     public void HandResponse(string text)

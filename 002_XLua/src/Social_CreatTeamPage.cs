@@ -133,6 +133,6 @@ public class Social_CreatTeamPage : AbstractPage<EditTeamModel>
     {
         text = InputFilter.RemoveNewline(text);
         // Updates the banned-word flag only; the filtered text is not written back to the field.
-        InputFilter.Filter(text, ref NameContainFilterWord, CfgDataCollection.GetMiscCfgData(true).MaxTeamNameLength);
+        InputFilter.Filter(text, out NameContainFilterWord, CfgDataCollection.GetMiscCfgData(true).MaxTeamNameLength);
     }
 }

@@ -184,6 +184,13 @@ public class IapItem : UIBinding.ItemContext
 /// </summary>
 public class DailySelectionItem : UIBinding.ItemContext
 {
+	public enum ItemState
+	{
+		NotPurchase = 1,
+		Locked = 2,
+		Unlock = 3
+	}
+
 	private readonly UIBinding.IntProperty _privateIdProperty;
 	private readonly UIBinding.Property<string> _privateTitleProperty;
 	private readonly UIBinding.FloatProperty _privatePriceProperty;

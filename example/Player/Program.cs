@@ -12,7 +12,7 @@ namespace Player
     /// repository's Assets and a scratch folder, starts the backend stand-in on 127.0.0.1, builds
     /// each scene the game loads by name (a GameObject carrying the LevelN script, its serialized
     /// references filled with plain objects), loads Level0 and runs frames.
-    /// Usage: dotnet run --project example/Player [frames]   (default 900 frames of 1/30 s)
+    /// Usage: dotnet run --project example/Player [frames]   (default 300 frames of 1/30 s)
     /// </summary>
     public static class Program
     {
@@ -20,7 +20,7 @@ namespace Player
 
         public static int Main(string[] args)
         {
-            int frames = args.Length > 0 ? int.Parse(args[0]) : 900;
+            int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
             string repo = FindRepository();
             string scratch = Path.Combine(Path.GetTempPath(), "tank-player");
             if (Directory.Exists(scratch))
@@ -40,6 +40,8 @@ namespace Player
                 EngineHost.SetPaths(Path.Combine(repo, "Assets"), streaming, persistent);
                 EngineHost.PaceToWallClock = true;
                 EngineHost.SceneBuilder = BuildScene;
+                UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+                    Console.WriteLine("Player: frame " + Time.frameCount + ", scene " + scene.name + " loaded (" + mode + ")");
                 UnityEngine.SceneManagement.SceneManager.LoadScene("Level0");
                 int ran = EngineHost.Run(frames);
                 Console.WriteLine("Player: ran " + ran + " frames; active scene "
@@ -77,7 +79,10 @@ namespace Player
             }
         }
 
-        /// <summary>Scene LevelN: a GameObject carrying the LevelN script; other scenes (terrains) load empty.</summary>
+        /// <summary>
+        /// Scene LevelN: a canvas (Canvas/UIParent, where the game finds its pages) and a GameObject
+        /// carrying the LevelN script, woken last; other scenes (terrains) load empty.
+        /// </summary>
         static bool BuildScene(string name)
         {
             Type script = Game.GetType(name);
@@ -88,35 +93,47 @@ namespace Player
             var canvas = new GameObject("Canvas", typeof(RectTransform));
             canvas.AddComponent<Canvas>();
             var level = new GameObject(name);
-            Fill(level.AddComponent(script), canvas.transform);
+            Fill(level.AddComponent(script), UINode("UIParent", canvas.transform));
+            level.transform.SetAsLastSibling();
             return true;
         }
 
         /// <summary>
         /// Fills the serialized references that a scene or prefab script declares and leaves empty:
-        /// a Transform with a UI node under the canvas (the canvas itself for CanvasTrans), a field
-        /// named *Prefab with a prefab carrying its type, any other component with a scene object.
+        /// CanvasTrans and UIParent with the UI parent, another Transform with a UI node beside it,
+        /// a field named *Prefab with a prefab carrying its type, any other component with a scene
+        /// object whose own references are filled once more the same way (a Text gets a font, as in
+        /// the editor).
         /// </summary>
-        static void Fill(Component owner, Transform canvas)
+        static void Fill(Component owner, Transform uiParent, int depth = 0)
         {
             foreach (FieldInfo field in SerializedFields(owner.GetType()))
             {
-                if (!typeof(Component).IsAssignableFrom(field.FieldType) || field.GetValue(owner) as Component != null)
+                if (!typeof(Component).IsAssignableFrom(field.FieldType) || field.FieldType.IsAbstract
+                    || field.GetValue(owner) as Component != null)
                 {
                     continue;
                 }
                 Component value;
                 if (field.FieldType == typeof(Transform))
                 {
-                    value = field.Name == "CanvasTrans" ? canvas : UINode(field.Name, canvas);
+                    value = field.Name == "CanvasTrans" || field.Name == "UIParent" ? uiParent : UINode(field.Name, uiParent.parent);
                 }
                 else if (field.Name.EndsWith("Prefab"))
                 {
-                    value = Prefab(field.FieldType, canvas);
+                    value = Prefab(field.FieldType, uiParent);
                 }
                 else
                 {
                     value = new GameObject(field.FieldType.Name).AddComponent(field.FieldType);
+                    if (value is UnityEngine.UI.Text text)
+                    {
+                        text.font = new Font("Arial");
+                    }
+                    if (depth == 0)
+                    {
+                        Fill(value, uiParent, 1);
+                    }
                 }
                 field.SetValue(owner, value);
             }
@@ -130,7 +147,7 @@ namespace Player
         }
 
         /// <summary>A prefab asset carrying <paramref name="type"/> (the Photon prefab also carries PhotonConnect).</summary>
-        static Component Prefab(Type type, Transform canvas)
+        static Component Prefab(Type type, Transform uiParent)
         {
             GameObject prefab = Resources.Load<GameObject>(type.Name);
             Component component = prefab.GetComponent(type) ?? prefab.AddComponent(type);
@@ -139,7 +156,7 @@ namespace Player
             {
                 prefab.AddComponent(photonConnect);
             }
-            Fill(component, canvas);
+            Fill(component, uiParent);
             return component;
         }
 
@@ -149,7 +166,7 @@ namespace Player
             {
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsPublic || field.GetCustomAttributes(typeof(SerializeField), true).Any())
+                    if (!field.IsDefined(typeof(NonSerializedAttribute), false) && (field.IsPublic || field.GetCustomAttributes(typeof(SerializeField), true).Any()))
                     {
                         yield return field;
                     }

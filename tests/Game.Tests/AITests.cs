@@ -21,7 +21,9 @@ public class AITests : IDisposable
         ABManager.Initialize();
         Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
         BuildAITankPrefab(Loader.TankPrefabLoader("Tank_LT01_AI"));
-        new GameObject("TankConsole", typeof(TankControlSystem), typeof(TankConsole));
+        // The AI's mover reads the gas curve of the player's control system; the console itself
+        // stays off, as no player tank is booted.
+        new GameObject("TankConsole", typeof(TankControlSystem), typeof(TankConsole)).GetComponent<TankConsole>().enabled = false;
     }
 
     public void Dispose()
@@ -117,8 +119,8 @@ public class AITests : IDisposable
         Transform com = new GameObject("COM").transform;
         com.SetParent(prefab.transform, false);
 
-        prefab.AddComponent<Rigidbody>();
         var keeper = prefab.AddComponent<AITankHierarchyKeeper>();
+        keeper.Rigidbody = prefab.AddComponent<Rigidbody>();
         keeper.Root = prefab.transform;
         keeper.ModelRoot = model;
         keeper.Turrets = new[] { new TurretComponent { Turret = turret, Barrels = new[] { new BarrelComponent { Barrel = barrel, BarrelOut = barrelOut } } } };

@@ -14,9 +14,8 @@ public class ProfileTests : IDisposable
     {
         EngineHost.Reset();
         EngineHost.SetPaths(Path.Combine(_root, "data"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
-        WriteAsset("encrypted/scriptableconfig", "TankEtcInfoData.json",
-            "{\"InfoDataDic\":{\"_keys\":[1,2,3],\"_values\":[{\"Id\":1},{\"Id\":2},{\"Id\":3}]}}");
-        WriteAsset("encrypted/configfile", "miscData.json", "{\"DonationDuration\":86400}");
+        CopySample("encrypted/scriptableconfig/TankEtcInfoData.json");
+        CopySample("encrypted/configfile/miscData.json");
         Run(ABManager.Unload());
         ABManager.Initialize();
         Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
@@ -26,6 +25,7 @@ public class ProfileTests : IDisposable
 
     public void Dispose()
     {
+        Run(ABManager.Unload());
         EngineHost.Reset();
         Directory.Delete(_root, true);
     }
@@ -42,7 +42,7 @@ public class ProfileTests : IDisposable
             MonoSingleton<Server>.Inst.HandResponse("{\"time\":1700000000,\"method\":\"UpdateProfile\",\"data\":{"
                 + "\"id\":1001,\"UserAlias\":\"Tanker\",\"Zoom\":28800,\"Review\":1,\"TeamId\":7,"
                 + "\"AVAppId\":\"app-id\",\"AVAppKey\":\"app-key\",\"CreateDate\":\"2017-05-01 08:00:00\","
-                + "\"Gold\":500,\"OwnedTank\":\"[1,3]\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1}\"}}");
+                + "\"Gold\":500,\"OwnedTank\":\"[1]\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1}\"}}");
         }
         finally
         {
@@ -55,9 +55,10 @@ public class ProfileTests : IDisposable
         Assert.True(UserProfile.Inst.InTeam);
         Assert.Equal(new DateTime(2017, 5, 1, 8, 0, 0), UserProfile.Inst.CreateDate);
         Assert.Equal(500, ProfileMgr.PlayerWallet.Gold);
-        Assert.True(ProfileMgr.TankProfile.IsOwned(3));
+        Assert.True(ProfileMgr.TankProfile.IsOwned(1));
         Assert.True(ProfileMgr.BattleRecordProfile.IsFinishBattleTutorial);
-        // The stored active tank 2 is not owned, so the import puts the player back in tank 1.
+        // The stored active tank 2 is a valid tank but not owned, so the import puts the player back
+        // in tank 1.
         Assert.Equal(1, ProfileMgr.LocalUserProfile.ActiveTank);
     }
 
@@ -65,12 +66,13 @@ public class ProfileTests : IDisposable
     public void DailyDonationsLapseOnceTheWindowSinceTheLastDonationHasPassed()
     {
         var profile = new DonationProfile();
+        int window = CfgDataCollection.GetMiscCfgData(true).DonationDuration;
 
-        MonoSingleton<TimeManager>.Inst.ServerTimestamp = 87399;
+        MonoSingleton<TimeManager>.Inst.ServerTimestamp = 1000 + window - 1;
         profile.LoadProfile("{\"dt\":1000,\"dn\":5,\"tdn\":9}");
         Assert.Equal(5, profile.DonationNum);
 
-        MonoSingleton<TimeManager>.Inst.ServerTimestamp = 87401;
+        MonoSingleton<TimeManager>.Inst.ServerTimestamp = 1000 + window + 1;
         profile.LoadProfile("{\"dt\":1000,\"dn\":5,\"tdn\":9}");
         Assert.Equal(0, profile.DonationNum);
         Assert.Equal(9, profile.TotalDonationNum);
@@ -105,11 +107,11 @@ public class ProfileTests : IDisposable
         Assert.False(ProfileMgr.TeamPvpBonusProfile.IsPlayerCanReceive());
     }
 
-    private static void WriteAsset(string bundle, string name, string text)
+    private static void CopySample(string asset)
     {
-        string folder = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), bundle);
-        Directory.CreateDirectory(folder);
-        File.WriteAllText(Path.Combine(folder, name), text);
+        string target = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), asset);
+        Directory.CreateDirectory(Path.GetDirectoryName(target));
+        File.Copy(Path.Combine(RepoRoot(), "Assets", "StreamingAssets", AppSettings.GetPlatform(), asset), target);
     }
 
     private static void Run(IEnumerator routine)
@@ -117,5 +119,15 @@ public class ProfileTests : IDisposable
         while (routine.MoveNext())
         {
         }
+    }
+
+    private static string RepoRoot()
+    {
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
+        {
+            dir = dir.Parent;
+        }
+        return dir.FullName;
     }
 }

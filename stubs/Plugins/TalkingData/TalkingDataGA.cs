@@ -1,4 +1,6 @@
 // Stands in for TalkingData Game Analytics' TalkingDataGA: the session starts, nothing is sent.
+using System.Collections.Generic;
+
 public static class TalkingDataGA
 {
     public static void OnStart(string appId, string channelId)
@@ -6,6 +8,10 @@ public static class TalkingDataGA
     }
 
     public static void SetVerboseLogDisabled()
+    {
+    }
+
+    public static void OnEvent(string actionId, Dictionary<string, object> parameters)
     {
     }
 }

@@ -211,8 +211,9 @@ namespace UnityEngine
         public Texture GetTexture(string name) => m_Props.Get<Texture>(Shader.PropertyToID(name), null);
         public Texture GetTexture(int nameID) => m_Props.Get<Texture>(nameID, null);
 
-        public void SetTextureOffset(string name, Vector2 value) => m_Props.Set(Shader.PropertyToID(name + "_ST_Offset"), value);
-        public Vector2 GetTextureOffset(string name) => m_Props.Get(Shader.PropertyToID(name + "_ST_Offset"), Vector2.zero);
+        public void SetTextureOffset(string name, Vector2 value) => SetTextureOffset(Shader.PropertyToID(name), value);
+        public void SetTextureOffset(int nameID, Vector2 value) => m_Props.Set(Shader.PropertyToID(nameID + "_ST_Offset"), value);
+        public Vector2 GetTextureOffset(string name) => m_Props.Get(Shader.PropertyToID(Shader.PropertyToID(name) + "_ST_Offset"), Vector2.zero);
         public void SetTextureScale(string name, Vector2 value) => m_Props.Set(Shader.PropertyToID(name + "_ST_Scale"), value);
         public Vector2 GetTextureScale(string name) => m_Props.Get(Shader.PropertyToID(name + "_ST_Scale"), Vector2.one);
 

@@ -1,0 +1,67 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class LuaTests : IDisposable
+{
+    private readonly string _root = Path.Combine(Path.GetTempPath(), "lua-tests-" + Guid.NewGuid().ToString("N"));
+
+    public LuaTests()
+    {
+        EngineHost.Reset();
+        EngineHost.SetPaths(Path.Combine(_root, "data"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
+    }
+
+    public void Dispose()
+    {
+        XLuaEnvManager.Inst.Unload();
+        Run(ABManager.Unload());
+        EngineHost.Reset();
+        Directory.Delete(_root, true);
+    }
+
+    [Fact]
+    public void CalcMedalAnswersWithTheLuaGlobalOfTheMainScript()
+    {
+        LoadMainScript("function CalcMedal(result, mine, theirs) return result * 10 + math.floor(theirs - mine) end");
+
+        Assert.Equal(25, XLuaEnvManager.Inst.FuncMgr.CalcMedal(2, 10f, 15.5f));
+    }
+
+    [Fact]
+    public void MainScriptWithSyntaxErrorIsLoggedAndBindsNothing()
+    {
+        var errors = new List<string>();
+        Application.logMessageReceived += (condition, stackTrace, type) =>
+        {
+            if (type == LogType.Exception || type == LogType.Error)
+                errors.Add(condition);
+        };
+
+        LoadMainScript("function CalcMedal(result");
+
+        Assert.Contains(errors, error => error.Contains("[string \"main\"]:1:"));
+        Assert.Equal(0, XLuaEnvManager.Inst.FuncMgr.CalcMedal(2, 10f, 15.5f));
+    }
+
+    private static void LoadMainScript(string chunk)
+    {
+        string folder = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), "encrypted", "script");
+        Directory.CreateDirectory(folder);
+        File.WriteAllText(Path.Combine(folder, "main.lua"), chunk);
+        ABManager.Initialize();
+        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        XLuaEnvManager.Inst.LoadMainSctipt();
+    }
+
+    private static void Run(IEnumerator routine)
+    {
+        while (routine.MoveNext())
+        {
+        }
+    }
+}

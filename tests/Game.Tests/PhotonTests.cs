@@ -1,0 +1,148 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using ExitGames.Client.Photon;
+using Messegers;
+using UnityEngine;
+using Xunit;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
+
+[Collection("Engine")]
+public class PhotonTests : IDisposable
+{
+    private readonly string _root = Path.Combine(Path.GetTempPath(), "photon-tests-" + Guid.NewGuid().ToString("N"));
+
+    public PhotonTests()
+    {
+        EngineHost.Reset();
+        EngineHost.SetPaths(Path.Combine(RepoRoot(), "Assets"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
+        Run(ABManager.Unload());
+        foreach (string bundle in new[] { "scriptableconfig", "configfile" })
+        {
+            string shipped = Path.Combine(RepoRoot(), "Assets", "StreamingAssets", "Android", "encrypted", bundle);
+            string folder = Path.Combine(Application.persistentDataPath, "Android", "encrypted", bundle);
+            Directory.CreateDirectory(folder);
+            foreach (string file in Directory.GetFiles(shipped))
+            {
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+            }
+        }
+        ABManager.Initialize();
+        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        new GameObject("TankPhotonPlugin").AddComponent<TankPhotonPlugin>();
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        PhotonNetwork.Disconnect();
+        EngineHost.Step();
+        EngineHost.Step();
+        PageMgr.PageLoader = null;
+        PageMgr.UIParent = null;
+        BattleSetting.PrepareBattle(GameMode.Unknown, ActMode.None, false);
+        Run(ABManager.Unload());
+        EngineHost.Reset();
+        Directory.Delete(_root, true);
+    }
+
+    [Fact]
+    public void BattleRequestFindsNoRoomSoCreatesTheMatchRoomAndWaitsThereForTheServer()
+    {
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":1001,\"UserAlias\":\"Tanker\","
+            + "\"OwnedTank\":\"[1]\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1,\\\"TTR_S\\\":4}\"}}");
+        Identifys.UserId = "1001";
+        MonoSingleton<XLuaEnvManager>.Inst.LoadMainSctipt();
+        UnityEngine.Object.FindObjectOfType<TankPhotonPlugin>().gameObject.AddComponent<PhotonConnect>();
+        PageMgr.PageLoader = name => name == "PopPage_VersusPage" ? new GameObject(name, typeof(PopPage_VersusPage)) : null;
+        PageMgr.UIParent = new GameObject("Canvas").transform;
+
+        BattleEntrance.EnterCommonMode();
+        StepUntil(() => PhotonNetwork.inRoom);
+        EngineHost.Run(10);
+
+        Room room = PhotonNetwork.room;
+        Assert.True(PhotonNetwork.isMasterClient);
+        Assert.Equal(6, room.MaxPlayers);
+        Assert.Equal(GameMode.TeamBattle_3V3, room.CustomProperties["M"]);
+        Assert.Equal((byte)0, room.CustomProperties["TC"]);
+        Assert.Equal((byte)1, PhotonNetwork.player.CustomProperties["TID"]);
+        Assert.Equal("Tanker", PhotonNetwork.player.NickName);
+        Assert.False(MonoSingleton<GameRoomMgr>.Inst.GameStarted);
+    }
+
+    [Fact]
+    public void JoinGameEventStoresThePlayersAndTakesTheRoomOnceThisClientIsAmongThem()
+    {
+        BattleSetting.PrepareBattle(GameMode.Melee, ActMode.None, true, true);
+        PhotonNetwork.ConnectToMaster("127.0.0.1", 5055, string.Empty, string.Empty);
+        StepUntil(() => PhotonNetwork.connectionStateDetailed == ClientState.ConnectedToMaster);
+        PhotonNetwork.CreateRoom("TK_4242", new RoomOptions
+        {
+            MaxPlayers = 2,
+            CustomRoomProperties = new Hashtable { { "M", GameMode.Melee }, { "GT", 180000 }, { "OT", 60000 }, { "IV", 3000 }, { "FB", (byte)1 } }
+        }, null);
+        StepUntil(() => PhotonNetwork.inRoom);
+        GameRoomMgr roomMgr = MonoSingleton<GameRoomMgr>.Inst;
+        var toAll = new RaiseEventOptions { Receivers = ReceiverGroup.All };
+        int joined = 0;
+        int shown = 0;
+        Callback listener = () => shown++;
+        TankPhotonPlugin.RegisterJoinedGameEvent(() => joined++);
+        Messenger.AddListener("OnPlayerJoinedGame", listener);
+        try
+        {
+            PhotonNetwork.RaiseEvent(TankEventCode.PlayerJoinGame, new[] { new TankGameData { ActorNr = 99, Camp = 1 } }, true, toAll);
+            EngineHost.Run(3);
+            Assert.Equal(0, joined);
+            Assert.Equal(0, shown);
+            Assert.Equal(string.Empty, roomMgr.RoomName);
+
+            var mine = new TankGameData { ActorNr = PhotonNetwork.player.ID, Camp = 2 };
+            PhotonNetwork.RaiseEvent(TankEventCode.PlayerJoinGame, new[] { mine }, true, toAll);
+            PhotonNetwork.RaiseEvent(TankEventCode.PlayerJoinGame, new[] { mine }, true, toAll);
+            EngineHost.Run(3);
+        }
+        finally
+        {
+            Messenger.RemoveListener("OnPlayerJoinedGame", listener);
+        }
+
+        Assert.Equal(1, joined);
+        Assert.True(shown > 0);
+        Assert.Equal(2, roomMgr.AllTankGameDatas().Count);
+        Assert.Equal(Camp.Red, roomMgr.MyCamp);
+        Assert.Equal("TK_4242", roomMgr.RoomName);
+        Assert.Equal(GameMode.Melee, roomMgr.GameMode);
+        Assert.Equal(180000, roomMgr.MaxGameTime);
+        Assert.True(roomMgr.IsFriendlyBattle);
+    }
+
+    private static void StepUntil(Func<bool> done)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!done())
+        {
+            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "not reached within 10 s");
+            EngineHost.Step();
+        }
+    }
+
+    private static string RepoRoot()
+    {
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
+        {
+            dir = dir.Parent;
+        }
+        return dir.FullName;
+    }
+
+    private static void Run(IEnumerator routine)
+    {
+        while (routine.MoveNext())
+        {
+        }
+    }
+}

@@ -1,0 +1,151 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using LeanCloud.Realtime;
+using Messegers;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("Engine")]
+public class TeamChatTests : IDisposable
+{
+    private readonly string _root = Path.Combine(Path.GetTempPath(), "team-chat-tests-" + Guid.NewGuid().ToString("N"));
+
+    public TeamChatTests()
+    {
+        EngineHost.Reset();
+        EngineHost.SetPaths(Path.Combine(RepoRoot(), "Assets"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
+        WriteAsset("encrypted/scriptableconfig", "AVParams.json", "{\"HeatbeatingInterval\":10000}");
+        WriteAsset("encrypted/scriptableconfig", "AnimationParams.json", "{}");
+        WriteAsset("encrypted/configfile", "miscData.json", "{\"SendMsgInterval\":0,\"MaxChatMsgLength\":80}");
+        Run(ABManager.Unload());
+        ABManager.Initialize();
+        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        CfgDataCollection.GetMiscCfgData(false).LoadConfig();
+        CfgDataCollection.GetAnimationCfgData(false).LoadConfig();
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        Directory.Delete(_root, true);
+    }
+
+    [Fact]
+    public void TextSentFromTheChatPageComesBackOnceIntoTheChatList()
+    {
+        UserProfile.Inst.id = 1001;
+        UserProfile.Inst.UserAlias = "Tanker";
+        ProfileMgr.TeamProfile.LoadProfile(new Dictionary<string, object>
+        {
+            { "TeamConvId", "team-conv" },
+            { "Members", new Dictionary<string, object> { { "1001", new Dictionary<string, object> { { "n", "Tanker" } } } } }
+        }, -1);
+        GameObject avPrefab = Resources.Load<GameObject>("AV");
+        AV av = avPrefab.GetComponent<AV>() ?? avPrefab.AddComponent<AV>();
+        GameObject realtimePrefab = Resources.Load<GameObject>("AVRealtimeBehavior");
+        av.AVPrefab = realtimePrefab.GetComponent<AVRealtimeBehavior>() ?? realtimePrefab.AddComponent<AVRealtimeBehavior>();
+        UnityEngine.Object.Instantiate(av);
+        AV.CreatClient(UserProfile.Inst.id);
+        StepUntil(() => AV.Connected);
+
+        Social_ChatPage page = NewChatPage();
+        page.OnCreate();
+        EngineHost.Step();
+        page.InputField.onEndEdit.Invoke("hello team");
+        EngineHost.Step();
+        EngineHost.Step();
+
+        Assert.Equal(AV.GetClientId(1001), AV.ClientId);
+        Assert.Equal(1, page.FakeChatItemMgr.Length);
+        FakeChatItem item = page.FakeChatItemMgr.FakeChatItems[0];
+        Assert.True(item.IsChatMsg);
+        Assert.Equal(Alignment.Right, item.Alignment);
+        Assert.Equal("hello team", item.TeamChatMsgItem.Msg);
+    }
+
+    [Fact]
+    public void MailGoesToTheMailListAndAnInviteBecomesAnInviteMail()
+    {
+        TeamMessageHandler handler = MonoSingletonAC<TeamMessageHandler>.Inst;
+        int chatUpdates = 0;
+        int mailUpdates = 0;
+        Callback onChat = () => chatUpdates++;
+        Callback onMail = () => mailUpdates++;
+        Messenger.AddListener("UpdateTeamMsg", onChat);
+        Messenger.AddListener("UpdateMailMsg", onMail);
+        try
+        {
+            handler.ProcessMessages(
+                new MailTextMessage { Id = "m1", Action = TEAM_OPERATION.INVITE.ToString(), TeamId = 7, TeamName = "Wolves" },
+                new MailTextMessage { Id = "m2", Action = TEAM_OPERATION.KICK.ToString(), TextContent = "[]" });
+        }
+        finally
+        {
+            Messenger.RemoveListener("UpdateTeamMsg", onChat);
+            Messenger.RemoveListener("UpdateMailMsg", onMail);
+        }
+
+        Assert.Empty(handler.DisplayMessages);
+        Assert.Equal(0, chatUpdates);
+        Assert.Equal(1, mailUpdates);
+        InviteMailTextMessage invite = Assert.IsType<InviteMailTextMessage>(handler.DisplayMailMessages[0]);
+        Assert.Equal(7, invite.TeamId);
+        Assert.Equal("Wolves", invite.TeamName);
+        Assert.Equal("m1", invite.Id);
+        Assert.IsType<MailTextMessage>(handler.DisplayMailMessages[1]);
+    }
+
+    private static Social_ChatPage NewChatPage()
+    {
+        Social_ChatPage page = new GameObject("Social_ChatPage", typeof(RectTransform)).AddComponent<Social_ChatPage>();
+        page.InputField = new GameObject("InputField").AddComponent<InputField>();
+        page.InvisibleText = new GameObject("InvisibleText").AddComponent<Text>();
+        page.MsgTextComponent = new GameObject("MsgText").AddComponent<Text>();
+        page.ScrollRect = new GameObject("ScrollRect").AddComponent<ScrollRect>();
+        FakeChatItemMgr items = new GameObject("Content", typeof(RectTransform)).AddComponent<FakeChatItemMgr>();
+        items.RectTransform = (RectTransform)items.transform;
+        items.RectOffset = new RectOffset();
+        items.MsgItemPrefab = new GameObject("TeamChatMsgItem", typeof(RectTransform)).AddComponent<TeamChatMsgItem>();
+        page.FakeChatItemMgr = items;
+        return page;
+    }
+
+    private static void StepUntil(Func<bool> done)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!done())
+        {
+            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "not done within 10 s");
+            EngineHost.Step();
+            System.Threading.Thread.Sleep(5);
+        }
+    }
+
+    private static string RepoRoot()
+    {
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
+        {
+            dir = dir.Parent;
+        }
+        return dir.FullName;
+    }
+
+    private static void WriteAsset(string bundle, string name, string text)
+    {
+        string folder = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), bundle);
+        Directory.CreateDirectory(folder);
+        File.WriteAllText(Path.Combine(folder, name), text);
+    }
+
+    private static void Run(IEnumerator routine)
+    {
+        while (routine.MoveNext())
+        {
+        }
+    }
+}
