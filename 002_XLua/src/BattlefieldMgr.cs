@@ -83,6 +83,10 @@ public class BattlefieldMgr : MonoSingleton<BattlefieldMgr>
 
     public int EnemyTeamScore { get { return SumScore(false); } }
 
+    /// <summary>
+    /// Made on the battle's first use: it and the units manager it makes sure of go into the
+    /// battle's (active) scene, so both go when the battle's scenes unload.
+    /// </summary>
     protected override void Construct()
     {
         IsGameOver = false;

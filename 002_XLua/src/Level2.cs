@@ -208,7 +208,7 @@ public class Level2 : MonoBehaviour
 
     void LoadCKScene()
     {
-        SGData.Put("joinBattleHalfway", false);
+        SGData.Put("joinBattleHalfway", false, SGData.DataScope.Game);
         // Stops a pending JoinLastRoom so a failed rejoin cannot keep polling after the fallback
         // starts.
         StopAllCoroutines();
@@ -236,7 +236,7 @@ public class Level2 : MonoBehaviour
         // The half-way flag is set before connecting so battle code can tell a rejoin from a fresh
         // match; LoadCKScene resets it to false.
         BattleSetting.PrepareBattle(GameMode.Unknown, ActMode.None);
-        SGData.Put("joinBattleHalfway", true);
+        SGData.Put("joinBattleHalfway", true, SGData.DataScope.Game);
         if (!PhotonNetwork.connected)
         {
             TankPhotonPlugin.RegisterFailedToConnectToPhotonEvent(LoadCKScene);

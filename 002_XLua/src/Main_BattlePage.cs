@@ -514,7 +514,7 @@ public class Main_BattlePage : AbstractPage
             TrainingCampStatus = trainingStage + "/" + totalStage;
             // PopBool consumes the flag, so the progress bar animates only on the first bring-in
             // after a step is completed.
-            var needIncrease = SGData.PopBool("IncreaseTrainingCampStep");
+            var needIncrease = SGData.PopBool("IncreaseTrainingCampStep", false, SGData.DataScope.Game);
             if (needIncrease)
             {
                 // The bar starts one stage back and grows to the current stage. At stage 2 of 4 it

@@ -37,6 +37,10 @@ public class XLuaEnvManager : MonoSingleton<XLuaEnvManager>
                 Debug.LogException(e);
             }
         }
+        else
+        {
+            Debug.LogWarning("Lua script missing: " + MainScript);
+        }
         FuncMgr = new LuaFuncMgr(_luaEnv);
     }
 

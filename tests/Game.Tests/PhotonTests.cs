@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
-using ExitGames.Client.Photon;
 using Messegers;
 using UnityEngine;
 using Xunit;
