@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.AI;
 
 /// <summary>
-/// Hidden path-finding stand-in for an AI tank: the NavMeshAgent plans the path and this component
+/// Hidden path-finding companion of an AI tank: the NavMeshAgent plans the path and this component
 /// walks its own transform along the agent's desired velocity; the tank follows it.
 /// </summary>
 [RequireComponent(typeof(NavMeshAgent))]

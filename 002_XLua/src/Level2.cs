@@ -173,11 +173,11 @@ public class Level2 : MonoBehaviour
             if (values.Length == 4)
             {
                 long time;
-                long.TryParse(values[1], out time);
+                long.TryParse(values[2], out time);
                 int limitTime;
-                int.TryParse(values[2], out limitTime);
+                int.TryParse(values[3], out limitTime);
 
-                // The saved entry is "server:ticks:limit:x"; a limit of 0 means no expiry,
+                // The saved entry is "server:room:ticks:limit"; a limit of 0 means no expiry,
                 // otherwise the limit is in milliseconds and is scaled to ticks at 10,000 per ms,
                 // so a limit of 30000 allows 300,000,000 ticks (30 s) since the saved time. A
                 // failed parse leaves the value 0.

@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using Messegers;
 
 /// <summary>
@@ -9,30 +7,14 @@ using Messegers;
 /// </summary>
 public static class Messenger
 {
-    private static readonly Dictionary<string, Callback> _eventTable = new Dictionary<string, Callback>();
-
     public static void AddListener(string eventType, Callback handler)
     {
-        Callback listeners;
-        _eventTable.TryGetValue(eventType, out listeners);
-        _eventTable[eventType] = listeners + handler;
+        MessengerEventTable<Callback>.AddListener(eventType, handler);
     }
 
     public static void RemoveListener(string eventType, Callback handler)
     {
-        Callback listeners;
-        if (_eventTable.TryGetValue(eventType, out listeners))
-        {
-            listeners -= handler;
-            if (listeners == null)
-            {
-                _eventTable.Remove(eventType);
-            }
-            else
-            {
-                _eventTable[eventType] = listeners;
-            }
-        }
+        MessengerEventTable<Callback>.RemoveListener(eventType, handler);
     }
 
     public static void Broadcast(string eventType)
@@ -42,14 +24,10 @@ public static class Messenger
 
     public static void Broadcast(string eventType, MessengerMode mode)
     {
-        Callback listeners;
-        if (_eventTable.TryGetValue(eventType, out listeners))
+        Callback listeners = MessengerEventTable<Callback>.GetListeners(eventType, mode);
+        if (listeners != null)
         {
             listeners();
-        }
-        else if (mode == MessengerMode.RequireListener)
-        {
-            throw new InvalidOperationException(string.Format("Broadcasting message \"{0}\" but no listener found.", eventType));
         }
     }
 }

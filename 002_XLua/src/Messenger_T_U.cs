@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using Messegers;
 
 /// <summary>
@@ -9,30 +7,14 @@ using Messegers;
 /// </summary>
 public static class Messenger<T, U>
 {
-    private static readonly Dictionary<string, Callback<T, U>> _eventTable = new Dictionary<string, Callback<T, U>>();
-
     public static void AddListener(string eventType, Callback<T, U> handler)
     {
-        Callback<T, U> listeners;
-        _eventTable.TryGetValue(eventType, out listeners);
-        _eventTable[eventType] = listeners + handler;
+        MessengerEventTable<Callback<T, U>>.AddListener(eventType, handler);
     }
 
     public static void RemoveListener(string eventType, Callback<T, U> handler)
     {
-        Callback<T, U> listeners;
-        if (_eventTable.TryGetValue(eventType, out listeners))
-        {
-            listeners -= handler;
-            if (listeners == null)
-            {
-                _eventTable.Remove(eventType);
-            }
-            else
-            {
-                _eventTable[eventType] = listeners;
-            }
-        }
+        MessengerEventTable<Callback<T, U>>.RemoveListener(eventType, handler);
     }
 
     public static void Broadcast(string eventType, T arg1, U arg2)
@@ -42,14 +24,10 @@ public static class Messenger<T, U>
 
     public static void Broadcast(string eventType, T arg1, U arg2, MessengerMode mode)
     {
-        Callback<T, U> listeners;
-        if (_eventTable.TryGetValue(eventType, out listeners))
+        Callback<T, U> listeners = MessengerEventTable<Callback<T, U>>.GetListeners(eventType, mode);
+        if (listeners != null)
         {
             listeners(arg1, arg2);
-        }
-        else if (mode == MessengerMode.RequireListener)
-        {
-            throw new InvalidOperationException(string.Format("Broadcasting message \"{0}\" but no listener found.", eventType));
         }
     }
 }

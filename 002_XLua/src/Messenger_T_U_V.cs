@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using Messegers;
 
 /// <summary>
@@ -9,30 +7,14 @@ using Messegers;
 /// </summary>
 public static class Messenger<T, U, V>
 {
-    private static readonly Dictionary<string, Callback<T, U, V>> _eventTable = new Dictionary<string, Callback<T, U, V>>();
-
     public static void AddListener(string eventType, Callback<T, U, V> handler)
     {
-        Callback<T, U, V> listeners;
-        _eventTable.TryGetValue(eventType, out listeners);
-        _eventTable[eventType] = listeners + handler;
+        MessengerEventTable<Callback<T, U, V>>.AddListener(eventType, handler);
     }
 
     public static void RemoveListener(string eventType, Callback<T, U, V> handler)
     {
-        Callback<T, U, V> listeners;
-        if (_eventTable.TryGetValue(eventType, out listeners))
-        {
-            listeners -= handler;
-            if (listeners == null)
-            {
-                _eventTable.Remove(eventType);
-            }
-            else
-            {
-                _eventTable[eventType] = listeners;
-            }
-        }
+        MessengerEventTable<Callback<T, U, V>>.RemoveListener(eventType, handler);
     }
 
     public static void Broadcast(string eventType, T arg1, U arg2, V arg3)
@@ -42,14 +24,10 @@ public static class Messenger<T, U, V>
 
     public static void Broadcast(string eventType, T arg1, U arg2, V arg3, MessengerMode mode)
     {
-        Callback<T, U, V> listeners;
-        if (_eventTable.TryGetValue(eventType, out listeners))
+        Callback<T, U, V> listeners = MessengerEventTable<Callback<T, U, V>>.GetListeners(eventType, mode);
+        if (listeners != null)
         {
             listeners(arg1, arg2, arg3);
-        }
-        else if (mode == MessengerMode.RequireListener)
-        {
-            throw new InvalidOperationException(string.Format("Broadcasting message \"{0}\" but no listener found.", eventType));
         }
     }
 }

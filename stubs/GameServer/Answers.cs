@@ -39,10 +39,11 @@ namespace GameServer
             "ReceiveDailyLoginRwd", "ReceiveDailyPeriodRwd", "ReceiveDailyRechargeRwd", "ReceiveDailyShareRwd",
             "ReceiveFestivalLoginRwd", "ReceiveFestivalShareRwd", "ReceiveFirstChargeReward", "ReceiveFreeFestivalGift",
             "ReceiveMonthlyDiamond", "ReceiveRegisterReward", "ReceiveScoreChest", "ReceiveSeasonSupplyBox",
+            "ReceiveSumConsumeRwd", "ReceiveSumFFRwd", "ReceiveSumRechargeRwd",
             "ReceiveTeamGift", "ReceiveTeamPvpBonus", "ReceiveWeeklyDiamond", "RecoverStamina", "RecycleRes",
             "RefreshDailyLoginRwd", "ReplaceAccount", "RequestJoinTeam", "RequestRefreshCommonTask",
             "RequestRefreshDailyGift", "SearchTeam", "SharedSuccess", "UnlockBattleChestSlot", "UpdateReputation",
-            "UpdateUserProfile", "UpgradeSubassembly", "UpgradeTeamScale", "UpgradeTechnology",
+            "UpdateUserProfile", "UpgradeSubassembly", "UpgradeTank", "UpgradeTeamScale", "UpgradeTechnology",
         };
 
         /// <summary>The reply body for a POST of <paramref name="body"/> to <paramref name="path"/>.</summary>

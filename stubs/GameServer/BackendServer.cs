@@ -19,10 +19,7 @@ namespace GameServer
         private CancellationTokenSource _stop;
         private Task _loop;
 
-        /// <summary>The base URL, e.g. http://127.0.0.1:5123/, while started; else null.</summary>
-        public string BaseUrl { get; private set; }
-
-        /// <summary>Starts listening on 127.0.0.1:<paramref name="port"/> (0 = any free port) and returns the base URL.</summary>
+        /// <summary>Starts listening on 127.0.0.1:<paramref name="port"/> (0 = any free port) and returns the base URL, e.g. http://127.0.0.1:5123/.</summary>
         public string Start(int port = 0)
         {
             if (_listener != null)
@@ -32,9 +29,8 @@ namespace GameServer
             _listener = new TcpListener(IPAddress.Loopback, port);
             _listener.Start();
             _stop = new CancellationTokenSource();
-            BaseUrl = "http://127.0.0.1:" + ((IPEndPoint)_listener.LocalEndpoint).Port + "/";
             _loop = Task.Run(() => AcceptLoop(_listener, _stop.Token));
-            return BaseUrl;
+            return "http://127.0.0.1:" + ((IPEndPoint)_listener.LocalEndpoint).Port + "/";
         }
 
         public void Stop()
@@ -54,7 +50,6 @@ namespace GameServer
             }
             _stop.Dispose();
             _listener = null;
-            BaseUrl = null;
         }
 
         public void Dispose()

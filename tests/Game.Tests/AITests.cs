@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -7,19 +6,15 @@ using Xunit;
 [Collection("Engine")]
 public class AITests : IDisposable
 {
-    private readonly string _root = Path.Combine(Path.GetTempPath(), "ai-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly string _root = TestHost.StartEngine(Path.Combine(TestHost.RepoRoot(), "Assets"));
 
     public AITests()
     {
-        EngineHost.Reset();
-        EngineHost.SetPaths(Path.Combine(RepoRoot(), "Assets"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
-        Run(ABManager.Unload());
         string bundles = Path.Combine(Application.persistentDataPath, "Android");
-        CopyFolder(Path.Combine(RepoRoot(), "Assets", "StreamingAssets", "Android"), bundles);
+        CopyFolder(Path.Combine(TestHost.RepoRoot(), "Assets", "StreamingAssets", "Android"), bundles);
         Directory.CreateDirectory(Path.Combine(bundles, "tank", "prefabs"));
         File.WriteAllText(Path.Combine(bundles, "tank", "prefabs", "Tank_LT01_AI.txt"), "");
-        ABManager.Initialize();
-        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        TestHost.LoadBundles();
         BuildAITankPrefab(Loader.TankPrefabLoader("Tank_LT01_AI"));
         // The AI's mover reads the gas curve of the player's control system; the console itself
         // stays off, as no player tank is booted.
@@ -28,9 +23,7 @@ public class AITests : IDisposable
 
     public void Dispose()
     {
-        Run(ABManager.Unload());
-        EngineHost.Reset();
-        Directory.Delete(_root, true);
+        TestHost.StopEngine(_root);
     }
 
     [Fact]
@@ -148,22 +141,5 @@ public class AITests : IDisposable
             Directory.CreateDirectory(Path.GetDirectoryName(target));
             File.Copy(file, target);
         }
-    }
-
-    private static void Run(IEnumerator routine)
-    {
-        while (routine.MoveNext())
-        {
-        }
-    }
-
-    private static string RepoRoot()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
-        {
-            dir = dir.Parent;
-        }
-        return dir.FullName;
     }
 }

@@ -9,22 +9,19 @@ using Xunit;
 [Collection("Engine")]
 public class BootTests : IDisposable
 {
-    private readonly string _root = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly string _root = TestHost.StartEngine(Path.Combine(TestHost.RepoRoot(), "Assets"));
     private readonly BackendServer _backend = new BackendServer();
 
     public BootTests()
     {
-        EngineHost.Reset();
         string baseUrl = _backend.Start();
-        string assets = Path.Combine(RepoRoot(), "Assets");
-        string shipped = Path.Combine(assets, "StreamingAssets");
+        string shipped = Path.Combine(TestHost.RepoRoot(), "Assets", "StreamingAssets");
         foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
         {
-            string target = Path.Combine(_root, "streaming", Path.GetRelativePath(shipped, file));
+            string target = Path.Combine(Application.streamingAssetsPath, Path.GetRelativePath(shipped, file));
             Directory.CreateDirectory(Path.GetDirectoryName(target));
             File.WriteAllText(target, File.ReadAllText(file).Replace("http://127.0.0.1:0/", baseUrl));
         }
-        EngineHost.SetPaths(assets, Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
         EngineHost.SceneBuilder = name =>
         {
             if (name != "Level0")
@@ -41,12 +38,7 @@ public class BootTests : IDisposable
     public void Dispose()
     {
         _backend.Stop();
-        var unload = ABManager.Unload();
-        while (unload.MoveNext())
-        {
-        }
-        EngineHost.Reset();
-        Directory.Delete(_root, true);
+        TestHost.StopEngine(_root);
     }
 
     [Fact]
@@ -64,15 +56,5 @@ public class BootTests : IDisposable
 
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Android", "encrypted", "scriptableconfig", "AppUpdateSettings.json")));
         Assert.True(ABManager.Loaded);
-    }
-
-    private static string RepoRoot()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
-        {
-            dir = dir.Parent;
-        }
-        return dir.FullName;
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -7,20 +6,11 @@ using Xunit;
 [Collection("Engine")]
 public class ConfigTests : IDisposable
 {
-    private readonly string _root = Path.Combine(Path.GetTempPath(), "config-tests-" + Guid.NewGuid().ToString("N"));
-
-    public ConfigTests()
-    {
-        EngineHost.Reset();
-        EngineHost.SetPaths(Path.Combine(_root, "data"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
-        Run(ABManager.Unload());
-    }
+    private readonly string _root = TestHost.StartEngine();
 
     public void Dispose()
     {
-        Run(ABManager.Unload());
-        EngineHost.Reset();
-        Directory.Delete(_root, true);
+        TestHost.StopEngine(_root);
     }
 
     [Fact]
@@ -67,14 +57,6 @@ public class ConfigTests : IDisposable
         string folder = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), "encrypted", bundle);
         Directory.CreateDirectory(folder);
         File.WriteAllText(Path.Combine(folder, name), json);
-        ABManager.Initialize();
-        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
-    }
-
-    private static void Run(IEnumerator routine)
-    {
-        while (routine.MoveNext())
-        {
-        }
+        TestHost.LoadBundles();
     }
 }

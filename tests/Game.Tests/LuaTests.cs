@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -8,20 +7,12 @@ using Xunit;
 [Collection("Engine")]
 public class LuaTests : IDisposable
 {
-    private readonly string _root = Path.Combine(Path.GetTempPath(), "lua-tests-" + Guid.NewGuid().ToString("N"));
-
-    public LuaTests()
-    {
-        EngineHost.Reset();
-        EngineHost.SetPaths(Path.Combine(_root, "data"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
-    }
+    private readonly string _root = TestHost.StartEngine();
 
     public void Dispose()
     {
         XLuaEnvManager.Inst.Unload();
-        Run(ABManager.Unload());
-        EngineHost.Reset();
-        Directory.Delete(_root, true);
+        TestHost.StopEngine(_root);
     }
 
     [Fact]
@@ -53,15 +44,7 @@ public class LuaTests : IDisposable
         string folder = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), "encrypted", "script");
         Directory.CreateDirectory(folder);
         File.WriteAllText(Path.Combine(folder, "main.lua"), chunk);
-        ABManager.Initialize();
-        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        TestHost.LoadBundles();
         XLuaEnvManager.Inst.LoadMainSctipt();
-    }
-
-    private static void Run(IEnumerator routine)
-    {
-        while (routine.MoveNext())
-        {
-        }
     }
 }

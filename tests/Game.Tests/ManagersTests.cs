@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
@@ -10,18 +9,11 @@ using Xunit;
 [Collection("Engine")]
 public class ManagersTests : IDisposable
 {
-    private readonly string _root = Path.Combine(Path.GetTempPath(), "managers-tests-" + Guid.NewGuid().ToString("N"));
-
-    public ManagersTests()
-    {
-        EngineHost.Reset();
-        EngineHost.SetPaths(Path.Combine(_root, "data"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
-    }
+    private readonly string _root = TestHost.StartEngine();
 
     public void Dispose()
     {
-        EngineHost.Reset();
-        Directory.Delete(_root, true);
+        TestHost.StopEngine(_root);
     }
 
     [Fact]
@@ -82,8 +74,7 @@ public class ManagersTests : IDisposable
         string bundle = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), "filterwords");
         Directory.CreateDirectory(bundle);
         File.WriteAllText(Path.Combine(bundle, "FilterWords.json"), "{\"Words\":[\"bad\",\"badword\"]}");
-        ABManager.Initialize();
-        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        TestHost.LoadBundles();
 
         FilterWordManager.Init();
 
@@ -110,12 +101,5 @@ public class ManagersTests : IDisposable
         Sort.QuikSort(hits, (left, right) => left.distance > right.distance);
 
         Assert.Equal(new[] { 10f, 20f, 30f }, Array.ConvertAll(hits, hit => hit.distance));
-    }
-
-    private static void Run(IEnumerator routine)
-    {
-        while (routine.MoveNext())
-        {
-        }
     }
 }

@@ -1,6 +1,4 @@
 using System;
-using System.Collections;
-using System.Diagnostics;
 using System.IO;
 using Messegers;
 using UnityEngine;
@@ -10,16 +8,13 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 [Collection("Engine")]
 public class PhotonTests : IDisposable
 {
-    private readonly string _root = Path.Combine(Path.GetTempPath(), "photon-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly string _root = TestHost.StartEngine(Path.Combine(TestHost.RepoRoot(), "Assets"));
 
     public PhotonTests()
     {
-        EngineHost.Reset();
-        EngineHost.SetPaths(Path.Combine(RepoRoot(), "Assets"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
-        Run(ABManager.Unload());
         foreach (string bundle in new[] { "scriptableconfig", "configfile" })
         {
-            string shipped = Path.Combine(RepoRoot(), "Assets", "StreamingAssets", "Android", "encrypted", bundle);
+            string shipped = Path.Combine(TestHost.RepoRoot(), "Assets", "StreamingAssets", "Android", "encrypted", bundle);
             string folder = Path.Combine(Application.persistentDataPath, "Android", "encrypted", bundle);
             Directory.CreateDirectory(folder);
             foreach (string file in Directory.GetFiles(shipped))
@@ -27,8 +22,7 @@ public class PhotonTests : IDisposable
                 File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
             }
         }
-        ABManager.Initialize();
-        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        TestHost.LoadBundles();
         new GameObject("TankPhotonPlugin").AddComponent<TankPhotonPlugin>();
     }
 
@@ -41,9 +35,7 @@ public class PhotonTests : IDisposable
         PageMgr.PageLoader = null;
         PageMgr.UIParent = null;
         BattleSetting.PrepareBattle(GameMode.Unknown, ActMode.None, false);
-        Run(ABManager.Unload());
-        EngineHost.Reset();
-        Directory.Delete(_root, true);
+        TestHost.StopEngine(_root);
     }
 
     [Fact]
@@ -58,7 +50,7 @@ public class PhotonTests : IDisposable
         PageMgr.UIParent = new GameObject("Canvas").transform;
 
         BattleEntrance.EnterCommonMode();
-        StepUntil(() => PhotonNetwork.inRoom);
+        TestHost.StepUntil(() => PhotonNetwork.inRoom);
         EngineHost.Run(10);
 
         Room room = PhotonNetwork.room;
@@ -76,13 +68,13 @@ public class PhotonTests : IDisposable
     {
         BattleSetting.PrepareBattle(GameMode.Melee, ActMode.None, true, true);
         PhotonNetwork.ConnectToMaster("127.0.0.1", 5055, string.Empty, string.Empty);
-        StepUntil(() => PhotonNetwork.connectionStateDetailed == ClientState.ConnectedToMaster);
+        TestHost.StepUntil(() => PhotonNetwork.connectionStateDetailed == ClientState.ConnectedToMaster);
         PhotonNetwork.CreateRoom("TK_4242", new RoomOptions
         {
             MaxPlayers = 2,
             CustomRoomProperties = new Hashtable { { "M", GameMode.Melee }, { "GT", 180000 }, { "OT", 60000 }, { "IV", 3000 }, { "FB", (byte)1 } }
         }, null);
-        StepUntil(() => PhotonNetwork.inRoom);
+        TestHost.StepUntil(() => PhotonNetwork.inRoom);
         GameRoomMgr roomMgr = MonoSingleton<GameRoomMgr>.Inst;
         var toAll = new RaiseEventOptions { Receivers = ReceiverGroup.All };
         int joined = 0;
@@ -116,32 +108,5 @@ public class PhotonTests : IDisposable
         Assert.Equal(GameMode.Melee, roomMgr.GameMode);
         Assert.Equal(180000, roomMgr.MaxGameTime);
         Assert.True(roomMgr.IsFriendlyBattle);
-    }
-
-    private static void StepUntil(Func<bool> done)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done())
-        {
-            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "not reached within 10 s");
-            EngineHost.Step();
-        }
-    }
-
-    private static string RepoRoot()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
-        {
-            dir = dir.Parent;
-        }
-        return dir.FullName;
-    }
-
-    private static void Run(IEnumerator routine)
-    {
-        while (routine.MoveNext())
-        {
-        }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.IO;
 using Messegers;
 using UnityEngine;
@@ -8,26 +7,20 @@ using Xunit;
 [Collection("Engine")]
 public class ProfileTests : IDisposable
 {
-    private readonly string _root = Path.Combine(Path.GetTempPath(), "profile-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly string _root = TestHost.StartEngine();
 
     public ProfileTests()
     {
-        EngineHost.Reset();
-        EngineHost.SetPaths(Path.Combine(_root, "data"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
         CopySample("encrypted/scriptableconfig/TankEtcInfoData.json");
         CopySample("encrypted/configfile/miscData.json");
-        Run(ABManager.Unload());
-        ABManager.Initialize();
-        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        TestHost.LoadBundles();
         CfgDataCollection.GetTankEtcInfoCfgData(false).LoadConfig();
         CfgDataCollection.GetMiscCfgData(false).LoadConfig();
     }
 
     public void Dispose()
     {
-        Run(ABManager.Unload());
-        EngineHost.Reset();
-        Directory.Delete(_root, true);
+        TestHost.StopEngine(_root);
     }
 
     [Fact]
@@ -111,23 +104,6 @@ public class ProfileTests : IDisposable
     {
         string target = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), asset);
         Directory.CreateDirectory(Path.GetDirectoryName(target));
-        File.Copy(Path.Combine(RepoRoot(), "Assets", "StreamingAssets", AppSettings.GetPlatform(), asset), target);
-    }
-
-    private static void Run(IEnumerator routine)
-    {
-        while (routine.MoveNext())
-        {
-        }
-    }
-
-    private static string RepoRoot()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
-        {
-            dir = dir.Parent;
-        }
-        return dir.FullName;
+        File.Copy(Path.Combine(TestHost.RepoRoot(), "Assets", "StreamingAssets", AppSettings.GetPlatform(), asset), target);
     }
 }

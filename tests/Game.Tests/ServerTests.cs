@@ -1,6 +1,4 @@
 using System;
-using System.Collections;
-using System.Diagnostics;
 using System.IO;
 using GameServer;
 using Messegers;
@@ -10,32 +8,26 @@ using Xunit;
 [Collection("Engine")]
 public class ServerTests : IDisposable
 {
-    private readonly string _root = Path.Combine(Path.GetTempPath(), "server-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly string _root = TestHost.StartEngine(Path.Combine(TestHost.RepoRoot(), "Assets"));
     private readonly BackendServer _backend = new BackendServer();
 
     public ServerTests()
     {
-        EngineHost.Reset();
-        EngineHost.SetPaths(Path.Combine(RepoRoot(), "Assets"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
-        Run(ABManager.Unload());
         string baseUrl = _backend.Start();
         string folder = Path.Combine(Application.persistentDataPath, "Android", "encrypted", "scriptableconfig");
         Directory.CreateDirectory(folder);
-        foreach (string shipped in Directory.GetFiles(Path.Combine(RepoRoot(), "Assets", "StreamingAssets", "Android", "encrypted", "scriptableconfig")))
+        foreach (string shipped in Directory.GetFiles(Path.Combine(TestHost.RepoRoot(), "Assets", "StreamingAssets", "Android", "encrypted", "scriptableconfig")))
         {
             File.WriteAllText(Path.Combine(folder, Path.GetFileName(shipped)), File.ReadAllText(shipped).Replace("http://127.0.0.1:0/", baseUrl));
         }
-        ABManager.Initialize();
-        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        TestHost.LoadBundles();
         Identifys.UserId = "7007";
     }
 
     public void Dispose()
     {
         _backend.Stop();
-        Run(ABManager.Unload());
-        EngineHost.Reset();
-        Directory.Delete(_root, true);
+        TestHost.StopEngine(_root);
     }
 
     [Fact]
@@ -47,7 +39,7 @@ public class ServerTests : IDisposable
         try
         {
             MonoSingleton<Server>.Inst.HandRequest("Login");
-            StepUntil(() => updated);
+            TestHost.StepUntil(() => updated);
         }
         finally
         {
@@ -67,39 +59,11 @@ public class ServerTests : IDisposable
         try
         {
             MonoSingleton<Server>.Inst.HandRequest("NoSuchMethod", 1);
-            StepUntil(() => failed);
+            TestHost.StepUntil(() => failed);
         }
         finally
         {
             Messenger.RemoveListener("OccurError", listener);
-        }
-    }
-
-    private static void StepUntil(Func<bool> done)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done())
-        {
-            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "no reply within 10 s");
-            EngineHost.Step();
-            System.Threading.Thread.Sleep(5);
-        }
-    }
-
-    private static string RepoRoot()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
-        {
-            dir = dir.Parent;
-        }
-        return dir.FullName;
-    }
-
-    private static void Run(IEnumerator routine)
-    {
-        while (routine.MoveNext())
-        {
         }
     }
 }

@@ -1,4 +1,5 @@
 // Stands in for DOTween Pro's DOTweenAnimation component: on Awake it builds one tween of its GameObject from its serialized settings.
+using DG.Tweening.Core;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,46 +14,13 @@ namespace DG.Tweening
         ShakeRotation
     }
 
-    public class DOTweenAnimation : MonoBehaviour
+    public class DOTweenAnimation : ABSAnimationComponent
     {
         public DOTweenAnimationType animationType;
-        public float duration = 1f;
-        public float delay;
-        public Ease easeType = Ease.OutQuad;
-        public int loops = 1;
-        public LoopType loopType;
-        public string id = string.Empty;
         public bool isRelative;
         public bool isFrom;
-        public bool autoPlay = true;
-        public bool autoKill = true;
         public float endValueFloat;
         public Vector3 endValueV3;
-
-        private Tween _tween;
-
-        /// <summary>
-        /// The tween, targeting this GameObject; built on first use if Awake has not run yet.
-        /// </summary>
-        public Tween tween
-        {
-            get
-            {
-                if (_tween == null)
-                {
-                    CreateTween();
-                }
-                return _tween;
-            }
-        }
-
-        private void Awake()
-        {
-            if (_tween == null)
-            {
-                CreateTween();
-            }
-        }
 
         /// <summary>
         /// Plays the tween again from its start. A killed tween is built anew, and so is a
@@ -64,45 +32,29 @@ namespace DG.Tweening
             {
                 CreateTween();
             }
-            _tween.Restart();
+            tween.Restart();
         }
 
-        public void DORewind()
+        protected override Tweener NewTween()
         {
-            tween.Rewind();
-        }
-
-        private void CreateTween()
-        {
-            if (_tween != null && _tween.sequenceParent == null)
-            {
-                _tween.Kill();
-            }
-            Tweener t;
             switch (animationType)
             {
                 case DOTweenAnimationType.LocalMove:
-                    t = DOTween.To(() => transform.localPosition, v => transform.localPosition = v, endValueV3, duration);
-                    break;
+                    return DOTween.To(() => transform.localPosition, v => transform.localPosition = v, endValueV3, duration);
                 case DOTweenAnimationType.LocalRotate:
-                    t = transform.DOLocalRotate(endValueV3, duration);
-                    break;
+                    return transform.DOLocalRotate(endValueV3, duration);
                 case DOTweenAnimationType.Scale:
-                    t = transform.DOScale(endValueV3, duration);
-                    break;
+                    return transform.DOScale(endValueV3, duration);
                 case DOTweenAnimationType.Fade:
                     var group = GetComponent<CanvasGroup>();
-                    t = group != null ? group.DOFade(endValueFloat, duration) : GetComponent<Graphic>().DOFade(endValueFloat, duration);
-                    break;
+                    return group != null ? group.DOFade(endValueFloat, duration) : GetComponent<Graphic>().DOFade(endValueFloat, duration);
                 default:
-                    t = transform.DOShakeRotation(duration, endValueV3);
-                    break;
+                    return transform.DOShakeRotation(duration, endValueV3);
             }
-            t.SetTarget(gameObject).SetDelay(delay).SetLoops(loops, loopType).SetAutoKill(autoKill).SetEase(easeType);
-            if (!string.IsNullOrEmpty(id))
-            {
-                t.SetId(id);
-            }
+        }
+
+        protected override void Configure(Tweener t)
+        {
             if (isFrom)
             {
                 t.From(isRelative);
@@ -111,11 +63,6 @@ namespace DG.Tweening
             {
                 t.isRelative = isRelative;
             }
-            if (!autoPlay)
-            {
-                t.Pause();
-            }
-            _tween = t;
         }
     }
 }

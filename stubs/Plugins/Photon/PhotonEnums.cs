@@ -21,8 +21,6 @@ public enum ConnectionState
 
 public enum DisconnectCause
 {
-    ExceptionOnConnect = 1023,
-    DisconnectByServerTimeout = 41
 }
 
 public enum CustomAuthenticationType : byte

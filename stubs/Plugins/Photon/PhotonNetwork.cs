@@ -34,7 +34,6 @@ public static class PhotonNetwork
     private static readonly object QueueLock = new object();
     private static readonly Queue<Action> Queued = new Queue<Action>();
     private static readonly Dictionary<string, Room> Rooms = new Dictionary<string, Room>();
-    private static readonly HashSet<byte> InterestGroups = new HashSet<byte>();
     private static readonly PhotonPlayer LocalPlayer = new PhotonPlayer(-1, string.Empty);
 
     private static ClientState _state = ClientState.PeerCreated;
@@ -136,14 +135,6 @@ public static class PhotonNetwork
 
     public static void SetInterestGroups(byte group, bool enabled)
     {
-        if (enabled)
-        {
-            InterestGroups.Add(group);
-        }
-        else
-        {
-            InterestGroups.Remove(group);
-        }
     }
 
     #region connection

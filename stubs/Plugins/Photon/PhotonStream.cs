@@ -39,9 +39,4 @@ public class PhotonStream
         }
         return _data[_currentItem++];
     }
-
-    public object[] ToArray()
-    {
-        return _data.ToArray();
-    }
 }

@@ -44,23 +44,6 @@ public class Room
         get { return Players.Count; }
     }
 
-    /// <summary>
-    /// Merges the given properties into the room's; a null value removes its key. The change is
-    /// announced through OnPhotonCustomRoomPropertiesChanged on a later frame.
-    /// </summary>
-    public void SetCustomProperties(Hashtable propertiesToSet)
-    {
-        if (propertiesToSet == null)
-        {
-            return;
-        }
-        Hashtable changed = MergeProperties(CustomProperties, propertiesToSet);
-        if (PhotonNetwork.room == this)
-        {
-            PhotonNetwork.Enqueue(() => PhotonNetwork.SendMonoMessage("OnPhotonCustomRoomPropertiesChanged", new object[] { changed }));
-        }
-    }
-
     internal int ActiveCount
     {
         get { return Players.FindAll(p => !p.IsInactive).Count; }

@@ -1,15 +1,9 @@
-// Stands in for PUN classic's TypedLobby: a lobby name and type (the game's own LobbyType enum).
+// Stands in for PUN classic's TypedLobby: the lobby named on joining and creating rooms; no lobby is kept here.
 using System;
 
 public class TypedLobby
 {
-    public string Name;
-
-    public Enum Type;
-
     public TypedLobby(string name, Enum type)
     {
-        Name = name;
-        Type = type;
     }
 }

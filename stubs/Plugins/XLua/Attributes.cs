@@ -16,22 +16,16 @@ namespace XLua
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Interface)]
     public class HotfixAttribute : Attribute
     {
-        public HotfixFlag Flag { get; private set; }
-
         public HotfixAttribute(HotfixFlag flag = HotfixFlag.Stateless)
         {
-            Flag = flag;
         }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Enum | AttributeTargets.Interface | AttributeTargets.Delegate)]
     public class LuaCallCSharpAttribute : Attribute
     {
-        public GenFlag Flag { get; private set; }
-
         public LuaCallCSharpAttribute(GenFlag flag = GenFlag.No)
         {
-            Flag = flag;
         }
     }
 
@@ -48,26 +42,14 @@ namespace XLua
     [AttributeUsage(AttributeTargets.Method)]
     public class MonoPInvokeCallbackAttribute : Attribute
     {
-        public Type Type { get; private set; }
-
         public MonoPInvokeCallbackAttribute(Type type)
         {
-            Type = type;
         }
     }
 
     public enum LuaTypes
     {
-        LUA_TNONE = -1,
-        LUA_TNIL = 0,
-        LUA_TBOOLEAN = 1,
-        LUA_TLIGHTUSERDATA = 2,
-        LUA_TNUMBER = 3,
-        LUA_TSTRING = 4,
-        LUA_TTABLE = 5,
-        LUA_TFUNCTION = 6,
-        LUA_TUSERDATA = 7,
-        LUA_TTHREAD = 8
+        LUA_TNUMBER = 3
     }
 
     public class LuaException : Exception

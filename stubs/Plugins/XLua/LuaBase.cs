@@ -70,22 +70,6 @@ namespace XLua
                 return value == null ? default(TValue) : (TValue)value;
             }
         }
-
-        public void Set<TKey, TValue>(TKey key, TValue value)
-        {
-            lock (luaEnv.luaEnvLock)
-            {
-                var lua = LuaDLL.Lua.State(luaEnv.rawL);
-                int oldTop = lua.GetTop();
-                lua.RawGetInteger(LuaRegistry.Index, luaEnv.setFieldRef);
-                lua.RawGetInteger(LuaRegistry.Index, luaReference);
-                luaEnv.translator.PushAny(lua.Handle, key);
-                luaEnv.translator.PushAny(lua.Handle, value);
-                if (lua.PCall(3, 0, 0) != LuaStatus.OK)
-                    luaEnv.ThrowExceptionFromError(oldTop);
-                lua.SetTop(oldTop);
-            }
-        }
     }
 
     public abstract class DelegateBridgeBase : LuaBase

@@ -16,7 +16,6 @@ namespace XLua
 
         internal int errorFuncRef;
         internal int getFieldRef;
-        internal int setFieldRef;
 
         private readonly KeraLua.Lua _lua;
         private readonly Queue<int> _refQueue = new Queue<int>();
@@ -44,7 +43,7 @@ namespace XLua
         }
 
         /// <summary>Runs a chunk and returns what it returns (null when it returns nothing).</summary>
-        public object[] DoString(string chunk, string chunkName = "chunk", LuaTable env = null)
+        public object[] DoString(string chunk, string chunkName = "chunk")
         {
             lock (luaEnvLock)
             {
@@ -54,11 +53,6 @@ namespace XLua
                 int errFunc = _lua.GetTop();
                 if (_lua.LoadString(chunk, chunkName) == LuaStatus.OK)
                 {
-                    if (env != null)
-                    {
-                        LuaDLL.Lua.lua_getref(L, env.luaReference);
-                        _lua.SetUpValue(-2, 1);
-                    }
                     if (_lua.PCall(0, -1, errFunc) == LuaStatus.OK)
                     {
                         _lua.Remove(errFunc);

@@ -46,8 +46,7 @@ CS = namespace(nil)
 local traceback = debug.traceback
 return guard,
     function(msg) if type(msg) == 'string' then return traceback(msg, 2) end return msg end,
-    function(t, k) return t[k] end,
-    function(t, k, v) t[k] = v end
+    function(t, k) return t[k] end
 ";
 
         private sealed class TypeInfo
@@ -96,9 +95,8 @@ return guard,
             lua.LoadString(Bootstrap, "xlua_init");
             lua.PushCFunction(Guarded(ImportType));
             lua.RawGetInteger(LuaRegistry.Index, ErrorMarkRef);
-            if (lua.PCall(2, 4, 0) != LuaStatus.OK)
+            if (lua.PCall(2, 3, 0) != LuaStatus.OK)
                 throw new LuaException(lua.ToString(-1, false));
-            _luaEnv.setFieldRef = lua.Ref(LuaRegistry.Index);
             _luaEnv.getFieldRef = lua.Ref(LuaRegistry.Index);
             _luaEnv.errorFuncRef = lua.Ref(LuaRegistry.Index);
             _guardRef = lua.Ref(LuaRegistry.Index);
@@ -257,26 +255,16 @@ return guard,
                 case TypeCode.String:
                     lua.PushString((string)o);
                     return;
-                case TypeCode.Char:
-                case TypeCode.SByte:
-                case TypeCode.Byte:
-                case TypeCode.Int16:
-                case TypeCode.UInt16:
-                case TypeCode.Int32:
-                case TypeCode.UInt32:
-                case TypeCode.Int64:
-                case TypeCode.UInt64:
-                    if (!o.GetType().IsEnum)
-                    {
-                        lua.PushInteger(Convert.ToInt64(o));
-                        return;
-                    }
-                    break;
                 case TypeCode.Single:
                 case TypeCode.Double:
                 case TypeCode.Decimal:
                     lua.PushNumber(Convert.ToDouble(o));
                     return;
+            }
+            if (IsNumeric(o.GetType()))
+            {
+                lua.PushInteger(Convert.ToInt64(o));
+                return;
             }
             var luaBase = o as LuaBase;
             if (luaBase != null)

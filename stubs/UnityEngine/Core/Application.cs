@@ -56,21 +56,7 @@ namespace UnityEngine
 
         public static bool isPlaying => true;
 
-        public static bool isMobilePlatform => true;
-
-        public static bool isFocused => true;
-
-        public static bool runInBackground { get; set; }
-
-        public static string version { get; set; } = "1.0";
-
         public static string identifier { get; set; } = "com.example.game";
-
-        public static string productName { get; set; } = "Game";
-
-        public static string companyName { get; set; } = "Company";
-
-        public static string unityVersion => "2018.4.0f1";
 
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
@@ -95,8 +81,6 @@ namespace UnityEngine
         {
             s_quitRequested = true;
         }
-
-        public static void Quit(int exitCode) => Quit();
 
         internal static void DoQuit()
         {

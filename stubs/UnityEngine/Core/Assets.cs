@@ -154,101 +154,61 @@ namespace UnityEngine
             return asset;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            string folder = Path.Combine(Root, (path ?? string.Empty).Trim('/'));
-            if (!Directory.Exists(folder))
-            {
-                return new Object[0];
-            }
-            string prefix = string.IsNullOrEmpty(path) ? string.Empty : path.Trim('/') + "/";
-            return Directory.GetFiles(folder, "*", SearchOption.AllDirectories)
-                .Where(f => !f.EndsWith(".meta", StringComparison.OrdinalIgnoreCase))
-                .Select(f => Path.GetRelativePath(Root, Path.Combine(Path.GetDirectoryName(f), Path.GetFileNameWithoutExtension(f))).Replace('\\', '/'))
-                .Distinct()
-                .Select(p => Load(p, systemTypeInstance))
-                .Where(o => o != null && systemTypeInstance.IsInstanceOfType(o))
-                .ToArray();
-        }
-
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-
-        public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest(() => Load(path, type));
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            foreach (var pair in s_cache.Where(p => ReferenceEquals(p.Value, assetToUnload)).ToArray())
-            {
-                s_cache.Remove(pair.Key);
-            }
-        }
-
-        public static AsyncOperation UnloadUnusedAssets() => new FrameOperation(null);
-
         internal static void Reset() => s_cache.Clear();
     }
 
-    /// <summary>An operation that does its work and completes on the frame after it was made.</summary>
-    internal class FrameOperation : AsyncOperation
+    /// <summary>The load behind a request: done on the frame after the request was made, or at once when its result is read first.</summary>
+    internal sealed class FrameLoad<T>
     {
-        readonly Action _work;
+        readonly AsyncOperation _operation;
+        readonly Func<T> _load;
         readonly int _frame;
+        T _result;
 
-        internal FrameOperation(Action work)
+        internal FrameLoad(AsyncOperation operation, Func<T> load)
         {
-            _work = work;
+            _operation = operation;
+            _load = load;
             _frame = Time.frameCount;
         }
 
-        protected internal override void OnFrame()
+        internal T Result
+        {
+            get
+            {
+                if (!_operation.isDone)
+                {
+                    Load();
+                }
+                return _result;
+            }
+        }
+
+        internal void OnFrame()
         {
             if (Time.frameCount > _frame)
             {
-                _work?.Invoke();
-                Complete();
+                Load();
             }
+        }
+
+        void Load()
+        {
+            _result = _load();
+            _operation.Complete();
         }
     }
 
     public class ResourceRequest : AsyncOperation
     {
-        readonly Func<Object> _load;
-        readonly int _frame;
-        Object _asset;
+        readonly FrameLoad<Object> _load;
 
         internal ResourceRequest(Func<Object> load)
         {
-            _load = load;
-            _frame = Time.frameCount;
+            _load = new FrameLoad<Object>(this, load);
         }
 
-        public Object asset
-        {
-            get
-            {
-                if (!isDone)
-                {
-                    _asset = _load();
-                    Complete();
-                }
-                return _asset;
-            }
-        }
-
-        protected internal override void OnFrame()
-        {
-            if (Time.frameCount > _frame)
-            {
-                _asset = _load();
-                Complete();
-            }
-        }
+        protected internal override void OnFrame() => _load.OnFrame();
     }
 
     public class AssetBundle : Object
@@ -263,8 +223,6 @@ namespace UnityEngine
             _folder = folder;
             name = Path.GetFileName(folder.TrimEnd('/', '\\'));
         }
-
-        public bool isStreamedSceneAssetBundle => false;
 
         public static AssetBundle LoadFromFile(string path) => LoadFromFile(path, 0, 0);
 
@@ -288,43 +246,12 @@ namespace UnityEngine
             return bundle;
         }
 
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest(() => LoadFromFile(path));
-
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc) => LoadFromFileAsync(path);
-
-        /// <summary>The bytes hold the bundle folder's path (UTF-8): a bundle here is a folder.</summary>
-        public static AssetBundle LoadFromMemory(byte[] binary) => LoadFromFile(System.Text.Encoding.UTF8.GetString(binary));
-
-        public static AssetBundle LoadFromMemory(byte[] binary, uint crc) => LoadFromMemory(binary);
-
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) => new AssetBundleCreateRequest(() => LoadFromMemory(binary));
-
-        public static AssetBundle[] GetAllLoadedAssetBundles() => s_loaded.ToArray();
-
-        public static void UnloadAllAssetBundles(bool unloadAllObjects)
-        {
-            foreach (AssetBundle b in s_loaded.ToArray())
-            {
-                b.Unload(unloadAllObjects);
-            }
-        }
-
         static string LastSegment(string name)
         {
             name = name.Replace('\\', '/');
             int slash = name.LastIndexOf('/');
             return slash < 0 ? name : name.Substring(slash + 1);
         }
-
-        public bool Contains(string name) => !string.IsNullOrEmpty(name) && AssetReader.FindFile(_folder, LastSegment(name), typeof(Object), true) != null;
-
-        public string[] GetAllAssetNames() =>
-            Directory.GetFiles(_folder, "*", SearchOption.AllDirectories)
-                .Where(f => !f.EndsWith(".meta", StringComparison.OrdinalIgnoreCase))
-                .Select(f => Path.GetRelativePath(_folder, f).Replace('\\', '/').ToLowerInvariant())
-                .ToArray();
-
-        public string[] GetAllScenePaths() => new string[0];
 
         public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
 
@@ -351,25 +278,6 @@ namespace UnityEngine
             return asset;
         }
 
-        public AssetBundleRequest LoadAssetAsync(string name) => LoadAssetAsync(name, typeof(Object));
-
-        public AssetBundleRequest LoadAssetAsync<T>(string name) => LoadAssetAsync(name, typeof(T));
-
-        public AssetBundleRequest LoadAssetAsync(string name, Type type) => new AssetBundleRequest(() => new[] { LoadAsset(name, type) });
-
-        public Object[] LoadAllAssets() => LoadAllAssets(typeof(Object));
-
-        public T[] LoadAllAssets<T>() where T : Object => LoadAllAssets(typeof(T)).Cast<T>().ToArray();
-
-        public Object[] LoadAllAssets(Type type) =>
-            GetAllAssetNames().Select(n => LoadAsset(n, type)).Where(o => o != null && type.IsInstanceOfType(o)).ToArray();
-
-        public AssetBundleRequest LoadAllAssetsAsync() => LoadAllAssetsAsync(typeof(Object));
-
-        public AssetBundleRequest LoadAllAssetsAsync<T>() => LoadAllAssetsAsync(typeof(T));
-
-        public AssetBundleRequest LoadAllAssetsAsync(Type type) => new AssetBundleRequest(() => LoadAllAssets(type));
-
         public void Unload(bool unloadAllLoadedObjects)
         {
             if (unloadAllLoadedObjects)
@@ -392,83 +300,31 @@ namespace UnityEngine
 
     public class AssetBundleCreateRequest : AsyncOperation
     {
-        readonly Func<AssetBundle> _load;
-        readonly int _frame;
-        AssetBundle _bundle;
+        readonly FrameLoad<AssetBundle> _load;
 
         internal AssetBundleCreateRequest(Func<AssetBundle> load)
         {
-            _load = load;
-            _frame = Time.frameCount;
+            _load = new FrameLoad<AssetBundle>(this, load);
         }
 
-        public AssetBundle assetBundle
-        {
-            get
-            {
-                if (!isDone)
-                {
-                    _bundle = _load();
-                    Complete();
-                }
-                return _bundle;
-            }
-        }
-
-        protected internal override void OnFrame()
-        {
-            if (Time.frameCount > _frame)
-            {
-                _bundle = _load();
-                Complete();
-            }
-        }
+        protected internal override void OnFrame() => _load.OnFrame();
     }
 
     public class AssetBundleRequest : AsyncOperation
     {
-        readonly Func<Object[]> _load;
-        readonly int _frame;
-        Object[] _assets;
+        readonly FrameLoad<Object[]> _load;
 
         internal AssetBundleRequest(Func<Object[]> load)
         {
-            _load = load;
-            _frame = Time.frameCount;
+            _load = new FrameLoad<Object[]>(this, load);
         }
 
-        public Object asset => allAssets.FirstOrDefault();
-
-        public Object[] allAssets
-        {
-            get
-            {
-                if (!isDone)
-                {
-                    _assets = _load();
-                    Complete();
-                }
-                return _assets ?? new Object[0];
-            }
-        }
-
-        protected internal override void OnFrame()
-        {
-            if (Time.frameCount > _frame)
-            {
-                _assets = _load();
-                Complete();
-            }
-        }
+        protected internal override void OnFrame() => _load.OnFrame();
     }
 
     /// <summary>Nothing is ever cached here (bundles are folders read in place), so there is nothing to clean.</summary>
     public static class Caching
     {
-        public static bool ready => true;
-
-        public static bool ClearCache() => true;
-
         public static bool CleanCache() => true;
     }
 }

@@ -20,8 +20,6 @@ namespace UnityEngine
 
         public float progress { get; protected set; }
 
-        public int priority { get; set; }
-
         public bool allowSceneActivation { get; set; } = true;
 
         public event Action<AsyncOperation> completed

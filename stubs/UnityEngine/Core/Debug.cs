@@ -10,8 +10,6 @@ namespace UnityEngine
         /// <summary>Raised for every message logged, as Application.logMessageReceived.</summary>
         internal static event Action<string, string, LogType> Logged;
 
-        public static bool isDebugBuild => true;
-
         static void Write(LogType type, string text, string stackTrace = "")
         {
             lock (s_lock)
@@ -48,10 +46,6 @@ namespace UnityEngine
 
         public static void LogWarning(object message) => Write(LogType.Warning, Text(message));
 
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, Text(message));
-
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
-
         public static void LogError(object message) => Write(LogType.Error, Text(message));
 
         public static void LogError(object message, Object context) => Write(LogType.Error, Text(message));
@@ -67,47 +61,11 @@ namespace UnityEngine
             Write(LogType.Exception, exception == null ? "Null" : exception.ToString(), exception?.StackTrace ?? string.Empty);
         }
 
-        public static void Assert(bool condition)
-        {
-            if (!condition)
-            {
-                Write(LogType.Assert, "Assertion failed");
-            }
-        }
-
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition)
-            {
-                Write(LogType.Assert, Text(message));
-            }
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
         public static void DrawLine(Vector3 start, Vector3 end, Color color)
         {
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
-        {
-        }
-
-        public static void Break()
         {
         }
     }

@@ -10,9 +10,6 @@ namespace UnityEngine
         /// <summary>Builds the root objects of scene &lt;name&gt;; false = unknown scene (it loads empty).</summary>
         public static Func<string, bool> SceneBuilder;
 
-        /// <summary>Raised by Reset after the core is cleared, for the engine's other parts to clear their statics.</summary>
-        internal static event Action Resetting;
-
         /// <summary>The scenes "in the build settings", for build indices; optional.</summary>
         public static List<string> BuildScenes = new List<string>();
 
@@ -83,7 +80,7 @@ namespace UnityEngine
             Resources.Reset();
             AssetBundle.Reset();
             Random.Reset();
-            Resetting?.Invoke();
+            PlainReset.Reset();
         }
     }
 }

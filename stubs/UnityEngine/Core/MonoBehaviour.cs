@@ -33,13 +33,9 @@ namespace UnityEngine
             return c;
         }
 
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
-
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
 
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, routine);
-
-        public void StopCoroutine(string methodName) => Coroutines.Stop(this, methodName);
 
         public void StopAllCoroutines() => Coroutines.StopAll(this);
 
@@ -51,10 +47,6 @@ namespace UnityEngine
 
         public void CancelInvoke(string methodName) => Invoker.Cancel(this, methodName);
 
-        public bool IsInvoking() => Invoker.IsInvoking(this, null);
-
         public bool IsInvoking(string methodName) => Invoker.IsInvoking(this, methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

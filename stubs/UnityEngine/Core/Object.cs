@@ -73,21 +73,9 @@ namespace UnityEngine
 
         #region Instantiate
 
-        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null, null);
-
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, null, null);
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, null, true, position, rotation);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Instantiate(original, parent, true, position, rotation);
-
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null, null);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null, null);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, null, true, position, rotation);
 
@@ -118,10 +106,6 @@ namespace UnityEngine
             }
             PlayerLoop.DestroyNow(obj);
         }
-
-        public static void DestroyObject(Object obj) => Destroy(obj);
-
-        public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
 
         internal virtual void OnDestroyNow()
         {
@@ -167,8 +151,6 @@ namespace UnityEngine
             found.CopyTo(result);
             return result;
         }
-
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object => FindAll(typeof(T), true).Cast<T>().ToArray();
 
         internal static IEnumerable<Object> FindAll(Type type, bool includeInactive)
         {

@@ -50,8 +50,6 @@ namespace UnityEngine
             }
         }
 
-        internal static IEnumerable<MonoBehaviour> Behaviours => s_behaviours.ToArray();
-
         internal static void QueueStart(MonoBehaviour mb) => s_startQueue.Add(mb);
 
         internal static void ScheduleDestroy(Object obj, float delay)

@@ -12,12 +12,6 @@ namespace UnityEngine.SceneManagement
         Additive = 1
     }
 
-    public enum UnloadSceneOptions
-    {
-        None = 0,
-        UnloadAllEmbeddedSceneObjects = 1
-    }
-
     public struct Scene : IEquatable<Scene>
     {
         readonly SceneData _data;
@@ -35,26 +29,9 @@ namespace UnityEngine.SceneManagement
 
         public string path => _data?.path;
 
-        public int buildIndex => _data?.buildIndex ?? -1;
-
         public bool isLoaded => _data != null && _data.isLoaded && !_data.building;
 
-        public bool isDirty => false;
-
-        public int rootCount => _data?.roots.Count ?? 0;
-
         public bool IsValid() => _data != null && (_data.isLoaded || _data.isDontDestroyOnLoad);
-
-        public GameObject[] GetRootGameObjects() => _data == null ? new GameObject[0] : _data.roots.ToArray();
-
-        public void GetRootGameObjects(List<GameObject> rootGameObjects)
-        {
-            rootGameObjects.Clear();
-            if (_data != null)
-            {
-                rootGameObjects.AddRange(_data.roots);
-            }
-        }
 
         public bool Equals(Scene other) => _data == other._data;
 
@@ -76,10 +53,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
 
         public static event UnityAction<Scene, Scene> activeSceneChanged;
-
-        public static int sceneCount => SceneRegistry.Loaded.Count;
-
-        public static int sceneCountInBuildSettings => EngineHost.BuildScenes.Count;
 
         public static Scene GetActiveScene() => new Scene(SceneRegistry.Active);
 
@@ -104,16 +77,6 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetSceneByName(string name) =>
             new Scene(SceneRegistry.Loaded.FirstOrDefault(s => string.Equals(s.name, name, StringComparison.OrdinalIgnoreCase) || s.path == name));
-
-        public static Scene GetSceneByPath(string scenePath) => new Scene(SceneRegistry.Loaded.FirstOrDefault(s => s.path == scenePath));
-
-        public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(SceneRegistry.Loaded.FirstOrDefault(s => s.buildIndex == buildIndex));
-
-        public static Scene CreateScene(string sceneName)
-        {
-            SceneData data = SceneRegistry.Create(sceneName, -1);
-            return new Scene(data);
-        }
 
         public static void MoveGameObjectToScene(GameObject go, Scene scene)
         {
@@ -160,23 +123,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => new SceneOperation(() => Load(sceneName, mode), true);
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
-        {
-            string name = NameOf(sceneBuildIndex);
-            if (name == null)
-            {
-                Debug.LogError($"Scene with build index {sceneBuildIndex} couldn't be loaded because it has not been added to the build settings");
-                return null;
-            }
-            return LoadSceneAsync(name, mode);
-        }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {

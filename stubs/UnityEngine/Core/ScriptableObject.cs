@@ -13,26 +13,6 @@ namespace UnityEngine
         {
         }
 
-        public static ScriptableObject CreateInstance(string className)
-        {
-            Type type = TypeFinder.Find(className, typeof(ScriptableObject));
-            if (type == null)
-            {
-                Debug.LogError($"Instance of {className} couldn't be created because there is no script with that name.");
-                return null;
-            }
-            return CreateInstance(type);
-        }
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            ScriptableObject so = Construct(type);
-            so.Enable();
-            return so;
-        }
-
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
         internal static ScriptableObject Construct(Type type)
         {
             try
@@ -59,10 +39,6 @@ namespace UnityEngine
         {
             base.OnDestroyNow();
             Live.RemoveAll(o => ReferenceEquals(o, this));
-        }
-
-        public void SetDirty()
-        {
         }
     }
 

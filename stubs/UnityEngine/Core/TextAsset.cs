@@ -8,16 +8,6 @@ namespace UnityEngine
         byte[] _bytes;
         string _text;
 
-        public TextAsset() : this(string.Empty)
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            _text = text ?? string.Empty;
-            _bytes = Encoding.UTF8.GetBytes(_text);
-        }
-
         internal TextAsset(byte[] bytes, string name)
         {
             _bytes = bytes;
@@ -38,8 +28,6 @@ namespace UnityEngine
                 return _text;
             }
         }
-
-        public long dataSize => _bytes.Length;
 
         public override string ToString() => text;
     }

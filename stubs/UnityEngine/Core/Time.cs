@@ -18,23 +18,9 @@ namespace UnityEngine
 
         public static float deltaTime => s_inFixedTimeStep ? fixedDeltaTime : s_deltaTime;
 
-        public static float unscaledDeltaTime => s_inFixedTimeStep ? fixedUnscaledDeltaTime : s_unscaledDeltaTime;
-
-        public static float smoothDeltaTime => s_deltaTime;
-
-        public static float unscaledTime => (float)s_unscaledTime;
-
-        public static double unscaledTimeAsDouble => s_unscaledTime;
-
         public static float realtimeSinceStartup => (float)s_unscaledTime;
 
-        public static double realtimeSinceStartupAsDouble => s_unscaledTime;
-
-        public static float fixedTime => (float)s_fixedTime;
-
         public static float fixedDeltaTime { get; set; } = 0.02f;
-
-        public static float fixedUnscaledDeltaTime => timeScale > 0f ? fixedDeltaTime / timeScale : fixedDeltaTime;
 
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
@@ -42,13 +28,7 @@ namespace UnityEngine
 
         public static int frameCount { get; internal set; }
 
-        public static int renderedFrameCount => frameCount;
-
-        public static int captureFramerate { get; set; }
-
         public static float timeSinceLevelLoad => (float)(s_time - s_levelLoadTime);
-
-        public static bool inFixedTimeStep => s_inFixedTimeStep;
 
         internal static void BeginFrame()
         {

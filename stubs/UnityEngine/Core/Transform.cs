@@ -135,27 +135,11 @@ namespace UnityEngine
             return DivideScale(Quaternion.Inverse(_localRotation) * (p - _localPosition), _localScale);
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
-
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 
         public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
 
         public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-
-        public Vector3 InverseTransformDirection(float x, float y, float z) => InverseTransformDirection(new Vector3(x, y, z));
-
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            Vector3 v = _localRotation * Vector3.Scale(_localScale, vector);
-            return _parent == null ? v : _parent.TransformVector(v);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 vector)
-        {
-            Vector3 v = _parent == null ? vector : _parent.InverseTransformVector(vector);
-            return DivideScale(Quaternion.Inverse(_localRotation) * v, _localScale);
-        }
 
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
 
@@ -336,14 +320,6 @@ namespace UnityEngine
             return false;
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform child in _children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
-        }
-
         public Transform Find(string n)
         {
             if (n == null)
@@ -381,8 +357,6 @@ namespace UnityEngine
             }
             return current;
         }
-
-        public Transform FindChild(string n) => Find(n);
 
         public int GetSiblingIndex() => _parent != null ? _parent._children.IndexOf(this) : SceneRegistry.RootIndex(_gameObject);
 

@@ -98,16 +98,4 @@ namespace UnityEngine
 
         public override bool keepWaiting => !_predicate();
     }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> _predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        public override bool keepWaiting => _predicate();
-    }
 }

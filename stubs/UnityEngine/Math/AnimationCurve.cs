@@ -14,14 +14,6 @@ namespace UnityEngine
         Clamp = 1
     }
 
-    public enum WeightedMode
-    {
-        None = 0,
-        In = 1,
-        Out = 2,
-        Both = 3
-    }
-
     [Serializable]
     public struct Keyframe
     {
@@ -57,9 +49,6 @@ namespace UnityEngine
         public float value { get => m_Value; set => m_Value = value; }
         public float inTangent { get => m_InTangent; set => m_InTangent = value; }
         public float outTangent { get => m_OutTangent; set => m_OutTangent = value; }
-        public float inWeight { get => m_InWeight; set => m_InWeight = value; }
-        public float outWeight { get => m_OutWeight; set => m_OutWeight = value; }
-        public WeightedMode weightedMode { get => (WeightedMode)m_WeightedMode; set => m_WeightedMode = (int)value; }
     }
 
     [Serializable]
@@ -105,15 +94,6 @@ namespace UnityEngine
             }
             float slope = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd)
-            {
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            }
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
 
         // Adds a key with smooth tangents; returns its index, or -1 when a key already sits at that time.
@@ -174,21 +154,6 @@ namespace UnityEngine
             }
             return lo;
         }
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            m_Keys.RemoveAt(index);
-            int newIndex = FindInsert(key.time);
-            if (newIndex < 0)
-            {
-                m_Keys.Insert(index, key);
-                return index;
-            }
-            m_Keys.Insert(newIndex, key);
-            return newIndex;
-        }
-
-        public void RemoveKey(int index) => m_Keys.RemoveAt(index);
 
         // Sets both tangents of a key to the slope between its neighbours, eased by weight (0 = full slope).
         public void SmoothTangents(int index, float weight)

@@ -48,86 +48,11 @@ namespace UnityEngine
         public static Color black => new Color(0f, 0f, 0f, 1f);
         public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f, 1f);
         public static Color cyan => new Color(0f, 1f, 1f, 1f);
-        public static Color magenta => new Color(1f, 0f, 1f, 1f);
-        public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1f);
         public static Color clear => new Color(0f, 0f, 0f, 0f);
-
-        public float grayscale => 0.299f * r + 0.587f * g + 0.114f * b;
-        public float maxColorComponent => Math.Max(Math.Max(r, g), b);
-
-        public Color linear => new Color(Mathf.GammaToLinearSpace(r), Mathf.GammaToLinearSpace(g), Mathf.GammaToLinearSpace(b), a);
-        public Color gamma => new Color(Mathf.LinearToGammaSpace(r), Mathf.LinearToGammaSpace(g), Mathf.LinearToGammaSpace(b), a);
 
         public static Color Lerp(Color a, Color b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
         public static Color LerpUnclamped(Color a, Color b, float t) =>
             new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-
-        public static void RGBToHSV(Color rgbColor, out float H, out float S, out float V)
-        {
-            float max = Math.Max(rgbColor.r, Math.Max(rgbColor.g, rgbColor.b));
-            float min = Math.Min(rgbColor.r, Math.Min(rgbColor.g, rgbColor.b));
-            float delta = max - min;
-            V = max;
-            S = max > 0f ? delta / max : 0f;
-            if (delta <= 0f)
-            {
-                H = 0f;
-                return;
-            }
-            float h;
-            if (max == rgbColor.r)
-            {
-                h = (rgbColor.g - rgbColor.b) / delta;
-            }
-            else if (max == rgbColor.g)
-            {
-                h = 2f + (rgbColor.b - rgbColor.r) / delta;
-            }
-            else
-            {
-                h = 4f + (rgbColor.r - rgbColor.g) / delta;
-            }
-            h /= 6f;
-            if (h < 0f)
-            {
-                h += 1f;
-            }
-            H = h;
-        }
-
-        public static Color HSVToRGB(float H, float S, float V) => HSVToRGB(H, S, V, true);
-
-        public static Color HSVToRGB(float H, float S, float V, bool hdr)
-        {
-            if (S <= 0f)
-            {
-                return new Color(V, V, V, 1f);
-            }
-            float h = (H - (float)Math.Floor(H)) * 6f;
-            int sector = (int)Math.Floor(h);
-            float f = h - sector;
-            float p = V * (1f - S);
-            float q = V * (1f - S * f);
-            float t = V * (1f - S * (1f - f));
-            Color c;
-            switch (sector % 6)
-            {
-                case 0: c = new Color(V, t, p); break;
-                case 1: c = new Color(q, V, p); break;
-                case 2: c = new Color(p, V, t); break;
-                case 3: c = new Color(p, q, V); break;
-                case 4: c = new Color(t, p, V); break;
-                default: c = new Color(V, p, q); break;
-            }
-            if (!hdr)
-            {
-                c.r = Mathf.Clamp01(c.r);
-                c.g = Mathf.Clamp01(c.g);
-                c.b = Mathf.Clamp01(c.b);
-            }
-            return c;
-        }
 
         public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
         public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
@@ -180,82 +105,6 @@ namespace UnityEngine
 
     public static class ColorUtility
     {
-        // Accepts #RGB, #RGBA, #RRGGBB, #RRGGBBAA and the basic colour names.
-        public static bool TryParseHtmlString(string htmlString, out Color color)
-        {
-            color = new Color(0f, 0f, 0f, 1f);
-            if (string.IsNullOrEmpty(htmlString))
-            {
-                return false;
-            }
-            string s = htmlString.Trim();
-            if (s[0] != '#')
-            {
-                return TryNamed(s.ToLowerInvariant(), out color);
-            }
-            s = s.Substring(1);
-            if (s.Length == 3 || s.Length == 4)
-            {
-                var sb = new System.Text.StringBuilder();
-                foreach (char ch in s)
-                {
-                    sb.Append(ch).Append(ch);
-                }
-                s = sb.ToString();
-            }
-            if (s.Length != 6 && s.Length != 8)
-            {
-                return false;
-            }
-            if (!uint.TryParse(s, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint v))
-            {
-                return false;
-            }
-            if (s.Length == 6)
-            {
-                v = (v << 8) | 0xFF;
-            }
-            color = new Color32((byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v);
-            return true;
-        }
-
-        private static bool TryNamed(string name, out Color color)
-        {
-            switch (name)
-            {
-                case "red": color = Color.red; return true;
-                case "cyan": color = Color.cyan; return true;
-                case "blue": color = Color.blue; return true;
-                case "darkblue": color = new Color32(0, 0, 160, 255); return true;
-                case "lightblue": color = new Color32(173, 216, 230, 255); return true;
-                case "purple": color = new Color32(128, 0, 128, 255); return true;
-                case "yellow": color = new Color32(255, 255, 0, 255); return true;
-                case "lime": color = Color.green; return true;
-                case "fuchsia": color = Color.magenta; return true;
-                case "magenta": color = Color.magenta; return true;
-                case "white": color = Color.white; return true;
-                case "silver": color = new Color32(192, 192, 192, 255); return true;
-                case "grey":
-                case "gray": color = new Color32(128, 128, 128, 255); return true;
-                case "black": color = Color.black; return true;
-                case "orange": color = new Color32(255, 165, 0, 255); return true;
-                case "brown": color = new Color32(165, 42, 42, 255); return true;
-                case "maroon": color = new Color32(128, 0, 0, 255); return true;
-                case "green": color = new Color32(0, 128, 0, 255); return true;
-                case "olive": color = new Color32(128, 128, 0, 255); return true;
-                case "navy": color = new Color32(0, 0, 128, 255); return true;
-                case "teal": color = new Color32(0, 128, 128, 255); return true;
-                case "aqua": color = Color.cyan; return true;
-                default: color = new Color(0f, 0f, 0f, 1f); return false;
-            }
-        }
-
-        public static string ToHtmlStringRGB(Color color)
-        {
-            Color32 c = color;
-            return string.Format("{0:X2}{1:X2}{2:X2}", c.r, c.g, c.b);
-        }
-
         public static string ToHtmlStringRGBA(Color color)
         {
             Color32 c = color;

@@ -3,36 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum AudioRolloffMode
-    {
-        Logarithmic = 0,
-        Linear = 1,
-        Custom = 2
-    }
-
-    public enum AudioDataLoadState
-    {
-        Unloaded = 0,
-        Loading = 1,
-        Loaded = 2,
-        Failed = 3
-    }
-
-    public enum AudioClipLoadType
-    {
-        DecompressOnLoad = 0,
-        CompressedInMemory = 1,
-        Streaming = 2
-    }
-
-    public enum AudioVelocityUpdateMode
-    {
-        Auto = 0,
-        Fixed = 1,
-        Dynamic = 2
-    }
-
-
     public sealed class AudioClip : Object
     {
         private float[] m_Data = new float[0];
@@ -43,22 +13,6 @@ namespace UnityEngine
         public int channels { get; private set; } = 1;
         public int frequency { get; private set; } = 44100;
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
-        public bool preloadAudioData => true;
-        public bool loadInBackground => false;
-        public AudioClipLoadType loadType => AudioClipLoadType.DecompressOnLoad;
-        public AudioDataLoadState loadState { get; private set; } = AudioDataLoadState.Loaded;
-
-        public bool LoadAudioData()
-        {
-            loadState = AudioDataLoadState.Loaded;
-            return true;
-        }
-
-        public bool UnloadAudioData()
-        {
-            loadState = AudioDataLoadState.Unloaded;
-            return true;
-        }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
@@ -66,32 +20,11 @@ namespace UnityEngine
             clip.m_Data = new float[lengthSamples * channels];
             return clip;
         }
-
-        public bool GetData(float[] data, int offsetSamples)
-        {
-            int start = offsetSamples * channels;
-            int n = Math.Max(0, Math.Min(data.Length, m_Data.Length - start));
-            Array.Copy(m_Data, start, data, 0, n);
-            return true;
-        }
-
-        public bool SetData(float[] data, int offsetSamples)
-        {
-            int start = offsetSamples * channels;
-            int n = Math.Max(0, Math.Min(data.Length, m_Data.Length - start));
-            Array.Copy(data, 0, m_Data, start, n);
-            return true;
-        }
     }
 
     public sealed class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
-        public AudioVelocityUpdateMode velocityUpdateMode { get; set; }
-
     }
-
 
     public sealed class AudioSource : Behaviour
     {
@@ -106,21 +39,6 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public int priority { get; set; } = 128;
-        public float spatialBlend { get; set; }
-        public float panStereo { get; set; }
-        public float dopplerLevel { get; set; } = 1f;
-        public float spread { get; set; }
-        public float minDistance { get; set; } = 1f;
-        public float maxDistance { get; set; } = 500f;
-        public AudioRolloffMode rolloffMode { get; set; }
-        public bool bypassEffects { get; set; }
-        public bool bypassListenerEffects { get; set; }
-        public bool bypassReverbZones { get; set; }
-        public bool ignoreListenerVolume { get; set; }
-        public bool ignoreListenerPause { get; set; }
-        public float reverbZoneMix { get; set; } = 1f;
-        public AudioVelocityUpdateMode velocityUpdateMode { get; set; }
 
         private float Elapsed => (m_Paused ? m_PausedAt : Time.time) - m_StartTime;
 
@@ -165,14 +83,7 @@ namespace UnityEngine
         }
 
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay)
-        {
-            Play();
-            m_StartTime += delay;
-        }
 
-        public void PlayScheduled(double time) => Play();
-        public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
 
         public void Stop()
@@ -180,27 +91,5 @@ namespace UnityEngine
             m_Playing = false;
             m_Paused = false;
         }
-
-        public void Pause()
-        {
-            if (m_Playing && !m_Paused)
-            {
-                m_Paused = true;
-                m_PausedAt = Time.time;
-            }
-        }
-
-        public void UnPause()
-        {
-            if (m_Paused)
-            {
-                m_StartTime += Time.time - m_PausedAt;
-                m_Paused = false;
-            }
-        }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
-
     }
 }

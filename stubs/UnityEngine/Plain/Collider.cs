@@ -3,23 +3,10 @@ using System;
 
 namespace UnityEngine
 {
-    public class PhysicMaterial : Object
-    {
-        public PhysicMaterial() { }
-        public PhysicMaterial(string name) { this.name = name; }
-
-        public float dynamicFriction { get; set; } = 0.6f;
-        public float staticFriction { get; set; } = 0.6f;
-        public float bounciness { get; set; }
-    }
-
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public float contactOffset { get; set; } = 0.01f;
-        public PhysicMaterial material { get; set; }
-        public PhysicMaterial sharedMaterial { get; set; }
 
         public Rigidbody attachedRigidbody => gameObject != null ? gameObject.GetComponentInParent<Rigidbody>() : null;
 
@@ -52,10 +39,6 @@ namespace UnityEngine
         }
 
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => CastRay(ray, 0f, maxDistance, out hitInfo);
-
-        public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
-
-        public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
 
         // Ray (swept by radius) against the shape; a ray starting inside the shape does not hit it.
         internal virtual bool CastRay(Ray ray, float radius, float maxDistance, out RaycastHit hit)
@@ -187,27 +170,10 @@ namespace UnityEngine
         }
     }
 
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; } = Vector3.zero;
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public int direction { get; set; } = 1;
-
-        internal override bool GetLocalBox(out Vector3 c, out Vector3 s)
-        {
-            c = center;
-            s = Vector3.one * (radius * 2f);
-            s[Mathf.Clamp(direction, 0, 2)] = Math.Max(height, radius * 2f);
-            return true;
-        }
-    }
-
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
         public bool convex { get; set; }
-        public bool inflateMesh { get; set; }
 
         internal override bool GetLocalBox(out Vector3 c, out Vector3 s)
         {
@@ -231,15 +197,6 @@ namespace UnityEngine
         public float targetPosition;
     }
 
-    public struct WheelFrictionCurve
-    {
-        public float extremumSlip { get; set; }
-        public float extremumValue { get; set; }
-        public float asymptoteSlip { get; set; }
-        public float asymptoteValue { get; set; }
-        public float stiffness { get; set; }
-    }
-
     public struct WheelHit
     {
         public Collider collider { get; set; }
@@ -249,7 +206,6 @@ namespace UnityEngine
         public Vector3 sidewaysDir { get; set; }
         public float force { get; set; }
         public float forwardSlip { get; set; }
-        public float sidewaysSlip { get; set; }
     }
 
     public class WheelCollider : Collider
@@ -258,16 +214,11 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public float suspensionDistance { get; set; } = 0.3f;
         public JointSpring suspensionSpring { get; set; } = new JointSpring { spring = 35000f, damper = 4500f, targetPosition = 0.5f };
-        public float forceAppPointDistance { get; set; }
         public float mass { get; set; } = 20f;
         public float wheelDampingRate { get; set; } = 0.25f;
-        public WheelFrictionCurve forwardFriction { get; set; }
-        public WheelFrictionCurve sidewaysFriction { get; set; }
         public float motorTorque { get; set; }
         public float brakeTorque { get; set; }
-        public float steerAngle { get; set; }
         public float rpm { get; set; }
-        public float sprungMass { get; set; }
         public bool isGrounded => GetGroundHit(out _);
 
         internal override bool GetLocalBox(out Vector3 c, out Vector3 s)
@@ -283,8 +234,6 @@ namespace UnityEngine
             hit = default;
             return false;
         }
-
-        public void ConfigureVehicleSubsteps(float speedThreshold, int stepsBelowThreshold, int stepsAboveThreshold) { }
 
         public bool GetGroundHit(out WheelHit hit)
         {
@@ -307,25 +256,12 @@ namespace UnityEngine
             hit.sidewaysDir = t.right;
             return true;
         }
-
-        public void GetWorldPose(out Vector3 pos, out Quaternion quat)
-        {
-            Transform t = transform;
-            pos = t != null ? t.TransformPoint(center) - t.up * suspensionDistance * suspensionSpring.targetPosition : Vector3.zero;
-            quat = t != null ? t.rotation * Quaternion.Euler(0f, steerAngle, 0f) : Quaternion.identity;
-            if (t != null && GetGroundHit(out WheelHit gh))
-            {
-                pos = gh.point + t.up * radius;
-            }
-        }
     }
 
     public struct ContactPoint
     {
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
-        public Collider thisCollider { get; set; }
-        public Collider otherCollider { get; set; }
         public float separation { get; set; }
     }
 
@@ -336,16 +272,6 @@ namespace UnityEngine
         public Transform transform => rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null;
         public GameObject gameObject => collider != null ? collider.gameObject : null;
         public Vector3 relativeVelocity { get; set; }
-        public Vector3 impulse { get; set; }
         public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
-        public int contactCount => contacts.Length;
-        public ContactPoint GetContact(int index) => contacts[index];
-
-        public int GetContacts(ContactPoint[] contacts)
-        {
-            int n = Math.Min(contacts.Length, this.contacts.Length);
-            Array.Copy(this.contacts, contacts, n);
-            return n;
-        }
     }
 }

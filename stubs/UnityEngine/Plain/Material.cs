@@ -8,13 +8,9 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
         private static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
-        internal static readonly PropertyStore s_Globals = new PropertyStore();
 
         public Shader() { }
 
-        public int maximumLOD { get; set; } = -1;
-        public static int globalMaximumLOD { get; set; } = -1;
-        public bool isSupported => true;
         public int renderQueue => 2000;
 
         public static int PropertyToID(string name)
@@ -47,27 +43,6 @@ namespace UnityEngine
                 return shader;
             }
         }
-
-        public static void EnableKeyword(string keyword) => s_Globals.Keywords.Add(keyword);
-        public static void DisableKeyword(string keyword) => s_Globals.Keywords.Remove(keyword);
-        public static bool IsKeywordEnabled(string keyword) => s_Globals.Keywords.Contains(keyword);
-        public static void SetGlobalFloat(string name, float value) => s_Globals.Set(PropertyToID(name), value);
-        public static void SetGlobalFloat(int nameID, float value) => s_Globals.Set(nameID, value);
-        public static void SetGlobalInt(string name, int value) => s_Globals.Set(PropertyToID(name), (float)value);
-        public static void SetGlobalInt(int nameID, int value) => s_Globals.Set(nameID, (float)value);
-        public static void SetGlobalColor(string name, Color value) => s_Globals.Set(PropertyToID(name), value);
-        public static void SetGlobalColor(int nameID, Color value) => s_Globals.Set(nameID, value);
-        public static void SetGlobalVector(string name, Vector4 value) => s_Globals.Set(PropertyToID(name), value);
-        public static void SetGlobalVector(int nameID, Vector4 value) => s_Globals.Set(nameID, value);
-        public static void SetGlobalTexture(string name, Texture value) => s_Globals.Set(PropertyToID(name), value);
-        public static void SetGlobalTexture(int nameID, Texture value) => s_Globals.Set(nameID, value);
-        public static void SetGlobalMatrix(string name, Matrix4x4 value) => s_Globals.Set(PropertyToID(name), value);
-        public static float GetGlobalFloat(string name) => s_Globals.Get(PropertyToID(name), 0f);
-        public static float GetGlobalFloat(int nameID) => s_Globals.Get(nameID, 0f);
-        public static Color GetGlobalColor(string name) => s_Globals.Get(PropertyToID(name), default(Color));
-        public static Vector4 GetGlobalVector(string name) => s_Globals.Get(PropertyToID(name), default(Vector4));
-        public static Texture GetGlobalTexture(string name) => s_Globals.Get<Texture>(PropertyToID(name), null);
-        public static void WarmupAllShaders() { }
     }
 
     // Values by property id, as materials and property blocks keep them.
@@ -79,8 +54,6 @@ namespace UnityEngine
         public void Set(int id, object value) => Values[id] = value;
 
         public T Get<T>(int id, T fallback) => Values.TryGetValue(id, out object v) && v is T t ? t : fallback;
-
-        public bool Has(int id) => Values.ContainsKey(id);
 
         public void CopyFrom(PropertyStore other)
         {
@@ -129,10 +102,6 @@ namespace UnityEngine
             set => m_RenderQueue = value;
         }
 
-        public int passCount => 1;
-        public bool enableInstancing { get; set; }
-        public bool doubleSidedGI { get; set; }
-
         public Color color
         {
             get => GetColor(s_Color);
@@ -172,7 +141,6 @@ namespace UnityEngine
 
         public void EnableKeyword(string keyword) => m_Props.Keywords.Add(keyword);
         public void DisableKeyword(string keyword) => m_Props.Keywords.Remove(keyword);
-        public bool IsKeywordEnabled(string keyword) => m_Props.Keywords.Contains(keyword);
 
         public bool HasProperty(string name) => true;
         public bool HasProperty(int nameID) => true;
@@ -187,24 +155,8 @@ namespace UnityEngine
         public float GetFloat(string name) => m_Props.Get(Shader.PropertyToID(name), 0f);
         public float GetFloat(int nameID) => m_Props.Get(nameID, 0f);
 
-        public void SetInt(string name, int value) => m_Props.Set(Shader.PropertyToID(name), (float)value);
-        public void SetInt(int nameID, int value) => m_Props.Set(nameID, (float)value);
-        public int GetInt(string name) => (int)GetFloat(name);
-        public int GetInt(int nameID) => (int)GetFloat(nameID);
-
         public void SetVector(string name, Vector4 value) => m_Props.Set(Shader.PropertyToID(name), value);
         public void SetVector(int nameID, Vector4 value) => m_Props.Set(nameID, value);
-        public Vector4 GetVector(string name) => m_Props.Get(Shader.PropertyToID(name), default(Vector4));
-        public Vector4 GetVector(int nameID) => m_Props.Get(nameID, default(Vector4));
-
-        public void SetMatrix(string name, Matrix4x4 value) => m_Props.Set(Shader.PropertyToID(name), value);
-        public void SetMatrix(int nameID, Matrix4x4 value) => m_Props.Set(nameID, value);
-        public Matrix4x4 GetMatrix(string name) => m_Props.Get(Shader.PropertyToID(name), Matrix4x4.identity);
-
-        public void SetFloatArray(string name, float[] values) => m_Props.Set(Shader.PropertyToID(name), values);
-        public void SetFloatArray(int nameID, float[] values) => m_Props.Set(nameID, values);
-        public void SetVectorArray(string name, Vector4[] values) => m_Props.Set(Shader.PropertyToID(name), values);
-        public void SetColorArray(string name, Color[] values) => m_Props.Set(Shader.PropertyToID(name), values);
 
         public void SetTexture(string name, Texture value) => m_Props.Set(Shader.PropertyToID(name), value);
         public void SetTexture(int nameID, Texture value) => m_Props.Set(nameID, value);
@@ -216,19 +168,6 @@ namespace UnityEngine
         public Vector2 GetTextureOffset(string name) => m_Props.Get(Shader.PropertyToID(Shader.PropertyToID(name) + "_ST_Offset"), Vector2.zero);
         public void SetTextureScale(string name, Vector2 value) => m_Props.Set(Shader.PropertyToID(name + "_ST_Scale"), value);
         public Vector2 GetTextureScale(string name) => m_Props.Get(Shader.PropertyToID(name + "_ST_Scale"), Vector2.one);
-
-        public string GetTag(string tag, bool searchFallbacks) => string.Empty;
-        public string GetTag(string tag, bool searchFallbacks, string defaultValue) => defaultValue;
-        public void SetOverrideTag(string tag, string val) { }
-        public bool SetPass(int pass) => true;
-
-        public void CopyPropertiesFromMaterial(Material mat)
-        {
-            if (mat != null)
-            {
-                m_Props.CopyFrom(mat.m_Props);
-            }
-        }
 
         public void Lerp(Material start, Material end, float t)
         {
@@ -250,8 +189,6 @@ namespace UnityEngine
     {
         internal readonly PropertyStore m_Props = new PropertyStore();
 
-        public bool isEmpty => m_Props.Values.Count == 0;
-
         public void Clear() => m_Props.Values.Clear();
 
         public void SetColor(string name, Color value) => m_Props.Set(Shader.PropertyToID(name), value);
@@ -262,18 +199,11 @@ namespace UnityEngine
         public void SetFloat(int nameID, float value) => m_Props.Set(nameID, value);
         public float GetFloat(string name) => m_Props.Get(Shader.PropertyToID(name), 0f);
         public float GetFloat(int nameID) => m_Props.Get(nameID, 0f);
-        public void SetInt(string name, int value) => m_Props.Set(Shader.PropertyToID(name), (float)value);
-        public void SetInt(int nameID, int value) => m_Props.Set(nameID, (float)value);
-        public int GetInt(int nameID) => (int)m_Props.Get(nameID, 0f);
         public void SetVector(string name, Vector4 value) => m_Props.Set(Shader.PropertyToID(name), value);
         public void SetVector(int nameID, Vector4 value) => m_Props.Set(nameID, value);
-        public Vector4 GetVector(string name) => m_Props.Get(Shader.PropertyToID(name), default(Vector4));
-        public Vector4 GetVector(int nameID) => m_Props.Get(nameID, default(Vector4));
         public void SetTexture(string name, Texture value) => m_Props.Set(Shader.PropertyToID(name), value);
         public void SetTexture(int nameID, Texture value) => m_Props.Set(nameID, value);
         public Texture GetTexture(string name) => m_Props.Get<Texture>(Shader.PropertyToID(name), null);
         public Texture GetTexture(int nameID) => m_Props.Get<Texture>(nameID, null);
-        public void SetMatrix(string name, Matrix4x4 value) => m_Props.Set(Shader.PropertyToID(name), value);
-        public void SetMatrix(int nameID, Matrix4x4 value) => m_Props.Set(nameID, value);
     }
 }

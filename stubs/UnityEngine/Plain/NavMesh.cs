@@ -17,7 +17,6 @@ namespace UnityEngine.AI
         Box = 1
     }
 
-
     public struct NavMeshHit
     {
         public Vector3 position { get; set; }
@@ -27,7 +26,6 @@ namespace UnityEngine.AI
         public bool hit { get; set; }
     }
 
-
     public sealed class NavMeshPath
     {
         internal Vector3[] m_Corners = new Vector3[0];
@@ -36,13 +34,6 @@ namespace UnityEngine.AI
 
         public Vector3[] corners => (Vector3[])m_Corners.Clone();
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
-
-        public int GetCornersNonAlloc(Vector3[] results)
-        {
-            int n = Math.Min(results.Length, m_Corners.Length);
-            Array.Copy(m_Corners, results, n);
-            return n;
-        }
 
         public void ClearCorners()
         {
@@ -54,15 +45,6 @@ namespace UnityEngine.AI
     public static class NavMesh
     {
         public const int AllAreas = -1;
-
-        public static float avoidancePredictionTime { get; set; } = 2f;
-        public static int pathfindingIterationsPerFrame { get; set; } = 100;
-
-        private static readonly Dictionary<string, int> s_Areas = new Dictionary<string, int> { { "Walkable", 0 }, { "Not Walkable", 1 }, { "Jump", 2 } };
-
-        public static int GetAreaFromName(string areaName) => s_Areas.TryGetValue(areaName ?? string.Empty, out int a) ? a : -1;
-        public static float GetAreaCost(int areaIndex) => 1f;
-        public static void SetAreaCost(int areaIndex, float cost) { }
 
         // Nothing blocks: the ray reaches its target.
         public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
@@ -78,19 +60,11 @@ namespace UnityEngine.AI
             return false;
         }
 
-
         // Every point is on the mesh: the sample is the point itself.
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
             hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = areaMask, hit = true };
             return true;
-        }
-
-
-        public static bool FindClosestEdge(Vector3 sourcePosition, out NavMeshHit hit, int areaMask)
-        {
-            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.zero, distance = float.PositiveInfinity, mask = areaMask, hit = false };
-            return false;
         }
 
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
@@ -104,15 +78,11 @@ namespace UnityEngine.AI
     public sealed class NavMeshObstacle : Behaviour
     {
         public NavMeshObstacleShape shape { get; set; } = NavMeshObstacleShape.Box;
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 1f;
         public bool carving { get; set; }
         public bool carveOnlyStationary { get; set; } = true;
-        public float carvingMoveThreshold { get; set; } = 0.1f;
-        public float carvingTimeToStationary { get; set; } = 0.5f;
-        public Vector3 velocity { get; set; }
     }
 
     // Plain agent: keeps its destination and settings; it does not move by itself (steeringTarget and
@@ -127,21 +97,15 @@ namespace UnityEngine.AI
         public float angularSpeed { get; set; } = 120f;
         public float acceleration { get; set; } = 8f;
         public float stoppingDistance { get; set; }
-        public bool autoBraking { get; set; } = true;
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public float baseOffset { get; set; }
         public int areaMask { get; set; } = NavMesh.AllAreas;
-        public int avoidancePriority { get; set; } = 50;
         public bool isStopped { get; set; }
         public Vector3 velocity { get; set; }
-        public bool isOnNavMesh => isActiveAndEnabled;
-        public bool isOnOffMeshLink => false;
         public bool pathPending => false;
         public bool hasPath => m_HasPath;
-        public NavMeshPathStatus pathStatus => m_HasPath ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathInvalid;
         public Vector3 steeringTarget => m_HasPath ? m_Destination : Position;
         public Vector3 desiredVelocity => m_HasPath && !isStopped ? (m_Destination - Position).normalized * speed : Vector3.zero;
         public Vector3 nextPosition { get => Position; set => Warp(value); }
@@ -199,14 +163,6 @@ namespace UnityEngine.AI
                 transform.position = newPosition;
             }
             return true;
-        }
-
-        public void Move(Vector3 offset)
-        {
-            if (transform != null)
-            {
-                transform.position += offset;
-            }
         }
 
         public bool Raycast(Vector3 targetPosition, out NavMeshHit hit) => NavMesh.Raycast(Position, targetPosition, out hit, areaMask);

@@ -53,40 +53,9 @@ namespace UnityEngine
         RandomColor = 4
     }
 
-    public enum ParticleSystemRenderMode
-    {
-        Billboard = 0,
-        Stretch = 1,
-        HorizontalBillboard = 2,
-        VerticalBillboard = 3,
-        Mesh = 4,
-        None = 5
-    }
-
-    public enum ParticleSystemShapeType
-    {
-        Sphere = 0,
-        Hemisphere = 2,
-        Cone = 4,
-        Box = 5,
-        Mesh = 6,
-        Circle = 10,
-        Edge = 12
-    }
-
     public sealed class ParticleSystemRenderer : Renderer
     {
-        public ParticleSystemRenderMode renderMode { get; set; }
-        public Mesh mesh { get; set; }
-        public float lengthScale { get; set; } = 2f;
-        public float velocityScale { get; set; }
-        public float cameraVelocityScale { get; set; }
-        public float normalDirection { get; set; } = 1f;
-        public float minParticleSize { get; set; }
-        public float maxParticleSize { get; set; } = 0.5f;
-        public float sortingFudge { get; set; }
         public Vector3 pivot { get; set; }
-        public Material trailMaterial { get; set; }
     }
 
     public sealed class ParticleSystem : Component
@@ -197,46 +166,15 @@ namespace UnityEngine
             public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
         }
 
-        public struct Burst
-        {
-            public Burst(float time, short count) : this()
-            {
-                this.time = time;
-                minCount = count;
-                maxCount = count;
-                cycleCount = 1;
-            }
-
-            public Burst(float time, short minCount, short maxCount) : this()
-            {
-                this.time = time;
-                this.minCount = minCount;
-                this.maxCount = maxCount;
-                cycleCount = 1;
-            }
-
-            public float time { get; set; }
-            public short minCount { get; set; }
-            public short maxCount { get; set; }
-            public int cycleCount { get; set; }
-            public float repeatInterval { get; set; }
-        }
-
         public struct Particle
         {
             public Vector3 position { get; set; }
-            public Vector3 velocity { get; set; }
-            public Vector3 angularVelocity3D { get; set; }
-            public float angularVelocity { get; set; }
             public float rotation { get; set; }
-            public Vector3 rotation3D { get; set; }
             public float startLifetime { get; set; }
             public float remainingLifetime { get; set; }
             public float startSize { get; set; }
             public Vector3 startSize3D { get; set; }
             public Color32 startColor { get; set; }
-            public uint randomSeed { get; set; }
-            public Vector3 axisOfRotation { get; set; }
 
             public float lifetime
             {
@@ -245,7 +183,6 @@ namespace UnityEngine
             }
 
             public float GetCurrentSize(ParticleSystem system) => startSize;
-            public Vector3 GetCurrentSize3D(ParticleSystem system) => startSize3D;
             public Color32 GetCurrentColor(ParticleSystem system) => startColor;
         }
 
@@ -253,39 +190,28 @@ namespace UnityEngine
         {
             public float duration = 5f;
             public bool loop = true;
-            public bool prewarm;
-            public MinMaxCurve startDelay = 0f;
             public MinMaxCurve startLifetime = 5f;
-            public MinMaxCurve startSpeed = 5f;
             public MinMaxCurve startSize = 1f;
             public MinMaxCurve startRotation = 0f;
             public MinMaxGradient startColor = Color.white;
-            public MinMaxCurve gravityModifier = 0f;
             public float simulationSpeed = 1f;
             public ParticleSystemSimulationSpace simulationSpace;
-            public Transform customSimulationSpace;
             public ParticleSystemScalingMode scalingMode = ParticleSystemScalingMode.Local;
             public bool playOnAwake = true;
             public int maxParticles = 1000;
             public bool emissionEnabled = true;
             public MinMaxCurve rateOverTime = 10f;
-            public MinMaxCurve rateOverDistance = 0f;
-            public Burst[] bursts = new Burst[0];
             public bool shapeEnabled = true;
-            public ParticleSystemShapeType shapeType = ParticleSystemShapeType.Cone;
             public float shapeRadius = 1f;
             public float shapeAngle = 25f;
-            public Vector3 shapeScale = Vector3.one;
             public bool sheetEnabled;
             public int numTilesX = 1;
             public int numTilesY = 1;
             public ParticleSystemAnimationType animation;
             public ParticleSystemAnimationMode sheetMode;
             public MinMaxCurve frameOverTime = new MinMaxCurve(1f, AnimationCurve.Linear(0f, 0f, 1f, 1f));
-            public MinMaxCurve startFrame = 0f;
             public int cycleCount = 1;
             public int rowIndex;
-            public bool useRandomRow = true;
             public bool colorOverLifetimeEnabled;
             public MinMaxGradient colorOverLifetime = Color.white;
             public bool sizeOverLifetimeEnabled;
@@ -302,26 +228,13 @@ namespace UnityEngine
 
         public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule(this);
-        public ShapeModule shape => new ShapeModule(this);
         public TextureSheetAnimationModule textureSheetAnimation => new TextureSheetAnimationModule(this);
-        public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule(this);
-        public SizeOverLifetimeModule sizeOverLifetime => new SizeOverLifetimeModule(this);
-
-        public bool isPlaying => m_Playing && !m_Paused;
-        public bool isPaused => m_Paused;
-        public bool isStopped => !m_Playing && !m_Paused;
-        public bool isEmitting => m_Emitting && isPlaying;
-        public bool IsAlive() => IsAlive(true);
-        public bool IsAlive(bool withChildren) => isPlaying || particleCount > 0;
 
         public float time
         {
             get => m_Playing ? Math.Max(0f, Time.time - m_StartTime) : 0f;
             set => m_StartTime = Time.time - value;
         }
-
-        public uint randomSeed { get; set; }
-        public bool useAutoRandomSeed { get; set; } = true;
 
         public int particleCount
         {
@@ -352,23 +265,6 @@ namespace UnityEngine
             }
         }
 
-        public void Pause() => Pause(true);
-
-        public void Pause(bool withChildren)
-        {
-            if (m_Playing)
-            {
-                m_Paused = true;
-            }
-            if (withChildren)
-            {
-                ForChildren(p => p.Pause(false));
-            }
-        }
-
-        public void Stop() => Stop(true, ParticleSystemStopBehavior.StopEmitting);
-        public void Stop(bool withChildren) => Stop(withChildren, ParticleSystemStopBehavior.StopEmitting);
-
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
         {
             m_Playing = false;
@@ -395,10 +291,6 @@ namespace UnityEngine
                 ForChildren(p => p.Clear(false));
             }
         }
-
-        public void Simulate(float t) => Simulate(t, true, true, true);
-        public void Simulate(float t, bool withChildren) => Simulate(t, withChildren, true, true);
-        public void Simulate(float t, bool withChildren, bool restart) => Simulate(t, withChildren, restart, true);
 
         public void Simulate(float t, bool withChildren, bool restart, bool fixedTimeStep)
         {
@@ -445,26 +337,6 @@ namespace UnityEngine
             }
         }
 
-        public void Emit(Vector3 position, Vector3 velocity, float size, float lifetime, Color32 color)
-        {
-            Age();
-            if (m_Particles.Count >= m_State.maxParticles)
-            {
-                return;
-            }
-            m_Particles.Add(new Particle
-            {
-                position = position,
-                velocity = velocity,
-                startSize = size,
-                startSize3D = new Vector3(size, size, size),
-                startLifetime = lifetime,
-                remainingLifetime = lifetime,
-                startColor = color
-            });
-            m_BirthTimes.Add(Time.time);
-        }
-
         public int GetParticles(Particle[] particles)
         {
             Age();
@@ -474,18 +346,6 @@ namespace UnityEngine
                 particles[i] = m_Particles[i];
             }
             return n;
-        }
-
-        public void SetParticles(Particle[] particles, int size)
-        {
-            m_Particles.Clear();
-            m_BirthTimes.Clear();
-            for (int i = 0; i < size && i < particles.Length; i++)
-            {
-                Particle p = particles[i];
-                m_Particles.Add(p);
-                m_BirthTimes.Add(Time.time - (p.startLifetime - p.remainingLifetime));
-            }
         }
 
         // Particles only age (unless paused): remainingLifetime follows the clock, dead ones go.
@@ -536,20 +396,12 @@ namespace UnityEngine
             private State S => m_System.m_State;
 
             public float duration { get => S.duration; set => S.duration = value; }
-            public bool loop { get => S.loop; set => S.loop = value; }
-            public bool prewarm { get => S.prewarm; set => S.prewarm = value; }
-            public MinMaxCurve startDelay { get => S.startDelay; set => S.startDelay = value; }
             public MinMaxCurve startLifetime { get => S.startLifetime; set => S.startLifetime = value; }
-            public MinMaxCurve startSpeed { get => S.startSpeed; set => S.startSpeed = value; }
             public MinMaxCurve startSize { get => S.startSize; set => S.startSize = value; }
             public MinMaxCurve startRotation { get => S.startRotation; set => S.startRotation = value; }
             public MinMaxGradient startColor { get => S.startColor; set => S.startColor = value; }
-            public MinMaxCurve gravityModifier { get => S.gravityModifier; set => S.gravityModifier = value; }
-            public float simulationSpeed { get => S.simulationSpeed; set => S.simulationSpeed = value; }
             public ParticleSystemSimulationSpace simulationSpace { get => S.simulationSpace; set => S.simulationSpace = value; }
-            public Transform customSimulationSpace { get => S.customSimulationSpace; set => S.customSimulationSpace = value; }
             public ParticleSystemScalingMode scalingMode { get => S.scalingMode; set => S.scalingMode = value; }
-            public bool playOnAwake { get => S.playOnAwake; set => S.playOnAwake = value; }
             public int maxParticles { get => S.maxParticles; set => S.maxParticles = Math.Max(0, value); }
         }
 
@@ -563,16 +415,6 @@ namespace UnityEngine
 
             public bool enabled { get => S.emissionEnabled; set => S.emissionEnabled = value; }
             public MinMaxCurve rateOverTime { get => S.rateOverTime; set => S.rateOverTime = value; }
-            public float rateOverTimeMultiplier { get => S.rateOverTime.constant; set => S.rateOverTime = value; }
-            public MinMaxCurve rateOverDistance { get => S.rateOverDistance; set => S.rateOverDistance = value; }
-            public int burstCount => S.bursts.Length;
-            public void SetBursts(Burst[] bursts) => S.bursts = bursts != null ? (Burst[])bursts.Clone() : new Burst[0];
-            public int GetBursts(Burst[] bursts)
-            {
-                int n = Math.Min(bursts.Length, S.bursts.Length);
-                Array.Copy(S.bursts, bursts, n);
-                return n;
-            }
         }
 
         public struct ShapeModule
@@ -584,10 +426,8 @@ namespace UnityEngine
             private State S => m_System.m_State;
 
             public bool enabled { get => S.shapeEnabled; set => S.shapeEnabled = value; }
-            public ParticleSystemShapeType shapeType { get => S.shapeType; set => S.shapeType = value; }
             public float radius { get => S.shapeRadius; set => S.shapeRadius = value; }
             public float angle { get => S.shapeAngle; set => S.shapeAngle = value; }
-            public Vector3 scale { get => S.shapeScale; set => S.shapeScale = value; }
         }
 
         public struct TextureSheetAnimationModule
@@ -604,10 +444,8 @@ namespace UnityEngine
             public int numTilesY { get => S.numTilesY; set => S.numTilesY = Math.Max(1, value); }
             public ParticleSystemAnimationType animation { get => S.animation; set => S.animation = value; }
             public MinMaxCurve frameOverTime { get => S.frameOverTime; set => S.frameOverTime = value; }
-            public MinMaxCurve startFrame { get => S.startFrame; set => S.startFrame = value; }
             public int cycleCount { get => S.cycleCount; set => S.cycleCount = value; }
             public int rowIndex { get => S.rowIndex; set => S.rowIndex = value; }
-            public bool useRandomRow { get => S.useRandomRow; set => S.useRandomRow = value; }
         }
 
         public struct ColorOverLifetimeModule

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         internal static void Reset()
         {
-            Input.ResetAll();
             Screen.SetResolution(1280, 720, true);
             Screen.sleepTimeout = SleepTimeout.SystemSetting;
             Screen.orientation = ScreenOrientation.LandscapeLeft;

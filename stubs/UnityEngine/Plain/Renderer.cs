@@ -17,7 +17,6 @@ namespace UnityEngine
         public bool receiveShadows { get; set; } = true;
         public LightProbeUsage lightProbeUsage { get; set; } = LightProbeUsage.BlendProbes;
         public ReflectionProbeUsage reflectionProbeUsage { get; set; } = ReflectionProbeUsage.BlendProbes;
-        public Transform probeAnchor { get; set; }
         public bool useLightProbes
         {
             get => lightProbeUsage != LightProbeUsage.Off;
@@ -26,12 +25,6 @@ namespace UnityEngine
 
         public int lightmapIndex { get; set; } = -1;
         public Vector4 lightmapScaleOffset { get; set; } = new Vector4(1f, 1f, 0f, 0f);
-        public int realtimeLightmapIndex { get; set; } = -1;
-        public int sortingLayerID { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingOrder { get; set; }
-        public bool allowOcclusionWhenDynamic { get; set; } = true;
-        public bool motionVectors { get; set; }
         public Matrix4x4 localToWorldMatrix => transform != null ? transform.localToWorldMatrix : Matrix4x4.identity;
         public Matrix4x4 worldToLocalMatrix => transform != null ? transform.worldToLocalMatrix : Matrix4x4.identity;
 
@@ -122,20 +115,6 @@ namespace UnityEngine
             }
         }
 
-        public void GetSharedMaterials(List<Material> m)
-        {
-            m.Clear();
-            m.AddRange(m_SharedMaterials);
-        }
-
-        public void GetMaterials(List<Material> m)
-        {
-            m.Clear();
-            m.AddRange(materials);
-        }
-
-        public bool HasPropertyBlock() => m_Block != null && !m_Block.isEmpty;
-
         public void SetPropertyBlock(MaterialPropertyBlock properties)
         {
             if (properties == null)
@@ -146,8 +125,6 @@ namespace UnityEngine
             m_Block = new MaterialPropertyBlock();
             m_Block.m_Props.CopyFrom(properties.m_Props);
         }
-
-        public void SetPropertyBlock(MaterialPropertyBlock properties, int materialIndex) => SetPropertyBlock(properties);
 
         public void GetPropertyBlock(MaterialPropertyBlock dest)
         {
@@ -160,14 +137,10 @@ namespace UnityEngine
                 dest.Clear();
             }
         }
-
-        public void GetPropertyBlock(MaterialPropertyBlock dest, int materialIndex) => GetPropertyBlock(dest);
     }
 
     public class MeshRenderer : Renderer
     {
-        public Mesh additionalVertexStreams { get; set; }
-
         internal override Bounds LocalBounds
         {
             get
@@ -182,9 +155,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
-        public SpriteDrawMode drawMode { get; set; }
         public Vector2 size { get; set; }
 
         internal override Bounds LocalBounds => sprite != null ? sprite.bounds : base.LocalBounds;
@@ -195,28 +165,8 @@ namespace UnityEngine
         private readonly List<Vector3> m_Points = new List<Vector3>();
 
         public float time { get; set; } = 5f;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public float widthMultiplier { get; set; } = 1f;
-        public AnimationCurve widthCurve { get; set; } = AnimationCurve.Constant(0f, 1f, 1f);
         public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public float minVertexDistance { get; set; } = 0.1f;
-        public bool autodestruct { get; set; }
-        public bool emitting { get; set; } = true;
-        public int numCornerVertices { get; set; }
-        public int numCapVertices { get; set; }
-        public int positionCount => m_Points.Count;
 
         public void Clear() => m_Points.Clear();
-        public Vector3 GetPosition(int index) => m_Points[index];
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Math.Min(positions.Length, m_Points.Count);
-            m_Points.CopyTo(0, positions, 0, n);
-            return n;
-        }
-
-        public void AddPosition(Vector3 position) => m_Points.Add(position);
     }
 }

@@ -25,34 +25,10 @@ namespace UnityEngine.Rendering
         Simple = 3
     }
 
-
-
-    public enum AmbientMode
-    {
-        Skybox = 0,
-        Trilight = 1,
-        Flat = 3,
-        Custom = 4
-    }
 }
 
 namespace UnityEngine
 {
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1,
-        Mirror = 2,
-        MirrorOnce = 3
-    }
-
     public enum TextureFormat
     {
         Alpha8 = 1,
@@ -128,13 +104,6 @@ namespace UnityEngine
         Soft = 2
     }
 
-    public enum LightRenderMode
-    {
-        Auto = 0,
-        ForcePixel = 1,
-        ForceVertex = 2
-    }
-
     public enum FogMode
     {
         Linear = 1,
@@ -142,56 +111,11 @@ namespace UnityEngine
         ExponentialSquared = 3
     }
 
-    public enum LightmapsMode
-    {
-        NonDirectional = 0,
-        CombinedDirectional = 1
-    }
-
-    public enum ShadowQuality
-    {
-        Disable = 0,
-        HardOnly = 1,
-        All = 2
-    }
-
-    public enum ShadowResolution
-    {
-        Low = 0,
-        Medium = 1,
-        High = 2,
-        VeryHigh = 3
-    }
-
-    public enum AnisotropicFiltering
-    {
-        Disable = 0,
-        Enable = 1,
-        ForceEnable = 2
-    }
-
-    public enum BlendWeights
-    {
-        OneBone = 1,
-        TwoBones = 2,
-        FourBones = 4
-    }
-
-    public enum SpriteDrawMode
-    {
-        Simple = 0,
-        Sliced = 1,
-        Tiled = 2
-    }
-
     public enum SpriteMeshType
     {
         FullRect = 0,
         Tight = 1
     }
-
-
-
 
     public enum Space
     {

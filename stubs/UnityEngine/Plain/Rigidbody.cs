@@ -18,21 +18,6 @@ namespace UnityEngine
         FreezeAll = 126
     }
 
-    public enum RigidbodyInterpolation
-    {
-        None = 0,
-        Interpolate = 1,
-        Extrapolate = 2
-    }
-
-    public enum CollisionDetectionMode
-    {
-        Discrete = 0,
-        Continuous = 1,
-        ContinuousDynamic = 2,
-        ContinuousSpeculative = 3
-    }
-
     public class Rigidbody : Component
     {
         private float m_Mass = 1f;
@@ -45,17 +30,9 @@ namespace UnityEngine
         public float mass { get => m_Mass; set => m_Mass = Math.Max(1e-7f, value); }
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
-        public bool detectCollisions { get; set; } = true;
         public float maxAngularVelocity { get; set; } = 7f;
         public float maxDepenetrationVelocity { get; set; } = 1e32f;
-        public float sleepThreshold { get; set; } = 0.005f;
-        public int solverIterations { get; set; } = 6;
-        public int solverVelocityIterations { get; set; } = 1;
         public RigidbodyConstraints constraints { get; set; }
-        public RigidbodyInterpolation interpolation { get; set; }
-        public CollisionDetectionMode collisionDetectionMode { get; set; }
-        public Vector3 inertiaTensor { get; set; } = Vector3.one;
-        public Quaternion inertiaTensorRotation { get; set; } = Quaternion.identity;
 
         public bool freezeRotation
         {
@@ -68,9 +45,6 @@ namespace UnityEngine
             get => m_CenterOfMass ?? Vector3.zero;
             set => m_CenterOfMass = value;
         }
-
-        public void ResetCenterOfMass() => m_CenterOfMass = null;
-        public void ResetInertiaTensor() => inertiaTensor = Vector3.one;
 
         public Vector3 worldCenterOfMass => transform != null ? transform.TransformPoint(centerOfMass) : centerOfMass;
 
@@ -87,10 +61,6 @@ namespace UnityEngine
         }
 
         private bool m_Sleeping;
-
-        public void Sleep() => m_Sleeping = true;
-        public void WakeUp() => m_Sleeping = false;
-        public bool IsSleeping() => m_Sleeping;
 
         public void MovePosition(Vector3 position) => transform.position = position;
         public void MoveRotation(Quaternion rot) => transform.rotation = rot;
@@ -146,40 +116,10 @@ namespace UnityEngine
         public void AddRelativeTorque(Vector3 torque) => AddTorque(transform.TransformDirection(torque));
         public void AddRelativeTorque(Vector3 torque, ForceMode mode) => AddTorque(transform.TransformDirection(torque), mode);
 
-        public void AddForceAtPosition(Vector3 force, Vector3 position) => AddForceAtPosition(force, position, ForceMode.Force);
-
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
         {
             AddForce(force, mode);
             AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
-        }
-
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) =>
-            AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force);
-
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) =>
-            AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force);
-
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
-        {
-            Vector3 from = explosionPosition - Vector3.up * upwardsModifier;
-            Vector3 dir = worldCenterOfMass - from;
-            float dist = dir.magnitude;
-            if (explosionRadius > 0f && dist > explosionRadius)
-            {
-                return;
-            }
-            float falloff = explosionRadius > 0f ? 1f - dist / explosionRadius : 1f;
-            AddForce(dir.normalized * explosionForce * falloff, mode);
-        }
-
-        public Vector3 GetPointVelocity(Vector3 worldPoint) => velocity + Vector3.Cross(angularVelocity, worldPoint - worldCenterOfMass);
-        public Vector3 GetRelativePointVelocity(Vector3 relativePoint) => GetPointVelocity(transform.TransformPoint(relativePoint));
-
-        public Vector3 ClosestPointOnBounds(Vector3 position)
-        {
-            Collider c = GetComponentInChildren<Collider>();
-            return c != null ? c.ClosestPointOnBounds(position) : this.position;
         }
     }
 }

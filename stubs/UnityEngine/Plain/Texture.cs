@@ -12,15 +12,6 @@ namespace UnityEngine
 
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
-        public int mipmapCount => 1;
-        public Vector2 texelSize => new Vector2(width > 0 ? 1f / width : 0f, height > 0 ? 1f / height : 0f);
-        public static int masterTextureLimit { get; set; }
-        public static AnisotropicFiltering anisotropicFiltering { get; set; } = AnisotropicFiltering.Enable;
-        public IntPtr GetNativeTexturePtr() => IntPtr.Zero;
     }
 
     public class Texture2D : Texture
@@ -50,12 +41,8 @@ namespace UnityEngine
         public override int width { get => m_Width; set { } }
         public override int height { get => m_Height; set { } }
         public TextureFormat format { get; private set; }
-        public bool isReadable => true;
-        public bool alphaIsTransparency { get; set; }
 
         public static Texture2D whiteTexture => Solid(new Color32(255, 255, 255, 255));
-        public static Texture2D blackTexture => Solid(new Color32(0, 0, 0, 0));
-        public static Texture2D redTexture => Solid(new Color32(255, 0, 0, 255));
 
         private static Texture2D Solid(Color32 c)
         {
@@ -87,23 +74,7 @@ namespace UnityEngine
         }
 
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-        public void Compress(bool highQuality) { }
-
-        public Color GetPixel(int x, int y)
-        {
-            if (m_Width == 0 || m_Height == 0)
-            {
-                return Color.clear;
-            }
-            x = Mathf.Clamp(x, 0, m_Width - 1);
-            y = Mathf.Clamp(y, 0, m_Height - 1);
-            return m_Pixels[y * m_Width + x];
-        }
-
-        public Color GetPixelBilinear(float u, float v) =>
-            GetPixel((int)Math.Floor(Mathf.Repeat(u, 1f) * m_Width), (int)Math.Floor(Mathf.Repeat(v, 1f) * m_Height));
 
         public void SetPixel(int x, int y, Color color)
         {
@@ -114,57 +85,11 @@ namespace UnityEngine
         }
 
         public Color32[] GetPixels32() => (Color32[])m_Pixels.Clone();
-        public Color32[] GetPixels32(int miplevel) => GetPixels32();
 
         public void SetPixels32(Color32[] colors)
         {
             int n = Math.Min(colors.Length, m_Pixels.Length);
             Array.Copy(colors, m_Pixels, n);
-        }
-
-        public void SetPixels32(Color32[] colors, int miplevel) => SetPixels32(colors);
-
-        public Color[] GetPixels()
-        {
-            var result = new Color[m_Pixels.Length];
-            for (int i = 0; i < result.Length; i++)
-            {
-                result[i] = m_Pixels[i];
-            }
-            return result;
-        }
-
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var result = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-            {
-                for (int i = 0; i < blockWidth; i++)
-                {
-                    result[j * blockWidth + i] = GetPixel(x + i, y + j);
-                }
-            }
-            return result;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            int n = Math.Min(colors.Length, m_Pixels.Length);
-            for (int i = 0; i < n; i++)
-            {
-                m_Pixels[i] = colors[i];
-            }
-        }
-
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            for (int j = 0; j < blockHeight; j++)
-            {
-                for (int i = 0; i < blockWidth; i++)
-                {
-                    SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-                }
-            }
         }
 
         // Copies from RenderTexture.active (what the cameras drew there; the stand-in draws nothing, so its clear colour).
@@ -183,28 +108,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] GetRawTextureData()
-        {
-            var data = new byte[m_Pixels.Length * 4];
-            for (int i = 0; i < m_Pixels.Length; i++)
-            {
-                data[i * 4] = m_Pixels[i].r;
-                data[i * 4 + 1] = m_Pixels[i].g;
-                data[i * 4 + 2] = m_Pixels[i].b;
-                data[i * 4 + 3] = m_Pixels[i].a;
-            }
-            return data;
-        }
-
-        public void LoadRawTextureData(byte[] data)
-        {
-            int n = Math.Min(data.Length / 4, m_Pixels.Length);
-            for (int i = 0; i < n; i++)
-            {
-                m_Pixels[i] = new Color32(data[i * 4], data[i * 4 + 1], data[i * 4 + 2], data[i * 4 + 3]);
-            }
-        }
-
         // Reads the size from a PNG or JPEG header; the pixels stay blank (no decoder here).
         public bool LoadImage(byte[] data) => LoadImage(data, false);
 
@@ -219,7 +122,6 @@ namespace UnityEngine
             return true;
         }
 
-        public byte[] EncodeToPNG() => ImageCodec.EncodePng(m_Pixels, m_Width, m_Height);
         public byte[] EncodeToJPG() => EncodeToJPG(75);
         public byte[] EncodeToJPG(int quality) => ImageCodec.EncodeJpg(m_Pixels, m_Width, m_Height, quality);
     }
@@ -247,18 +149,11 @@ namespace UnityEngine
 
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
-        public int antiAliasing { get; set; } = 1;
-        public bool useMipMap { get; set; }
-        public bool autoGenerateMips { get; set; } = true;
         public Color clearColor { get; set; } = new Color(0f, 0f, 0f, 1f);
 
         private bool m_Created;
 
         public bool Create() => m_Created = true;
-        public void Release() => m_Created = false;
-        public bool IsCreated() => m_Created;
-        public void DiscardContents() { }
-        public void MarkRestoreExpected() { }
 
         internal Color32 GetPixel(int x, int y) => clearColor;
 
@@ -302,12 +197,6 @@ namespace UnityEngine
         }
     }
 
-    public enum SpritePackingMode
-    {
-        Tight = 0,
-        Rectangle = 1
-    }
-
     public sealed class Sprite : Object
     {
         // A placeholder sprite over a 4x4 white texture.
@@ -321,14 +210,9 @@ namespace UnityEngine
 
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect => rect;
-        public Vector2 textureRectOffset => Vector2.zero;
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
         public Vector4 border { get; private set; }
-        public bool packed => false;
-        public SpritePackingMode packingMode => SpritePackingMode.Rectangle;
-        public Texture2D associatedAlphaSplitTexture => null;
 
         public Bounds bounds => new Bounds(
             new Vector3((rect.width * 0.5f - pivot.x) / pixelsPerUnit, (rect.height * 0.5f - pivot.y) / pixelsPerUnit, 0f),
@@ -342,8 +226,6 @@ namespace UnityEngine
                 return new[] { new Vector2(b.min.x, b.min.y), new Vector2(b.min.x, b.max.y), new Vector2(b.max.x, b.max.y), new Vector2(b.max.x, b.min.y) };
             }
         }
-
-        public ushort[] triangles => new ushort[] { 0, 1, 2, 2, 3, 0 };
 
         public Vector2[] uv
         {

@@ -14,16 +14,6 @@ namespace UnityEngine
         private RenderMode _renderMode;
         private float _scaleFactor = 1f;
 
-        /// <summary>A canvas added in a scene spans the screen at once; one being copied or loaded does at the end of the frame.</summary>
-        public Canvas()
-        {
-            if (gameObject == null)
-                return;
-            if (gameObject.RootObject._scene != null)
-                UpdateRootRect();
-            PlayerLoop.AtEndOfFrame(UpdateRootRect);
-        }
-
         public RenderMode renderMode
         {
             get { return _renderMode; }
@@ -53,12 +43,6 @@ namespace UnityEngine
                 Transform p = transform.parent;
                 return p == null || p.GetComponentInParent<Canvas>() == null;
             }
-        }
-
-        /// <summary>Lays out and rebuilds every dirty layout and graphic now, as Unity does before rendering.</summary>
-        public static void ForceUpdateCanvases()
-        {
-            UI.CanvasUpdateRegistry.PerformUpdate();
         }
 
         /// <summary>A screen-space root canvas covers the screen: world units are screen pixels.</summary>

@@ -107,48 +107,5 @@ namespace UnityEngine.EventSystems
 
     public static class ExecuteEvents
     {
-        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
-
-        public static T ValidateEventData<T>(BaseEventData data) where T : class
-        {
-            if (!(data is T))
-                throw new ArgumentException(string.Format("Invalid type: {0} passed to event expecting {1}", data.GetType(), typeof(T)));
-            return data as T;
-        }
-
-        public static readonly EventFunction<IPointerEnterHandler> pointerEnterHandler = (h, d) => h.OnPointerEnter(ValidateEventData<PointerEventData>(d));
-        public static readonly EventFunction<IPointerExitHandler> pointerExitHandler = (h, d) => h.OnPointerExit(ValidateEventData<PointerEventData>(d));
-        public static readonly EventFunction<IPointerDownHandler> pointerDownHandler = (h, d) => h.OnPointerDown(ValidateEventData<PointerEventData>(d));
-        public static readonly EventFunction<IPointerUpHandler> pointerUpHandler = (h, d) => h.OnPointerUp(ValidateEventData<PointerEventData>(d));
-        public static readonly EventFunction<IPointerClickHandler> pointerClickHandler = (h, d) => h.OnPointerClick(ValidateEventData<PointerEventData>(d));
-
-        /// <summary>Calls the handler on every active component of target that implements T; exceptions are logged.</summary>
-        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
-        {
-            if (target == null)
-                return false;
-            var handlers = new List<T>();
-            foreach (var component in target.GetComponents<Component>())
-            {
-                if (!(component is T))
-                    continue;
-                var behaviour = component as Behaviour;
-                if (behaviour != null && !behaviour.isActiveAndEnabled)
-                    continue;
-                handlers.Add((T)(object)component);
-            }
-            foreach (var handler in handlers)
-            {
-                try
-                {
-                    functor(handler, eventData);
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
-            }
-            return handlers.Count > 0;
-        }
     }
 }

@@ -441,13 +441,6 @@ namespace UnityEngine.UI
             rect.anchoredPosition = position;
         }
 
-        protected void SetChildAlongAxis(RectTransform rect, int axis, float pos)
-        {
-            if (rect == null)
-                return;
-            SetChildAlongAxis(rect, axis, pos, rect.sizeDelta[axis]);
-        }
-
         protected void SetProperty<T>(ref T currentValue, T newValue)
         {
             if ((currentValue == null && newValue == null) || (currentValue != null && currentValue.Equals(newValue)))

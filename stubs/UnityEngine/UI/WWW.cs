@@ -86,11 +86,6 @@ namespace UnityEngine
         private readonly string _boundary = "----" + Guid.NewGuid().ToString("N");
         private bool _containsFiles;
 
-        public void AddField(string fieldName, string value)
-        {
-            Add(fieldName, Encoding.UTF8.GetBytes(value ?? string.Empty), null, "text/plain; charset=\"utf-8\"");
-        }
-
         public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
         {
             _containsFiles = true;

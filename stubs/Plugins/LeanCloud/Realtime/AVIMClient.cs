@@ -14,10 +14,9 @@ namespace LeanCloud.Realtime
 
         private readonly Dictionary<string, AVIMConversation> _conversations = new Dictionary<string, AVIMConversation>();
 
-        internal AVIMClient(string clientId, string tag, string deviceId, AVRealtime realtime)
+        internal AVIMClient(string clientId, string deviceId, AVRealtime realtime)
         {
             ClientId = clientId;
-            Tag = tag;
             DeviceId = deviceId;
             Realtime = realtime;
             CurrentConfiguration = new Configuration();
@@ -27,8 +26,6 @@ namespace LeanCloud.Realtime
         public string ClientId { get; private set; }
 
         public Configuration CurrentConfiguration { get; set; }
-
-        internal string Tag { get; private set; }
 
         internal string DeviceId { get; private set; }
 

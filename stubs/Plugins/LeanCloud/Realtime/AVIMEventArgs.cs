@@ -16,15 +16,9 @@ namespace LeanCloud.Realtime
 
     public class AVIMMessagePatchEventArgs : EventArgs
     {
-        public AVIMMessagePatchEventArgs(IAVIMMessage message, IEnumerable<IAVIMMessage> patchedMessages)
-        {
-            Message = message;
-            PatchedMessages = patchedMessages;
-        }
+        public IAVIMMessage Message { get; internal set; }
 
-        public IAVIMMessage Message { get; private set; }
-
-        public IEnumerable<IAVIMMessage> PatchedMessages { get; private set; }
+        public IEnumerable<IAVIMMessage> PatchedMessages { get; internal set; }
     }
 
     public class AVIMOnInvitedEventArgs : EventArgs

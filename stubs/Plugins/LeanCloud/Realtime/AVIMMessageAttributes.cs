@@ -1,4 +1,4 @@
-// Stands in for LeanCloud realtime's message attributes: a typed message's class name, type int and field names.
+// Stands in for LeanCloud realtime's message attributes: a typed message's class name (only marked), type int and field names.
 using System;
 
 namespace LeanCloud.Realtime
@@ -8,10 +8,7 @@ namespace LeanCloud.Realtime
     {
         public AVIMMessageClassNameAttribute(string className)
         {
-            ClassName = className;
         }
-
-        public string ClassName { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

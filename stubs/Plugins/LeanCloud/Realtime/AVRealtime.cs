@@ -66,7 +66,7 @@ namespace LeanCloud.Realtime
             {
                 return Task.FromException<AVIMClient>(new ArgumentException("AVRealtime: a client id is required"));
             }
-            AVIMClient client = new AVIMClient(clientId, tag, deviceId, this);
+            AVIMClient client = new AVIMClient(clientId, deviceId, this);
             AVIMServer.Open(client);
             State = Status.Online;
             return Task.FromResult(client);

@@ -20,11 +20,6 @@ namespace ExitGames.Client.Photon
             _length = _buffer.Length;
         }
 
-        public int Length
-        {
-            get { return _length; }
-        }
-
         public int Position
         {
             get { return _position; }

@@ -1,0 +1,280 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using GameServer;
+using Messegers;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("Engine")]
+public class BattleJobTests : IDisposable
+{
+    private readonly string _root = Path.Combine(Path.GetTempPath(), "battle-job-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly BackendServer _backend = new BackendServer();
+
+    private readonly BattleRecordProfile _record = (BattleRecordProfile)ProfileMgr.BattleRecordProfile;
+    private readonly bool[] _tutorialFlags;
+    private readonly int _trainingCampStage;
+
+    public BattleJobTests()
+    {
+        _tutorialFlags = new[] { _record.IsFinishBattleTutorial, _record.IsFinishGarageTutorial, _record.TTR_Rename };
+        _trainingCampStage = _record.TrainingCampStage;
+        EngineHost.Reset();
+        EngineHost.SetPaths(Path.Combine(RepoRoot(), "Assets"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
+        Run(ABManager.Unload());
+        string baseUrl = _backend.Start();
+        string shipped = Path.Combine(RepoRoot(), "Assets", "StreamingAssets", "Android");
+        string bundles = Path.Combine(Application.persistentDataPath, "Android");
+        foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(bundles, Path.GetRelativePath(shipped, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.WriteAllText(target, File.ReadAllText(file).Replace("http://127.0.0.1:0/", baseUrl));
+        }
+        Directory.CreateDirectory(Path.Combine(bundles, "ui", "prefabs"));
+        File.WriteAllText(Path.Combine(bundles, "ui", "prefabs", "GarageGuideUI.txt"), "");
+        Directory.CreateDirectory(Path.Combine(bundles, "ui", "font"));
+        File.WriteAllText(Path.Combine(bundles, "ui", "font", "Arial.txt"), "");
+        File.WriteAllText(Path.Combine(bundles, "encrypted", "scriptableconfig", "AudioConfig.json"),
+            "{\"Data\":{\"_keys\":[\"GarageGuideMsg\"],\"_values\":[{\"Name\":\"GarageGuideMsg\",\"Volume\":1}]}}");
+        ABManager.Initialize();
+        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        new GameObject("TankPhotonPlugin").AddComponent<TankPhotonPlugin>();
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        PhotonNetwork.Disconnect();
+        EngineHost.Step();
+        EngineHost.Step();
+        EngineHost.SceneBuilder = null;
+        SGData.Put("joinBattleHalfway", false, SGData.DataScope.Game);
+        TutorialMgr.Inst.StopWork();
+        _record.IsFinishBattleTutorial = _tutorialFlags[0];
+        _record.IsFinishGarageTutorial = _tutorialFlags[1];
+        _record.TTR_Rename = _tutorialFlags[2];
+        _record.TrainingCampStage = _trainingCampStage;
+        BattleSetting.PrepareBattle(GameMode.Unknown, ActMode.None, false);
+        _backend.Stop();
+        Run(ABManager.Unload());
+        EngineHost.Reset();
+        Directory.Delete(_root, true);
+    }
+
+    [Fact]
+    public void AThrowInReplacesThePropsAndARejectedPropIsTakenAway()
+    {
+        GameObject prefab = new GameObject("Prop", typeof(BoxCollider), typeof(MeshRenderer), typeof(PropObj));
+        prefab.GetComponent<PropObj>().Collider = prefab.GetComponent<BoxCollider>();
+        prefab.GetComponent<PropObj>().Renderer = prefab.GetComponent<MeshRenderer>();
+        prefab.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+        PropsMgr props = MonoSingleton<PropsMgr>.Inst;
+        props.Prefab = prefab;
+        EnterRoom("1001", "TK_PROPS", true);
+
+        RaiseToAll(TankEventCode.PropThrowIn, new object[] { new Prop { Id = 1, Type = 1 }, new Prop { Id = 2, Type = 2 } });
+        RaiseToAll(TankEventCode.PropThrowIn, new object[] { new Prop { Id = 2, Type = 3, Position = new Vector3(4, 0, 2) }, new Prop { Id = 3, Type = 4 } });
+        RaiseToAll(TankEventCode.DestroyProp, new Dictionary<byte, object> { { 1, (byte)3 } });
+        EngineHost.Run(3);
+
+        Transform only = Assert.Single(props.transform.Cast<Transform>());
+        Assert.Equal("Prop_2", only.name);
+        Assert.Equal(new Vector3(4, 0, 2), only.position);
+        Assert.Equal(Color.cyan, only.GetComponent<MeshRenderer>().material.GetColor("_Color"));
+    }
+
+    [Fact]
+    public void TheGarageRejoinsTheSavedRoomWithinItsTimeAndDropsAnExpiredOne()
+    {
+        BattleSetting.PrepareBattle(GameMode.TeamBattle_3V3, ActMode.None, true);
+        Identifys.UserId = "1001";
+        EnterRoom("1001", "TK_LAST", true);
+        PhotonNetwork.Disconnect();
+        EnterRoom("1002", "TK_LAST", false);
+        GameRoomMgr.SaveLastRoom(180000);
+        PhotonNetwork.Disconnect();
+        StepUntil(() => PhotonNetwork.connectionStateDetailed == ClientState.Disconnected);
+
+        var garage = new GameObject("Level2").AddComponent<Level2>();
+        StepUntil(() => PhotonNetwork.inRoom);
+        Assert.Equal("TK_LAST", PhotonNetwork.room.Name);
+        Assert.Equal(1, PhotonNetwork.player.ID);
+        Assert.True(PhotonNetwork.networkingPeer.enterRoomParamsCache.RejoinOnly);
+        Assert.True((bool)SGData.Get("joinBattleHalfway", SGData.DataScope.Game));
+
+        GameRoomMgr.SaveLastRoom(1);
+        PhotonNetwork.Disconnect();
+        StepUntil(() => PhotonNetwork.connectionStateDetailed == ClientState.Disconnected);
+        System.Threading.Thread.Sleep(20);
+        UnityEngine.Object.DestroyImmediate(garage.gameObject);
+        new GameObject("Level2").AddComponent<Level2>();
+        EngineHost.Run(5);
+
+        Assert.Equal(string.Empty, PlayerPrefs.GetString("LastPhotonRoom", string.Empty));
+        Assert.Equal(ClientState.Disconnected, PhotonNetwork.connectionStateDetailed);
+        Assert.False((bool)SGData.Get("joinBattleHalfway", SGData.DataScope.Game));
+        Assert.True(SceneManager.GetSceneByName("CK").isLoaded);
+    }
+
+    [Fact]
+    public void ALossWithBonusKillsStillShowsSpoilsAndBackGoesThroughLevel5ToTheGarage()
+    {
+        _record.TrainingCampStage = 4;
+        BattleSetting.PrepareBattle(GameMode.TeamBattle_3V3, ActMode.None, true);
+        EngineHost.SceneBuilder = name =>
+        {
+            if (name == "Level5")
+            {
+                BuildLoadingLevel5();
+            }
+            return true;
+        };
+        var page = new GameObject("GameOverPage", typeof(RectTransform), typeof(UIBinding.RootModelView)).AddComponent<GameOverPage>();
+        page.Param["GameResult"] = new BattleResultStatus { gameResult = -1, rewardMedal = -3, teamPvpBonusKills = 2, rewardGold = 40, actMode = ActMode.None };
+        page.OnCreate();
+        EngineHost.Run(45);
+
+        Assert.False(page.IsWin);
+        Assert.True(page.DisplaySpoils);
+        Assert.Equal(LanguageManager.GetValue("Trophy"), page.SpoilsText);
+        Assert.Equal(LanguageManager.GetValue("Defeated"), page.Result);
+        Assert.True(page.DisplayMedal);
+        Assert.False(page.DisplayChest);
+        Assert.False(page.DisplayGold);
+        Assert.Equal("-3", page.Medal);
+
+        page.ClickBack();
+        EngineHost.Run(5);
+        Assert.True(SceneManager.GetSceneByName("Level5").isLoaded);
+        Assert.True(SceneManager.GetSceneByName("Level2").isLoaded);
+        Assert.Equal(ActMode.None, SGData.Get("lastPlayActMode2", SGData.DataScope.Game));
+    }
+
+    [Fact]
+    public void TheGarageGuideOfATraineeSkipsToTheBattleStepAndFinishesWhenTheMatchIsShown()
+    {
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":1001,\"UserAlias\":\"Tanker\",\"Gold\":0,"
+            + "\"OwnedTank\":\"[1]\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1,\\\"TTR_RN\\\":1,\\\"TTR_S\\\":1}\"}}");
+        Identifys.UserId = "1001";
+        AudioHelper.LoadAudioConfigData();
+        BuildGarageGuideUI();
+
+        TutorialMgr.Inst.EnterGarage();
+        Assert.True(TutorialMgr.Inst.IsInTrainingCamp());
+        Assert.True(TutorialMgr.Inst.IsWork);
+        StepSeconds(1f);
+        Messenger<string>.Broadcast("PageFinishBringInEvt", "PopPage_VersusPage");
+        StepSeconds(1f);
+        Assert.False(ProfileMgr.BattleRecordProfile.IsFinishGarageTutorial);
+
+        StepSeconds(2.5f);
+        Messenger<string>.Broadcast("PageFinishBringInEvt", "PopPage_VersusPage");
+        StepSeconds(1f);
+        Assert.True(ProfileMgr.BattleRecordProfile.IsFinishGarageTutorial);
+        Assert.False(TutorialMgr.Inst.IsWork);
+        Assert.Null(GameObject.Find("GarageGuide"));
+    }
+
+    /// <summary>
+    /// The loading scene's root: the binding view, the font keeper with its two texts and the
+    /// level script.
+    /// </summary>
+    private static void BuildLoadingLevel5()
+    {
+        var go = new GameObject("Level5", typeof(RectTransform), typeof(UIBinding.RootModelView));
+        go.SetActive(false);
+        var fonts = go.AddComponent<LoadingFontMgr>();
+        fonts.LoadingText = Child(go.transform, "LoadingText").gameObject.AddComponent<Text>();
+        fonts.LoadingTipText = Child(go.transform, "LoadingTipText").gameObject.AddComponent<Text>();
+        fonts.LoadingText.font = fonts.LoadingTipText.font = new Font("Arial");
+        go.AddComponent<Level5>().LoadingFontMgr = fonts;
+        go.SetActive(true);
+    }
+
+    private static void BuildGarageGuideUI()
+    {
+        Transform canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
+        Child(canvas, "UIParentTutorial");
+        Transform battle = Child(Child(Child(Child(Child(canvas, "UIParent"), "MainPage"), "SubPage"), "Main_BattlePage"), "Button_Battle");
+        Child(battle, "Stamina").gameObject.AddComponent<CustomButton>();
+        Transform ui = Loader.UIPrefabLoader("GarageGuideUI").transform;
+        Child(Child(ui, "TutorialMask"), "ActiveArea");
+        Child(Child(ui, "ArrowParent"), "GuideArrow");
+        Transform bar = Child(Child(ui, "Msg"), "MsgBar");
+        Child(bar, "Label_MsgA").gameObject.AddComponent<Text>();
+        Child(bar, "Label_MsgB").gameObject.AddComponent<Text>();
+    }
+
+    private static Transform Child(Transform parent, string name)
+    {
+        Transform child = new GameObject(name, typeof(RectTransform)).transform;
+        child.SetParent(parent, false);
+        return child;
+    }
+
+    private static void EnterRoom(string userId, string roomName, bool create)
+    {
+        StepUntil(() => PhotonNetwork.connectionStateDetailed == ClientState.Disconnected
+            || PhotonNetwork.connectionStateDetailed == ClientState.PeerCreated);
+        PhotonNetwork.AuthValues = new AuthenticationValues { UserId = userId };
+        PhotonNetwork.ConnectToMaster("127.0.0.1", 5055, string.Empty, string.Empty);
+        StepUntil(() => PhotonNetwork.connectionStateDetailed == ClientState.ConnectedToMaster);
+        if (create)
+        {
+            PhotonNetwork.CreateRoom(roomName, new RoomOptions { MaxPlayers = 2, PlayerTtl = int.MaxValue, EmptyRoomTtl = 60000 }, null);
+        }
+        else
+        {
+            PhotonNetwork.JoinRoom(roomName);
+        }
+        StepUntil(() => PhotonNetwork.inRoom);
+    }
+
+    private static void RaiseToAll(byte code, object content)
+    {
+        PhotonNetwork.RaiseEvent(code, content, true, new RaiseEventOptions { Receivers = ReceiverGroup.All });
+    }
+
+    private static void StepSeconds(float seconds)
+    {
+        float end = Time.time + seconds;
+        while (Time.time < end)
+        {
+            EngineHost.Step();
+        }
+    }
+
+    private static void StepUntil(Func<bool> done)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!done())
+        {
+            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "not reached within 10 s");
+            EngineHost.Step();
+        }
+    }
+
+    private static void Run(IEnumerator routine)
+    {
+        while (routine.MoveNext())
+        {
+        }
+    }
+
+    private static string RepoRoot()
+    {
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
+        {
+            dir = dir.Parent;
+        }
+        return dir.FullName;
+    }
+}

@@ -1,0 +1,270 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using GameServer;
+using Messegers;
+using UIBinding;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class GarageJobTests : IDisposable
+{
+    private static readonly long Now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+    private readonly string _root = Path.Combine(Path.GetTempPath(), "garage-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly BackendServer _backend = new BackendServer();
+    private readonly List<string> _answered = new List<string>();
+    private string _flushing;
+    private int _errors;
+
+    public GarageJobTests()
+    {
+        EngineHost.Reset();
+        EngineHost.SetPaths(Path.Combine(RepoRoot(), "Assets"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
+        Run(ABManager.Unload());
+        string baseUrl = _backend.Start();
+        foreach (string bundle in new[] { "scriptableconfig", "configfile" })
+        {
+            string shipped = Path.Combine(RepoRoot(), "Assets", "StreamingAssets", "Android", "encrypted", bundle);
+            string folder = Path.Combine(Application.persistentDataPath, "Android", "encrypted", bundle);
+            Directory.CreateDirectory(folder);
+            foreach (string file in Directory.GetFiles(shipped))
+            {
+                File.WriteAllText(Path.Combine(folder, Path.GetFileName(file)), File.ReadAllText(file).Replace("http://127.0.0.1:0/", baseUrl));
+            }
+        }
+        ABManager.Initialize();
+        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        AudioHelper.LoadAudioConfigData();
+        CfgDataCollection.GetExpCfgData(false).LoadConfig();
+        CfgDataCollection.GetMiscCfgData(false).LoadConfig();
+        CfgDataCollection.GetTankEtcInfoCfgData(false).LoadConfig();
+        Identifys.UserId = "1001";
+        PageMgr.UIParent = new GameObject("Canvas").transform;
+        PageMgr.PageLoader = name => new GameObject(name, typeof(RootModelView), typeof(AbstractPage).Assembly.GetType(name));
+        MonoSingleton<Request>.Inst.OnBeforeFlushEvent += method => _flushing = method;
+        MonoSingleton<Request>.Inst.OnCompleteFlushEvent += () => _answered.Add(_flushing);
+        Messenger.AddListener("OccurError", OnError);
+    }
+
+    public void Dispose()
+    {
+        Messenger.RemoveListener("OccurError", OnError);
+        // The turret and painting tables some tests write are emptied again for later tests.
+        foreach (string table in new[] { "turretTree", "turretPrice", "coatPrice", "coatAttr", "coatEtc" })
+        {
+            WriteConfig(table, "{}");
+        }
+        CfgDataCollection.GetTurretCfgData(false).LoadConfig();
+        CfgDataCollection.GetCoatCfgData(false).LoadConfig();
+        PageMgr.PageLoader = null;
+        PageMgr.UIParent = null;
+        _backend.Stop();
+        Run(ABManager.Unload());
+        EngineHost.Reset();
+        Directory.Delete(_root, true);
+    }
+
+    [Fact]
+    public void StaminaPageShowsPointsAndPriceAndItsConfirmedRefillChargesDiamonds()
+    {
+        // Tank 1 refills a point each 600 s up to 5; 1300 s after its last refill it has 2 points and
+        // 1700 s to go, which costs ceil(1700 / 600) = 3 diamonds.
+        Reply("\"Diamond\":10,\"OwnedTank\":\"[1]\",\"TankStamina\":\"{\\\"1\\\":" + (Now - 1300) + "}\"");
+
+        var page = (PopPage_Stamina)PageMgr.ShowPopPage("PopPage_Stamina", Param("tankId", 1));
+        Assert.Equal("2/5", page.ProgressLabel);
+        Assert.Equal(3, page.CostValue);
+        Assert.True(page.MoneyEnough);
+
+        page.OnTapRecover();
+        ((DialogPage)PageMgr.GetPage("DialogPage", null, false)).OnTapRightBtn();
+        StepUntilAnswered("RecoverStamina");
+
+        Assert.Equal(7, ProfileMgr.PlayerWallet.Diamond);
+        Assert.True(page.IsFull);
+    }
+
+    [Fact]
+    public void ALockedTankAfterAnOwnedOneIsBoughtAheadForDiamondsAndBecomesTheActiveTank()
+    {
+        // Tank 2 unlocks at level 3 for 5000 gold; a level 1 player who owns tank 1 may buy it
+        // ahead at its advance cost of 200 diamonds.
+        Reply("\"Exp\":0,\"Gold\":6000,\"Diamond\":300,\"OwnedTank\":\"[1]\"");
+        int switched = 0;
+        Callback<int> listener = tankId => switched = tankId;
+        Messenger<int>.AddListener("SwitchBattleTank", listener);
+        try
+        {
+            var page = (PopPage_BuyTank)PageMgr.ShowPopPage("PopPage_BuyTank", Param("tankId", 2));
+            Assert.Equal(5000, page.CostValue);
+            page.OnTapBuy();
+        }
+        finally
+        {
+            Messenger<int>.RemoveListener("SwitchBattleTank", listener);
+        }
+        StepUntilAnswered("PurchaseTank");
+
+        Assert.Equal(6000, ProfileMgr.PlayerWallet.Gold);
+        Assert.Equal(100, ProfileMgr.PlayerWallet.Diamond);
+        Assert.Equal(2, ProfileMgr.LocalUserProfile.ActiveTank);
+        Assert.Equal(2, switched);
+    }
+
+    [Fact]
+    public void TankUpgradeTakesGoldAndBlueprintsOnlyOnceItsAnimationEndsAndRaisesTheLevel()
+    {
+        // An ordinary tank at level 1 needs 10 blueprints and 100 gold for level 2.
+        Reply("\"Gold\":150,\"OwnedTank\":\"[1]\",\"TankLevel\":\"{\\\"1\\\":1}\",\"Blueprint\":\"{\\\"1\\\":12}\"");
+        var page = (PopPage_TankUpgrade)PageMgr.ShowPopPage("PopPage_TankUpgrade", Param("tankId", 1));
+        Assert.Equal("12/10", page.ProgressLabel);
+        Assert.Equal(100, page.CostValue);
+        Assert.Equal(1, page.BpStateId);
+
+        page.OnTapUpgrade();
+        Assert.Equal(150, ProfileMgr.PlayerWallet.Gold);
+        float end = Time.time + page.animDuration + 0.2f;
+        while (Time.time < end)
+        {
+            EngineHost.Step();
+        }
+
+        Assert.Equal(50, ProfileMgr.PlayerWallet.Gold);
+        Assert.Equal(2, ProfileMgr.BlueprintProfile.GetOwnBlueprint(1));
+        Assert.Equal(2, ProfileMgr.TankLevelProfile.GetTankLevel(1));
+    }
+
+    [Fact]
+    public void ABoughtTurretIsOwnedAndEquippedForTheTankInTheGarage()
+    {
+        // Tank 1 has turrets 1 and 2; turret 2 costs 300 gold and takes barrels 1 and 2.
+        WriteConfig("turretTree", "{\"1\":{\"t\":[1,2],\"b\":{\"1\":[1],\"2\":[1,2]}}}");
+        WriteConfig("turretPrice", "{\"102\":\"JB:300\"}");
+        CfgDataCollection.GetTurretCfgData(false).LoadConfig();
+        Reply("\"Gold\":500,\"OwnedTank\":\"[1]\",\"Turret\":\"{}\"");
+        TankGarage.Inst.LoadTank(1);
+
+        var page = (PopPage_BuyTurret)PageMgr.ShowPopPage("PopPage_BuyTurret", Param("turretId", 2));
+        Assert.Equal(300, page.CostValue);
+        Assert.False(page.IsOwn);
+        Assert.True(ProfileMgr.TurretProfile.IsOpenTurret(1, 2));
+
+        page.OnTapBuy();
+        StepUntilAnswered("PurchaseTurret");
+
+        Assert.True(ProfileMgr.TurretProfile.IsOwnTurret(1, 2));
+        Assert.Equal(2, ProfileMgr.TurretProfile.GetActiveTurret(1));
+    }
+
+    [Fact]
+    public void ConfirmingATimedPaintingExtendsTheTimeLeftAndPutsItOnTheTank()
+    {
+        // Painting 5 sells 3 days for 20 diamonds; tank 1 still has it for 1 day.
+        WriteConfig("coatPrice", "{\"5\":{\"r\":\"ZS\",\"f\":\"ZS:500\",\"t\":[3,7],\"p\":[20,40]}}");
+        WriteConfig("coatAttr", "{}");
+        WriteConfig("coatEtc", "{}");
+        CfgDataCollection.GetCoatCfgData(false).LoadConfig();
+        Reply("\"Diamond\":100,\"OwnedTank\":\"[1]\",\"Coat\":\"{\\\"1\\\":{\\\"5\\\":" + (Now + 86400) + "}}\"");
+        TankGarage.Inst.LoadTank(1);
+        Assert.Equal(0, ProfileMgr.CoatProfile.GetTankActiveCoat(1));
+
+        var page = (PopPage_PaintingConfirm)PageMgr.ShowPopPage("PopPage_PaintingConfirm", Param("coatId", 5, "goodIndex", 0));
+        page.OnTapConfirm();
+        StepUntilAnswered("PurchaseCoatCommon");
+
+        Assert.InRange(ProfileMgr.CoatProfile.GetCoatLeftTime(1, 5), 4 * 86400 - 60, 4 * 86400);
+        Assert.Equal(5, ProfileMgr.CoatProfile.GetTankActiveCoat(1));
+    }
+
+    [Fact]
+    public void UpgradingASubassemblyChargesItsNextLevelPriceAndRaisesItsLevel()
+    {
+        // The weapon's level 1 costs 100 parts; the tank has none of it yet.
+        Reply("\"Metal\":250,\"OwnedTank\":\"[1]\",\"TankSubassembly\":\"{}\"");
+        var page = (PopPage_UpgradeSubassembly)PageMgr.ShowPopPage("PopPage_UpgradeSubassembly",
+            Param("tankId", 1, "type", TankSubassemblyType.Weapon));
+        Assert.Equal(100, page.Price);
+        Assert.True(page.MoneyEnough);
+
+        page.OnTapUpgrade();
+        StepUntilAnswered("UpgradeSubassembly");
+
+        Assert.Equal(150, ProfileMgr.PlayerWallet.Metal);
+        Assert.Equal(1, ProfileMgr.TankSubassemblyProfile.GetSubassemblyLevel(1, TankSubassemblyType.Weapon));
+    }
+
+    [Fact]
+    public void ABoughtPropAddsItsUsesAndTakesTheSlotOfTheEquippedPropOfItsType()
+    {
+        // Props 1 and 2 are both tank props; prop 2 gives 2 uses for 300 gold.
+        CfgDataCollection.GetPropCfgData(false).LoadConfig();
+        Reply("\"Gold\":500,\"Prop\":\"{\\\"1\\\":1}\"");
+        ProfileMgr.PropProfile.EquipProp(1);
+
+        var page = (PopPage_BuyProp)PageMgr.ShowPopPage("PopPage_BuyProp", Param("propId", 2));
+        Assert.Equal(300, page.CostValue);
+        Assert.True(page.MoneyEnough);
+        page.OnTapBuy();
+        StepUntilAnswered("PurchaseProp");
+
+        Assert.Equal(2, ProfileMgr.PropProfile.GetPropAmount(2));
+        Assert.Equal(new List<int> { 2 }, ProfileMgr.PropProfile.GetEquipedProp());
+    }
+
+    private static void WriteConfig(string name, string json)
+    {
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "Android", "encrypted", "configfile", name + ".json"), json);
+    }
+
+    private static void Reply(string data)
+    {
+        MonoSingleton<Server>.Inst.HandResponse("{\"time\":" + Now + ",\"method\":\"UpdateProfile\",\"data\":{\"id\":1001," + data + "}}");
+    }
+
+    private static PageParam Param(params object[] pairs)
+    {
+        var param = new PageParam();
+        for (int i = 0; i < pairs.Length; i += 2)
+        {
+            param[(string)pairs[i]] = pairs[i + 1];
+        }
+        return param;
+    }
+
+    private void OnError()
+    {
+        _errors++;
+    }
+
+    private void StepUntilAnswered(string method)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!_answered.Contains(method))
+        {
+            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), method + " not answered within 10 s");
+            EngineHost.Step();
+            System.Threading.Thread.Sleep(2);
+        }
+        Assert.Equal(0, _errors);
+    }
+
+    private static void Run(IEnumerator routine)
+    {
+        while (routine.MoveNext())
+        {
+        }
+    }
+
+    private static string RepoRoot()
+    {
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
+        {
+            dir = dir.Parent;
+        }
+        return dir.FullName;
+    }
+}

@@ -1,0 +1,136 @@
+using System;
+using System.IO;
+using GameServer;
+using UIBinding;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[Collection("Engine")]
+public class HubJobTests : IDisposable
+{
+    private readonly string _root = TestHost.StartEngine();
+    private readonly BackendServer _backend = new BackendServer();
+    private readonly string _previousUserId = Identifys.UserId;
+
+    public HubJobTests()
+    {
+        string baseUrl = _backend.Start();
+        string shipped = Path.Combine(TestHost.RepoRoot(), "Assets", "StreamingAssets", "Android", "encrypted");
+        foreach (string file in Directory.GetFiles(shipped, "*.json", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(Application.persistentDataPath, "Android", "encrypted", Path.GetRelativePath(shipped, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.WriteAllText(target, File.ReadAllText(file).Replace("http://127.0.0.1:0/", baseUrl));
+        }
+        string start = DateTime.UtcNow.AddHours(-1).ToString("yyyy-MM-dd HH:mm:ss");
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "Android", "encrypted", "configfile", "bulletin.json"),
+            "[{\"id\":1,\"tag\":\"Update\",\"s\":\"" + start + "\",\"h\":48,\"hideAfterCheck\":1}]");
+        TestHost.LoadBundles();
+        CfgDataCollection.GetExpCfgData(false).LoadConfig();
+        CfgDataCollection.GetMiscCfgData(false).LoadConfig();
+        CfgDataCollection.GetRegisterRewardCfgData(false).LoadConfig();
+        CfgDataCollection.GetBulletinCfgData(false).LoadConfig();
+        Identifys.UserId = "7007";
+    }
+
+    public void Dispose()
+    {
+        ProfileMgr.LocalSettings.MusicOn = true;
+        ProfileMgr.BulletinProfile.LoadProfile("[]");
+        CommandProcessor.ParamCollections.Remove("Store");
+        CommandProcessor.ParamCollections.Remove("Events");
+        PageMgr.PageLoader = null;
+        GameFuncMgr.Reset();
+        Identifys.UserId = _previousUserId;
+        _backend.Stop();
+        TestHost.StopEngine(_root);
+    }
+
+    // Job 3: the server's answer to ReplaceAccount moves this device to the other account.
+    [Fact]
+    public void ReplacingTheAccountSwitchesTheUserAndReloadsLevel1()
+    {
+        GameFuncMgr.level = 5;
+
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"ReplaceAccountSuccess\",\"data\":{\"UserId\":\"8008\"}}");
+
+        Assert.Equal("8008", Identifys.UserId);
+        Assert.Equal(0, GameFuncMgr.level);
+        TestHost.StepUntil(() => SceneManager.GetActiveScene().name == "Level1");
+    }
+
+    // Job 4: the store tab opens at the configured level, and the level-up lights its red dot.
+    [Fact]
+    public void ReachingTheStoreLevelOpensTheStoreAndMarksItsTab()
+    {
+        var prefab = new GameObject("LevelUpPrefab");
+        prefab.AddComponent<RootModelView>();
+        prefab.AddComponent<PopPage_Info>();
+        PageMgr.PageLoader = name => name == "Poppage_LevelUp" ? prefab : null;
+        GameFuncMgr.Reset();
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":7007,\"Review\":0,\"Exp\":0,\"BattleRecord\":\"{\\\"TTR_S\\\":4}\"}}");
+        Assert.False(GameFuncMgr.IsStoreOpened());
+
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"Exp\":100}}");
+
+        Assert.True(GameFuncMgr.IsStoreOpened());
+        Assert.False(GameFuncMgr.IsEventsOpened());
+        Assert.Equal(true, CommandProcessor.ParamCollections["Store"]["Load"]);
+        Assert.False(CommandProcessor.ParamCollections.ContainsKey("Events"));
+        Assert.NotNull(PageMgr.GetPage("Poppage_LevelUp"));
+    }
+
+    // Job 17: claiming today's new-player reward sends it to the server and closes the day.
+    [Fact]
+    public void ClaimingTheRegisterRewardMovesToTheNextDayAfterMidnight()
+    {
+        long yesterday = (long)TimeManager.GetUnixTimeStamp(DateTime.UtcNow.AddDays(-1));
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"Zoom\":0,"
+            + "\"RegisterReward\":\"{\\\"reg\\\":" + yesterday + ",\\\"rcv\\\":" + yesterday + ",\\\"day\\\":1}\"}}");
+        Assert.False(ProfileMgr.RegisterRewardProfile.HasReceivedToday());
+
+        PageHepler.Workflow_ReceiveRegisterReward(2);
+        TestHost.StepUntil(() => !MonoSingleton<Request>.Inst.Running);
+
+        double wait;
+        Assert.Equal(3, ProfileMgr.RegisterRewardProfile.GetNextRewardDayIdx(out wait));
+        Assert.True(wait > 0);
+        Assert.True(ProfileMgr.RegisterRewardProfile.HasReceivedToday());
+    }
+
+    // Job 22: a read bulletin with a hide time stays listed until that time has passed.
+    [Fact]
+    public void ACheckedBulletinIsHiddenOnceItsHideTimeHasPassed()
+    {
+        MonoSingleton<TimeManager>.Inst.ServerTimestamp = TimeManager.GetUnixTimeStamp(DateTime.UtcNow);
+        ProfileMgr.BulletinProfile.LoadProfile("[]");
+        Assert.Single(ProfileMgr.BulletinProfile.GetAllNeedDisplayBulletin());
+
+        ProfileMgr.BulletinProfile.CheckBulletin(1);
+        TestHost.StepUntil(() => !MonoSingleton<Request>.Inst.Running);
+
+        Assert.True(ProfileMgr.BulletinProfile.IsBulletinChecked(1));
+        Assert.Single(ProfileMgr.BulletinProfile.GetAllNeedDisplayBulletin());
+        MonoSingleton<TimeManager>.Inst.ServerTimestamp += 2 * 3600;
+        Assert.Empty(ProfileMgr.BulletinProfile.GetAllNeedDisplayBulletin());
+    }
+
+    // Job 35: the music toggle is kept for this user and mutes the background music.
+    [Fact]
+    public void TappingMusicOffIsStoredForTheUserAndMutesTheBgm()
+    {
+        var bgm = new GameObject("BGM").AddComponent<BGMController>();
+        var source = bgm.GetComponent<AudioSource>() ?? bgm.gameObject.AddComponent<AudioSource>();
+        EngineHost.Step();
+        var settings = new Settings_SettingPageModel(null);
+
+        settings.OnTapMusic();
+
+        Assert.False(settings.MusicOn);
+        Assert.True(source.mute);
+        Assert.False(new LocalSettings().MusicOn);
+        Identifys.UserId = "8008";
+        Assert.True(new LocalSettings().MusicOn);
+    }
+}

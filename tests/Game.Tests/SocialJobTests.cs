@@ -1,0 +1,334 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using GameServer;
+using Messegers;
+using UIBinding;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class SocialJobTests : IDisposable
+{
+    private readonly string _root = Path.Combine(Path.GetTempPath(), "social-job-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly BackendServer _backend = new BackendServer();
+    private readonly List<string> _sent = new List<string>();
+
+    public SocialJobTests()
+    {
+        EngineHost.Reset();
+        EngineHost.SetPaths(Path.Combine(RepoRoot(), "Assets"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
+        Run(ABManager.Unload());
+        string baseUrl = _backend.Start();
+        foreach (string bundle in new[] { "scriptableconfig", "configfile" })
+        {
+            string folder = Path.Combine(Application.persistentDataPath, "Android", "encrypted", bundle);
+            Directory.CreateDirectory(folder);
+            foreach (string shipped in Directory.GetFiles(Path.Combine(RepoRoot(), "Assets", "StreamingAssets", "Android", "encrypted", bundle)))
+            {
+                File.WriteAllText(Path.Combine(folder, Path.GetFileName(shipped)), File.ReadAllText(shipped).Replace("http://127.0.0.1:0/", baseUrl));
+            }
+        }
+        WriteConfig("actModeTicket", "{'Melee':{'ff':1,'pri':'JB:100'}}");
+        foreach (string table in new[] { "actModePeriod", "actModeStageReward", "actModeReward" })
+        {
+            WriteConfig(table, "{}");
+        }
+        ABManager.Initialize();
+        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        CfgDataCollection.GetMiscCfgData(false).LoadConfig();
+        CfgDataCollection.GetTankEtcInfoCfgData(false).LoadConfig();
+        CfgDataCollection.GetLeagueCfgData(false).LoadConfig();
+        CfgDataCollection.GetSupplyBoxCfgData(false).LoadConfig();
+        CfgDataCollection.GetAvatarCfgData(false).LoadConfig();
+        CfgDataCollection.GetActModeCfgData(false).LoadConfig();
+        Identifys.UserId = "1001";
+        MonoSingleton<TimeManager>.Inst.ServerTimestamp = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        Profile("{'id':1001,'UserAlias':'Tanker','UserAvatar':'101','OwnedTank':[1],'Gold':500,'Diamond':150,'TeamId':0,'Team':''}");
+        MonoSingleton<Request>.Inst.OnBeforeFlushEvent += _sent.Add;
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        PhotonNetwork.Disconnect();
+        EngineHost.Step();
+        EngineHost.Step();
+        BattleSetting.PrepareBattle(GameMode.Unknown, ActMode.None, false);
+        TeamProcessor.CurrentBattleId = null;
+        Social_ChatPage.LastClickJoinOrCreateTime = 0f;
+        Profile("{'TeamId':0,'Team':''}");
+        PageMgr.PageLoader = null;
+        PageMgr.UIParent = null;
+        _backend.Stop();
+        Run(ABManager.Unload());
+        EngineHost.Reset();
+        Directory.Delete(_root, true);
+    }
+
+    // The events hub's join button opens the join popup at the record's price (the first
+    // entry of a period is free) and the popup's join sends JoinActMode.
+    [Fact]
+    public void JoiningAnActModeIsFreeOnlyForTheFirstEntryOfAPeriod()
+    {
+        PageMgr.PageLoader = name => name == "PopPage_JoinAct" ? new GameObject(name, typeof(RootModelView), typeof(PopPage_JoinAct)) : null;
+        PageMgr.UIParent = new GameObject("Canvas").transform;
+        Profile("{'ActMode':{'Melee':{'prd':1,'rpt':0}}}");
+        var act = new ActModel { actMode = ActMode.Melee, price = ProfileMgr.ActModeProfile.GetActModeRecord(ActMode.Melee).GetJoinPrice() };
+
+        act.OnTapJoin();
+        var page = (PopPage_JoinAct)PageMgr.GetPage("PopPage_JoinAct");
+        Assert.Equal(0, page.CostValue);
+        page.OnTapJoin();
+        Assert.Equal(new[] { "JoinActMode" }, Sent());
+
+        Profile("{'ActMode':{'Melee':{'prd':1,'rpt':1}}}");
+        PageMgr.ShowPopPage("PopPage_JoinAct", PageParam.Hash("actMode", ActMode.Melee));
+        Assert.Equal(100, page.CostValue);
+    }
+
+    // A daily task can be swapped once a day; the second swap of the day sends nothing.
+    [Fact]
+    public void ADailyTaskIsReplacedAtMostOnceADay()
+    {
+        Profile("{'CommonTask':{'slot':{'s1':{'id':1,'cur':0}},'replace':'2000-01-01'}}");
+
+        ProfileMgr.CommonTaskProfile.ManualReplaceCommonTask("s1");
+        ProfileMgr.CommonTaskProfile.ManualReplaceCommonTask("s1");
+
+        Assert.False(ProfileMgr.CommonTaskProfile.CanReplaceToday());
+        Assert.Equal(new[] { "ManualReplaceCommonTask" }, Sent());
+    }
+
+    // Only one battle chest counts down at a time.
+    [Fact]
+    public void OnlyOneBattleChestUnlocksAtATime()
+    {
+        Profile("{'BattleChest':{'slots':{'s1':{'st':1,'q':1},'s2':{'st':1,'q':2}}}}");
+
+        Assert.True(ProfileMgr.BattleChestProfile.UnlockChest("s1"));
+        Assert.False(ProfileMgr.BattleChestProfile.UnlockChest("s2"));
+
+        BattleChest chest = ProfileMgr.BattleChestProfile.GetBattleChest("s1");
+        Assert.True(chest.IsCountingDown);
+        Assert.Equal(10800, chest.sustain);
+        Assert.Equal(BattleChestState.Got, ProfileMgr.BattleChestProfile.GetBattleChest("s2").chestState);
+        Assert.Equal(new[] { "UnlockBattleChestSlot" }, Sent());
+    }
+
+    // Buying a priced avatar charges the wallet once, owns it and wears it; a second buy
+    // of an owned avatar charges nothing.
+    [Fact]
+    public void BuyingAnAvatarChargesItsPriceOnceAndWearsIt()
+    {
+        Profile("{'OwnAvatar':[]}");
+        RPCModelClient client = MonoSingleton<RPCModelClient>.Inst;
+
+        Assert.False(ProfileMgr.AvatarProfile.IsOwn("201"));
+        Assert.True(client.PurchaseAvatar("201"));
+        Assert.False(client.PurchaseAvatar("201"));
+
+        Assert.True(ProfileMgr.AvatarProfile.IsOwn("201"));
+        Assert.Equal("201", UserProfile.Inst.UserAvatar);
+        Assert.Equal(50, ProfileMgr.PlayerWallet.Diamond);
+    }
+
+    // A deputy commander may change the title of members below him, but may neither make
+    // a deputy nor touch the commander.
+    [Fact]
+    public void ADeputyChangesOnlyTitlesBelowHisOwn()
+    {
+        Profile("{'TeamId':7,'Team':{'id':7,'Members':{'1001':{'t':3},'1002':{'t':2},'1003':{'t':4}}}}");
+
+        TeamProcessor.ChangeTitle(1002, 3);
+        TeamProcessor.ChangeTitle(1003, 1);
+        TeamProcessor.ChangeTitle(1002, 1);
+
+        Assert.Equal(new[] { "ChangeTeamMemberTitle" }, Sent());
+    }
+
+    // Of the teams the server offers, the list keeps those the player's medals meet that
+    // are not full.
+    [Fact]
+    public void JoinableTeamsLeaveOutFullTeamsAndTeamsAskingMoreMedals()
+    {
+        Profile("{'Medal':100}");
+
+        Reply("UpdateCanJoinedTeamsResult", "{'Teams':["
+            + "{'id':1,'TeamCount':30,'TeamRequire':50,'Members':{'2001':{}}},"
+            + "{'id':2,'TeamCount':30,'TeamRequire':500,'Members':{'2002':{}}},"
+            + "{'id':3,'TeamCount':1,'TeamRequire':0,'Members':{'2003':{}}}]}");
+
+        List<ITeamProfile> teams = Singleton<TeamSearchManager>.Inst.CanJoinedTeamList;
+        Assert.Equal(1, Assert.Single(teams).id);
+    }
+
+    // A member may ask for blueprints only once the new-member wait and the cooldown of
+    // his last request have both passed.
+    [Fact]
+    public void BlueprintsCanBeRequestedOnlyAfterTheNewMemberWaitAndTheCooldown()
+    {
+        long now = (long)MonoSingleton<TimeManager>.Inst.ServerTimestamp;
+        int reason;
+
+        Profile("{'TeamEtc':{'jt':" + (now - 60) + "},'DonationRequest':{'rt':0}}");
+        Assert.False(ProfileMgr.DonationRequestProfile.CanRequest(out reason));
+        Assert.Equal(1, reason);
+
+        Profile("{'TeamEtc':{'jt':" + (now - 4000) + "},'DonationRequest':{'rt':" + (now - 60) + "}}");
+        Assert.False(ProfileMgr.DonationRequestProfile.CanRequest(out reason));
+        Assert.Equal(2, reason);
+
+        Profile("{'DonationRequest':{'rt':" + (now - 30000) + "}}");
+        Assert.True(ProfileMgr.DonationRequestProfile.CanRequest(out reason));
+    }
+
+    // The team gift page offers a gift to claim only while copies are left and the player
+    // has not claimed it; its claim button sends ReceiveTeamGift.
+    [Fact]
+    public void TeamGiftPageOffersOnlyGiftsLeftToClaim()
+    {
+        var page = new GameObject("PopPage_TeamGift", typeof(RootModelView)).AddComponent<PopPage_TeamGift>();
+        long now = (long)MonoSingleton<TimeManager>.Inst.ServerTimestamp;
+
+        Profile("{'Team':{'id':7,'Gifts':["
+            + "{'id':1,'q':5,'lc':3,'tid':1002,'t':" + now + "},"
+            + "{'id':2,'q':5,'lc':3,'tid':1002,'t':" + now + ",'rcv':[1001]},"
+            + "{'id':3,'q':5,'lc':0,'tid':1002,'t':" + now + "}]}}");
+
+        Assert.Equal(3, page.GiftList.Count);
+        Assert.True(page.GiftList.GetItem(0).ReceiveButtonVisible);
+        Assert.True(page.GiftList.GetItem(1).YouReceivedVisible);
+        Assert.False(page.GiftList.GetItem(1).ReceiveButtonVisible);
+        Assert.True(page.GiftList.GetItem(2).GiftOverVisible);
+        page.GiftList.GetItem(0).OnTapReceive();
+        Assert.Equal(new[] { "ReceiveTeamGift" }, Sent());
+    }
+
+    // The top players come in rank order and the "near you" list keeps only ranks 101 to
+    // 1000.
+    [Fact]
+    public void TopPlayersAreSortedByRankAndNearbyPlayersLieBetween101And1000()
+    {
+        List<Leaderboard> top = null;
+        List<Leaderboard> near = null;
+        Callback<List<Leaderboard>, List<Leaderboard>, List<Leaderboard>> listener = (t, last, r) => { top = t; near = r; };
+        Messenger<List<Leaderboard>, List<Leaderboard>, List<Leaderboard>>.AddListener("UpdateLeaderboard", listener);
+        try
+        {
+            Reply("UpdateTopPlayersLeaderboardResult", "{'TopPlayers':[" + Player(2, 2) + "," + Player(1, 1) + "],"
+                + "'RelatePlayers':[" + Player(3, 100) + "," + Player(4, 1000) + "," + Player(5, 101) + "," + Player(6, 1001) + "]}");
+        }
+        finally
+        {
+            Messenger<List<Leaderboard>, List<Leaderboard>, List<Leaderboard>>.RemoveListener("UpdateLeaderboard", listener);
+        }
+
+        Assert.Equal(new[] { 1, 2 }, top.ConvertAll(p => p.id));
+        Assert.Equal(new[] { 5, 4 }, near.ConvertAll(p => p.id));
+    }
+
+    // A player's info is fetched from the server once and then shown from the cache for
+    // five minutes.
+    [Fact]
+    public void PlayerInfoIsFetchedOnceAndThenServedFromTheCache()
+    {
+        PlayerInfoPool pool = Singleton<PlayerInfoPool>.Inst;
+
+        pool.ShowInfo(4242, "PopPage_PersonalData");
+        Assert.Equal(new[] { "GetPlayerInfo" }, Sent());
+        Reply("GetPlayerInfoSuccess", "{'id':4242,'UserAlias':'Rival','Medal':300,'Reputation':{'time':0,'value':80}}");
+        pool.ShowInfo(4242, "PopPage_PersonalData");
+        pool.ShowInfo(4243, "PopPage_PersonalData");
+
+        Assert.Equal(new[] { "GetPlayerInfo", "GetPlayerInfo" }, Sent());
+    }
+
+    // Creating a friendly battle opens a friendly room on Photon, ignores repeat clicks
+    // while it is being made, and once the server seats the player posts the room's invite to the
+    // team chat.
+    [Fact]
+    public void AFriendlyBattleOpensAFriendlyRoomAndPostsItsInviteToTheTeam()
+    {
+        new GameObject("TankPhotonPlugin").AddComponent<TankPhotonPlugin>();
+        Profile("{'TeamId':7,'Team':{'id':7,'TeamConvId':'team-conv','Members':{'1001':{'t':4}}}}");
+
+        TeamProcessor.CreatFriendlyBattle((int)GameMode.Melee);
+        StepUntil(() => PhotonNetwork.inRoom);
+        TeamProcessor.CreatFriendlyBattle((int)GameMode.Melee);
+        EngineHost.Run(3);
+        Assert.True(TeamProcessor.IsCreating);
+        Assert.Equal((byte)1, PhotonNetwork.room.CustomProperties["FB"]);
+        Assert.Equal(GameMode.Melee, PhotonNetwork.room.CustomProperties["M"]);
+
+        var seated = new[] { new TankGameData { ActorNr = PhotonNetwork.player.ID, Camp = 1 } };
+        PhotonNetwork.RaiseEvent(TankEventCode.PlayerJoinGame, seated, true, new RaiseEventOptions { Receivers = ReceiverGroup.All });
+        StepUntil(() => !TeamProcessor.IsCreating);
+
+        var invite = Assert.IsType<BattleTextMessage>(Assert.Single(MonoSingletonAC<TeamMessageHandler>.Inst.DisplayMessages));
+        Assert.Equal(PhotonNetwork.room.Name, invite.RoomName);
+        Assert.Equal(PhotonNetwork.room.Name, TeamProcessor.CurrentBattleId);
+    }
+
+    private static void StepUntil(Func<bool> done)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!done())
+        {
+            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "not reached within 10 s");
+            EngineHost.Step();
+        }
+    }
+
+    private static string Player(int id, int rank)
+    {
+        return "{'id':" + id + ",'UserAlias':'P" + id + "','Medal':0,'Exp':0,'Rank':" + rank + "}";
+    }
+
+    private static void Reply(string method, string json)
+    {
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"" + method + "\",\"data\":" + json.Replace('\'', '"') + "}");
+    }
+
+    private static void Profile(string json)
+    {
+        Reply("UpdateProfile", json);
+    }
+
+    /// <summary>The methods sent to the backend stand-in, once every queued call has been answered.</summary>
+    private List<string> Sent()
+    {
+        var clock = Stopwatch.StartNew();
+        for (int idle = 0; idle < 3; idle = MonoSingleton<Request>.Inst.Running ? 0 : idle + 1)
+        {
+            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "no reply within 10 s");
+            EngineHost.Step();
+            System.Threading.Thread.Sleep(5);
+        }
+        return _sent;
+    }
+
+    private static void WriteConfig(string name, string json)
+    {
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "Android", "encrypted", "configfile", name + ".json"), json.Replace('\'', '"'));
+    }
+
+    private static string RepoRoot()
+    {
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
+        {
+            dir = dir.Parent;
+        }
+        return dir.FullName;
+    }
+
+    private static void Run(IEnumerator routine)
+    {
+        while (routine.MoveNext())
+        {
+        }
+    }
+}

@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameServer;
+using Prime31;
+using UIBinding;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("Engine")]
+public class StoreJobTests : IDisposable
+{
+    private readonly string _root = TestHost.StartEngine(Path.Combine(TestHost.RepoRoot(), "Assets"));
+    private readonly BackendServer _backend = new BackendServer();
+    private readonly List<string> _sent = new List<string>();
+    private readonly double _now = Math.Floor((DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds);
+
+    public StoreJobTests()
+    {
+        string baseUrl = _backend.Start();
+        CopyBundle("encrypted/scriptableconfig", baseUrl);
+        CopyBundle("encrypted/configfile", baseUrl);
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), "encrypted", "configfile", "festivalExchange.json"),
+            "[{\"id\":5,\"tag\":\"Sample\",\"s\":\"2020-01-01 00:00:00\",\"h\":876000,\"vc\":[{\"vid\":1,\"m\":1,\"f\":\"_R1:3\",\"t\":\"JB:100\"}]}]");
+        TestHost.LoadBundles();
+        CfgDataCollection.GetMiscCfgData(false).LoadConfig();
+        CfgDataCollection.GetIapCfgData(false).LoadConfig();
+        CfgDataCollection.GetSeniorAccountCfgData(false).LoadConfig();
+        CfgDataCollection.GetDailyRechargeRwdCfgData(false).LoadConfig();
+        CfgDataCollection.GetFestivalExchangeCfgData(false).LoadConfig();
+        Identifys.UserId = "1001";
+        PageMgr.UIParent = new GameObject("Canvas").transform;
+        PageMgr.PageLoader = name =>
+        {
+            Type page = typeof(AbstractPage).Assembly.GetType(name);
+            return page == null ? null : new GameObject(name, typeof(RectTransform), typeof(RootModelView), page);
+        };
+        MonoSingleton<Request>.Inst.OnBeforeFlushEvent += _sent.Add;
+    }
+
+    public void Dispose()
+    {
+        PageMgr.PageLoader = null;
+        PageMgr.UIParent = null;
+        _backend.Stop();
+        TestHost.StopEngine(_root);
+    }
+
+    [Fact]
+    public void AnUnpaidPurchaseSendsNoReceiptAndOnlyAPaidOneReachesTheServer()
+    {
+        IAPManager iap = Singleton<IAPManager>.Inst;
+        iap.RequestProductData(new List<string> { "diamond_1" });
+        iap.IAPEnable = true;
+        try
+        {
+            TestHost.StepUntil(() => MonoSingletonAC<IAPManagerGooglePlay>.Inst.BillingSupported());
+            var item = new IapItem { ProductId = "diamond_1" };
+
+            item.Click();
+            TestHost.StepUntil(() => iap.IAPPurchaseState == IAPPurchaseState.PurchaseFailed);
+            Assert.Empty(SentUpToMarker());
+
+            GoogleIAB.PayNextPurchaseForTest("order-1", "signature-1");
+            item.Click();
+            TestHost.StepUntil(() => iap.IAPPurchaseState == IAPPurchaseState.PurchaseSuccessful);
+            Assert.Equal(new[] { "InAppPurchase_GooglePlay" }, SentUpToMarker());
+            MonoSingleton<Server>.Inst.HandResponse(Json("{'method':'VerificationSuccess','data':{'ProductId':'diamond_1','ReceiptId':'order-1','Test':true}}"));
+            EngineHost.Step();
+        }
+        finally
+        {
+            iap.IAPEnable = false;
+        }
+    }
+
+    [Fact]
+    public void ADailyDealIsPaidFromTheWalletAndSentOnlyWhileItIsAffordable()
+    {
+        ServerUpdates("{'Diamond':50,'DailySelection':{'day':'d1','goods':{'3':{'k1':'JB','amt':1000,'price':'ZS:30','p':0}}}}");
+
+        PageHepler.Workflow_PurchaseDailySelection(3);
+        PageHepler.Workflow_PurchaseDailySelection(3);
+
+        Assert.Equal(20, ProfileMgr.PlayerWallet.Diamond);
+        Assert.True(PageMgr.GetPage("PopPage_LackRes", null, false).Shown);
+        Assert.Equal(new[] { "DS_Purchase" }, SentUpToMarker());
+    }
+
+    [Fact]
+    public void VipIsBoughtWithEnoughDiamondsAndTheReplyMakesThePlayerVip()
+    {
+        ServerUpdates("{'Diamond':300,'Vip':0}");
+        var page = (PopPage_PurchaseVIP)PageMgr.ShowPopPage("PopPage_PurchaseVIP", PageParam.Hash("Index", 1));
+        EngineHost.Step();
+        Assert.True(page.StandardModel.MoneyEnough);
+        Assert.False(page.StandardModel.IsVip);
+
+        page.StandardModel.Purchase();
+        Assert.Equal(new[] { "PurchaseVip" }, SentUpToMarker());
+
+        ServerUpdates("{'Vip':" + (_now + 7 * 86400) + "}");
+        page = (PopPage_PurchaseVIP)PageMgr.ShowPopPage("PopPage_PurchaseVIP", PageParam.Hash("Index", 1));
+        EngineHost.Step();
+        Assert.True(page.StandardModel.IsVip);
+    }
+
+    [Fact]
+    public void DailyRechargeRewardIsClaimedOnceAndOnlyForTodaysCharges()
+    {
+        ICommonActivityResRwdCfgData cfg = CfgDataCollection.GetDailyRechargeRwdCfgData();
+        ServerUpdates("{'Zoom':0,'DailyRechargeRwd':{'tm':" + (_now - 2 * 86400) + ",'id':1,'rcv':0,'amt':{'ZS':60}}}");
+        PageHepler.Workflow_ReceiveCommonActivityResReward(cfg, ProfileMgr.DailyRechargeRwdProfile, 0);
+
+        ServerUpdates("{'DailyRechargeRwd':{'tm':" + _now + ",'id':1,'rcv':0,'amt':{'ZS':60}}}");
+        PageHepler.Workflow_ReceiveCommonActivityResReward(cfg, ProfileMgr.DailyRechargeRwdProfile, 0);
+        PageHepler.Workflow_ReceiveCommonActivityResReward(cfg, ProfileMgr.DailyRechargeRwdProfile, 0);
+
+        Assert.Equal(RewardTaskState.Received, ProfileMgr.DailyRechargeRwdProfile.GetActivePeriodTaskState(0));
+        Assert.Equal(new[] { "ReceiveDailyRechargeRwd" }, SentUpToMarker());
+    }
+
+    [Fact]
+    public void AFestivalVoucherIsExchangedOnlyUpToItsLimit()
+    {
+        ServerUpdates("{'MiscRes':{'_R1':10},'FestivalExchange':{'id':5,'et':{}}}");
+
+        PageHepler.Workflow_FestivalExchange(1);
+        PageHepler.Workflow_FestivalExchange(1);
+
+        Assert.Equal(1, ProfileMgr.FestivalExchangeProfile.GetExchangeTimes(1));
+        Assert.Equal(new[] { "FestivalExchange" }, SentUpToMarker());
+    }
+
+    [Fact]
+    public void ARedeemedGiftCodeIsRefusedAndANewOneShowsTheServersReward()
+    {
+        ServerUpdates("{'GiftCodeExchange':{'USED-1':1}}");
+
+        ProfileMgr.GiftCodeExchangeProfile.ExchangeGiftCode("USED-1");
+        ProfileMgr.GiftCodeExchangeProfile.ExchangeGiftCode("NEW-2");
+        Assert.Equal(new[] { "ExchangeGiftCode" }, SentUpToMarker());
+
+        MonoSingleton<Server>.Inst.HandResponse(Json("{'method':'ExchangeGiftCodeResult','data':{'GiftCodeExchange':{'USED-1':1,'NEW-2':1},'gtID':3,'ZS':50,'JB':1000}}"));
+        var reward = (PopPage_GiftCodeReward)PageMgr.GetPage("PopPage_GiftCodeReward", null, false);
+        Assert.True(reward.Shown);
+        Assert.Equal("x50", reward.GiftList.GetItem(0).RwdCount);
+        Assert.Equal("x1000", reward.GiftList.GetItem(1).RwdCount);
+    }
+
+    [Fact]
+    public void AFailedFacebookShareReportsNothingAndEarnsNoShareReward()
+    {
+        ServerUpdates("{'DailyShareRwd':{'tm':0,'rcv':0,'amt':0,'tc':0}}");
+        var page = new GameObject("PopPage_SharePage", typeof(RectTransform), typeof(RootModelView)).AddComponent<PopPage_SharePage>();
+        page.RawImage = new GameObject("RawImage", typeof(RectTransform)).AddComponent<RawImage>();
+        page.RawImage.texture = new Texture2D(4, 4);
+
+        page.ClickShare();
+        PageHepler.Workflow_ReceiveDailyShareReward();
+
+        Assert.True(page.ClickedShare);
+        Assert.Equal(RewardTaskState.Unfinish, ProfileMgr.DailyShareRwdProfile.GetActivePeriodTaskState());
+        Assert.Empty(SentUpToMarker());
+    }
+
+    [Fact]
+    public void FreeDiamondPageOffersNoAdWhenNoneIsReadyAndCountsNoShow()
+    {
+        ServerUpdates("{'id':1001}");
+        new GameObject("VungleAd").AddComponent<VungleAd>();
+        new GameObject("TapjoyAd").AddComponent<TapjoyAd>();
+        EngineHost.Step();
+        UnityEngine.Object.FindObjectOfType<VungleAd>().RequestAd();
+
+        var page = (PopPage_FreeDiamond)PageMgr.ShowPopPage("PopPage_FreeDiamond");
+        page.ClickVideo();
+        page.ClickOffers();
+
+        Assert.False(page.VideoAvailable);
+        Assert.False(page.OffersAvailable);
+        Assert.Equal(string.Empty, ProfileMgr.LocalUserProfile.VungleShowRecord);
+    }
+
+    /// <summary>
+    /// The calls that went to the backend before a marker call queued now, in order; calls go out
+    /// one at a time, oldest first.
+    /// </summary>
+    private string[] SentUpToMarker()
+    {
+        int marker = _sent.Count;
+        MonoSingleton<Server>.Inst.HandRequest("CheckOnline", new object[] { new List<object>() });
+        TestHost.StepUntil(() => _sent.Count > marker && _sent[_sent.Count - 1] == "CheckOnline" && !MonoSingleton<Request>.Inst.Running);
+        string[] sent = _sent.GetRange(0, _sent.Count - 1).ToArray();
+        _sent.Clear();
+        return sent;
+    }
+
+    private void ServerUpdates(string data)
+    {
+        MonoSingleton<Server>.Inst.HandResponse(Json("{'time':" + _now + ",'method':'UpdateProfile','data':" + data + "}"));
+    }
+
+    private static string Json(string singleQuoted)
+    {
+        return singleQuoted.Replace('\'', '"');
+    }
+
+    private static void CopyBundle(string bundle, string baseUrl)
+    {
+        string folder = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), bundle);
+        Directory.CreateDirectory(folder);
+        foreach (string shipped in Directory.GetFiles(Path.Combine(TestHost.RepoRoot(), "Assets", "StreamingAssets", AppSettings.GetPlatform(), bundle)))
+        {
+            File.WriteAllText(Path.Combine(folder, Path.GetFileName(shipped)), File.ReadAllText(shipped).Replace("http://127.0.0.1:0/", baseUrl));
+        }
+    }
+}

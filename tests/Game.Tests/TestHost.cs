@@ -1,0 +1,70 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The engine set-up the tests share: a fresh engine over a temporary folder, coroutines run to
+/// their end, and frames stepped until something happens.
+/// </summary>
+internal static class TestHost
+{
+    /// <summary>
+    /// Resets the engine onto a new temporary folder (data, streaming and persistent paths below
+    /// it, or the given data path) with no bundle loaded; returns the folder.
+    /// </summary>
+    public static string StartEngine(string dataPath = null)
+    {
+        string root = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        EngineHost.Reset();
+        EngineHost.SetPaths(dataPath ?? Path.Combine(root, "data"), Path.Combine(root, "streaming"), Path.Combine(root, "persistent"));
+        Run(ABManager.Unload());
+        return root;
+    }
+
+    public static void StopEngine(string root)
+    {
+        Run(ABManager.Unload());
+        EngineHost.Reset();
+        Directory.Delete(root, true);
+    }
+
+    /// <summary>
+    /// Loads the bundles found under the persistent path, as the game does at start.
+    /// </summary>
+    public static void LoadBundles()
+    {
+        ABManager.Initialize();
+        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+    }
+
+    public static void Run(IEnumerator routine)
+    {
+        while (routine.MoveNext())
+        {
+        }
+    }
+
+    public static void StepUntil(Func<bool> done)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!done())
+        {
+            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "no reply within 10 s");
+            EngineHost.Step();
+            System.Threading.Thread.Sleep(5);
+        }
+    }
+
+    public static string RepoRoot()
+    {
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
+        {
+            dir = dir.Parent;
+        }
+        return dir.FullName;
+    }
+}
