@@ -10,10 +10,8 @@ public class AITests : IDisposable
 
     public AITests()
     {
-        string bundles = Path.Combine(Application.persistentDataPath, "Android");
-        CopyFolder(Path.Combine(TestHost.RepoRoot(), "Assets", "StreamingAssets", "Android"), bundles);
-        Directory.CreateDirectory(Path.Combine(bundles, "tank", "prefabs"));
-        File.WriteAllText(Path.Combine(bundles, "tank", "prefabs", "Tank_LT01_AI.txt"), "");
+        TestHost.CopyShipped("Android", Application.persistentDataPath);
+        TestHost.WriteAsset("tank/prefabs", "Tank_LT01_AI.txt", "");
         TestHost.LoadBundles();
         BuildAITankPrefab(Loader.TankPrefabLoader("Tank_LT01_AI"));
         // The AI's mover reads the gas curve of the player's control system; the console itself
@@ -34,7 +32,7 @@ public class AITests : IDisposable
 
         // Init waits 3 to 5 seconds; with no enemy the picker has only the target-less states,
         // and NoTargetStand weighs nothing.
-        StepSeconds(5.5f);
+        TestHost.StepSeconds(5.5f);
 
         Assert.Equal(AITankStateType.NoTargetMove, ai.MajorStateMachine.CurrentStateType);
         Assert.Equal(AITankStateType.Init, ai.MajorStateMachine.PreviousStateType);
@@ -122,24 +120,5 @@ public class AITests : IDisposable
         keeper.WheelCollidersR = new WheelCollider[0];
         prefab.AddComponent<EntityBooter>();
         prefab.AddComponent<AITankControl>();
-    }
-
-    private static void StepSeconds(float seconds)
-    {
-        float end = Time.time + seconds;
-        while (Time.time < end)
-        {
-            EngineHost.Step();
-        }
-    }
-
-    private static void CopyFolder(string from, string to)
-    {
-        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-        {
-            string target = Path.Combine(to, Path.GetRelativePath(from, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target));
-            File.Copy(file, target);
-        }
     }
 }

@@ -1,7 +1,5 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using GameServer;
@@ -14,7 +12,7 @@ using Xunit;
 [Collection("Engine")]
 public class BattleJobTests : IDisposable
 {
-    private readonly string _root = Path.Combine(Path.GetTempPath(), "battle-job-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly string _root = TestHost.StartEngine(Path.Combine(TestHost.RepoRoot(), "Assets"));
     private readonly BackendServer _backend = new BackendServer();
 
     private readonly BattleRecordProfile _record = (BattleRecordProfile)ProfileMgr.BattleRecordProfile;
@@ -25,35 +23,18 @@ public class BattleJobTests : IDisposable
     {
         _tutorialFlags = new[] { _record.IsFinishBattleTutorial, _record.IsFinishGarageTutorial, _record.TTR_Rename };
         _trainingCampStage = _record.TrainingCampStage;
-        EngineHost.Reset();
-        EngineHost.SetPaths(Path.Combine(RepoRoot(), "Assets"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
-        Run(ABManager.Unload());
-        string baseUrl = _backend.Start();
-        string shipped = Path.Combine(RepoRoot(), "Assets", "StreamingAssets", "Android");
-        string bundles = Path.Combine(Application.persistentDataPath, "Android");
-        foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
-        {
-            string target = Path.Combine(bundles, Path.GetRelativePath(shipped, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target));
-            File.WriteAllText(target, File.ReadAllText(file).Replace("http://127.0.0.1:0/", baseUrl));
-        }
-        Directory.CreateDirectory(Path.Combine(bundles, "ui", "prefabs"));
-        File.WriteAllText(Path.Combine(bundles, "ui", "prefabs", "GarageGuideUI.txt"), "");
-        Directory.CreateDirectory(Path.Combine(bundles, "ui", "font"));
-        File.WriteAllText(Path.Combine(bundles, "ui", "font", "Arial.txt"), "");
-        File.WriteAllText(Path.Combine(bundles, "encrypted", "scriptableconfig", "AudioConfig.json"),
+        TestHost.CopyShipped("Android", Application.persistentDataPath, _backend.Start());
+        TestHost.WriteAsset("ui/prefabs", "GarageGuideUI.txt", "");
+        TestHost.WriteAsset("ui/font", "Arial.txt", "");
+        TestHost.WriteAsset("encrypted/scriptableconfig", "AudioConfig.json",
             "{\"Data\":{\"_keys\":[\"GarageGuideMsg\"],\"_values\":[{\"Name\":\"GarageGuideMsg\",\"Volume\":1}]}}");
-        ABManager.Initialize();
-        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        TestHost.LoadBundles();
         new GameObject("TankPhotonPlugin").AddComponent<TankPhotonPlugin>();
     }
 
     public void Dispose()
     {
-        EngineHost.Reset();
-        PhotonNetwork.Disconnect();
-        EngineHost.Step();
-        EngineHost.Step();
+        TestHost.DisconnectPhoton();
         EngineHost.SceneBuilder = null;
         SGData.Put("joinBattleHalfway", false, SGData.DataScope.Game);
         TutorialMgr.Inst.StopWork();
@@ -63,9 +44,7 @@ public class BattleJobTests : IDisposable
         _record.TrainingCampStage = _trainingCampStage;
         BattleSetting.PrepareBattle(GameMode.Unknown, ActMode.None, false);
         _backend.Stop();
-        Run(ABManager.Unload());
-        EngineHost.Reset();
-        Directory.Delete(_root, true);
+        TestHost.StopEngine(_root);
     }
 
     [Fact]
@@ -100,10 +79,10 @@ public class BattleJobTests : IDisposable
         EnterRoom("1002", "TK_LAST", false);
         GameRoomMgr.SaveLastRoom(180000);
         PhotonNetwork.Disconnect();
-        StepUntil(() => PhotonNetwork.connectionStateDetailed == ClientState.Disconnected);
+        TestHost.StepUntil(() => PhotonNetwork.connectionStateDetailed == ClientState.Disconnected);
 
         var garage = new GameObject("Level2").AddComponent<Level2>();
-        StepUntil(() => PhotonNetwork.inRoom);
+        TestHost.StepUntil(() => PhotonNetwork.inRoom);
         Assert.Equal("TK_LAST", PhotonNetwork.room.Name);
         Assert.Equal(1, PhotonNetwork.player.ID);
         Assert.True(PhotonNetwork.networkingPeer.enterRoomParamsCache.RejoinOnly);
@@ -111,7 +90,7 @@ public class BattleJobTests : IDisposable
 
         GameRoomMgr.SaveLastRoom(1);
         PhotonNetwork.Disconnect();
-        StepUntil(() => PhotonNetwork.connectionStateDetailed == ClientState.Disconnected);
+        TestHost.StepUntil(() => PhotonNetwork.connectionStateDetailed == ClientState.Disconnected);
         System.Threading.Thread.Sleep(20);
         UnityEngine.Object.DestroyImmediate(garage.gameObject);
         new GameObject("Level2").AddComponent<Level2>();
@@ -169,14 +148,14 @@ public class BattleJobTests : IDisposable
         TutorialMgr.Inst.EnterGarage();
         Assert.True(TutorialMgr.Inst.IsInTrainingCamp());
         Assert.True(TutorialMgr.Inst.IsWork);
-        StepSeconds(1f);
+        TestHost.StepSeconds(1f);
         Messenger<string>.Broadcast("PageFinishBringInEvt", "PopPage_VersusPage");
-        StepSeconds(1f);
+        TestHost.StepSeconds(1f);
         Assert.False(ProfileMgr.BattleRecordProfile.IsFinishGarageTutorial);
 
-        StepSeconds(2.5f);
+        TestHost.StepSeconds(2.5f);
         Messenger<string>.Broadcast("PageFinishBringInEvt", "PopPage_VersusPage");
-        StepSeconds(1f);
+        TestHost.StepSeconds(1f);
         Assert.True(ProfileMgr.BattleRecordProfile.IsFinishGarageTutorial);
         Assert.False(TutorialMgr.Inst.IsWork);
         Assert.Null(GameObject.Find("GarageGuide"));
@@ -221,11 +200,11 @@ public class BattleJobTests : IDisposable
 
     private static void EnterRoom(string userId, string roomName, bool create)
     {
-        StepUntil(() => PhotonNetwork.connectionStateDetailed == ClientState.Disconnected
+        TestHost.StepUntil(() => PhotonNetwork.connectionStateDetailed == ClientState.Disconnected
             || PhotonNetwork.connectionStateDetailed == ClientState.PeerCreated);
         PhotonNetwork.AuthValues = new AuthenticationValues { UserId = userId };
         PhotonNetwork.ConnectToMaster("127.0.0.1", 5055, string.Empty, string.Empty);
-        StepUntil(() => PhotonNetwork.connectionStateDetailed == ClientState.ConnectedToMaster);
+        TestHost.StepUntil(() => PhotonNetwork.connectionStateDetailed == ClientState.ConnectedToMaster);
         if (create)
         {
             PhotonNetwork.CreateRoom(roomName, new RoomOptions { MaxPlayers = 2, PlayerTtl = int.MaxValue, EmptyRoomTtl = 60000 }, null);
@@ -234,47 +213,11 @@ public class BattleJobTests : IDisposable
         {
             PhotonNetwork.JoinRoom(roomName);
         }
-        StepUntil(() => PhotonNetwork.inRoom);
+        TestHost.StepUntil(() => PhotonNetwork.inRoom);
     }
 
     private static void RaiseToAll(byte code, object content)
     {
         PhotonNetwork.RaiseEvent(code, content, true, new RaiseEventOptions { Receivers = ReceiverGroup.All });
-    }
-
-    private static void StepSeconds(float seconds)
-    {
-        float end = Time.time + seconds;
-        while (Time.time < end)
-        {
-            EngineHost.Step();
-        }
-    }
-
-    private static void StepUntil(Func<bool> done)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done())
-        {
-            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "not reached within 10 s");
-            EngineHost.Step();
-        }
-    }
-
-    private static void Run(IEnumerator routine)
-    {
-        while (routine.MoveNext())
-        {
-        }
-    }
-
-    private static string RepoRoot()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
-        {
-            dir = dir.Parent;
-        }
-        return dir.FullName;
     }
 }

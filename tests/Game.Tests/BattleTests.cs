@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,29 +7,21 @@ using Xunit;
 [Collection("Engine")]
 public class BattleTests : IDisposable
 {
-    private readonly string _root = Path.Combine(Path.GetTempPath(), "battle-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly string _root = TestHost.StartEngine(Path.Combine(TestHost.RepoRoot(), "Assets"));
 
     public BattleTests()
     {
-        EngineHost.Reset();
-        EngineHost.SetPaths(Path.Combine(RepoRoot(), "Assets"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
-        Run(ABManager.Unload());
-        string bundles = Path.Combine(Application.persistentDataPath, "Android");
-        CopyFolder(Path.Combine(RepoRoot(), "Assets", "StreamingAssets", "Android"), bundles);
-        Directory.CreateDirectory(Path.Combine(bundles, "tank", "prefabs"));
-        File.WriteAllText(Path.Combine(bundles, "tank", "prefabs", "Tank_LT01_Player.txt"), "");
-        File.WriteAllText(Path.Combine(bundles, "encrypted", "scriptableconfig", "AudioConfig.json"),
+        TestHost.CopyShipped("Android", Application.persistentDataPath);
+        TestHost.WriteAsset("tank/prefabs", "Tank_LT01_Player.txt", "");
+        TestHost.WriteAsset("encrypted/scriptableconfig", "AudioConfig.json",
             "{\"Data\":{\"_keys\":[\"TankMove\"],\"_values\":[{\"Name\":\"TankMove\",\"Volume\":1}]}}");
-        ABManager.Initialize();
-        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        TestHost.LoadBundles();
         AudioHelper.LoadAudioConfigData();
     }
 
     public void Dispose()
     {
-        Run(ABManager.Unload());
-        EngineHost.Reset();
-        Directory.Delete(_root, true);
+        TestHost.StopEngine(_root);
     }
 
     [Fact]
@@ -192,32 +183,5 @@ public class BattleTests : IDisposable
         Transform child = new GameObject(name).transform;
         child.SetParent(parent, false);
         return child;
-    }
-
-    private static void CopyFolder(string from, string to)
-    {
-        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-        {
-            string target = Path.Combine(to, Path.GetRelativePath(from, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target));
-            File.Copy(file, target);
-        }
-    }
-
-    private static void Run(IEnumerator routine)
-    {
-        while (routine.MoveNext())
-        {
-        }
-    }
-
-    private static string RepoRoot()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
-        {
-            dir = dir.Parent;
-        }
-        return dir.FullName;
     }
 }

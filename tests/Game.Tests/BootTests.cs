@@ -14,14 +14,7 @@ public class BootTests : IDisposable
 
     public BootTests()
     {
-        string baseUrl = _backend.Start();
-        string shipped = Path.Combine(TestHost.RepoRoot(), "Assets", "StreamingAssets");
-        foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
-        {
-            string target = Path.Combine(Application.streamingAssetsPath, Path.GetRelativePath(shipped, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target));
-            File.WriteAllText(target, File.ReadAllText(file).Replace("http://127.0.0.1:0/", baseUrl));
-        }
+        TestHost.CopyShipped(string.Empty, Application.streamingAssetsPath, _backend.Start());
         EngineHost.SceneBuilder = name =>
         {
             if (name != "Level0")

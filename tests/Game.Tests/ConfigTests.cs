@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
@@ -16,9 +14,10 @@ public class ConfigTests : IDisposable
     [Fact]
     public void TankAttrFallsBackToTheFirstTankAndShowsAtLeastOne()
     {
-        WriteBundleFile("scriptableconfig", "TankAttrData.json",
+        TestHost.WriteAsset("encrypted/scriptableconfig", "TankAttrData.json",
             "{\"TanksAttrDic\":{\"_keys\":[7,9],\"_values\":[{\"Attr\":{\"_keys\":[\"HP\"],\"_values\":[700]}},{\"Attr\":{\"_keys\":[\"HP\"],\"_values\":[900]}}]}," +
             "\"DisplayMaxValueDic\":{\"_keys\":[\"HP\",\"Damage\"],\"_values\":[3000,0]}}");
+        TestHost.LoadBundles();
         var cfg = new TankAttrCfgData();
         cfg.LoadConfig();
 
@@ -32,8 +31,9 @@ public class ConfigTests : IDisposable
     [Fact]
     public void SharePeriodIsActiveOnlyStrictlyInsideItsWindow()
     {
-        WriteBundleFile("configfile", "festivalShareRwd.json",
+        TestHost.WriteAsset("encrypted/configfile", "festivalShareRwd.json",
             "[{\"id\":3,\"tag\":\"Spring\",\"s\":\"2024-02-01 00:00:00\",\"e\":\"2024-02-08 00:00:00\",\"amt\":2,\"rwd\":\"BX1\"}]");
+        TestHost.LoadBundles();
         var cfg = new FestivalShareCfgData();
         cfg.LoadConfig();
 
@@ -50,13 +50,5 @@ public class ConfigTests : IDisposable
         Assert.Equal(CostType.ZS, cost.CostType);
         Assert.Equal(150, cost.Value);
         Assert.True(Cost.IsEqual(Cost.None, DataUtil.ParseCost("150")));
-    }
-
-    private static void WriteBundleFile(string bundle, string name, string json)
-    {
-        string folder = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), "encrypted", bundle);
-        Directory.CreateDirectory(folder);
-        File.WriteAllText(Path.Combine(folder, name), json);
-        TestHost.LoadBundles();
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -13,7 +12,7 @@ using Xunit;
 public class GarageJobTests : IDisposable
 {
     private static readonly long Now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-    private readonly string _root = Path.Combine(Path.GetTempPath(), "garage-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly string _root = TestHost.StartEngine(Path.Combine(TestHost.RepoRoot(), "Assets"));
     private readonly BackendServer _backend = new BackendServer();
     private readonly List<string> _answered = new List<string>();
     private string _flushing;
@@ -21,22 +20,8 @@ public class GarageJobTests : IDisposable
 
     public GarageJobTests()
     {
-        EngineHost.Reset();
-        EngineHost.SetPaths(Path.Combine(RepoRoot(), "Assets"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
-        Run(ABManager.Unload());
-        string baseUrl = _backend.Start();
-        foreach (string bundle in new[] { "scriptableconfig", "configfile" })
-        {
-            string shipped = Path.Combine(RepoRoot(), "Assets", "StreamingAssets", "Android", "encrypted", bundle);
-            string folder = Path.Combine(Application.persistentDataPath, "Android", "encrypted", bundle);
-            Directory.CreateDirectory(folder);
-            foreach (string file in Directory.GetFiles(shipped))
-            {
-                File.WriteAllText(Path.Combine(folder, Path.GetFileName(file)), File.ReadAllText(file).Replace("http://127.0.0.1:0/", baseUrl));
-            }
-        }
-        ABManager.Initialize();
-        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        TestHost.CopyShipped("Android", Application.persistentDataPath, _backend.Start());
+        TestHost.LoadBundles();
         AudioHelper.LoadAudioConfigData();
         CfgDataCollection.GetExpCfgData(false).LoadConfig();
         CfgDataCollection.GetMiscCfgData(false).LoadConfig();
@@ -55,16 +40,14 @@ public class GarageJobTests : IDisposable
         // The turret and painting tables some tests write are emptied again for later tests.
         foreach (string table in new[] { "turretTree", "turretPrice", "coatPrice", "coatAttr", "coatEtc" })
         {
-            WriteConfig(table, "{}");
+            TestHost.WriteAsset("encrypted/configfile", table + ".json", "{}");
         }
         CfgDataCollection.GetTurretCfgData(false).LoadConfig();
         CfgDataCollection.GetCoatCfgData(false).LoadConfig();
         PageMgr.PageLoader = null;
         PageMgr.UIParent = null;
         _backend.Stop();
-        Run(ABManager.Unload());
-        EngineHost.Reset();
-        Directory.Delete(_root, true);
+        TestHost.StopEngine(_root);
     }
 
     [Fact]
@@ -126,11 +109,7 @@ public class GarageJobTests : IDisposable
 
         page.OnTapUpgrade();
         Assert.Equal(150, ProfileMgr.PlayerWallet.Gold);
-        float end = Time.time + page.animDuration + 0.2f;
-        while (Time.time < end)
-        {
-            EngineHost.Step();
-        }
+        TestHost.StepSeconds(page.animDuration + 0.2f);
 
         Assert.Equal(50, ProfileMgr.PlayerWallet.Gold);
         Assert.Equal(2, ProfileMgr.BlueprintProfile.GetOwnBlueprint(1));
@@ -141,8 +120,8 @@ public class GarageJobTests : IDisposable
     public void ABoughtTurretIsOwnedAndEquippedForTheTankInTheGarage()
     {
         // Tank 1 has turrets 1 and 2; turret 2 costs 300 gold and takes barrels 1 and 2.
-        WriteConfig("turretTree", "{\"1\":{\"t\":[1,2],\"b\":{\"1\":[1],\"2\":[1,2]}}}");
-        WriteConfig("turretPrice", "{\"102\":\"JB:300\"}");
+        TestHost.WriteAsset("encrypted/configfile", "turretTree.json", "{\"1\":{\"t\":[1,2],\"b\":{\"1\":[1],\"2\":[1,2]}}}");
+        TestHost.WriteAsset("encrypted/configfile", "turretPrice.json", "{\"102\":\"JB:300\"}");
         CfgDataCollection.GetTurretCfgData(false).LoadConfig();
         Reply("\"Gold\":500,\"OwnedTank\":\"[1]\",\"Turret\":\"{}\"");
         TankGarage.Inst.LoadTank(1);
@@ -163,9 +142,9 @@ public class GarageJobTests : IDisposable
     public void ConfirmingATimedPaintingExtendsTheTimeLeftAndPutsItOnTheTank()
     {
         // Painting 5 sells 3 days for 20 diamonds; tank 1 still has it for 1 day.
-        WriteConfig("coatPrice", "{\"5\":{\"r\":\"ZS\",\"f\":\"ZS:500\",\"t\":[3,7],\"p\":[20,40]}}");
-        WriteConfig("coatAttr", "{}");
-        WriteConfig("coatEtc", "{}");
+        TestHost.WriteAsset("encrypted/configfile", "coatPrice.json", "{\"5\":{\"r\":\"ZS\",\"f\":\"ZS:500\",\"t\":[3,7],\"p\":[20,40]}}");
+        TestHost.WriteAsset("encrypted/configfile", "coatAttr.json", "{}");
+        TestHost.WriteAsset("encrypted/configfile", "coatEtc.json", "{}");
         CfgDataCollection.GetCoatCfgData(false).LoadConfig();
         Reply("\"Diamond\":100,\"OwnedTank\":\"[1]\",\"Coat\":\"{\\\"1\\\":{\\\"5\\\":" + (Now + 86400) + "}}\"");
         TankGarage.Inst.LoadTank(1);
@@ -214,11 +193,6 @@ public class GarageJobTests : IDisposable
         Assert.Equal(new List<int> { 2 }, ProfileMgr.PropProfile.GetEquipedProp());
     }
 
-    private static void WriteConfig(string name, string json)
-    {
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "Android", "encrypted", "configfile", name + ".json"), json);
-    }
-
     private static void Reply(string data)
     {
         MonoSingleton<Server>.Inst.HandResponse("{\"time\":" + Now + ",\"method\":\"UpdateProfile\",\"data\":{\"id\":1001," + data + "}}");
@@ -249,22 +223,5 @@ public class GarageJobTests : IDisposable
             System.Threading.Thread.Sleep(2);
         }
         Assert.Equal(0, _errors);
-    }
-
-    private static void Run(IEnumerator routine)
-    {
-        while (routine.MoveNext())
-        {
-        }
-    }
-
-    private static string RepoRoot()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
-        {
-            dir = dir.Parent;
-        }
-        return dir.FullName;
     }
 }

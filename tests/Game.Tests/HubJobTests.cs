@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using GameServer;
 using UIBinding;
 using UnityEngine;
@@ -15,16 +14,9 @@ public class HubJobTests : IDisposable
 
     public HubJobTests()
     {
-        string baseUrl = _backend.Start();
-        string shipped = Path.Combine(TestHost.RepoRoot(), "Assets", "StreamingAssets", "Android", "encrypted");
-        foreach (string file in Directory.GetFiles(shipped, "*.json", SearchOption.AllDirectories))
-        {
-            string target = Path.Combine(Application.persistentDataPath, "Android", "encrypted", Path.GetRelativePath(shipped, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target));
-            File.WriteAllText(target, File.ReadAllText(file).Replace("http://127.0.0.1:0/", baseUrl));
-        }
+        TestHost.CopyShipped("Android", Application.persistentDataPath, _backend.Start());
         string start = DateTime.UtcNow.AddHours(-1).ToString("yyyy-MM-dd HH:mm:ss");
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "Android", "encrypted", "configfile", "bulletin.json"),
+        TestHost.WriteAsset("encrypted/configfile", "bulletin.json",
             "[{\"id\":1,\"tag\":\"Update\",\"s\":\"" + start + "\",\"h\":48,\"hideAfterCheck\":1}]");
         TestHost.LoadBundles();
         CfgDataCollection.GetExpCfgData(false).LoadConfig();

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -41,9 +40,7 @@ public class LuaTests : IDisposable
 
     private static void LoadMainScript(string chunk)
     {
-        string folder = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), "encrypted", "script");
-        Directory.CreateDirectory(folder);
-        File.WriteAllText(Path.Combine(folder, "main.lua"), chunk);
+        TestHost.WriteAsset("encrypted/script", "main.lua", chunk);
         TestHost.LoadBundles();
         XLuaEnvManager.Inst.LoadMainSctipt();
     }

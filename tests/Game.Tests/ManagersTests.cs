@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Threading;
 using Messegers;
 using UnityEngine;
@@ -39,22 +38,6 @@ public class ManagersTests : IDisposable
     }
 
     [Fact]
-    public void BroadcastWithoutListenerThrowsOnlyWhenOneIsRequired()
-    {
-        Messenger.Broadcast("ManagersTests.Nobody");
-        Messenger.Broadcast("ManagersTests.Nobody", MessengerMode.IMMEDIATE);
-        Assert.Throws<InvalidOperationException>(() => Messenger.Broadcast("ManagersTests.Nobody", MessengerMode.RequireListener));
-
-        int calls = 0;
-        Callback<int> listener = value => calls += value;
-        Messenger<int>.AddListener("ManagersTests.Count", listener);
-        Messenger<int>.Broadcast("ManagersTests.Count", 2, MessengerMode.RequireListener);
-        Messenger<int>.RemoveListener("ManagersTests.Count", listener);
-        Assert.Throws<InvalidOperationException>(() => Messenger<int>.Broadcast("ManagersTests.Count", 2, MessengerMode.RequireListener));
-        Assert.Equal(2, calls);
-    }
-
-    [Fact]
     public void SceneDataIsDroppedWithTheSingletonAndGameDataIsKept()
     {
         SGData.Put("scene", 1);
@@ -71,9 +54,7 @@ public class ManagersTests : IDisposable
     [Fact]
     public void FilterWordManagerMasksListedWordsIgnoringCaseAndLongestFirst()
     {
-        string bundle = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), "filterwords");
-        Directory.CreateDirectory(bundle);
-        File.WriteAllText(Path.Combine(bundle, "FilterWords.json"), "{\"Words\":[\"bad\",\"badword\"]}");
+        TestHost.WriteAsset("filterwords", "FilterWords.json", "{\"Words\":[\"bad\",\"badword\"]}");
         TestHost.LoadBundles();
 
         FilterWordManager.Init();

@@ -12,26 +12,14 @@ public class PhotonTests : IDisposable
 
     public PhotonTests()
     {
-        foreach (string bundle in new[] { "scriptableconfig", "configfile" })
-        {
-            string shipped = Path.Combine(TestHost.RepoRoot(), "Assets", "StreamingAssets", "Android", "encrypted", bundle);
-            string folder = Path.Combine(Application.persistentDataPath, "Android", "encrypted", bundle);
-            Directory.CreateDirectory(folder);
-            foreach (string file in Directory.GetFiles(shipped))
-            {
-                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
-            }
-        }
+        TestHost.CopyShipped("Android", Application.persistentDataPath);
         TestHost.LoadBundles();
         new GameObject("TankPhotonPlugin").AddComponent<TankPhotonPlugin>();
     }
 
     public void Dispose()
     {
-        EngineHost.Reset();
-        PhotonNetwork.Disconnect();
-        EngineHost.Step();
-        EngineHost.Step();
+        TestHost.DisconnectPhoton();
         PageMgr.PageLoader = null;
         PageMgr.UIParent = null;
         BattleSetting.PrepareBattle(GameMode.Unknown, ActMode.None, false);

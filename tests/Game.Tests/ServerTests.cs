@@ -13,13 +13,7 @@ public class ServerTests : IDisposable
 
     public ServerTests()
     {
-        string baseUrl = _backend.Start();
-        string folder = Path.Combine(Application.persistentDataPath, "Android", "encrypted", "scriptableconfig");
-        Directory.CreateDirectory(folder);
-        foreach (string shipped in Directory.GetFiles(Path.Combine(TestHost.RepoRoot(), "Assets", "StreamingAssets", "Android", "encrypted", "scriptableconfig")))
-        {
-            File.WriteAllText(Path.Combine(folder, Path.GetFileName(shipped)), File.ReadAllText(shipped).Replace("http://127.0.0.1:0/", baseUrl));
-        }
+        TestHost.CopyShipped("Android/encrypted/scriptableconfig", Application.persistentDataPath, _backend.Start());
         TestHost.LoadBundles();
         Identifys.UserId = "7007";
     }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -12,32 +11,19 @@ using Xunit;
 [Collection("Engine")]
 public class SocialJobTests : IDisposable
 {
-    private readonly string _root = Path.Combine(Path.GetTempPath(), "social-job-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly string _root = TestHost.StartEngine(Path.Combine(TestHost.RepoRoot(), "Assets"));
     private readonly BackendServer _backend = new BackendServer();
     private readonly List<string> _sent = new List<string>();
 
     public SocialJobTests()
     {
-        EngineHost.Reset();
-        EngineHost.SetPaths(Path.Combine(RepoRoot(), "Assets"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
-        Run(ABManager.Unload());
-        string baseUrl = _backend.Start();
-        foreach (string bundle in new[] { "scriptableconfig", "configfile" })
-        {
-            string folder = Path.Combine(Application.persistentDataPath, "Android", "encrypted", bundle);
-            Directory.CreateDirectory(folder);
-            foreach (string shipped in Directory.GetFiles(Path.Combine(RepoRoot(), "Assets", "StreamingAssets", "Android", "encrypted", bundle)))
-            {
-                File.WriteAllText(Path.Combine(folder, Path.GetFileName(shipped)), File.ReadAllText(shipped).Replace("http://127.0.0.1:0/", baseUrl));
-            }
-        }
-        WriteConfig("actModeTicket", "{'Melee':{'ff':1,'pri':'JB:100'}}");
+        TestHost.CopyShipped("Android", Application.persistentDataPath, _backend.Start());
+        TestHost.WriteAsset("encrypted/configfile", "actModeTicket.json", "{\"Melee\":{\"ff\":1,\"pri\":\"JB:100\"}}");
         foreach (string table in new[] { "actModePeriod", "actModeStageReward", "actModeReward" })
         {
-            WriteConfig(table, "{}");
+            TestHost.WriteAsset("encrypted/configfile", table + ".json", "{}");
         }
-        ABManager.Initialize();
-        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        TestHost.LoadBundles();
         CfgDataCollection.GetMiscCfgData(false).LoadConfig();
         CfgDataCollection.GetTankEtcInfoCfgData(false).LoadConfig();
         CfgDataCollection.GetLeagueCfgData(false).LoadConfig();
@@ -52,10 +38,7 @@ public class SocialJobTests : IDisposable
 
     public void Dispose()
     {
-        EngineHost.Reset();
-        PhotonNetwork.Disconnect();
-        EngineHost.Step();
-        EngineHost.Step();
+        TestHost.DisconnectPhoton();
         BattleSetting.PrepareBattle(GameMode.Unknown, ActMode.None, false);
         TeamProcessor.CurrentBattleId = null;
         Social_ChatPage.LastClickJoinOrCreateTime = 0f;
@@ -63,9 +46,7 @@ public class SocialJobTests : IDisposable
         PageMgr.PageLoader = null;
         PageMgr.UIParent = null;
         _backend.Stop();
-        Run(ABManager.Unload());
-        EngineHost.Reset();
-        Directory.Delete(_root, true);
+        TestHost.StopEngine(_root);
     }
 
     // The events hub's join button opens the join popup at the record's price (the first
@@ -256,7 +237,7 @@ public class SocialJobTests : IDisposable
         Profile("{'TeamId':7,'Team':{'id':7,'TeamConvId':'team-conv','Members':{'1001':{'t':4}}}}");
 
         TeamProcessor.CreatFriendlyBattle((int)GameMode.Melee);
-        StepUntil(() => PhotonNetwork.inRoom);
+        TestHost.StepUntil(() => PhotonNetwork.inRoom);
         TeamProcessor.CreatFriendlyBattle((int)GameMode.Melee);
         EngineHost.Run(3);
         Assert.True(TeamProcessor.IsCreating);
@@ -265,21 +246,11 @@ public class SocialJobTests : IDisposable
 
         var seated = new[] { new TankGameData { ActorNr = PhotonNetwork.player.ID, Camp = 1 } };
         PhotonNetwork.RaiseEvent(TankEventCode.PlayerJoinGame, seated, true, new RaiseEventOptions { Receivers = ReceiverGroup.All });
-        StepUntil(() => !TeamProcessor.IsCreating);
+        TestHost.StepUntil(() => !TeamProcessor.IsCreating);
 
         var invite = Assert.IsType<BattleTextMessage>(Assert.Single(MonoSingletonAC<TeamMessageHandler>.Inst.DisplayMessages));
         Assert.Equal(PhotonNetwork.room.Name, invite.RoomName);
         Assert.Equal(PhotonNetwork.room.Name, TeamProcessor.CurrentBattleId);
-    }
-
-    private static void StepUntil(Func<bool> done)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done())
-        {
-            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "not reached within 10 s");
-            EngineHost.Step();
-        }
     }
 
     private static string Player(int id, int rank)
@@ -308,27 +279,5 @@ public class SocialJobTests : IDisposable
             System.Threading.Thread.Sleep(5);
         }
         return _sent;
-    }
-
-    private static void WriteConfig(string name, string json)
-    {
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "Android", "encrypted", "configfile", name + ".json"), json.Replace('\'', '"'));
-    }
-
-    private static string RepoRoot()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
-        {
-            dir = dir.Parent;
-        }
-        return dir.FullName;
-    }
-
-    private static void Run(IEnumerator routine)
-    {
-        while (routine.MoveNext())
-        {
-        }
     }
 }

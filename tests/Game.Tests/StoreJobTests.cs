@@ -18,10 +18,8 @@ public class StoreJobTests : IDisposable
 
     public StoreJobTests()
     {
-        string baseUrl = _backend.Start();
-        CopyBundle("encrypted/scriptableconfig", baseUrl);
-        CopyBundle("encrypted/configfile", baseUrl);
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), "encrypted", "configfile", "festivalExchange.json"),
+        TestHost.CopyShipped("Android", Application.persistentDataPath, _backend.Start());
+        TestHost.WriteAsset("encrypted/configfile", "festivalExchange.json",
             "[{\"id\":5,\"tag\":\"Sample\",\"s\":\"2020-01-01 00:00:00\",\"h\":876000,\"vc\":[{\"vid\":1,\"m\":1,\"f\":\"_R1:3\",\"t\":\"JB:100\"}]}]");
         TestHost.LoadBundles();
         CfgDataCollection.GetMiscCfgData(false).LoadConfig();
@@ -205,15 +203,5 @@ public class StoreJobTests : IDisposable
     private static string Json(string singleQuoted)
     {
         return singleQuoted.Replace('\'', '"');
-    }
-
-    private static void CopyBundle(string bundle, string baseUrl)
-    {
-        string folder = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), bundle);
-        Directory.CreateDirectory(folder);
-        foreach (string shipped in Directory.GetFiles(Path.Combine(TestHost.RepoRoot(), "Assets", "StreamingAssets", AppSettings.GetPlatform(), bundle)))
-        {
-            File.WriteAllText(Path.Combine(folder, Path.GetFileName(shipped)), File.ReadAllText(shipped).Replace("http://127.0.0.1:0/", baseUrl));
-        }
     }
 }

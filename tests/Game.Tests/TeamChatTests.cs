@@ -1,7 +1,5 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using LeanCloud.Realtime;
 using Messegers;
@@ -12,26 +10,21 @@ using Xunit;
 [Collection("Engine")]
 public class TeamChatTests : IDisposable
 {
-    private readonly string _root = Path.Combine(Path.GetTempPath(), "team-chat-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly string _root = TestHost.StartEngine(Path.Combine(TestHost.RepoRoot(), "Assets"));
 
     public TeamChatTests()
     {
-        EngineHost.Reset();
-        EngineHost.SetPaths(Path.Combine(RepoRoot(), "Assets"), Path.Combine(_root, "streaming"), Path.Combine(_root, "persistent"));
-        WriteAsset("encrypted/scriptableconfig", "AVParams.json", "{\"HeatbeatingInterval\":10000}");
-        WriteAsset("encrypted/scriptableconfig", "AnimationParams.json", "{}");
-        WriteAsset("encrypted/configfile", "miscData.json", "{\"SendMsgInterval\":0,\"MaxChatMsgLength\":80}");
-        Run(ABManager.Unload());
-        ABManager.Initialize();
-        Run(UnityEngine.Object.FindObjectOfType<ABManager>().LoadAllAssetbundles());
+        TestHost.WriteAsset("encrypted/scriptableconfig", "AVParams.json", "{\"HeatbeatingInterval\":10000}");
+        TestHost.WriteAsset("encrypted/scriptableconfig", "AnimationParams.json", "{}");
+        TestHost.WriteAsset("encrypted/configfile", "miscData.json", "{\"SendMsgInterval\":0,\"MaxChatMsgLength\":80}");
+        TestHost.LoadBundles();
         CfgDataCollection.GetMiscCfgData(false).LoadConfig();
         CfgDataCollection.GetAnimationCfgData(false).LoadConfig();
     }
 
     public void Dispose()
     {
-        EngineHost.Reset();
-        Directory.Delete(_root, true);
+        TestHost.StopEngine(_root);
     }
 
     [Fact]
@@ -50,7 +43,7 @@ public class TeamChatTests : IDisposable
         av.AVPrefab = realtimePrefab.GetComponent<AVRealtimeBehavior>() ?? realtimePrefab.AddComponent<AVRealtimeBehavior>();
         UnityEngine.Object.Instantiate(av);
         AV.CreatClient(UserProfile.Inst.id);
-        StepUntil(() => AV.Connected);
+        TestHost.StepUntil(() => AV.Connected);
 
         Social_ChatPage page = NewChatPage();
         page.OnCreate();
@@ -112,40 +105,5 @@ public class TeamChatTests : IDisposable
         items.MsgItemPrefab = new GameObject("TeamChatMsgItem", typeof(RectTransform)).AddComponent<TeamChatMsgItem>();
         page.FakeChatItemMgr = items;
         return page;
-    }
-
-    private static void StepUntil(Func<bool> done)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!done())
-        {
-            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "not done within 10 s");
-            EngineHost.Step();
-            System.Threading.Thread.Sleep(5);
-        }
-    }
-
-    private static string RepoRoot()
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
-        {
-            dir = dir.Parent;
-        }
-        return dir.FullName;
-    }
-
-    private static void WriteAsset(string bundle, string name, string text)
-    {
-        string folder = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), bundle);
-        Directory.CreateDirectory(folder);
-        File.WriteAllText(Path.Combine(folder, name), text);
-    }
-
-    private static void Run(IEnumerator routine)
-    {
-        while (routine.MoveNext())
-        {
-        }
     }
 }

@@ -47,15 +47,67 @@ internal static class TestHost
         }
     }
 
+    public static void StepSeconds(float seconds)
+    {
+        float end = Time.time + seconds;
+        while (Time.time < end)
+        {
+            EngineHost.Step();
+        }
+    }
+
     public static void StepUntil(Func<bool> done)
     {
         var clock = Stopwatch.StartNew();
         while (!done())
         {
-            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "no reply within 10 s");
+            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(10), "not reached within 10 s");
             EngineHost.Step();
             System.Threading.Thread.Sleep(5);
         }
+    }
+
+    /// <summary>
+    /// Leaves Photon with the engine reset, so the disconnect is not heard by the test's objects.
+    /// </summary>
+    public static void DisconnectPhoton()
+    {
+        EngineHost.Reset();
+        PhotonNetwork.Disconnect();
+        EngineHost.Step();
+        EngineHost.Step();
+    }
+
+    /// <summary>
+    /// Copies the shipped assets below Assets/StreamingAssets/folder to the same place below
+    /// targetRoot; with a baseUrl, the backend's placeholder address in them points at it.
+    /// </summary>
+    public static void CopyShipped(string folder, string targetRoot, string baseUrl = null)
+    {
+        string shipped = Path.Combine(RepoRoot(), "Assets", "StreamingAssets", folder);
+        foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(targetRoot, folder, Path.GetRelativePath(shipped, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            if (baseUrl == null)
+            {
+                File.Copy(file, target);
+            }
+            else
+            {
+                File.WriteAllText(target, File.ReadAllText(file).Replace("http://127.0.0.1:0/", baseUrl));
+            }
+        }
+    }
+
+    /// <summary>
+    /// Writes an asset into a bundle folder under the persistent path (bundle as "encrypted/configfile").
+    /// </summary>
+    public static void WriteAsset(string bundle, string name, string text)
+    {
+        string folder = Path.Combine(Application.persistentDataPath, AppSettings.GetPlatform(), bundle);
+        Directory.CreateDirectory(folder);
+        File.WriteAllText(Path.Combine(folder, name), text);
     }
 
     public static string RepoRoot()
