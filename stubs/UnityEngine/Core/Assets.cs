@@ -37,8 +37,8 @@ namespace UnityEngine
             return matches.OrderBy(f => f.EndsWith(".meta", StringComparison.OrdinalIgnoreCase)).First();
         }
 
-        /// <summary>The asset for <paramref name="file"/> (null when missing) as <paramref name="type"/>; a placeholder for missing prefabs and art, null for missing data.</summary>
-        internal static Object Read(string file, string name, Type type)
+        /// <summary>The asset for <paramref name="file"/> (null when missing) as <paramref name="type"/>; a prefab built from its JSON view file (other prefabs it names coming from <paramref name="loadPrefab"/>), a placeholder for missing prefabs and art, null for missing data.</summary>
+        internal static Object Read(string file, string name, Type type, Func<string, Object> loadPrefab = null)
         {
             if (type == null || type == typeof(Object))
             {
@@ -62,7 +62,8 @@ namespace UnityEngine
             }
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                GameObject prefab = Placeholder(name);
+                GameObject prefab = file != null && file.EndsWith(".json", StringComparison.OrdinalIgnoreCase) && loadPrefab != null
+                    ? PrefabReader.Read(file, name, loadPrefab) : Placeholder(name);
                 if (type == typeof(GameObject))
                 {
                     return prefab;
@@ -146,7 +147,7 @@ namespace UnityEngine
             string name = slash < 0 ? path : path.Substring(slash + 1);
             string folder = slash < 0 ? Root : Path.Combine(Root, path.Substring(0, slash));
             string file = AssetReader.FindFile(folder, name, systemTypeInstance, false);
-            Object asset = AssetReader.Read(file, name, systemTypeInstance);
+            Object asset = AssetReader.Read(file, name, systemTypeInstance, n => Load(n, typeof(GameObject)));
             if (asset != null)
             {
                 s_cache[key] = asset;
@@ -270,7 +271,8 @@ namespace UnityEngine
                 return cached;
             }
             string file = AssetReader.FindFile(_folder, segment, type, true);
-            Object asset = AssetReader.Read(file, file != null ? Path.GetFileNameWithoutExtension(file) : Path.GetFileNameWithoutExtension(segment), type);
+            Object asset = AssetReader.Read(file, file != null ? Path.GetFileNameWithoutExtension(file) : Path.GetFileNameWithoutExtension(segment), type,
+                n => LoadAsset(n, typeof(GameObject)));
             if (asset != null)
             {
                 _assets[key] = asset;
