@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameServer;
+using UIBinding;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The shipped views: every page name the code shows opens through PageMgr on the ui/prefabs bundle.
+/// </summary>
+[Collection("Engine")]
+public class ViewTests : IDisposable
+{
+    private static readonly string[] PageNames =
+    {
+        "Activity_BigFight", "Activity_DailyCharge", "Activity_DailyConsume", "Activity_DailyFight", "Activity_DailyPeriod",
+        "Activity_DailyShare", "Activity_FestivalExchange", "Activity_FestivalShare", "Activity_GiftCode", "Activity_Login",
+        "Activity_Overview", "Activity_Register", "Activity_Sign", "Activity_SumCharge", "Activity_SumConsume",
+        "Activity_SumFight", "BattleLoadingPage", "BattlePage", "BlockPage", "Daily_ActivityPage", "Daily_Noticepage",
+        "DialogPage", "DialogPage_InGame", "Equip_PropPage", "Equip_WeaponPage", "GameOverPage", "GameOverSharePage",
+        "Garage_EquipPage", "Garage_RefitPage", "Garage_SubassemblyPage", "Garage_TankPage", "MainPage", "Main_BattlePage",
+        "Main_EventsPage", "Main_GaragePage", "Main_SocialPage", "Main_StorePage", "PausePage", "Personal_MedalPage",
+        "Personal_ReputationPage", "Personal_TankInfo", "Personal_TankPage", "PopPage", "PopPage_Achievement",
+        "PopPage_AvatarInfo", "PopPage_Bubble", "PopPage_BuyArmor", "PopPage_BuyAvatar", "PopPage_BuyBarrel",
+        "PopPage_BuyPainting", "PopPage_BuyProp", "PopPage_BuyTank", "PopPage_BuyTurret", "PopPage_BuyWeapon",
+        "PopPage_ChangeMission", "PopPage_ChangeName", "PopPage_Chest_Balance", "PopPage_Chest_Include",
+        "PopPage_Chest_Open", "PopPage_ChooseAvatar", "PopPage_ConfirmAlias", "PopPage_CreditPage", "PopPage_Daily",
+        "PopPage_DonationRequest", "PopPage_EventsInfo", "PopPage_ExitTeam", "PopPage_FCReward", "PopPage_FirstCharge",
+        "PopPage_FreeDiamond", "PopPage_FriendlyBattle", "PopPage_GiftCodeReward", "PopPage_IAPInfo", "PopPage_Info",
+        "PopPage_JoinAct", "PopPage_LackRes", "PopPage_LeagueAwardInfo", "PopPage_LegendInfo", "PopPage_LongInfo",
+        "PopPage_MissionAchi", "PopPage_MissionLog", "PopPage_PaintingConfirm", "PopPage_PersonalData",
+        "PopPage_PurchaseDailySelection", "PopPage_PurchaseGoldPackage", "PopPage_PurchaseLuckyGift",
+        "PopPage_PurchaseTeamSupplyBox", "PopPage_PurchaseVIP", "PopPage_Ranking", "PopPage_Reputation", "PopPage_Request",
+        "PopPage_ScorePage", "PopPage_SeasonReward", "PopPage_SetCoat", "PopPage_SettingsPage", "PopPage_SevenDaySignIn",
+        "PopPage_SharePage", "PopPage_SharePage_InGame", "PopPage_Stamina", "PopPage_TankPackageInfo", "PopPage_TankUpgrade",
+        "PopPage_TeamChest", "PopPage_TeamGift", "PopPage_UnableExchange", "PopPage_Unlock", "PopPage_UnlockAchievement",
+        "PopPage_UnlockChest", "PopPage_UpgradeSubassembly", "PopPage_UpgradeTech", "PopPage_VersusPage", "PopPage_VipDes",
+        "Poppage_LevelUp", "Ranking_LastTopPlayer", "Ranking_MyLeaguePage", "Ranking_TopPlayerPage", "Ranking_TopTeamPage",
+        "Refit_PaintingPage", "Refit_TankEquipPage", "ReplaceAccountConfirmPage", "Settings_ChooseDevicePage",
+        "Settings_LanguagePage", "Settings_MorePage", "Settings_NewDevicePage", "Settings_NewsPage",
+        "Settings_NoAuthedOrBindingPage", "Settings_PlatformPage", "Settings_SameSystemPage", "Settings_SecurityCodePage",
+        "Settings_SettingPage", "Settings_WrongAccountPage", "SharePage", "Social_ChatPage", "Social_CreateTeamPage",
+        "Social_MailPage", "Social_SearchPage", "Social_TeamAvatarPage", "Social_TeamInfoPage", "Store_AllIAP",
+        "Store_DiscountPage", "Store_GiftBagPage", "Store_IAPChest", "Store_SeniorPage", "TeamExtendDialogPage",
+    };
+
+    private readonly string _root = TestHost.StartEngine(Path.Combine(TestHost.RepoRoot(), "Assets"));
+    private readonly BackendServer _backend = new BackendServer();
+    public ViewTests()
+    {
+        TestHost.CopyShipped("Android", Application.persistentDataPath, _backend.Start());
+        TestHost.LoadBundles();
+        Identifys.UserId = "1001";
+        MonoSingleton<Server>.Inst.HandResponse("{\"time\":1700000000,\"method\":\"UpdateProfile\",\"data\":{"
+            + "\"id\":1001,\"UserAlias\":\"Tanker\",\"Review\":1,\"Gold\":500,\"Exp\":100000,\"OwnedTank\":\"[1]\","
+            + "\"BattleRecord\":\"{\\\"TTR_BT\\\":1}\"}}");
+        Transform canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
+        PageMgr.UIParent = new GameObject("UIParent", typeof(RectTransform)).transform;
+        PageMgr.UIParent.SetParent(canvas, false);
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+    }
+
+    public void Dispose()
+    {
+        PageMgr.PageLoader = null;
+        _backend.Stop();
+        TestHost.StopEngine(_root);
+    }
+
+    [Fact]
+    public void EveryPageTheCodeShowsLoadsWithItsClassAndModel()
+    {
+        var failures = new List<string>();
+        foreach (string name in PageNames)
+        {
+            AbstractPage page = PageMgr.GetPage(name, PageMgr.UIParent);
+            System.Reflection.FieldInfo model = page == null ? null : page.GetType().GetField("StandardModel");
+            if (page == null || page.name != name || (model != null && model.GetValue(page) == null))
+            {
+                failures.Add(name);
+            }
+        }
+        Assert.Empty(failures);
+        Assert.IsType<PopPage_LevelUp>(PageMgr.GetPage("Poppage_LevelUp"));
+        Assert.IsType<Social_CreatTeamPage>(PageMgr.GetPage("Social_CreateTeamPage"));
+        Assert.IsType<Social_Mail>(PageMgr.GetPage("Social_MailPage"));
+        Assert.IsAssignableFrom<BattleControllerPage>(PageMgr.GetPage("BattlePage"));
+    }
+}
