@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using GameServer;
 using Messegers;
-using UIBinding;
 using UnityEngine;
 using Xunit;
 
@@ -34,6 +33,8 @@ public class SocialJobTests : IDisposable
         MonoSingleton<TimeManager>.Inst.ServerTimestamp = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         Profile("{'id':1001,'UserAlias':'Tanker','UserAvatar':'101','OwnedTank':[1],'Gold':500,'Diamond':150,'TeamId':0,'Team':''}");
         MonoSingleton<Request>.Inst.OnBeforeFlushEvent += _sent.Add;
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        PageMgr.UIParent = new GameObject("Canvas").transform;
     }
 
     public void Dispose()
@@ -54,8 +55,6 @@ public class SocialJobTests : IDisposable
     [Fact]
     public void JoiningAnActModeIsFreeOnlyForTheFirstEntryOfAPeriod()
     {
-        PageMgr.PageLoader = name => name == "PopPage_JoinAct" ? new GameObject(name, typeof(RootModelView), typeof(PopPage_JoinAct)) : null;
-        PageMgr.UIParent = new GameObject("Canvas").transform;
         Profile("{'ActMode':{'Melee':{'prd':1,'rpt':0}}}");
         var act = new ActModel { actMode = ActMode.Melee, price = ProfileMgr.ActModeProfile.GetActModeRecord(ActMode.Melee).GetJoinPrice() };
 
@@ -171,7 +170,7 @@ public class SocialJobTests : IDisposable
     [Fact]
     public void TeamGiftPageOffersOnlyGiftsLeftToClaim()
     {
-        var page = new GameObject("PopPage_TeamGift", typeof(RootModelView)).AddComponent<PopPage_TeamGift>();
+        var page = (PopPage_TeamGift)PageMgr.ShowPopPage("PopPage_TeamGift");
         long now = (long)MonoSingleton<TimeManager>.Inst.ServerTimestamp;
 
         Profile("{'Team':{'id':7,'Gifts':["

@@ -4,7 +4,6 @@ using System.IO;
 using LeanCloud.Realtime;
 using Messegers;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 [Collection("Engine")]
@@ -14,6 +13,7 @@ public class TeamChatTests : IDisposable
 
     public TeamChatTests()
     {
+        TestHost.CopyShipped("Android", Application.persistentDataPath);
         TestHost.WriteAsset("encrypted/scriptableconfig", "AVParams.json", "{\"HeatbeatingInterval\":10000}");
         TestHost.WriteAsset("encrypted/scriptableconfig", "AnimationParams.json", "{}");
         TestHost.WriteAsset("encrypted/configfile", "miscData.json", "{\"SendMsgInterval\":0,\"MaxChatMsgLength\":80}");
@@ -24,6 +24,9 @@ public class TeamChatTests : IDisposable
 
     public void Dispose()
     {
+        UserProfile.Inst.TeamId = 0;
+        PageMgr.PageLoader = null;
+        PageMgr.UIParent = null;
         TestHost.StopEngine(_root);
     }
 
@@ -32,6 +35,7 @@ public class TeamChatTests : IDisposable
     {
         UserProfile.Inst.id = 1001;
         UserProfile.Inst.UserAlias = "Tanker";
+        UserProfile.Inst.TeamId = 7;
         ProfileMgr.TeamProfile.LoadProfile(new Dictionary<string, object>
         {
             { "TeamConvId", "team-conv" },
@@ -45,8 +49,9 @@ public class TeamChatTests : IDisposable
         AV.CreatClient(UserProfile.Inst.id);
         TestHost.StepUntil(() => AV.Connected);
 
-        Social_ChatPage page = NewChatPage();
-        page.OnCreate();
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        PageMgr.UIParent = new GameObject("UIParent", typeof(RectTransform)).transform;
+        var page = (Social_ChatPage)PageMgr.ShowPopPage("Main_SocialPage").CurrentShownTabPage;
         EngineHost.Step();
         page.InputField.onEndEdit.Invoke("hello team");
         EngineHost.Step();
@@ -90,20 +95,5 @@ public class TeamChatTests : IDisposable
         Assert.Equal("Wolves", invite.TeamName);
         Assert.Equal("m1", invite.Id);
         Assert.IsType<MailTextMessage>(handler.DisplayMailMessages[1]);
-    }
-
-    private static Social_ChatPage NewChatPage()
-    {
-        Social_ChatPage page = new GameObject("Social_ChatPage", typeof(RectTransform)).AddComponent<Social_ChatPage>();
-        page.InputField = new GameObject("InputField").AddComponent<InputField>();
-        page.InvisibleText = new GameObject("InvisibleText").AddComponent<Text>();
-        page.MsgTextComponent = new GameObject("MsgText").AddComponent<Text>();
-        page.ScrollRect = new GameObject("ScrollRect").AddComponent<ScrollRect>();
-        FakeChatItemMgr items = new GameObject("Content", typeof(RectTransform)).AddComponent<FakeChatItemMgr>();
-        items.RectTransform = (RectTransform)items.transform;
-        items.RectOffset = new RectOffset();
-        items.MsgItemPrefab = new GameObject("TeamChatMsgItem", typeof(RectTransform)).AddComponent<TeamChatMsgItem>();
-        page.FakeChatItemMgr = items;
-        return page;
     }
 }
