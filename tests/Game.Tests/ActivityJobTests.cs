@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class ActivityJobTests : IDisposable
+{
+    private readonly string _root = TestHost.StartEngine(Path.Combine(TestHost.RepoRoot(), "Assets"));
+    private readonly BackendServer _backend = new BackendServer();
+    private readonly List<string> _sent = new List<string>();
+
+    public ActivityJobTests()
+    {
+        TestHost.CopyShipped("Android", Application.persistentDataPath, _backend.Start());
+        TestHost.LoadBundles();
+        Identifys.UserId = "1001";
+        MonoSingleton<Server>.Inst.HandResponse("{\"time\":1700000000,\"method\":\"UpdateProfile\",\"data\":{"
+            + "\"id\":1001,\"UserAlias\":\"Tanker\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1,\\\"@JT\\\":1}\"}}");
+        Transform canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
+        PageMgr.UIParent = new GameObject("UIParent", typeof(RectTransform)).transform;
+        PageMgr.UIParent.SetParent(canvas, false);
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        UGUIItemCollectionBinding.PrefabLoader = Loader.UIPrefabLoader;
+        MonoSingleton<Request>.Inst.OnBeforeFlushEvent += _sent.Add;
+    }
+
+    public void Dispose()
+    {
+        PageMgr.PageLoader = null;
+        UGUIItemCollectionBinding.PrefabLoader = null;
+        _backend.Stop();
+        TestHost.StopEngine(_root);
+    }
+
+    [Fact]
+    public void AReachedAchievementIsClaimedOnceFromTheAchievementTab()
+    {
+        var missions = (PopPage_MissionAchi)PageMgr.ShowPopPage("PopPage_MissionAchi");
+        missions.OnTapTab(new object[] { 2 });
+        var page = (PopPage_Achievement)missions.CurrentShownTabPage;
+        EngineHost.Step();
+
+        AchievementModelItem row = page.Achievements.GetItem(0);
+        Assert.Equal(page.Achievements.Count, page.scroll.content.childCount);
+        Assert.True(row.CanReceiveReward);
+        row.ClickReceive();
+        row.ClickReceive();
+
+        int marker = _sent.Count;
+        MonoSingleton<Server>.Inst.HandRequest("CheckOnline", new object[] { new List<object>() });
+        TestHost.StepUntil(() => _sent.Count > marker && _sent[_sent.Count - 1] == "CheckOnline");
+        Assert.Equal(new[] { "ReceiveAchievmentReward", "CheckOnline" }, _sent.ToArray());
+    }
+}
