@@ -11,9 +11,7 @@ public class AITests : IDisposable
     public AITests()
     {
         TestHost.CopyShipped("Android", Application.persistentDataPath);
-        TestHost.WriteAsset("tank/prefabs", "Tank_LT01_AI.txt", "");
         TestHost.LoadBundles();
-        BuildAITankPrefab(Loader.TankPrefabLoader("Tank_LT01_AI"));
         // The AI's mover reads the gas curve of the player's control system; the console itself
         // stays off, as no player tank is booted.
         new GameObject("TankConsole", typeof(TankControlSystem), typeof(TankConsole)).GetComponent<TankConsole>().enabled = false;
@@ -90,35 +88,5 @@ public class AITests : IDisposable
 
         ObjectEntity entity = MonoSingleton<BattlefieldUnitsMgr>.Inst.GetAliveEntity(actorNr);
         return entity.Boot.GetComponent<AITankControl>().AiEntity;
-    }
-
-    /// <summary>
-    /// What the AI tank prefab holds: a rigid body, the hierarchy keeper with turret, barrel,
-    /// muzzle and centre of mass, the booter and the AI control.
-    /// </summary>
-    private static void BuildAITankPrefab(GameObject prefab)
-    {
-        Transform model = new GameObject("Model").transform;
-        model.SetParent(prefab.transform, false);
-        Transform turret = new GameObject("Turret").transform;
-        turret.SetParent(model, false);
-        Transform barrel = new GameObject("Barrel").transform;
-        barrel.SetParent(turret, false);
-        Transform barrelOut = new GameObject("BarrelOut").transform;
-        barrelOut.SetParent(barrel, false);
-        barrelOut.localPosition = new Vector3(0, 0, 3);
-        Transform com = new GameObject("COM").transform;
-        com.SetParent(prefab.transform, false);
-
-        var keeper = prefab.AddComponent<AITankHierarchyKeeper>();
-        keeper.Rigidbody = prefab.AddComponent<Rigidbody>();
-        keeper.Root = prefab.transform;
-        keeper.ModelRoot = model;
-        keeper.Turrets = new[] { new TurretComponent { Turret = turret, Barrels = new[] { new BarrelComponent { Barrel = barrel, BarrelOut = barrelOut } } } };
-        keeper.COM = com;
-        keeper.WheelCollidersL = new WheelCollider[0];
-        keeper.WheelCollidersR = new WheelCollider[0];
-        prefab.AddComponent<EntityBooter>();
-        prefab.AddComponent<AITankControl>();
     }
 }

@@ -24,7 +24,6 @@ public class BattleJobTests : IDisposable
         _tutorialFlags = new[] { _record.IsFinishBattleTutorial, _record.IsFinishGarageTutorial, _record.TTR_Rename };
         _trainingCampStage = _record.TrainingCampStage;
         TestHost.CopyShipped("Android", Application.persistentDataPath, _backend.Start());
-        TestHost.WriteAsset("ui/prefabs", "GarageGuideUI.txt", "");
         TestHost.WriteAsset("ui/font", "Arial.txt", "");
         TestHost.WriteAsset("encrypted/scriptableconfig", "AudioConfig.json",
             "{\"Data\":{\"_keys\":[\"GarageGuideMsg\"],\"_values\":[{\"Name\":\"GarageGuideMsg\",\"Volume\":1}]}}");
@@ -36,6 +35,8 @@ public class BattleJobTests : IDisposable
     {
         TestHost.DisconnectPhoton();
         EngineHost.SceneBuilder = null;
+        PageMgr.PageLoader = null;
+        PageMgr.UIParent = null;
         SGData.Put("joinBattleHalfway", false, SGData.DataScope.Game);
         TutorialMgr.Inst.StopWork();
         _record.IsFinishBattleTutorial = _tutorialFlags[0];
@@ -115,9 +116,11 @@ public class BattleJobTests : IDisposable
             }
             return true;
         };
-        var page = new GameObject("GameOverPage", typeof(RectTransform), typeof(UIBinding.RootModelView)).AddComponent<GameOverPage>();
-        page.Param["GameResult"] = new BattleResultStatus { gameResult = -1, rewardMedal = -3, teamPvpBonusKills = 2, rewardGold = 40, actMode = ActMode.None };
-        page.OnCreate();
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        PageMgr.UIParent = new GameObject("UIParent", typeof(RectTransform)).transform;
+        var result = new BattleResultStatus { gameResult = -1, rewardMedal = -3, teamPvpBonusKills = 2, rewardGold = 40, actMode = ActMode.None };
+        PageMgr.ShowBasePage("GameOverPage", PageParam.Hash("GameResult", result));
+        var page = (GameOverPage)PageMgr.GetPage("GameOverPage");
         EngineHost.Run(45);
 
         Assert.False(page.IsWin);
@@ -143,7 +146,7 @@ public class BattleJobTests : IDisposable
             + "\"OwnedTank\":\"[1]\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1,\\\"TTR_RN\\\":1,\\\"TTR_S\\\":1}\"}}");
         Identifys.UserId = "1001";
         AudioHelper.LoadAudioConfigData();
-        BuildGarageGuideUI();
+        BuildGarageCanvas();
 
         TutorialMgr.Inst.EnterGarage();
         Assert.True(TutorialMgr.Inst.IsInTrainingCamp());
@@ -177,18 +180,16 @@ public class BattleJobTests : IDisposable
         go.SetActive(true);
     }
 
-    private static void BuildGarageGuideUI()
+    /// <summary>
+    /// The garage scene's canvas with its tutorial parent, and the battle tab's button the guide
+    /// highlights.
+    /// </summary>
+    private static void BuildGarageCanvas()
     {
         Transform canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
         Child(canvas, "UIParentTutorial");
         Transform battle = Child(Child(Child(Child(Child(canvas, "UIParent"), "MainPage"), "SubPage"), "Main_BattlePage"), "Button_Battle");
         Child(battle, "Stamina").gameObject.AddComponent<CustomButton>();
-        Transform ui = Loader.UIPrefabLoader("GarageGuideUI").transform;
-        Child(Child(ui, "TutorialMask"), "ActiveArea");
-        Child(Child(ui, "ArrowParent"), "GuideArrow");
-        Transform bar = Child(Child(ui, "Msg"), "MsgBar");
-        Child(bar, "Label_MsgA").gameObject.AddComponent<Text>();
-        Child(bar, "Label_MsgB").gameObject.AddComponent<Text>();
     }
 
     private static Transform Child(Transform parent, string name)

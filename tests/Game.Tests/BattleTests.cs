@@ -12,7 +12,6 @@ public class BattleTests : IDisposable
     public BattleTests()
     {
         TestHost.CopyShipped("Android", Application.persistentDataPath);
-        TestHost.WriteAsset("tank/prefabs", "Tank_LT01_Player.txt", "");
         TestHost.WriteAsset("encrypted/scriptableconfig", "AudioConfig.json",
             "{\"Data\":{\"_keys\":[\"TankMove\"],\"_values\":[{\"Name\":\"TankMove\",\"Volume\":1}]}}");
         TestHost.LoadBundles();
@@ -25,15 +24,16 @@ public class BattleTests : IDisposable
     }
 
     [Fact]
-    public void TheTutorialGuideCreatesThePlayersTankAndBootsItsConsole()
+    public void TheTutorialGuideShowsItsUIAndCreatesThePlayersTankAndBootsItsConsole()
     {
-        BuildPlayerTankPrefab(Loader.TankPrefabLoader("Tank_LT01_Player"));
-        TankConsole console = BuildTankConsole();
+        TankConsole console = BuildBattleScene();
         int exceptions = 0;
         Application.LogCallback onLog = (condition, stackTrace, type) => exceptions += type == LogType.Exception ? 1 : 0;
         Application.logMessageReceived += onLog;
 
-        new GameObject("BattleGuide").AddComponent<BattleGuide>().CreatePlayer();
+        BattleGuide guide = new GameObject("BattleGuide").AddComponent<BattleGuide>();
+        guide.InitUICtrl();
+        guide.CreatePlayer();
         for (int i = 0; i < 60; i++)
         {
             EngineHost.Step();
@@ -41,11 +41,19 @@ public class BattleTests : IDisposable
 
         Application.logMessageReceived -= onLog;
         Assert.Equal(0, exceptions);
+        Transform guideUI = GameObject.Find("Canvas/UIParent").transform.GetChild(0);
+        Assert.StartsWith("BattlefiledGuideUI", guideUI.name);
+        Assert.Equal(string.Empty, guideUI.Find("Msg/Label_MsgA").GetComponent<Text>().text);
+        Assert.False(guideUI.Find("ThumbRight").gameObject.activeSelf);
+        Assert.False(guideUI.Find("RadarArrow_L").gameObject.activeSelf);
+        Assert.Equal(ProfileMgr.BattleRecordProfile.IsFinishBattleTutorial, guideUI.Find("PauseButton").gameObject.activeSelf);
+        Assert.Equal(1000f, console.TankCamera.GetComponent<CamLayerCullDistances>().LayerCullDistances[LayerMask.NameToLayer("EffectPaticle")]);
         PhotonTank player = MonoSingleton<BattlefieldMgr>.Inst.PlayerTank;
         Assert.Equal(0, player.ActorNr);
         Assert.Equal(Camp.Red, MonoSingleton<GameRoomMgr>.Inst.MyCamp);
         Assert.StartsWith("LocalTank_0", player.TankGameObject.name);
         Assert.True(console.SystemsBooted);
+        Assert.Same(console.HierarchyKeeper, player.TankGameObject.GetComponent<PlayerTankHierarchyKeeper>());
         Assert.Same(player, MonoSingleton<BattlefieldUnitsMgr>.Inst.PlayerObjectEntity.Proxy);
         Assert.Empty(MonoSingleton<BattlefieldMgr>.Inst.OtherTanks);
     }
@@ -53,8 +61,7 @@ public class BattleTests : IDisposable
     [Fact]
     public void DelayedStatesWaitUntilGameOverAppliesThemAndTheResultIsToldFromTheLocalSide()
     {
-        BuildPlayerTankPrefab(Loader.TankPrefabLoader("Tank_LT01_Player"));
-        BuildTankConsole();
+        BuildBattleScene();
         new GameObject("BattleGuide").AddComponent<BattleGuide>().CreatePlayer();
         EngineHost.Step();
         var battlefield = MonoSingleton<BattlefieldMgr>.Inst;
@@ -113,44 +120,16 @@ public class BattleTests : IDisposable
     }
 
     /// <summary>
-    /// What the player's tank prefab holds: a rigid body, the hierarchy keeper with turret,
-    /// barrel, muzzle, tracks, a wheel a side and centre of mass, the booter, the aiming target and the collision
-    /// watcher.
+    /// The battle scene: the canvas's UI parent, and the console with its systems beside it and
+    /// the view's camera rig (pivot, camera parent, camera with its cull distances) below it.
     /// </summary>
-    private static void BuildPlayerTankPrefab(GameObject prefab)
+    private static TankConsole BuildBattleScene()
     {
-        Transform model = Child(prefab.transform, "Model");
-        Transform turret = Child(model, "Turret");
-        Transform barrel = Child(turret, "Barrel");
-        Transform barrelIn = Child(barrel, "BarrelIn");
-        Transform barrelOut = Child(barrel, "BarrelOut");
-        barrelOut.localPosition = new Vector3(0, 0, 3);
-
-        var keeper = prefab.AddComponent<PlayerTankHierarchyKeeper>();
-        keeper.Rigidbody = prefab.AddComponent<Rigidbody>();
-        keeper.Root = prefab.transform;
-        keeper.ModelRoot = model;
-        keeper.Turrets = new[] { new TurretComponent { Turret = turret, Barrels = new[] { new BarrelComponent { Barrel = barrel, BarrelIn = barrelIn, BarrelOut = barrelOut } } } };
-        keeper.COM = Child(prefab.transform, "COM");
-        keeper.TrackRendererL = Track(model, "TrackL");
-        keeper.TrackRendererR = Track(model, "TrackR");
-        keeper.WheelCollidersL = new[] { Wheel(prefab.transform, "WheelL", -1.5f) };
-        keeper.WheelCollidersR = new[] { Wheel(prefab.transform, "WheelR", 1.5f) };
-        keeper.WheelTransformL = keeper.WheelTransformR = keeper.TrackBonesL = keeper.TrackBonesR = new Transform[0];
-        keeper.UselessGearTransformL = keeper.UselessGearTransformR = new Transform[0];
-        keeper.Booter = prefab.AddComponent<EntityBooter>();
-        prefab.AddComponent<TargetTank>();
-        prefab.AddComponent<TankCollisionDetecter>();
-    }
-
-    /// <summary>
-    /// The battle scene's console: its systems beside it and the view's camera rig (pivot, camera
-    /// parent, camera) below it.
-    /// </summary>
-    private static TankConsole BuildTankConsole()
-    {
+        Child(new GameObject("Canvas", typeof(RectTransform)).transform, "UIParent");
         var go = new GameObject("TankConsole");
-        Child(Child(Child(go.transform, "Pivot"), "CameraParent"), "Camera").gameObject.AddComponent<Camera>();
+        GameObject camera = Child(Child(Child(go.transform, "Pivot"), "CameraParent"), "Camera").gameObject;
+        camera.AddComponent<Camera>();
+        camera.AddComponent<CamLayerCullDistances>();
         TankSystem[] systems =
         {
             go.AddComponent<TankControlSystem>(), go.AddComponent<TankViewSystem>(), go.AddComponent<TankTargetingSystem>(),
@@ -162,20 +141,6 @@ public class BattleTests : IDisposable
             system.Console = console;
         }
         return console;
-    }
-
-    private static Renderer Track(Transform model, string name)
-    {
-        var track = Child(model, name).gameObject.AddComponent<MeshRenderer>();
-        track.sharedMaterial = new Material(Shader.Find("Standard"));
-        return track;
-    }
-
-    private static WheelCollider Wheel(Transform tank, string name, float x)
-    {
-        Transform wheel = Child(tank, name);
-        wheel.localPosition = new Vector3(x, 0, 0);
-        return wheel.gameObject.AddComponent<WheelCollider>();
     }
 
     private static Transform Child(Transform parent, string name)

@@ -34,8 +34,8 @@ public class PhotonTests : IDisposable
         Identifys.UserId = "1001";
         MonoSingleton<XLuaEnvManager>.Inst.LoadMainSctipt();
         UnityEngine.Object.FindObjectOfType<TankPhotonPlugin>().gameObject.AddComponent<PhotonConnect>();
-        PageMgr.PageLoader = name => name == "PopPage_VersusPage" ? new GameObject(name, typeof(PopPage_VersusPage)) : null;
-        PageMgr.UIParent = new GameObject("Canvas").transform;
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        PageMgr.UIParent = new GameObject("Canvas", typeof(RectTransform)).transform;
 
         BattleEntrance.EnterCommonMode();
         TestHost.StepUntil(() => PhotonNetwork.inRoom);
@@ -49,6 +49,7 @@ public class PhotonTests : IDisposable
         Assert.Equal((byte)1, PhotonNetwork.player.CustomProperties["TID"]);
         Assert.Equal("Tanker", PhotonNetwork.player.NickName);
         Assert.False(MonoSingleton<GameRoomMgr>.Inst.GameStarted);
+        Assert.True(PageMgr.IsPageActice("PopPage_VersusPage"));
     }
 
     [Fact]
