@@ -11,7 +11,8 @@ namespace UnityEngine
 {
     /// <summary>
     /// A prefab file is a node: {"components": {"Type": {"field": value}}, "children": [node],
-    /// "name", "active", "position": [x, y, z], "tag", "layer"}; the root takes the file's name.
+    /// "name", "active", "position": [x, y, z], "tag", "layer" (number or name)}; the root takes
+    /// the file's name.
     /// A reference field's value is "/path" (an object of this prefab, "/" being its root), "@Name"
     /// (another prefab of the same bundle or folder) or, for art, any name (a blank placeholder);
     /// lists and arrays take JSON arrays, serializable classes JSON objects, enums their names.
@@ -84,7 +85,7 @@ namespace UnityEngine
             }
             if (node.TryGetProperty("layer", out JsonElement layer))
             {
-                go.layer = layer.GetInt32();
+                go.layer = layer.ValueKind == JsonValueKind.String ? LayerMask.NameToLayer(layer.GetString()) : layer.GetInt32();
             }
             if (node.TryGetProperty("children", out JsonElement children))
             {
