@@ -12,7 +12,9 @@ namespace Player
     /// repository's Assets and a scratch folder, starts the backend stand-in on 127.0.0.1, builds
     /// each scene the game loads by name (a GameObject carrying the LevelN script, its serialized
     /// references filled with plain objects), loads Level0 and runs frames.
-    /// Usage: dotnet run --project example/Player [frames]   (default 300 frames of 1/30 s)
+    /// Usage: dotnet run --project example/Player [frames] [player.json]   (default 300 frames of 1/30 s)
+    /// player.json is the backend's record of this account (profile keys, e.g.
+    /// stubs/GameServer/SamplePlayer.json), which Login answers; without it Login answers a new player.
     /// </summary>
     public static class Program
     {
@@ -21,6 +23,7 @@ namespace Player
         public static int Main(string[] args)
         {
             int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
+            string player = args.Length > 1 ? File.ReadAllText(args[1]) : null;
             string repo = FindRepository();
             string scratch = Path.Combine(Path.GetTempPath(), "tank-player");
             if (Directory.Exists(scratch))
@@ -31,7 +34,7 @@ namespace Player
             string persistent = Path.Combine(scratch, "persistent");
             Directory.CreateDirectory(persistent);
 
-            using (var backend = new GameServer.BackendServer())
+            using (var backend = new GameServer.BackendServer(player))
             {
                 string baseUrl = backend.Start();
                 Console.WriteLine("Player: backend stand-in at " + baseUrl);

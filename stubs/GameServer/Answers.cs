@@ -12,7 +12,8 @@ namespace GameServer
     /// Game calls are POSTed as {"method": name, "args": [...], "uid": account id}. The reply carries
     /// the server clock ("time", Unix seconds) and either the client handler to run with its data
     /// ({"method": handler, "data": ...}: Login gets UpdateProfile with a new player), nothing to
-    /// run (a success with no data), or {"error": [code, message]}. The update server's AppState,
+    /// run (a success with no data), or {"error": [code, message]}. Login answers the given player
+    /// record (the account's data, under the requesting id) or else a new player. The update server's AppState,
     /// VersionUpdate and AssetUpdate answer normal state, no upgrade and nothing to download.
     /// </summary>
     public static class Answers
@@ -46,8 +47,11 @@ namespace GameServer
             "UpdateUserProfile", "UpgradeSubassembly", "UpgradeTank", "UpgradeTeamScale", "UpgradeTechnology",
         };
 
-        /// <summary>The reply body for a POST of <paramref name="body"/> to <paramref name="path"/>.</summary>
-        public static string For(string path, string body)
+        /// <summary>
+        /// The reply body for a POST of <paramref name="body"/> to <paramref name="path"/>; Login
+        /// answers <paramref name="player"/> (a JSON object of profile keys) when given.
+        /// </summary>
+        public static string For(string path, string body, string player = null)
         {
             string endpoint = path;
             int query = endpoint.IndexOf('?');
@@ -66,11 +70,11 @@ namespace GameServer
                 case "AssetUpdate":
                     return new JsonObject { ["totalSize"] = 0, ["downloadList"] = new JsonObject() }.ToJsonString();
                 default:
-                    return Call(body);
+                    return Call(body, player);
             }
         }
 
-        private static string Call(string body)
+        private static string Call(string body, string player)
         {
             double now = (DateTime.UtcNow - DateTime.UnixEpoch).TotalMilliseconds / 1000d;
             var reply = new JsonObject { ["time"] = now };
@@ -93,8 +97,9 @@ namespace GameServer
             }
             else if (method == "Login")
             {
+                string uid = request["uid"] is JsonValue u && u.TryGetValue(out string id) ? id : string.Empty;
                 reply["method"] = "UpdateProfile";
-                reply["data"] = NewPlayer(request["uid"] is JsonValue u && u.TryGetValue(out string uid) ? uid : string.Empty, now);
+                reply["data"] = player != null ? Record(player, uid) : NewPlayer(uid, now);
             }
             return reply.ToJsonString();
         }
@@ -111,6 +116,14 @@ namespace GameServer
                 ["CreateDate"] = DateTime.UnixEpoch.AddSeconds(now).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
                 ["Exp"] = 0,
             };
+        }
+
+        /// <summary>The stored record of an account, answered for the requesting id.</summary>
+        private static JsonObject Record(string player, string uid)
+        {
+            var record = (JsonObject)JsonNode.Parse(player);
+            record["id"] = NumericId(uid);
+            return record;
         }
 
         /// <summary>FNV-1a of the id's UTF-8 bytes, kept to a positive int; an id that is a positive int is kept as it is.</summary>

@@ -11,13 +11,20 @@ namespace GameServer
 {
     /// <summary>
     /// Listens on 127.0.0.1 and answers every POST with the JSON that <see cref="Answers"/> gives for
-    /// its path and body; one request a connection.
+    /// its path and body; one request a connection. Given a player record (a JSON object of
+    /// profile keys), Login answers it instead of a new player.
     /// </summary>
     public sealed class BackendServer : IDisposable
     {
+        private readonly string _player;
         private TcpListener _listener;
         private CancellationTokenSource _stop;
         private Task _loop;
+
+        public BackendServer(string player = null)
+        {
+            _player = player;
+        }
 
         /// <summary>Starts listening on 127.0.0.1:<paramref name="port"/> (0 = any free port) and returns the base URL, e.g. http://127.0.0.1:5123/.</summary>
         public string Start(int port = 0)
@@ -29,7 +36,7 @@ namespace GameServer
             _listener = new TcpListener(IPAddress.Loopback, port);
             _listener.Start();
             _stop = new CancellationTokenSource();
-            _loop = Task.Run(() => AcceptLoop(_listener, _stop.Token));
+            _loop = Task.Run(() => AcceptLoop(_listener, _player, _stop.Token));
             return "http://127.0.0.1:" + ((IPEndPoint)_listener.LocalEndpoint).Port + "/";
         }
 
@@ -57,7 +64,7 @@ namespace GameServer
             Stop();
         }
 
-        private static async Task AcceptLoop(TcpListener listener, CancellationToken token)
+        private static async Task AcceptLoop(TcpListener listener, string player, CancellationToken token)
         {
             while (!token.IsCancellationRequested)
             {
@@ -74,11 +81,11 @@ namespace GameServer
                 {
                     continue;
                 }
-                _ = Task.Run(() => Serve(client, token));
+                _ = Task.Run(() => Serve(client, player, token));
             }
         }
 
-        private static async Task Serve(TcpClient client, CancellationToken token)
+        private static async Task Serve(TcpClient client, string player, CancellationToken token)
         {
             using (client)
             {
@@ -124,7 +131,7 @@ namespace GameServer
                     }
                     else
                     {
-                        reply = Answers.For(path, Encoding.UTF8.GetString(body));
+                        reply = Answers.For(path, Encoding.UTF8.GetString(body), player);
                     }
                     byte[] replyBytes = Encoding.UTF8.GetBytes(reply);
                     string reason = status == 200 ? "OK" : "Method Not Allowed";
