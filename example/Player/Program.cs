@@ -86,7 +86,7 @@ namespace Player
         /// Scene LevelN: a canvas (Canvas/UIParent, where the game finds its pages) and a GameObject
         /// carrying the LevelN script, woken last; other scenes (terrains) load empty.
         /// </summary>
-        static bool BuildScene(string name)
+        public static bool BuildScene(string name)
         {
             Type script = Game.GetType(name);
             if (script == null || !typeof(MonoBehaviour).IsAssignableFrom(script) || !name.StartsWith("Level"))

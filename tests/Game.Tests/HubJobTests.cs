@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using GameServer;
 using UIBinding;
 using UnityEngine;
@@ -8,8 +9,8 @@ using Xunit;
 [Collection("Engine")]
 public class HubJobTests : IDisposable
 {
-    private readonly string _root = TestHost.StartEngine();
-    private readonly BackendServer _backend = new BackendServer();
+    private readonly string _root = TestHost.StartEngine(Path.Combine(TestHost.RepoRoot(), "Assets"));
+    private readonly BackendServer _backend = new BackendServer(File.ReadAllText(Path.Combine(TestHost.RepoRoot(), "stubs", "GameServer", "SamplePlayer.json")));
     private readonly string _previousUserId = Identifys.UserId;
 
     public HubJobTests()
@@ -33,10 +34,28 @@ public class HubJobTests : IDisposable
         CommandProcessor.ParamCollections.Remove("Store");
         CommandProcessor.ParamCollections.Remove("Events");
         PageMgr.PageLoader = null;
+        EngineHost.SceneBuilder = null;
         GameFuncMgr.Reset();
         Identifys.UserId = _previousUserId;
         _backend.Stop();
         TestHost.StopEngine(_root);
+    }
+
+    // Job 1: a returning player logs in, and the garage opens the main page on its battle tab.
+    [Fact]
+    public void AReturningPlayerLogsInToTheMainPageOnItsBattleTab()
+    {
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        EngineHost.SceneBuilder = Player.Program.BuildScene;
+        AudioHelper.LoadAudioConfigData();
+
+        LevelManager.LoadToLevel1();
+        TestHost.StepUntil(() => PageMgr.GetPage("MainPage", null, false) is AbstractPage main && main.Shown);
+
+        Assert.Equal("CK", SceneManager.GetActiveScene().name);
+        Assert.True(GameFuncMgr.IsSocialOpened());
+        Assert.Equal("Main_BattlePage", PageMgr.GetPage("MainPage").CurrentShownTabPage.name);
+        TestHost.StepUntil(() => PageMgr.GetPage("PopPage_SevenDaySignIn", null, false) is AbstractPage signIn && signIn.Shown);
     }
 
     // Job 3: the server's answer to ReplaceAccount moves this device to the other account.
@@ -56,10 +75,7 @@ public class HubJobTests : IDisposable
     [Fact]
     public void ReachingTheStoreLevelOpensTheStoreAndMarksItsTab()
     {
-        var prefab = new GameObject("LevelUpPrefab");
-        prefab.AddComponent<RootModelView>();
-        prefab.AddComponent<PopPage_Info>();
-        PageMgr.PageLoader = name => name == "Poppage_LevelUp" ? prefab : null;
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
         GameFuncMgr.Reset();
         MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":7007,\"Review\":0,\"Exp\":0,\"BattleRecord\":\"{\\\"TTR_S\\\":4}\"}}");
         Assert.False(GameFuncMgr.IsStoreOpened());
@@ -70,7 +86,7 @@ public class HubJobTests : IDisposable
         Assert.False(GameFuncMgr.IsEventsOpened());
         Assert.Equal(true, CommandProcessor.ParamCollections["Store"]["Load"]);
         Assert.False(CommandProcessor.ParamCollections.ContainsKey("Events"));
-        Assert.NotNull(PageMgr.GetPage("Poppage_LevelUp"));
+        Assert.IsType<PopPage_LevelUp>(PageMgr.GetPage("Poppage_LevelUp", null, false));
     }
 
     // Job 17: claiming today's new-player reward sends it to the server and closes the day.
