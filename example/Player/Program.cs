@@ -48,7 +48,8 @@ namespace Player
                 UnityEngine.SceneManagement.SceneManager.LoadScene("Level0");
                 int ran = EngineHost.Run(frames);
                 Console.WriteLine("Player: ran " + ran + " frames; active scene "
-                    + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+                    + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + "; pages shown: "
+                    + string.Join(", ", UnityEngine.Object.FindObjectsOfType<AbstractPage>().Where(page => page.Shown).Select(page => page.name)));
             }
             return 0;
         }

@@ -11,10 +11,10 @@ namespace GameServer
     /// <summary>
     /// Game calls are POSTed as {"method": name, "args": [...], "uid": account id}. The reply carries
     /// the server clock ("time", Unix seconds) and either the client handler to run with its data
-    /// ({"method": handler, "data": ...}: Login gets UpdateProfile with a new player), nothing to
-    /// run (a success with no data), or {"error": [code, message]}. Login answers the given player
-    /// record (the account's data, under the requesting id) or else a new player. The update server's AppState,
-    /// VersionUpdate and AssetUpdate answer normal state, no upgrade and nothing to download.
+    /// ({"method": handler, "data": ...}: Login gets UpdateProfile with the given player record under
+    /// the requesting id, or else with a new player), nothing to run (a success with no data), or
+    /// {"error": [code, message]}. The update server's AppState, VersionUpdate and AssetUpdate answer
+    /// normal state, no upgrade and nothing to download.
     /// </summary>
     public static class Answers
     {
