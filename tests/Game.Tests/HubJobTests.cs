@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using GameServer;
-using UIBinding;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -41,7 +40,8 @@ public class HubJobTests : IDisposable
         TestHost.StopEngine(_root);
     }
 
-    // Job 1: a returning player logs in, and the garage opens the main page on its battle tab.
+    // Jobs 2 and 4: a returning player logs in, the garage opens the main page on its battle tab and
+    // the first entry pop-up follows.
     [Fact]
     public void AReturningPlayerLogsInToTheMainPageOnItsBattleTab()
     {
