@@ -41,7 +41,7 @@ public class HubJobTests : IDisposable
     }
 
     // Jobs 2 and 4: a returning player logs in, the garage opens the main page on its battle tab and
-    // the first entry pop-up follows.
+    // the entry pop-ups follow, each once the one before is closed.
     [Fact]
     public void AReturningPlayerLogsInToTheMainPageOnItsBattleTab()
     {
@@ -55,7 +55,12 @@ public class HubJobTests : IDisposable
         Assert.Equal("CK", SceneManager.GetActiveScene().name);
         Assert.True(GameFuncMgr.IsSocialOpened());
         Assert.Equal("Main_BattlePage", PageMgr.GetPage("MainPage").CurrentShownTabPage.name);
-        TestHost.StepUntil(() => PageMgr.GetPage("PopPage_SevenDaySignIn", null, false) is AbstractPage signIn && signIn.Shown);
+        foreach (string popPage in new[] { "PopPage_SevenDaySignIn", "PopPage_Daily" })
+        {
+            TestHost.StepUntil(() => PageMgr.GetPage(popPage, null, false) is AbstractPage page && page.Shown && page.IsFinishedBringIn);
+            PageMgr.Hide(popPage);
+            TestHost.StepUntil(() => !PageMgr.GetPage(popPage, null, false).Shown);
+        }
     }
 
     // Job 3: the server's answer to ReplaceAccount moves this device to the other account.
