@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using GameServer;
 using Messegers;
-using UIBinding;
 using UnityEngine;
 using Xunit;
 
@@ -28,7 +27,7 @@ public class GarageJobTests : IDisposable
         CfgDataCollection.GetTankEtcInfoCfgData(false).LoadConfig();
         Identifys.UserId = "1001";
         PageMgr.UIParent = new GameObject("Canvas").transform;
-        PageMgr.PageLoader = name => new GameObject(name, typeof(RootModelView), typeof(AbstractPage).Assembly.GetType(name));
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
         MonoSingleton<Request>.Inst.OnBeforeFlushEvent += method => _flushing = method;
         MonoSingleton<Request>.Inst.OnCompleteFlushEvent += () => _answered.Add(_flushing);
         Messenger.AddListener("OccurError", OnError);

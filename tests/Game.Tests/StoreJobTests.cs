@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using GameServer;
 using Prime31;
-using UIBinding;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 [Collection("Engine")]
@@ -29,11 +27,7 @@ public class StoreJobTests : IDisposable
         CfgDataCollection.GetFestivalExchangeCfgData(false).LoadConfig();
         Identifys.UserId = "1001";
         PageMgr.UIParent = new GameObject("Canvas").transform;
-        PageMgr.PageLoader = name =>
-        {
-            Type page = typeof(AbstractPage).Assembly.GetType(name);
-            return page == null ? null : new GameObject(name, typeof(RectTransform), typeof(RootModelView), page);
-        };
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
         MonoSingleton<Request>.Inst.OnBeforeFlushEvent += _sent.Add;
     }
 
@@ -151,9 +145,7 @@ public class StoreJobTests : IDisposable
     public void AFailedFacebookShareReportsNothingAndEarnsNoShareReward()
     {
         ServerUpdates("{'DailyShareRwd':{'tm':0,'rcv':0,'amt':0,'tc':0}}");
-        var page = new GameObject("PopPage_SharePage", typeof(RectTransform), typeof(RootModelView)).AddComponent<PopPage_SharePage>();
-        page.RawImage = new GameObject("RawImage", typeof(RectTransform)).AddComponent<RawImage>();
-        page.RawImage.texture = new Texture2D(4, 4);
+        var page = (PopPage_SharePage)PageMgr.ShowPopPage("PopPage_SharePage", PageParam.Hash("CaptureTexture", new Texture2D(4, 4)));
 
         page.ClickShare();
         PageHepler.Workflow_ReceiveDailyShareReward();
