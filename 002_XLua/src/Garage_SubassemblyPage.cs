@@ -64,7 +64,7 @@ public class Garage_SubassemblyPage : AbstractPage
             var saType = orderList[i];
             // Row i always shows part orderList[i], so rows follow this fixed order rather than
             // the enum order.
-            var subassemblyModel = SubassemblyList.GetItem(i);
+            var subassemblyModel = UIBindingHelper.GetItem(i, SubassemblyList);
             var saLevel = tankInfoMgr.GetSubassemblyLevel(tankId, saType);
             var tanktype = tankInfoMgr.GetTankType(tankId);
             var maxSALevel = CfgDataCollection.GetTankSubassemblyCfgData().GetMaxLevel(saType);

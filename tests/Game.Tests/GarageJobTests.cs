@@ -28,6 +28,7 @@ public class GarageJobTests : IDisposable
         Identifys.UserId = "1001";
         PageMgr.UIParent = new GameObject("Canvas").transform;
         PageMgr.PageLoader = Loader.UIPrefabLoader;
+        UGUIItemCollectionBinding.PrefabLoader = Loader.UIPrefabLoader;
         MonoSingleton<Request>.Inst.OnBeforeFlushEvent += method => _flushing = method;
         MonoSingleton<Request>.Inst.OnCompleteFlushEvent += () => _answered.Add(_flushing);
         Messenger.AddListener("OccurError", OnError);
@@ -44,6 +45,7 @@ public class GarageJobTests : IDisposable
         CfgDataCollection.GetTurretCfgData(false).LoadConfig();
         CfgDataCollection.GetCoatCfgData(false).LoadConfig();
         PageMgr.PageLoader = null;
+        UGUIItemCollectionBinding.PrefabLoader = null;
         PageMgr.UIParent = null;
         _backend.Stop();
         TestHost.StopEngine(_root);
@@ -94,6 +96,33 @@ public class GarageJobTests : IDisposable
         Assert.Equal(100, ProfileMgr.PlayerWallet.Diamond);
         Assert.Equal(2, ProfileMgr.LocalUserProfile.ActiveTank);
         Assert.Equal(2, switched);
+    }
+
+    [Fact]
+    public void ATankPickedInTheGarageListGetsTheButtonsAndItsBuyOffersThatTank()
+    {
+        // At level 3 tank 2 is unlocked and sells for 5000 gold; the player owns tank 1 only.
+        Reply("\"Exp\":100000,\"Gold\":6000,\"OwnedTank\":\"[1]\"");
+        TankGarage.Inst.LoadTank(1);
+        var garage = PageMgr.GetPage("Main_GaragePage", PageMgr.UIParent, true);
+        var page = (Garage_TankPage)garage.ShowTabPage("Garage_TankPage");
+        TestHost.StepUntil(() => page.IsFinishInit);
+        Transform content = page.transform.Find("Scroll View/Viewport/Content");
+        Assert.Equal(page.TankList.Count, content.childCount);
+
+        int index = 0;
+        while (page.TankList.GetItem(index).tankId != 2)
+        {
+            index++;
+        }
+        page.TankList.SelectedItem = page.TankList.GetItem(index);
+        Assert.True(page.BtnShow);
+        Assert.Same(content.GetChild(index).Find("PlaceHold/Selected"), page.btns.parent);
+
+        page.OnTapBuy();
+        var buy = (PopPage_BuyTank)PageMgr.GetPage("PopPage_BuyTank", null, false);
+        Assert.True(buy.Shown);
+        Assert.Equal(5000, buy.CostValue);
     }
 
     [Fact]
