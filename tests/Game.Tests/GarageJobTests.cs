@@ -204,6 +204,29 @@ public class GarageJobTests : IDisposable
     }
 
     [Fact]
+    public void TheSubassemblyTabListsTheTanksFivePartsAndItsWeaponOpensTheWeaponUpgrade()
+    {
+        // Tank 1 has its turret at level 1 and the other parts at level 0.
+        Reply("\"Metal\":250,\"OwnedTank\":\"[1]\",\"TankSubassembly\":\"{\\\"1\\\":{\\\"200\\\":1}}\"");
+        TankGarage.Inst.LoadTank(1);
+        var garage = PageMgr.GetPage("Main_GaragePage", PageMgr.UIParent, true);
+        var page = (Garage_SubassemblyPage)garage.ShowTabPage("Garage_SubassemblyPage");
+
+        Assert.Equal(5, page.SubassemblyList.Count);
+        GarageSubassemblyModel weapon = page.SubassemblyList.GetItem(0);
+        GarageSubassemblyModel turret = page.SubassemblyList.GetItem(1);
+        Assert.Equal(TankSubassemblyType.Weapon, weapon.SAType);
+        Assert.Equal(0, weapon.SALevel);
+        Assert.Equal(TankSubassemblyType.Turret, turret.SAType);
+        Assert.Equal(1, turret.SALevel);
+
+        weapon.OnTapIcon(new object[] { 0 });
+        var upgrade = (PopPage_UpgradeSubassembly)PageMgr.GetPage("PopPage_UpgradeSubassembly", null, false);
+        Assert.True(upgrade.Shown);
+        Assert.Equal(100, upgrade.Price);
+    }
+
+    [Fact]
     public void ABoughtPropAddsItsUsesAndTakesTheSlotOfTheEquippedPropOfItsType()
     {
         // Props 1 and 2 are both tank props; prop 2 gives 2 uses for 300 gold.
