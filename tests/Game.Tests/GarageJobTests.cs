@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using GameServer;
 using Messegers;
 using UnityEngine;
@@ -187,6 +188,44 @@ public class GarageJobTests : IDisposable
     }
 
     [Fact]
+    public void APaintingPickedInTheRefitListGetsTheButtonsAndItsBuyOffersThatPainting()
+    {
+        // Painting 5 sells 3 days for 20 diamonds, 7 days for 40, or for good for 500.
+        TestHost.WriteAsset("encrypted/configfile", "coatPrice.json", "{\"5\":{\"r\":\"ZS\",\"f\":\"ZS:500\",\"t\":[3,7],\"p\":[20,40]}}");
+        TestHost.WriteAsset("encrypted/configfile", "coatAttr.json", "{}");
+        TestHost.WriteAsset("encrypted/configfile", "coatEtc.json", "{\"5\":{\"ord\":1}}");
+        CfgDataCollection.GetCoatCfgData(false).LoadConfig();
+        Reply("\"Diamond\":100,\"OwnedTank\":\"[1]\"");
+        TankGarage.Inst.LoadTank(1);
+        var events = new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        var garage = PageMgr.GetPage("Main_GaragePage", PageMgr.UIParent, true);
+        AbstractPage refit = garage.ShowTabPage("Garage_RefitPage");
+        var page = (Refit_PaintingPage)PageMgr.GetPage("Refit_PaintingPage", null, false);
+        Assert.True(page.Shown);
+        EngineHost.Step();
+
+        int index = 0;
+        while (page.CommonList.GetItem(index).ID != 5)
+        {
+            index++;
+        }
+        Transform item = page.commonLayout.transform.GetChild(index);
+        events.SetSelectedGameObject(item.gameObject);
+        page.CommonList.SelectedItem = page.CommonList.GetItem(index);
+        Assert.True(page.BtnShow);
+        Assert.Equal(5, page.CurSelectCoatId);
+        Assert.Same(item, page.btns.parent);
+
+        page.OnTapBuy();
+        var buy = (PopPage_BuyPainting)PageMgr.GetPage("PopPage_BuyPainting", null, false);
+        Assert.True(buy.Shown);
+        Assert.Equal(new[] { 20, 40, 500 }, buy.GoodList.Items.Select(good => good.CostValue));
+        // The tab is left as a player leaves it, which also ends the page's profile listening.
+        refit.Hide();
+        Assert.False(page.Shown);
+    }
+
+    [Fact]
     public void UpgradingASubassemblyChargesItsNextLevelPriceAndRaisesItsLevel()
     {
         // The weapon's level 1 costs 100 parts; the tank has none of it yet.
@@ -207,7 +246,7 @@ public class GarageJobTests : IDisposable
     public void TheSubassemblyTabListsTheTanksFivePartsAndItsWeaponOpensTheWeaponUpgrade()
     {
         // Tank 1 has its turret at level 1 and the other parts at level 0.
-        Reply("\"Metal\":250,\"OwnedTank\":\"[1]\",\"TankSubassembly\":\"{\\\"1\\\":{\\\"200\\\":1}}\"");
+        Reply("\"Metal\":0,\"OwnedTank\":\"[1]\",\"TankSubassembly\":\"{\\\"1\\\":{\\\"200\\\":1}}\"");
         TankGarage.Inst.LoadTank(1);
         var garage = PageMgr.GetPage("Main_GaragePage", PageMgr.UIParent, true);
         var page = (Garage_SubassemblyPage)garage.ShowTabPage("Garage_SubassemblyPage");
