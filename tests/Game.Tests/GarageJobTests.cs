@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using GameServer;
 using Messegers;
-using UIBinding;
 using UnityEngine;
 using Xunit;
 
@@ -28,7 +28,8 @@ public class GarageJobTests : IDisposable
         CfgDataCollection.GetTankEtcInfoCfgData(false).LoadConfig();
         Identifys.UserId = "1001";
         PageMgr.UIParent = new GameObject("Canvas").transform;
-        PageMgr.PageLoader = name => new GameObject(name, typeof(RootModelView), typeof(AbstractPage).Assembly.GetType(name));
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        UGUIItemCollectionBinding.PrefabLoader = Loader.UIPrefabLoader;
         MonoSingleton<Request>.Inst.OnBeforeFlushEvent += method => _flushing = method;
         MonoSingleton<Request>.Inst.OnCompleteFlushEvent += () => _answered.Add(_flushing);
         Messenger.AddListener("OccurError", OnError);
@@ -45,6 +46,7 @@ public class GarageJobTests : IDisposable
         CfgDataCollection.GetTurretCfgData(false).LoadConfig();
         CfgDataCollection.GetCoatCfgData(false).LoadConfig();
         PageMgr.PageLoader = null;
+        UGUIItemCollectionBinding.PrefabLoader = null;
         PageMgr.UIParent = null;
         _backend.Stop();
         TestHost.StopEngine(_root);
@@ -95,6 +97,33 @@ public class GarageJobTests : IDisposable
         Assert.Equal(100, ProfileMgr.PlayerWallet.Diamond);
         Assert.Equal(2, ProfileMgr.LocalUserProfile.ActiveTank);
         Assert.Equal(2, switched);
+    }
+
+    [Fact]
+    public void ATankPickedInTheGarageListGetsTheButtonsAndItsBuyOffersThatTank()
+    {
+        // At level 3 tank 2 is unlocked and sells for 5000 gold; the player owns tank 1 only.
+        Reply("\"Exp\":100000,\"Gold\":6000,\"OwnedTank\":\"[1]\"");
+        TankGarage.Inst.LoadTank(1);
+        var garage = PageMgr.GetPage("Main_GaragePage", PageMgr.UIParent, true);
+        var page = (Garage_TankPage)garage.ShowTabPage("Garage_TankPage");
+        TestHost.StepUntil(() => page.IsFinishInit);
+        Transform content = page.transform.Find("Scroll View/Viewport/Content");
+        Assert.Equal(page.TankList.Count, content.childCount);
+
+        int index = 0;
+        while (page.TankList.GetItem(index).tankId != 2)
+        {
+            index++;
+        }
+        page.TankList.SelectedItem = page.TankList.GetItem(index);
+        Assert.True(page.BtnShow);
+        Assert.Same(content.GetChild(index).Find("PlaceHold/Selected"), page.btns.parent);
+
+        page.OnTapBuy();
+        var buy = (PopPage_BuyTank)PageMgr.GetPage("PopPage_BuyTank", null, false);
+        Assert.True(buy.Shown);
+        Assert.Equal(5000, buy.CostValue);
     }
 
     [Fact]
@@ -159,6 +188,44 @@ public class GarageJobTests : IDisposable
     }
 
     [Fact]
+    public void APaintingPickedInTheRefitListGetsTheButtonsAndItsBuyOffersThatPainting()
+    {
+        // Painting 5 sells 3 days for 20 diamonds, 7 days for 40, or for good for 500.
+        TestHost.WriteAsset("encrypted/configfile", "coatPrice.json", "{\"5\":{\"r\":\"ZS\",\"f\":\"ZS:500\",\"t\":[3,7],\"p\":[20,40]}}");
+        TestHost.WriteAsset("encrypted/configfile", "coatAttr.json", "{}");
+        TestHost.WriteAsset("encrypted/configfile", "coatEtc.json", "{\"5\":{\"ord\":1}}");
+        CfgDataCollection.GetCoatCfgData(false).LoadConfig();
+        Reply("\"Diamond\":100,\"OwnedTank\":\"[1]\"");
+        TankGarage.Inst.LoadTank(1);
+        var events = new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        var garage = PageMgr.GetPage("Main_GaragePage", PageMgr.UIParent, true);
+        AbstractPage refit = garage.ShowTabPage("Garage_RefitPage");
+        var page = (Refit_PaintingPage)PageMgr.GetPage("Refit_PaintingPage", null, false);
+        Assert.True(page.Shown);
+        EngineHost.Step();
+
+        int index = 0;
+        while (page.CommonList.GetItem(index).ID != 5)
+        {
+            index++;
+        }
+        Transform item = page.commonLayout.transform.GetChild(index);
+        events.SetSelectedGameObject(item.gameObject);
+        page.CommonList.SelectedItem = page.CommonList.GetItem(index);
+        Assert.True(page.BtnShow);
+        Assert.Equal(5, page.CurSelectCoatId);
+        Assert.Same(item, page.btns.parent);
+
+        page.OnTapBuy();
+        var buy = (PopPage_BuyPainting)PageMgr.GetPage("PopPage_BuyPainting", null, false);
+        Assert.True(buy.Shown);
+        Assert.Equal(new[] { 20, 40, 500 }, buy.GoodList.Items.Select(good => good.CostValue));
+        // The tab is left as a player leaves it, which also ends the page's profile listening.
+        refit.Hide();
+        Assert.False(page.Shown);
+    }
+
+    [Fact]
     public void UpgradingASubassemblyChargesItsNextLevelPriceAndRaisesItsLevel()
     {
         // The weapon's level 1 costs 100 parts; the tank has none of it yet.
@@ -173,6 +240,29 @@ public class GarageJobTests : IDisposable
 
         Assert.Equal(150, ProfileMgr.PlayerWallet.Metal);
         Assert.Equal(1, ProfileMgr.TankSubassemblyProfile.GetSubassemblyLevel(1, TankSubassemblyType.Weapon));
+    }
+
+    [Fact]
+    public void TheSubassemblyTabListsTheTanksFivePartsAndItsWeaponOpensTheWeaponUpgrade()
+    {
+        // Tank 1 has its turret at level 1 and the other parts at level 0.
+        Reply("\"Metal\":0,\"OwnedTank\":\"[1]\",\"TankSubassembly\":\"{\\\"1\\\":{\\\"200\\\":1}}\"");
+        TankGarage.Inst.LoadTank(1);
+        var garage = PageMgr.GetPage("Main_GaragePage", PageMgr.UIParent, true);
+        var page = (Garage_SubassemblyPage)garage.ShowTabPage("Garage_SubassemblyPage");
+
+        Assert.Equal(5, page.SubassemblyList.Count);
+        GarageSubassemblyModel weapon = page.SubassemblyList.GetItem(0);
+        GarageSubassemblyModel turret = page.SubassemblyList.GetItem(1);
+        Assert.Equal(TankSubassemblyType.Weapon, weapon.SAType);
+        Assert.Equal(0, weapon.SALevel);
+        Assert.Equal(TankSubassemblyType.Turret, turret.SAType);
+        Assert.Equal(1, turret.SALevel);
+
+        weapon.OnTapIcon(new object[] { 0 });
+        var upgrade = (PopPage_UpgradeSubassembly)PageMgr.GetPage("PopPage_UpgradeSubassembly", null, false);
+        Assert.True(upgrade.Shown);
+        Assert.Equal(100, upgrade.Price);
     }
 
     [Fact]
