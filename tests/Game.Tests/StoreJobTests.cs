@@ -26,7 +26,7 @@ public class StoreJobTests : IDisposable
         CfgDataCollection.GetDailyRechargeRwdCfgData(false).LoadConfig();
         CfgDataCollection.GetFestivalExchangeCfgData(false).LoadConfig();
         Identifys.UserId = "1001";
-        PageMgr.UIParent = new GameObject("Canvas").transform;
+        PageMgr.UIParent = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).transform;
         PageMgr.PageLoader = Loader.UIPrefabLoader;
         MonoSingleton<Request>.Inst.OnBeforeFlushEvent += _sent.Add;
     }
