@@ -142,7 +142,7 @@ public class BattleJobTests : IDisposable
     [Fact]
     public void TheGarageGuideOfATraineeSkipsToTheBattleStepAndFinishesWhenTheMatchIsShown()
     {
-        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":1001,\"UserAlias\":\"Tanker\",\"Gold\":0,"
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":1001,\"UserAlias\":\"Tanker\",\"Gold\":0,\"Metal\":0,\"UserAvatar\":\"101\","
             + "\"OwnedTank\":\"[1]\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1,\\\"TTR_RN\\\":1,\\\"TTR_S\\\":1}\"}}");
         Identifys.UserId = "1001";
         AudioHelper.LoadAudioConfigData();
@@ -181,15 +181,16 @@ public class BattleJobTests : IDisposable
     }
 
     /// <summary>
-    /// The garage scene's canvas with its tutorial parent, and the battle tab's button the guide
-    /// highlights.
+    /// The garage scene's canvas with its tutorial and UI parents, and the main page on its battle
+    /// tab, whose button the guide highlights.
     /// </summary>
     private static void BuildGarageCanvas()
     {
-        Transform canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
+        Transform canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).transform;
         Child(canvas, "UIParentTutorial");
-        Transform battle = Child(Child(Child(Child(Child(canvas, "UIParent"), "MainPage"), "SubPage"), "Main_BattlePage"), "Button_Battle");
-        Child(battle, "Stamina").gameObject.AddComponent<CustomButton>();
+        PageMgr.UIParent = Child(canvas, "UIParent");
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        PageMgr.ShowBaseTabPage("MainPage", "Main_BattlePage");
     }
 
     private static Transform Child(Transform parent, string name)
