@@ -19,10 +19,7 @@ public class ActivityJobTests : IDisposable
         Identifys.UserId = "1001";
         MonoSingleton<Server>.Inst.HandResponse("{\"time\":1700000000,\"method\":\"UpdateProfile\",\"data\":{"
             + "\"id\":1001,\"UserAlias\":\"Tanker\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1,\\\"@JT\\\":1}\"}}");
-        Transform canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
-        PageMgr.UIParent = new GameObject("UIParent", typeof(RectTransform)).transform;
-        PageMgr.UIParent.SetParent(canvas, false);
-        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        TestHost.ShowPagesFromShippedViews();
         UGUIItemCollectionBinding.PrefabLoader = Loader.UIPrefabLoader;
         MonoSingleton<Request>.Inst.OnBeforeFlushEvent += _sent.Add;
     }

@@ -110,6 +110,17 @@ internal static class TestHost
         File.WriteAllText(Path.Combine(folder, name), text);
     }
 
+    /// <summary>
+    /// Pages go under Canvas/UIParent and load from the shipped ui/prefabs bundle, as in the game.
+    /// </summary>
+    public static void ShowPagesFromShippedViews()
+    {
+        Transform canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
+        PageMgr.UIParent = new GameObject("UIParent", typeof(RectTransform)).transform;
+        PageMgr.UIParent.SetParent(canvas, false);
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+    }
+
     public static string RepoRoot()
     {
         var dir = new DirectoryInfo(AppContext.BaseDirectory);

@@ -55,10 +55,7 @@ public class ViewTests : IDisposable
         MonoSingleton<Server>.Inst.HandResponse("{\"time\":1700000000,\"method\":\"UpdateProfile\",\"data\":{"
             + "\"id\":1001,\"UserAlias\":\"Tanker\",\"Review\":1,\"Gold\":500,\"Exp\":100000,\"OwnedTank\":\"[1]\","
             + "\"BattleRecord\":\"{\\\"TTR_BT\\\":1}\"}}");
-        Transform canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
-        PageMgr.UIParent = new GameObject("UIParent", typeof(RectTransform)).transform;
-        PageMgr.UIParent.SetParent(canvas, false);
-        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        TestHost.ShowPagesFromShippedViews();
     }
 
     public void Dispose()
