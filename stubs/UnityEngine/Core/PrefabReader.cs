@@ -16,6 +16,8 @@ namespace UnityEngine
     /// A reference field's value is "/path" (an object of this prefab, "/" being its root), "@Name"
     /// (another prefab of the same bundle or folder) or, for art, any name (a blank placeholder);
     /// lists and arrays take JSON arrays, serializable classes JSON objects, enums their names.
+    /// An event (a Button's m_OnClick, an InputField's m_OnValueChanged) takes the listeners the
+    /// prefab saves with it: [{"target": "/path", "method": "Component.Method"}].
     /// </summary>
     internal static class PrefabReader
     {
@@ -123,6 +125,18 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(type))
             {
                 return Reference(e.GetString(), type, context);
+            }
+            if (typeof(Events.UnityEventBase).IsAssignableFrom(type))
+            {
+                var unityEvent = (Events.UnityEventBase)(current ?? Activator.CreateInstance(type));
+                foreach (JsonElement call in e.EnumerateArray())
+                {
+                    string method = call.GetProperty("method").GetString();
+                    int dot = method.LastIndexOf('.');
+                    Type target = TypeFinder.Find(method.Substring(0, dot), typeof(Component));
+                    unityEvent.AddPersistentListener(Reference(call.GetProperty("target").GetString(), target, context), method.Substring(dot + 1));
+                }
+                return unityEvent;
             }
             if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
             {
