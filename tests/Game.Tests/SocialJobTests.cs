@@ -252,6 +252,46 @@ public class SocialJobTests : IDisposable
         Assert.Equal(PhotonNetwork.room.Name, TeamProcessor.CurrentBattleId);
     }
 
+    // Text typed into the search page's field enables its search, which sends that text.
+    [Fact]
+    public void TheSearchPageSearchesForTheTextTypedIntoItsField()
+    {
+        TestHost.ShowPagesFromShippedViews();
+        var page = (Social_SearchPage)PageMgr.ShowPopPage("Main_SocialPage").CurrentShownTabPage;
+        EngineHost.Step();
+
+        page.transform.Find("InputField").GetComponent<UnityEngine.UI.InputField>().text = "Tigers";
+        Assert.True(page.StandardModel.CanSearch);
+        page.StandardModel.ClickSearch();
+
+        Assert.Equal(new object[] { "Name", "Tigers", 0, 1, 30, 0 }, TestHost.QueuedArgs("SearchTeam"));
+    }
+
+    // A name typed into create-team's field is the name CreateTeam sends once the price is
+    // accepted.
+    [Fact]
+    public void ATeamIsCreatedUnderTheNameTypedIntoItsField()
+    {
+        GameObject avPrefab = Resources.Load<GameObject>("AV");
+        AV av = avPrefab.GetComponent<AV>() ?? avPrefab.AddComponent<AV>();
+        GameObject realtimePrefab = Resources.Load<GameObject>("AVRealtimeBehavior");
+        av.AVPrefab = realtimePrefab.GetComponent<LeanCloud.Realtime.AVRealtimeBehavior>() ?? realtimePrefab.AddComponent<LeanCloud.Realtime.AVRealtimeBehavior>();
+        UnityEngine.Object.Instantiate(av);
+        AV.CreatClient(1001);
+        TestHost.StepUntil(() => AV.Connected);
+        TestHost.ShowPagesFromShippedViews();
+        var social = (Main_SocialPage)PageMgr.ShowPopPage("Main_SocialPage");
+        social.ClickTab(4);
+        var page = (Social_CreatTeamPage)social.CurrentShownTabPage;
+        EngineHost.Step();
+
+        page.NameInputField.text = "Tigers";
+        page.StandardModel.ClickConfirm();
+        ((DialogPage)PageMgr.GetPage("DialogPage", null, false)).OnTapRightBtn();
+
+        Assert.Equal("Tigers", TestHost.QueuedArgs("CreateTeam")[0]);
+    }
+
     private static string Player(int id, int rank)
     {
         return "{'id':" + id + ",'UserAlias':'P" + id + "','Medal':0,'Exp':0,'Rank':" + rank + "}";

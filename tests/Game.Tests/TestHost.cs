@@ -121,6 +121,18 @@ internal static class TestHost
         PageMgr.PageLoader = Loader.UIPrefabLoader;
     }
 
+    /// <summary>
+    /// The arguments of the call to the method, stepping frames until it is queued for the backend.
+    /// </summary>
+    public static object[] QueuedArgs(string method)
+    {
+        var calls = (System.Collections.Generic.Queue<System.Collections.Generic.Dictionary<string, object>>)typeof(Request)
+            .GetField("_calls", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(MonoSingleton<Request>.Inst);
+        System.Collections.Generic.Dictionary<string, object> call = null;
+        StepUntil(() => (call = System.Linq.Enumerable.LastOrDefault(calls, c => (string)c["method"] == method)) != null);
+        return (object[])call["args"];
+    }
+
     public static string RepoRoot()
     {
         var dir = new DirectoryInfo(AppContext.BaseDirectory);
