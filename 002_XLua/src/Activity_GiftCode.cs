@@ -1,5 +1,5 @@
 /// <summary>
-/// Shows the gift-code redemption text; Code is not set on this page.
+/// Shows the gift-code redemption text; Code is the code typed into the page.
 /// </summary>
 public class Activity_GiftCode : AbstractPage
 {
@@ -44,5 +44,10 @@ public class Activity_GiftCode : AbstractPage
 
 	public override void OnBringIn()
 	{
+	}
+
+	public void OnTapExchange()
+	{
+		ProfileMgr.GiftCodeExchangeProfile.ExchangeGiftCode(Code);
 	}
 }

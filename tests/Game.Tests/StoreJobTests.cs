@@ -34,6 +34,7 @@ public class StoreJobTests : IDisposable
     public void Dispose()
     {
         PageMgr.PageLoader = null;
+        UGUIItemCollectionBinding.PrefabLoader = null;
         PageMgr.UIParent = null;
         _backend.Stop();
         TestHost.StopEngine(_root);
@@ -129,9 +130,19 @@ public class StoreJobTests : IDisposable
     public void ARedeemedGiftCodeIsRefusedAndANewOneShowsTheServersReward()
     {
         ServerUpdates("{'GiftCodeExchange':{'USED-1':1}}");
+        UGUIItemCollectionBinding.PrefabLoader = Loader.UIPrefabLoader;
+        var activities = (Daily_ActivityPage)PageMgr.ShowPopPage("PopPage_Daily").CurrentShownTabPage;
+        activities.ActivityList.SelectedItem = System.Linq.Enumerable.First(activities.ActivityList.Items, a => a.type == ActivityType.GiftCode);
+        var page = (Activity_GiftCode)activities.CurrentShownTabPage;
+        EngineHost.Step();
+        var code = page.transform.Find("InputField").GetComponent<UnityEngine.UI.InputField>();
+        var redeem = page.transform.Find("ExchangeButton").GetComponent<UnityEngine.UI.Button>();
 
-        ProfileMgr.GiftCodeExchangeProfile.ExchangeGiftCode("USED-1");
-        ProfileMgr.GiftCodeExchangeProfile.ExchangeGiftCode("NEW-2");
+        code.text = "USED-1";
+        redeem.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+        code.text = "NEW-2";
+        redeem.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+        Assert.Equal("NEW-2", TestHost.QueuedArgs("ExchangeGiftCode")[0]);
         Assert.Equal(new[] { "ExchangeGiftCode" }, SentUpToMarker());
 
         MonoSingleton<Server>.Inst.HandResponse(Json("{'method':'ExchangeGiftCodeResult','data':{'GiftCodeExchange':{'USED-1':1,'NEW-2':1},'gtID':3,'ZS':50,'JB':1000}}"));
