@@ -41,7 +41,9 @@ public class BattleTests : IDisposable
 
         Application.logMessageReceived -= onLog;
         Assert.Equal(0, exceptions);
-        Transform guideUI = GameObject.Find("Canvas/UIParent").transform.GetChild(0);
+        Transform uiParent = GameObject.Find("Canvas/UIParent").transform;
+        Assert.False(uiParent.Find("BattlePage/Joystick").gameObject.activeSelf);
+        Transform guideUI = uiParent.GetChild(1);
         Assert.StartsWith("BattlefiledGuideUI", guideUI.name);
         Assert.Equal(string.Empty, guideUI.Find("Msg/Label_MsgA").GetComponent<Text>().text);
         Assert.False(guideUI.Find("ThumbRight").gameObject.activeSelf);
@@ -56,6 +58,53 @@ public class BattleTests : IDisposable
         Assert.Same(console.HierarchyKeeper, player.TankGameObject.GetComponent<PlayerTankHierarchyKeeper>());
         Assert.Same(player, MonoSingleton<BattlefieldUnitsMgr>.Inst.PlayerObjectEntity.Proxy);
         Assert.Empty(MonoSingleton<BattlefieldMgr>.Inst.OtherTanks);
+    }
+
+    [Fact]
+    public void TheHUDsJoystickDrivesThePlayersTank()
+    {
+        TankConsole console = BuildBattleScene();
+        new GameObject("BattleGuide").AddComponent<BattleGuide>().CreatePlayer();
+        MonoSingleton<GameRoomMgr>.Inst.LoadingSceneUnloaded = true;
+        MonoSingleton<GameRoomMgr>.Inst.StartGame(false);
+        EngineHost.Step();
+        Vector2 stick = ScreenHelper.Inst.UIToScreenSpace(GameObject.Find("Canvas/UIParent/BattlePage/Joystick").transform.localPosition);
+
+        EngineHost.SetTouches(new Touch { fingerId = 3, position = stick + new Vector2(0, 120), phase = TouchPhase.Began });
+        EngineHost.Step();
+        Assert.Equal(1f, console.GasInput);
+        Assert.Equal(0f, console.SteerInput);
+
+        EngineHost.SetTouches(new Touch { fingerId = 3, position = stick + new Vector2(120, -10), phase = TouchPhase.Moved });
+        EngineHost.Step();
+        Assert.Equal(0f, console.GasInput);
+        Assert.Equal(1f, console.SteerInput);
+
+        EngineHost.SetTouches(new Touch { fingerId = 3, position = stick, phase = TouchPhase.Ended });
+        EngineHost.Step();
+        Assert.True(console.NoInput);
+    }
+
+    [Fact]
+    public void AnAITanksSightCheckExposesThePlayerItSeesFromItsAimArea()
+    {
+        BuildBattleScene();
+        new GameObject("BattleGuide").AddComponent<BattleGuide>().CreatePlayer();
+        EngineHost.Step();
+        PhotonTank player = MonoSingleton<BattlefieldMgr>.Inst.PlayerTank;
+        var gameData = new TankGameData { IsAI = 1, Camp = 0x01, AiID = 90301, ActorNr = 1001, TankId = 1, Level = 1, SightRange = 100 };
+        var coreData = new TankCoreData { ActorNr = 1001, TotalHP = 300, HP = 300, MaxSpeed = 8, ReloadInterval = 5 };
+        MonoSingleton<GameRoomMgr>.Inst.UpdateGameState(gameData);
+        MonoSingleton<BattlefieldMgr>.Inst.OnJoinedBattlefield(coreData, new BirthPoint { position = player.TankGameObject.transform.position + new Vector3(0, 0, 80) });
+        ObjectEntity ai = MonoSingleton<BattlefieldUnitsMgr>.Inst.GetAliveEntity(1001);
+        ObjectEntity me = MonoSingleton<BattlefieldUnitsMgr>.Inst.PlayerObjectEntity;
+        Assert.Equal("Sight", ai.AimArea.SightOri[0].name);
+        Assert.False(me.IsExposed);
+
+        TestHost.StepSeconds(0.5f);
+
+        Assert.True(me.IsExposed);
+        Assert.True(ai.IsExposed);
     }
 
     [Fact]
@@ -120,12 +169,16 @@ public class BattleTests : IDisposable
     }
 
     /// <summary>
-    /// The battle scene: the canvas's UI parent, and the console with its systems beside it and
-    /// the view's camera rig (pivot, camera parent, camera with its cull distances) below it.
+    /// The battle scene: the canvas's UI parent with the HUD page shown in it, as Level4 shows it,
+    /// the event system, and the console with its systems beside it and the view's camera rig
+    /// (pivot, camera parent, camera with its cull distances) below it.
     /// </summary>
     private static TankConsole BuildBattleScene()
     {
-        Child(new GameObject("Canvas", typeof(RectTransform)).transform, "UIParent");
+        PageMgr.UIParent = Child(new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).transform, "UIParent");
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        PageMgr.ShowBasePage("BattlePage");
+        new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem));
         var go = new GameObject("TankConsole");
         GameObject camera = Child(Child(Child(go.transform, "Pivot"), "CameraParent"), "Camera").gameObject;
         camera.AddComponent<Camera>();

@@ -28,6 +28,9 @@ namespace UnityEngine
             Application.SetPaths(dataPath, streamingAssetsPath, persistentDataPath);
         }
 
+        /// <summary>The fingers on the screen that Input reports from now on, until set again (none at start).</summary>
+        public static void SetTouches(params Touch[] touches) => Input.s_touches = touches ?? new Touch[0];
+
         /// <summary>Runs one frame.</summary>
         public static void Step() => PlayerLoop.Step();
 

@@ -8,6 +8,7 @@ namespace UnityEngine
     {
         internal static void ComponentAdded(Component c)
         {
+            (c as Canvas)?.UpdateRootRect();
             if (c is MonoBehaviour mb && c._gameObject.activeInHierarchy)
             {
                 Wake(mb);

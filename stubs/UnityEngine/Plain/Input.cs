@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input (no device: nothing is ever pressed or touched).
+// Stand-in for the Unity engine: Input (no device: nothing is pressed; touches are those the host or a test sets through EngineHost.SetTouches).
 using System;
 
 namespace UnityEngine
@@ -24,13 +24,17 @@ namespace UnityEngine
     {
         public static Vector3 mousePosition => Vector3.zero;
 
-        public static int touchCount => 0;
+        internal static Touch[] s_touches = new Touch[0];
 
-        public static Touch[] touches => new Touch[0];
+        public static int touchCount => s_touches.Length;
+
+        public static Touch[] touches => (Touch[])s_touches.Clone();
 
         public static Touch GetTouch(int index)
         {
-            throw new ArgumentException("Index out of bounds.");
+            if (index < 0 || index >= s_touches.Length)
+                throw new ArgumentException("Index out of bounds.");
+            return s_touches[index];
         }
 
         public static bool GetKey(KeyCode key) => false;

@@ -10,6 +10,7 @@ namespace UnityEngine
             Screen.orientation = ScreenOrientation.LandscapeLeft;
             Physics.ResetState();
             RenderTexture.active = null;
+            Input.s_touches = new Touch[0];
         }
     }
 }
