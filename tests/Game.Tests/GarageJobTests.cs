@@ -228,18 +228,24 @@ public class GarageJobTests : IDisposable
     [Fact]
     public void UpgradingASubassemblyChargesItsNextLevelPriceAndRaisesItsLevel()
     {
-        // The weapon's level 1 costs 100 parts; the tank has none of it yet.
-        Reply("\"Metal\":250,\"OwnedTank\":\"[1]\",\"TankSubassembly\":\"{}\"");
-        var page = (PopPage_UpgradeSubassembly)PageMgr.ShowPopPage("PopPage_UpgradeSubassembly",
-            Param("tankId", 1, "type", TankSubassemblyType.Weapon));
-        Assert.Equal(100, page.Price);
-        Assert.True(page.MoneyEnough);
+        // The weapon's level 1 costs 100 parts and its level 2 200; the tank has none of it yet.
+        Reply("\"Metal\":350,\"OwnedTank\":\"[1]\",\"TankSubassembly\":\"{}\"");
+        foreach (var (level, price) in new[] { (1, 100), (2, 200) })
+        {
+            PageMgr.Hide("PopPage_UpgradeSubassembly");
+            var page = (PopPage_UpgradeSubassembly)PageMgr.ShowPopPage("PopPage_UpgradeSubassembly",
+                Param("tankId", 1, "type", TankSubassemblyType.Weapon));
+            Assert.Equal(price, page.Price);
+            Assert.True(page.MoneyEnough);
+            int metal = ProfileMgr.PlayerWallet.Metal;
+            _answered.Clear();
 
-        page.OnTapUpgrade();
-        StepUntilAnswered("UpgradeSubassembly");
+            page.OnTapUpgrade();
+            StepUntilAnswered("UpgradeSubassembly");
 
-        Assert.Equal(150, ProfileMgr.PlayerWallet.Metal);
-        Assert.Equal(1, ProfileMgr.TankSubassemblyProfile.GetSubassemblyLevel(1, TankSubassemblyType.Weapon));
+            Assert.Equal(metal - price, ProfileMgr.PlayerWallet.Metal);
+            Assert.Equal(level, ProfileMgr.TankSubassemblyProfile.GetSubassemblyLevel(1, TankSubassemblyType.Weapon));
+        }
     }
 
     [Fact]

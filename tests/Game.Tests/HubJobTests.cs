@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using GameServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -9,7 +10,7 @@ using Xunit;
 public class HubJobTests : IDisposable
 {
     private readonly string _root = TestHost.StartEngine(Path.Combine(TestHost.RepoRoot(), "Assets"));
-    private readonly BackendServer _backend = new BackendServer(File.ReadAllText(Path.Combine(TestHost.RepoRoot(), "stubs", "GameServer", "SamplePlayer.json")));
+    private readonly BackendServer _backend = new BackendServer(InsideTheRegisterDays(File.ReadAllText(Path.Combine(TestHost.RepoRoot(), "stubs", "GameServer", "SamplePlayer.json"))));
     private readonly string _previousUserId = Identifys.UserId;
 
     public HubJobTests()
@@ -40,8 +41,9 @@ public class HubJobTests : IDisposable
         TestHost.StopEngine(_root);
     }
 
-    // Jobs 2 and 4: a returning player logs in, the garage opens the main page on its battle tab and
-    // the entry pop-ups follow, each once the one before is closed.
+    // Jobs 2, 4 and 17: a returning player, registered yesterday, logs in, the garage opens the main
+    // page on its battle tab and the entry pop-ups follow, each once the one before is closed: the
+    // sign-in page with the register rewards, then the daily page.
     [Fact]
     public void AReturningPlayerLogsInToTheMainPageOnItsBattleTab()
     {
@@ -58,6 +60,11 @@ public class HubJobTests : IDisposable
         foreach (string popPage in new[] { "PopPage_SevenDaySignIn", "PopPage_Daily" })
         {
             TestHost.StepUntil(() => PageMgr.GetPage(popPage, null, false) is AbstractPage page && page.Shown && page.IsFinishedBringIn);
+            if (PageMgr.GetPage(popPage) is PopPage_SevenDaySignIn signIn)
+            {
+                Assert.True(signIn.StandardModel.IsRegister);
+                Assert.Equal(5, signIn.StandardModel.SignInItemList.Count);
+            }
             PageMgr.Hide(popPage);
             TestHost.StepUntil(() => !PageMgr.GetPage(popPage, null, false).Shown);
         }
@@ -145,5 +152,13 @@ public class HubJobTests : IDisposable
         Assert.False(new LocalSettings().MusicOn);
         Identifys.UserId = "8008";
         Assert.True(new LocalSettings().MusicOn);
+    }
+
+    private static string InsideTheRegisterDays(string record)
+    {
+        var player = (JsonObject)JsonNode.Parse(record);
+        long yesterday = DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeSeconds();
+        player["RegisterReward"] = new JsonObject { ["reg"] = yesterday, ["rcv"] = yesterday, ["day"] = 1 };
+        return player.ToJsonString();
     }
 }

@@ -26,6 +26,19 @@ public class PhotonTests : IDisposable
         TestHost.StopEngine(_root);
     }
 
+    // Each sample tank's combat power is a finite positive number, so the match factor counts it.
+    [Fact]
+    public void EachSampleTanksCombatPowerIsFinitePositiveAndRaisesItsMatchFactor()
+    {
+        foreach (int tank in new[] { 1, 2 })
+        {
+            float power = TankAttrMgr.Inst.CalcTankCombatPower(tank);
+
+            Assert.True(power > 0 && !float.IsInfinity(power), "tank " + tank + ": " + power);
+            Assert.True(CfgDataCollection.GetPvpMathcCfgData(true).CalcPlayerMatchFactor(tank, 0, power, ActMode.None) > 0);
+        }
+    }
+
     [Fact]
     public void BattleRequestFindsNoRoomSoCreatesTheMatchRoomAndWaitsThereForTheServer()
     {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using GameServer;
 using Messegers;
 using UnityEngine;
@@ -113,6 +114,28 @@ public class SocialJobTests : IDisposable
         Assert.True(ProfileMgr.AvatarProfile.IsOwn("201"));
         Assert.Equal("201", UserProfile.Inst.UserAvatar);
         Assert.Equal(50, ProfileMgr.PlayerWallet.Diamond);
+    }
+
+    // A player without VIP who taps the VIP avatar is told it needs VIP: the avatar is not
+    // worn, the buy page stays shut and nothing is sent.
+    [Fact]
+    public void TappingTheVipAvatarWithoutVipGivesTheVipTip()
+    {
+        Profile("{'OwnAvatar':[],'Diamond':500,'Vip':0}");
+        var eventSystem = new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        new GameObject("TextTip", typeof(RectTransform)).AddComponent<UIComponent.TextTip>().transform.SetParent(PageMgr.UIParent, false);
+        var page = (PopPage_ChooseAvatar)PageMgr.ShowPopPage("PopPage_ChooseAvatar");
+        TestHost.StepUntil(() => page.VipList.Count > 0);
+        eventSystem.SetSelectedGameObject(page.transform.Find("grid").gameObject);
+        _sent.Clear();
+
+        page.VipList.Items.First(avatar => avatar.Id == "301").Click();
+        page.OnTapBuy();
+
+        Assert.False(page.IsOwn);
+        Assert.Equal(LanguageManager.GetValue("RequireVipTip"), UIComponent.TextTip.Inst.textTipDatat.text.text);
+        Assert.Null(PageMgr.GetPage("PopPage_BuyAvatar", null, false));
+        Assert.Empty(Sent());
     }
 
     // A deputy commander may change the title of members below him, but may neither make

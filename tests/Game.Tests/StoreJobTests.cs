@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using GameServer;
 using Prime31;
 using UnityEngine;
@@ -65,6 +66,32 @@ public class StoreJobTests : IDisposable
         {
             iap.IAPEnable = false;
         }
+    }
+
+    // The store's all-purchases, gift-bag and premium tabs list the IAP table's cards and packs; the
+    // starter pack only within three days of the account's creation.
+    [Fact]
+    public void TheStoreTabsListTheWeeklyAndMonthlyCardsAndThePacks()
+    {
+        ServerUpdates("{'id':1001,'OwnedTank':[1],'BattleRecord':{'TTR_S':4},'CreateDate':'" + DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss") + "'}");
+        AbstractPage store = PageMgr.GetPage("Main_StorePage", PageMgr.UIParent, true);
+
+        var all = (Store_AllIAP)store.ShowTabPage("Store_AllIAP");
+        Assert.Equal(new[] { "weekly_card", "monthly_card" }, all.StandardModel.MothlyCard.Items.Select(c => c.productId));
+        Assert.Equal("starter_pack", all.StandardModel.NoviceGift.GetItem(0).ProductId);
+        Assert.Equal("tank_pack_2", all.StandardModel.PushTank.GetItem(0).ProductID);
+        Assert.Equal("league_pack_1", all.StandardModel.League.GetItem(0).ProductID);
+        Assert.Equal("team_supply_1", all.StandardModel.TeamSupplyPackageList.GetItem(0).ProductId);
+        Assert.Equal(new[] { "festival_pack_1", "festival_pack_2" }, all.StandardModel.HolidayPackage.Items.Select(p => p.ProductId));
+
+        var gifts = (Store_GiftBagPage)store.ShowTabPage("Store_GiftBagPage");
+        Assert.True(gifts.NoviceGiftOpen);
+        Assert.Equal("starter_pack", gifts.NoviceGift.GetItem(0).ProductId);
+        Assert.Equal("team_supply_1", gifts.TeamSupplyPackageList.GetItem(0).ProductId);
+        Assert.Equal(new[] { null, "festival_pack_1", "festival_pack_2" }, gifts.HolidayPackage.Items.Select(p => p.ProductId));
+
+        var senior = (Store_SeniorPage)store.ShowTabPage("Store_SeniorPage");
+        Assert.Equal(new[] { "weekly_card", "monthly_card" }, senior.MothlyCard.Items.Select(c => c.productId));
     }
 
     [Fact]
