@@ -51,4 +51,22 @@ public class ActivityJobTests : IDisposable
         TestHost.StepUntil(() => _sent.Count > marker && _sent[_sent.Count - 1] == "CheckOnline");
         Assert.Equal(new[] { "ReceiveAchievmentReward", "CheckOnline" }, _sent.ToArray());
     }
+
+    // The mission log fills its collect, fight and special panels from the record's slots of those
+    // names; the special panel's slot is "PSI".
+    [Fact]
+    public void TheMissionLogFillsEachPanelFromItsSlotOfTheRecord()
+    {
+        string slot = "{'id':1,'cur':1,'rwd':'JB:100'}";
+        MonoSingleton<Server>.Inst.HandResponse(("{'method':'UpdateProfile','data':{'CommonTask':{'slot':{"
+            + "'Collect':" + slot + ",'Fight':" + slot + ",'PSI':" + slot + "}}}}").Replace('\'', '"'));
+
+        var page = (PopPage_MissionLog)PageMgr.ShowPopPage("PopPage_MissionLog");
+
+        foreach (MissionModel panel in new[] { page.Collect, page.Fight, page.Special })
+        {
+            Assert.Equal(2, panel.StateId);
+            Assert.Equal("1/3", panel.ProgressLabel);
+        }
+    }
 }
