@@ -60,6 +60,7 @@ public class TutorialMgr : MonoSingleton<TutorialMgr>
         SceneManager.SetActiveScene(battleScene);
         LevelManager.UnloadLoadingScene();
 
+        MonoSingleton<GameRoomMgr>.Inst.StartGame(false);
         BattleGuide guide = new GameObject("BattleGuide").AddComponent<BattleGuide>();
         guide.InitUICtrl();
         guide.CreatePlayer();

@@ -74,6 +74,7 @@ public class BattleTests : IDisposable
         EngineHost.Step();
         Assert.Equal(1f, console.GasInput);
         Assert.Equal(0f, console.SteerInput);
+        Assert.True(console.ControlSystem.EngineTorqueCurve.Evaluate(0f) > 0f);
 
         EngineHost.SetTouches(new Touch { fingerId = 3, position = stick + new Vector2(120, -10), phase = TouchPhase.Moved });
         EngineHost.Step();

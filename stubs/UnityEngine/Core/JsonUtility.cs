@@ -341,6 +341,10 @@ namespace UnityEngine
                 case TypeCode.UInt64:
                     return ReadNumber(e, type, current);
             }
+            if (type == typeof(AnimationCurve))
+            {
+                return ReadCurve(e, current);
+            }
             Type element = ElementType(type);
             if (element != null)
             {
@@ -376,6 +380,24 @@ namespace UnityEngine
             object target = current ?? NewInstance(type);
             return ReadObject(e, target, type, depth);
         }
+
+        /// <summary>A curve as Unity writes it: its keys in "m_Curve", each with time, value, inSlope and outSlope.</summary>
+        static object ReadCurve(JsonElement e, object current)
+        {
+            JsonElement keys;
+            if (e.ValueKind != JsonValueKind.Object || !e.TryGetProperty("m_Curve", out keys) || keys.ValueKind != JsonValueKind.Array)
+            {
+                return current;
+            }
+            var frames = new List<Keyframe>();
+            foreach (JsonElement key in keys.EnumerateArray())
+            {
+                frames.Add(new Keyframe(CurveNumber(key, "time"), CurveNumber(key, "value"), CurveNumber(key, "inSlope"), CurveNumber(key, "outSlope")));
+            }
+            return new AnimationCurve(frames.ToArray());
+        }
+
+        static float CurveNumber(JsonElement key, string name) => key.TryGetProperty(name, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : 0f;
 
         static object ReadNumber(JsonElement e, Type type, object current)
         {
