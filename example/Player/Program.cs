@@ -84,8 +84,9 @@ namespace Player
         }
 
         /// <summary>
-        /// Scene LevelN: a canvas (Canvas/UIParent, where the game finds its pages) and a GameObject
-        /// carrying the LevelN script, woken last; other scenes (terrains) load empty.
+        /// Scene LevelN: a canvas (Canvas/UIParent, where the game finds its pages), an EventSystem
+        /// beside it and a GameObject carrying the LevelN script, woken last; other scenes
+        /// (terrains) load empty.
         /// </summary>
         public static bool BuildScene(string name)
         {
@@ -96,6 +97,7 @@ namespace Player
             }
             var canvas = new GameObject("Canvas", typeof(RectTransform));
             canvas.AddComponent<Canvas>();
+            new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem));
             var level = new GameObject(name);
             Fill(level.AddComponent(script), UINode("UIParent", canvas.transform));
             level.transform.SetAsLastSibling();

@@ -27,8 +27,7 @@ public class GarageJobTests : IDisposable
         CfgDataCollection.GetMiscCfgData(false).LoadConfig();
         CfgDataCollection.GetTankEtcInfoCfgData(false).LoadConfig();
         Identifys.UserId = "1001";
-        PageMgr.UIParent = new GameObject("Canvas").transform;
-        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        TestHost.ShowPagesFromShippedViews();
         UGUIItemCollectionBinding.PrefabLoader = Loader.UIPrefabLoader;
         MonoSingleton<Request>.Inst.OnBeforeFlushEvent += method => _flushing = method;
         MonoSingleton<Request>.Inst.OnCompleteFlushEvent += () => _answered.Add(_flushing);
@@ -197,7 +196,7 @@ public class GarageJobTests : IDisposable
         CfgDataCollection.GetCoatCfgData(false).LoadConfig();
         Reply("\"Diamond\":100,\"OwnedTank\":\"[1]\"");
         TankGarage.Inst.LoadTank(1);
-        var events = new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        var events = UnityEngine.EventSystems.EventSystem.current;
         var garage = PageMgr.GetPage("Main_GaragePage", PageMgr.UIParent, true);
         AbstractPage refit = garage.ShowTabPage("Garage_RefitPage");
         var page = (Refit_PaintingPage)PageMgr.GetPage("Refit_PaintingPage", null, false);
@@ -223,6 +222,52 @@ public class GarageJobTests : IDisposable
         // The tab is left as a player leaves it, which also ends the page's profile listening.
         refit.Hide();
         Assert.False(page.Shown);
+    }
+
+    [Fact]
+    public void ATurretRowTappedInTheRefitListIsMarkedAndItsBuyOffersThatTurret()
+    {
+        // Tank 1 has turrets 1 and 2; turret 2 costs 300 gold and takes barrels 1 and 2.
+        TestHost.WriteAsset("encrypted/configfile", "turretTree.json", "{\"1\":{\"t\":[1,2],\"b\":{\"1\":[1],\"2\":[1,2]}}}");
+        TestHost.WriteAsset("encrypted/configfile", "turretPrice.json", "{\"102\":\"JB:300\"}");
+        CfgDataCollection.GetTurretCfgData(false).LoadConfig();
+        Reply("\"Gold\":500,\"OwnedTank\":\"[1]\",\"Turret\":\"{}\"");
+        TankGarage.Inst.LoadTank(1);
+        var garage = PageMgr.GetPage("Main_GaragePage", PageMgr.UIParent, true);
+        var refit = (Garage_RefitPage)garage.ShowTabPage("Garage_RefitPage");
+        refit.OnTapTab(new object[] { 2 });
+        var page = (Refit_TankEquipPage)refit.CurrentShownTabPage;
+        EngineHost.Step();
+
+        int index = 0;
+        while (page.StandardModel.EquipList.GetItem(index).Type != TurretTreeNodeType.Turret || page.StandardModel.EquipList.GetItem(index).Id != 2)
+        {
+            index++;
+        }
+        TankEquipItem item = page.StandardModel.EquipList.GetItem(index);
+        var thrown = new List<string>();
+        // The blank FreeCamera (scene content) throws each frame; only the page's own faults count.
+        Application.LogCallback onLog = (message, stack, type) =>
+        {
+            if (type == LogType.Exception && message.Contains(nameof(Refit_TankEquipPage)))
+            {
+                thrown.Add(message);
+            }
+        };
+        Application.logMessageReceived += onLog;
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(page.layoutGroup.transform.GetChild(index).gameObject);
+        item.Click();
+        EngineHost.Run(3);
+        Application.logMessageReceived -= onLog;
+        Assert.Empty(thrown);
+        Assert.Equal(item.Sibling, page.StandardModel.MarkIndex);
+        Assert.Equal(300, page.StandardModel.CurrencyAmount);
+
+        page.StandardModel.OnTap();
+        var buy = (PopPage_BuyTurret)PageMgr.GetPage("PopPage_BuyTurret", null, false);
+        Assert.True(buy.Shown);
+        Assert.Equal(300, buy.CostValue);
+        refit.Hide();
     }
 
     [Fact]

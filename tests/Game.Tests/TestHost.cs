@@ -111,11 +111,13 @@ internal static class TestHost
     }
 
     /// <summary>
-    /// Pages go under Canvas/UIParent and load from the shipped ui/prefabs bundle, as in the game.
+    /// Pages go under Canvas/UIParent, with an EventSystem beside the canvas, and load from the
+    /// shipped ui/prefabs bundle, as in the game.
     /// </summary>
     public static void ShowPagesFromShippedViews()
     {
-        Transform canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
+        Transform canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).transform;
+        new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem));
         PageMgr.UIParent = new GameObject("UIParent", typeof(RectTransform)).transform;
         PageMgr.UIParent.SetParent(canvas, false);
         PageMgr.PageLoader = Loader.UIPrefabLoader;
