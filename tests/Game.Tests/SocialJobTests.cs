@@ -33,8 +33,8 @@ public class SocialJobTests : IDisposable
         MonoSingleton<TimeManager>.Inst.ServerTimestamp = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         Profile("{'id':1001,'UserAlias':'Tanker','UserAvatar':'101','OwnedTank':[1],'Gold':500,'Diamond':150,'TeamId':0,'Team':''}");
         MonoSingleton<Request>.Inst.OnBeforeFlushEvent += _sent.Add;
-        PageMgr.PageLoader = Loader.UIPrefabLoader;
-        PageMgr.UIParent = new GameObject("Canvas").transform;
+        TestHost.ShowPagesFromShippedViews();
+        UGUIItemCollectionBinding.PrefabLoader = Loader.UIPrefabLoader;
     }
 
     public void Dispose()
@@ -46,6 +46,7 @@ public class SocialJobTests : IDisposable
         Profile("{'TeamId':0,'Team':''}");
         PageMgr.PageLoader = null;
         PageMgr.UIParent = null;
+        UGUIItemCollectionBinding.PrefabLoader = null;
         _backend.Stop();
         TestHost.StopEngine(_root);
     }
@@ -185,6 +186,73 @@ public class SocialJobTests : IDisposable
         Assert.True(page.GiftList.GetItem(2).GiftOverVisible);
         page.GiftList.GetItem(0).OnTapReceive();
         Assert.Equal(new[] { "ReceiveTeamGift" }, Sent());
+    }
+
+    // A tap on a tank of the donation pop-up picks it: the selection mark moves onto its row and
+    // the request goes out for that tank.
+    [Fact]
+    public void ATankTappedInTheDonationPopUpIsPickedAndRequested()
+    {
+        // At level 3 both sample tanks are unlocked; the player owns both, with no blueprints.
+        CfgDataCollection.GetExpCfgData(false).LoadConfig();
+        Profile("{'Exp':100000,'OwnedTank':[1,2],'Medal':0}");
+        var page = (PopPage_DonationRequest)PageMgr.ShowPopPage("PopPage_DonationRequest");
+        TestHost.StepUntil(() => page.PickList.Count + page.BanList.Count == 2);
+        Assert.Equal(2, page.PickList.Count);
+
+        Transform row = page.pickTrans.GetChild(1);
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(row.gameObject);
+        page.PickList.GetItem(1).Click();
+
+        Assert.Equal(1, page.SelectIndex);
+        Assert.True(page.BtnShow);
+        Assert.Same(row, page.selectMark.parent);
+        page.ClickRequest();
+        Assert.Equal(new[] { "DonationRequest" }, Sent());
+    }
+
+    // In the team tab a commander's tap on a member's row opens that member's bubble, whose
+    // confirmed promote sends the new title.
+    [Fact]
+    public void TappingAMemberRowOpensItsBubbleAndItsPromoteSendsTheTitle()
+    {
+        Profile("{'TeamId':7,'Team':{'id':7,'TeamCount':10,'Members':{'1001':{'t':4,'md':500},'1002':{'t':1,'n':'Mate','md':100}}}}");
+        var social = (Main_SocialPage)PageMgr.GetPage("Main_SocialPage", PageMgr.UIParent);
+        social.ClickTab(2);
+        var page = (Social_TeamInfoPage)social.CurrentShownTabPage;
+        EngineHost.Step();
+        Assert.Equal(2, page.StandardModel.TeamMembers.Count);
+
+        Transform row = page.transform.Find("Members").GetChild(1);
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(row.gameObject);
+        page.StandardModel.TeamMembers.GetItem(1).Click();
+
+        TeamMemberBubble bubble = page.StandardModel.Bubble;
+        Assert.True(bubble.Visible);
+        Assert.Equal("Mate", bubble.Alias);
+        Assert.True(bubble.CanPromote);
+        Assert.Same(row.gameObject, page.StandardModel.lastClickItem);
+        bubble.ClickPromote();
+        ((DialogPage)PageMgr.GetPage("DialogPage", null, false)).OnTapRightBtn();
+        Assert.Equal(new[] { "ChangeTeamMemberTitle" }, Sent());
+    }
+
+    // The chat tab's team chest opens once the team's PvP bonus is ready for a member who fought
+    // for it, and the opened chest claims the bonus.
+    [Fact]
+    public void TheTeamChestInTheChatTabOpensAndClaimsTheTeamPvpBonus()
+    {
+        Profile("{'TeamId':7,'Team':{'id':7,'Members':{'1001':{'t':4,'jt':0}}},'TeamEtc':{'bId':1},"
+            + "'TeamPvpBonus':{'tag':2,'bonus':'BX1','bId':2,'players':{'1001':5}}}");
+        var chat = PageMgr.GetPage("Social_ChatPage", PageMgr.UIParent);
+        var chest = chat.GetComponentInChildren<TeamChestUIArea>();
+        EngineHost.Step();
+        Assert.Equal(3, chest.ChestState);
+
+        chest.ClickOpenChest();
+
+        Assert.True(PageMgr.GetPage("PopPage_Chest_Open", null, false).Shown);
+        Assert.Equal(new[] { "ReceiveTeamPvpBonus" }, Sent());
     }
 
     // The top players come in rank order and the "near you" list keeps only ranks 101 to
