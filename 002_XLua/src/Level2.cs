@@ -219,6 +219,7 @@ public class Level2 : MonoBehaviour
     {
         MonoSingleton<BGMController>.Inst.PlayMainMenuMusic();
         TutorialMgr.Inst.EnterGarage();
+        var markUpdata = MonoSingleton<MarkUpdata>.Inst;
         PageMgr.ShowBasePage("MainPage");
         foreach (var pageName in _preloadPageNames)
         {

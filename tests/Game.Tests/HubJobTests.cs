@@ -41,7 +41,7 @@ public class HubJobTests : IDisposable
     }
 
     // Jobs 2 and 4: a returning player logs in, the garage opens the main page on its battle tab and
-    // the entry pop-ups follow, each once the one before is closed.
+    // the entry pop-ups follow, each once the one before is closed; the tabs show their red dots.
     [Fact]
     public void AReturningPlayerLogsInToTheMainPageOnItsBattleTab()
     {
@@ -61,6 +61,8 @@ public class HubJobTests : IDisposable
             PageMgr.Hide(popPage);
             TestHost.StepUntil(() => !PageMgr.GetPage(popPage, null, false).Shown);
         }
+        // The hub's start computes the red dots: the day's new selection marks the store tab.
+        Assert.True(GameObject.Find("Canvas/UIParent/MainPage/Grid_Toggles/Store/StoreMark").activeSelf);
     }
 
     // Job 3: the server's answer to ReplaceAccount moves this device to the other account.
@@ -84,12 +86,17 @@ public class HubJobTests : IDisposable
         GameFuncMgr.Reset();
         MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":7007,\"Review\":0,\"Exp\":0,\"BattleRecord\":\"{\\\"TTR_S\\\":4}\"}}");
         Assert.False(GameFuncMgr.IsStoreOpened());
+        TestHost.ShowPagesFromShippedViews();
+        Transform storeTab = PageMgr.GetPage("MainPage", PageMgr.UIParent).transform.Find("Grid_Toggles/Store");
+        EngineHost.Step();
+        Assert.Equal(0, storeTab.childCount);
 
         MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"Exp\":100}}");
 
         Assert.True(GameFuncMgr.IsStoreOpened());
         Assert.False(GameFuncMgr.IsEventsOpened());
         Assert.Equal(true, CommandProcessor.ParamCollections["Store"]["Load"]);
+        Assert.True(storeTab.Find("StoreMark").gameObject.activeSelf);
         Assert.False(CommandProcessor.ParamCollections.ContainsKey("Events"));
         Assert.IsType<PopPage_LevelUp>(PageMgr.GetPage("Poppage_LevelUp", null, false));
     }
