@@ -27,11 +27,17 @@ namespace Prime31
         }
 
         /// <summary>
-        /// Like the device service, support is reported on a later frame.
+        /// Seconds the service takes to connect after init.
+        /// </summary>
+        private const float ConnectSeconds = 1f;
+
+        /// <summary>
+        /// Like the device service, support is reported once the service has connected, a moment
+        /// after init.
         /// </summary>
         public static void init(string publicKey)
         {
-            GoogleIABManager.Answer(GoogleIABManager.RaiseBillingSupported);
+            GoogleIABManager.Answer(GoogleIABManager.RaiseBillingSupported, ConnectSeconds);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 // Stands in for Prime31's GoogleIABManager: the billing events, raised on a later frame as the device service would.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -31,6 +32,20 @@ namespace Prime31
 
         internal static void Answer(Action answer)
         {
+            Instance();
+            Pending.Enqueue(answer);
+        }
+
+        /// <summary>
+        /// Answers once <paramref name="seconds"/> of game time have passed.
+        /// </summary>
+        internal static void Answer(Action answer, float seconds)
+        {
+            Instance().StartCoroutine(AnswerAfter(answer, seconds));
+        }
+
+        private static GoogleIABManager Instance()
+        {
             if (_instance == null)
             {
                 var go = new GameObject("GoogleIABManager");
@@ -38,7 +53,13 @@ namespace Prime31
                 DontDestroyOnLoad(go);
                 _instance = go.AddComponent<GoogleIABManager>();
             }
-            Pending.Enqueue(answer);
+            return _instance;
+        }
+
+        private static IEnumerator AnswerAfter(Action answer, float seconds)
+        {
+            yield return new WaitForSeconds(seconds);
+            answer();
         }
 
         private void Update()
