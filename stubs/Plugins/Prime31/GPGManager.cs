@@ -9,6 +9,14 @@ namespace Prime31
 
         public static event Action<string> authenticationFailedEvent;
 
+        internal static void RaiseAuthenticationSucceeded(string playerId)
+        {
+            if (authenticationSucceededEvent != null)
+            {
+                authenticationSucceededEvent(playerId);
+            }
+        }
+
         internal static void RaiseAuthenticationFailed(string error)
         {
             if (authenticationFailedEvent != null)
