@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class Language : ScriptableObject
 {
-    public SerializableDictionary<string, string> Dict = new SerializableDictionary<string, string>();
+    public StringStringDictionary Dict = new StringStringDictionary();
 }

@@ -146,4 +146,40 @@ public class HubJobTests : IDisposable
         Identifys.UserId = "8008";
         Assert.True(new LocalSettings().MusicOn);
     }
+
+    // Job 35: choosing German in the language list, once confirmed, reloads the game in German.
+    [Fact]
+    public void ChoosingGermanShowsTheSettingsInGerman()
+    {
+        TestHost.ShowPagesFromShippedViews();
+        MonoSingleton<LanguageManager>.Inst.LoadLanguage();
+        var settings = (PopPage_SettingsPage)PageMgr.ShowPopPage("PopPage_SettingsPage");
+        EngineHost.Step();
+        Assert.Equal("Settings", settings.StandardModel.Title);
+        try
+        {
+            ((Settings_SettingPage)settings.CurrentShownTabPage).StandardModel.OnTapLanguage();
+            EngineHost.Step();
+            foreach (Settings_LanguagePage.LanguageItemModel item in ((Settings_LanguagePage)settings.CurrentShownTabPage).LanguageList.Items)
+            {
+                if (item.SystemLanguage == SystemLanguage.German)
+                {
+                    item.Click();
+                }
+            }
+            EngineHost.Step();
+            var confirm = (DialogPage)PageMgr.GetPage("DialogPage", null, false);
+            Assert.Equal("Change language", confirm.Title);
+            confirm.OnTapRightBtn();
+            TestHost.StepUntil(() => SceneManager.GetActiveScene().name == "Level1");
+
+            TestHost.ShowPagesFromShippedViews();
+            settings = (PopPage_SettingsPage)PageMgr.ShowPopPage("PopPage_SettingsPage");
+            Assert.Equal("Einstellungen", settings.StandardModel.Title);
+        }
+        finally
+        {
+            MonoSingleton<LanguageManager>.Inst.SetLanguage(SystemLanguage.English);
+        }
+    }
 }
