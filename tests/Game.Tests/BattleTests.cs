@@ -91,6 +91,22 @@ public class BattleTests : IDisposable
         Assert.Equal(2, result.EnemyScore);
     }
 
+    // Job 37: a state that kills a tank breaks it and plays its explosion, which comes from the
+    // effects bundle as a placeholder, and the battle goes on.
+    [Fact]
+    public void AStateThatKillsATankBreaksItAndPlaysItsExplosion()
+    {
+        BuildBattleScene();
+        new GameObject("BattleGuide").AddComponent<BattleGuide>().CreatePlayer();
+        EngineHost.Step();
+        var battlefield = MonoSingleton<BattlefieldMgr>.Inst;
+
+        battlefield.UpdateBattleState(new TankCoreData { ActorNr = 0, TotalHP = 1000, HP = 0, UpdateTimestamp = 1 });
+
+        Assert.True(battlefield.PlayerTank.IsBroken);
+        Assert.NotNull(GameObject.Find("TankExplosion(Clone)"));
+    }
+
     [Fact]
     public void ARootHandsTheLatestStreamOfItsIdentifierToItsEntitiesEvenWhenItStartsLater()
     {

@@ -78,6 +78,7 @@ public class GarageJobTests : IDisposable
         // Tank 2 unlocks at level 3 for 5000 gold; a level 1 player who owns tank 1 may buy it
         // ahead at its advance cost of 200 diamonds.
         Reply("\"Exp\":0,\"Gold\":6000,\"Diamond\":300,\"OwnedTank\":\"[1]\"");
+        TankGarage.Inst.LoadTank(1);
         int switched = 0;
         Callback<int> listener = tankId => switched = tankId;
         Messenger<int>.AddListener("SwitchBattleTank", listener);
@@ -86,6 +87,7 @@ public class GarageJobTests : IDisposable
             var page = (PopPage_BuyTank)PageMgr.ShowPopPage("PopPage_BuyTank", Param("tankId", 2));
             Assert.Equal(5000, page.CostValue);
             page.OnTapBuy();
+            Assert.False(page.Shown);
         }
         finally
         {
