@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Text.Json.Nodes;
 using GameServer;
 using Prime31;
 using UnityEngine;
@@ -16,6 +18,8 @@ public class StoreJobTests : IDisposable
 
     public StoreJobTests()
     {
+        // The game makes IAPManager once a run, with the billing backend of that run.
+        typeof(Singleton<IAPManager>).GetField("_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         TestHost.CopyShipped("Android", Application.persistentDataPath, _backend.Start());
         TestHost.WriteAsset("encrypted/configfile", "festivalExchange.json",
             "[{\"id\":5,\"tag\":\"Sample\",\"s\":\"2020-01-01 00:00:00\",\"h\":876000,\"vc\":[{\"vid\":1,\"m\":1,\"f\":\"_R1:3\",\"t\":\"JB:100\"}]}]");
@@ -64,6 +68,36 @@ public class StoreJobTests : IDisposable
         finally
         {
             iap.IAPEnable = false;
+        }
+    }
+
+    // Job 14, from the start: billing connects after the garage has set the product ids, so it
+    // counts as supported, and a diamond purchase reaches the billing service, which answers unpaid.
+    [Fact]
+    public void FromTheStartADiamondPurchaseReachesBillingAndComesBackUnpaid()
+    {
+        string repo = TestHost.RepoRoot();
+        JsonObject record = JsonNode.Parse(File.ReadAllText(Path.Combine(repo, "stubs", "GameServer", "SamplePlayer.json"))).AsObject();
+        record["GameData"] = new JsonObject { ["IAPEnable"] = true };
+        var backend = new BackendServer(record.ToJsonString());
+        string serverConfig = File.ReadAllText(Path.Combine(repo, "Assets", "StreamingAssets", "Android", "encrypted", "scriptableconfig", "ServerConfig.json"));
+        TestHost.WriteAsset("encrypted/scriptableconfig", "ServerConfig.json", serverConfig.Replace("http://127.0.0.1:0/", backend.Start()));
+        EngineHost.SceneBuilder = Player.Program.BuildScene;
+        AudioHelper.LoadAudioConfigData();
+        try
+        {
+            LevelManager.LoadToLevel1();
+            TestHost.StepUntil(() => PageMgr.GetPage("MainPage", null, false) is AbstractPage main && main.Shown);
+            TestHost.StepUntil(() => MonoSingletonAC<IAPManagerGooglePlay>.Inst.BillingSupported());
+
+            new IapItem { ProductId = "diamond_1" }.Click();
+            Assert.Equal(IAPPurchaseState.PurchaseStarted, Singleton<IAPManager>.Inst.IAPPurchaseState);
+            TestHost.StepUntil(() => Singleton<IAPManager>.Inst.IAPPurchaseState == IAPPurchaseState.PurchaseFailed);
+        }
+        finally
+        {
+            EngineHost.SceneBuilder = null;
+            backend.Stop();
         }
     }
 

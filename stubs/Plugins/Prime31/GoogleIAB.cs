@@ -29,7 +29,7 @@ namespace Prime31
         /// <summary>
         /// Seconds the service takes to connect after init.
         /// </summary>
-        private const float ConnectSeconds = 1f;
+        private const float ConnectSeconds = 2f;
 
         /// <summary>
         /// Like the device service, support is reported once the service has connected, a moment
