@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using GameServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -181,5 +183,63 @@ public class HubJobTests : IDisposable
         {
             MonoSingleton<LanguageManager>.Inst.SetLanguage(SystemLanguage.English);
         }
+    }
+
+    // Job 3: with a local player set for the sign-in service, Login signs in and checks the
+    // account, the device page then shows the player signed in but not bound, and the binding
+    // confirm sends BindingAccount; the backend's BindingSuccess opens the device choice.
+    [Fact]
+    public void ALocalPlayerSignsInFromTheDevicePageAndBindsThisAccount()
+    {
+        TestHost.ResetSingleton<SocialManager>();
+        TestHost.ShowPagesFromShippedViews();
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":7007,\"SocialUserId\":\"\"}}");
+        Environment.SetEnvironmentVariable("PLAY_GAMES_PLAYER_ID", "g-42");
+        try
+        {
+            var settings = (PopPage_SettingsPage)PageMgr.ShowPopPage("PopPage_SettingsPage");
+            EngineHost.Step();
+            ((Settings_SettingPage)settings.CurrentShownTabPage).StandardModel.OnTapDevice();
+            var device = (Settings_NoAuthedOrBindingPage)settings.CurrentShownTabPage;
+            Assert.True(device.ButtonVisible);
+
+            device.OnTapLogin();
+            Assert.Equal(new object[] { EncryptUtils.Md5("g-42") }, QueuedArgs("CheckAccount"));
+            settings.StandardModel.ClickReturn();
+            ((Settings_SettingPage)settings.CurrentShownTabPage).StandardModel.OnTapDevice();
+            Assert.False(device.ButtonVisible);
+            Assert.StartsWith("NotBinding", device.LinkSameSystemTitle);
+
+            device.OnTapLogin();
+            var confirm = (DialogPage)PageMgr.GetPage("DialogPage", null, false);
+            Assert.Equal("BindingAccount", confirm.Title);
+            confirm.OnTapRightBtn();
+            Assert.Equal(new object[] { EncryptUtils.Md5("g-42") }, QueuedArgs("BindingAccount"));
+
+            MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"BindingSuccess\",\"data\":{\"SocialUserId\":\"" + EncryptUtils.Md5("g-42") + "\"}}");
+            Assert.Equal("Settings_ChooseDevicePage", settings.CurrentShownTabPage.name);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PLAY_GAMES_PLAYER_ID", null);
+            Singleton<SocialManager>.Inst.Logout();
+        }
+    }
+
+    /// <summary>
+    /// The arguments of the named call waiting to go to the backend.
+    /// </summary>
+    private static object[] QueuedArgs(string method)
+    {
+        var calls = (Queue<Dictionary<string, object>>)typeof(Request).GetField("_calls", BindingFlags.NonPublic | BindingFlags.Instance)
+            .GetValue(MonoSingleton<Request>.Inst);
+        foreach (Dictionary<string, object> call in calls)
+        {
+            if ((string)call["method"] == method)
+            {
+                return (object[])call["args"];
+            }
+        }
+        return null;
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using GameServer;
 using Prime31;
@@ -18,8 +17,7 @@ public class StoreJobTests : IDisposable
 
     public StoreJobTests()
     {
-        // The game makes IAPManager once a run, with the billing backend of that run.
-        typeof(Singleton<IAPManager>).GetField("_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        TestHost.ResetSingleton<IAPManager>();
         TestHost.CopyShipped("Android", Application.persistentDataPath, _backend.Start());
         TestHost.WriteAsset("encrypted/configfile", "festivalExchange.json",
             "[{\"id\":5,\"tag\":\"Sample\",\"s\":\"2020-01-01 00:00:00\",\"h\":876000,\"vc\":[{\"vid\":1,\"m\":1,\"f\":\"_R1:3\",\"t\":\"JB:100\"}]}]");

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -119,6 +120,15 @@ internal static class TestHost
         PageMgr.UIParent = new GameObject("UIParent", typeof(RectTransform)).transform;
         PageMgr.UIParent.SetParent(canvas, false);
         PageMgr.PageLoader = Loader.UIPrefabLoader;
+    }
+
+    /// <summary>
+    /// Drops a plain singleton that the game makes once a run around engine objects, so this
+    /// test's run makes its own.
+    /// </summary>
+    public static void ResetSingleton<T>() where T : Singleton<T>, new()
+    {
+        typeof(Singleton<T>).GetField("_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     public static string RepoRoot()
