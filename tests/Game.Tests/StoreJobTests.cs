@@ -69,7 +69,7 @@ public class StoreJobTests : IDisposable
         }
     }
 
-    // Job 14, from the start: billing connects after the garage has set the product ids, so it
+    // Job 12, from the start: billing connects after the garage has set the product ids, so it
     // counts as supported, and a diamond purchase reaches the billing service, which answers unpaid.
     [Fact]
     public void FromTheStartADiamondPurchaseReachesBillingAndComesBackUnpaid()
