@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.Json.Nodes;
 using GameServer;
@@ -167,5 +168,82 @@ public class HubJobTests : IDisposable
         long yesterday = DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeSeconds();
         player["RegisterReward"] = new JsonObject { ["reg"] = yesterday, ["rcv"] = yesterday, ["day"] = 1 };
         return player.ToJsonString();
+    }
+
+    // Job 35: choosing German in the language list, once confirmed, reloads the game in German.
+    [Fact]
+    public void ChoosingGermanShowsTheSettingsInGerman()
+    {
+        TestHost.ShowPagesFromShippedViews();
+        MonoSingleton<LanguageManager>.Inst.LoadLanguage();
+        var settings = (PopPage_SettingsPage)PageMgr.ShowPopPage("PopPage_SettingsPage");
+        EngineHost.Step();
+        Assert.Equal("Settings", settings.StandardModel.Title);
+        try
+        {
+            ((Settings_SettingPage)settings.CurrentShownTabPage).StandardModel.OnTapLanguage();
+            EngineHost.Step();
+            foreach (Settings_LanguagePage.LanguageItemModel item in ((Settings_LanguagePage)settings.CurrentShownTabPage).LanguageList.Items)
+            {
+                if (item.SystemLanguage == SystemLanguage.German)
+                {
+                    item.Click();
+                }
+            }
+            EngineHost.Step();
+            var confirm = (DialogPage)PageMgr.GetPage("DialogPage", null, false);
+            Assert.Equal("Change language", confirm.Title);
+            confirm.OnTapRightBtn();
+            TestHost.StepUntil(() => SceneManager.GetActiveScene().name == "Level1");
+
+            TestHost.ShowPagesFromShippedViews();
+            settings = (PopPage_SettingsPage)PageMgr.ShowPopPage("PopPage_SettingsPage");
+            Assert.Equal("Einstellungen", settings.StandardModel.Title);
+        }
+        finally
+        {
+            MonoSingleton<LanguageManager>.Inst.SetLanguage(SystemLanguage.English);
+        }
+    }
+
+    // Job 3: with a local player set for the sign-in service, Login signs in and checks the
+    // account, the device page then shows the player signed in but not bound, and the binding
+    // confirm sends BindingAccount; the backend's BindingSuccess opens the device choice.
+    [Fact]
+    public void ALocalPlayerSignsInFromTheDevicePageAndBindsThisAccount()
+    {
+        TestHost.ResetSingleton<SocialManager>();
+        TestHost.ShowPagesFromShippedViews();
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":7007,\"SocialUserId\":\"\"}}");
+        Environment.SetEnvironmentVariable("PLAY_GAMES_PLAYER_ID", "g-42");
+        try
+        {
+            var settings = (PopPage_SettingsPage)PageMgr.ShowPopPage("PopPage_SettingsPage");
+            EngineHost.Step();
+            ((Settings_SettingPage)settings.CurrentShownTabPage).StandardModel.OnTapDevice();
+            var device = (Settings_NoAuthedOrBindingPage)settings.CurrentShownTabPage;
+            Assert.True(device.ButtonVisible);
+
+            device.OnTapLogin();
+            Assert.Equal(new object[] { EncryptUtils.Md5("g-42") }, TestHost.QueuedArgs("CheckAccount"));
+            settings.StandardModel.ClickReturn();
+            ((Settings_SettingPage)settings.CurrentShownTabPage).StandardModel.OnTapDevice();
+            Assert.False(device.ButtonVisible);
+            Assert.StartsWith("NotBinding", device.LinkSameSystemTitle);
+
+            device.OnTapLogin();
+            var confirm = (DialogPage)PageMgr.GetPage("DialogPage", null, false);
+            Assert.Equal("BindingAccount", confirm.Title);
+            confirm.OnTapRightBtn();
+            Assert.Equal(new object[] { EncryptUtils.Md5("g-42") }, TestHost.QueuedArgs("BindingAccount"));
+
+            MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"BindingSuccess\",\"data\":{\"SocialUserId\":\"" + EncryptUtils.Md5("g-42") + "\"}}");
+            Assert.Equal("Settings_ChooseDevicePage", settings.CurrentShownTabPage.name);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PLAY_GAMES_PLAYER_ID", null);
+            Singleton<SocialManager>.Inst.Logout();
+        }
     }
 }

@@ -17,6 +17,7 @@ public class StoreJobTests : IDisposable
 
     public StoreJobTests()
     {
+        TestHost.ResetSingleton<IAPManager>();
         TestHost.CopyShipped("Android", Application.persistentDataPath, _backend.Start());
         TestHost.WriteAsset("encrypted/configfile", "festivalExchange.json",
             "[{\"id\":5,\"tag\":\"Sample\",\"s\":\"2020-01-01 00:00:00\",\"h\":876000,\"vc\":[{\"vid\":1,\"m\":1,\"f\":\"_R1:3\",\"t\":\"JB:100\"}]}]");
@@ -93,6 +94,34 @@ public class StoreJobTests : IDisposable
 
         var senior = (Store_SeniorPage)store.ShowTabPage("Store_SeniorPage");
         Assert.Equal(new[] { "weekly_card", "monthly_card" }, senior.MothlyCard.Items.Select(c => c.productId));
+    }
+
+    // Job 12, from the start: billing connects after the garage has set the product ids, so it
+    // counts as supported, and a diamond purchase reaches the billing service, which answers unpaid.
+    [Fact]
+    public void FromTheStartADiamondPurchaseReachesBillingAndComesBackUnpaid()
+    {
+        string repo = TestHost.RepoRoot();
+        var backend = new BackendServer(File.ReadAllText(Path.Combine(repo, "stubs", "GameServer", "SamplePlayer.json")));
+        string serverConfig = File.ReadAllText(Path.Combine(repo, "Assets", "StreamingAssets", "Android", "encrypted", "scriptableconfig", "ServerConfig.json"));
+        TestHost.WriteAsset("encrypted/scriptableconfig", "ServerConfig.json", serverConfig.Replace("http://127.0.0.1:0/", backend.Start()));
+        EngineHost.SceneBuilder = Player.Program.BuildScene;
+        AudioHelper.LoadAudioConfigData();
+        try
+        {
+            LevelManager.LoadToLevel1();
+            TestHost.StepUntil(() => PageMgr.GetPage("MainPage", null, false) is AbstractPage main && main.Shown);
+            TestHost.StepUntil(() => MonoSingletonAC<IAPManagerGooglePlay>.Inst.BillingSupported());
+
+            new IapItem { ProductId = "diamond_1" }.Click();
+            Assert.Equal(IAPPurchaseState.PurchaseStarted, Singleton<IAPManager>.Inst.IAPPurchaseState);
+            TestHost.StepUntil(() => Singleton<IAPManager>.Inst.IAPPurchaseState == IAPPurchaseState.PurchaseFailed);
+        }
+        finally
+        {
+            EngineHost.SceneBuilder = null;
+            backend.Stop();
+        }
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -129,10 +130,19 @@ internal static class TestHost
     public static object[] QueuedArgs(string method)
     {
         var calls = (System.Collections.Generic.Queue<System.Collections.Generic.Dictionary<string, object>>)typeof(Request)
-            .GetField("_calls", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(MonoSingleton<Request>.Inst);
+            .GetField("_calls", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MonoSingleton<Request>.Inst);
         System.Collections.Generic.Dictionary<string, object> call = null;
         StepUntil(() => (call = System.Linq.Enumerable.LastOrDefault(calls, c => (string)c["method"] == method)) != null);
         return (object[])call["args"];
+    }
+
+    /// <summary>
+    /// Drops a plain singleton that the game makes once a run around engine objects, so this
+    /// test's run makes its own.
+    /// </summary>
+    public static void ResetSingleton<T>() where T : Singleton<T>, new()
+    {
+        typeof(Singleton<T>).GetField("_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     public static string RepoRoot()
