@@ -183,11 +183,13 @@ public class BattlefieldMgr : MonoSingleton<BattlefieldMgr>
 
     /// <summary>
     /// The server's end of the game: content is the result (BattleResultStatus as JSON), handed to
-    /// the battle page with the "GameOver" message.
+    /// the battle page with the "GameOver" message. The garage asks for the settled profile while
+    /// the wait mark is left.
     /// </summary>
     public void CloseBattlefield(string content)
     {
         IsGameOver = true;
+        SGData.Put(Constant.Mark_WaitMsg_UPDATE_PROFILE, Time.time);
         var result = string.IsNullOrEmpty(content) ? new BattleResultStatus() : JsonUtility.FromJson<BattleResultStatus>(content);
         Messenger<BattleResultStatus>.Broadcast("GameOver", result, MessengerMode.DONT_REQUIRE_LISTENER);
     }

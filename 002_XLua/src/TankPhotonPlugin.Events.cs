@@ -83,7 +83,8 @@ public partial class TankPhotonPlugin
 
     /// <summary>
     /// 玩家进入战场
-    /// Key 1 holds the tank's state and key 2 its birth point.
+    /// Key 1 holds the tank's state and key 2 its birth point. The first tank to join makes the
+    /// battlefield, in the battle's active scene, if the battle scene has not made it yet.
     /// </summary>
     private static void PlayerJoinedBattlefiled(Dictionary<byte, object> datas)
     {
@@ -93,10 +94,7 @@ public partial class TankPhotonPlugin
         {
             Debug.Log("PlayerJoinedBattlefiled : " + data);
         }
-        if (MonoSingleton<BattlefieldMgr>.Exist())
-        {
-            MonoSingleton<BattlefieldMgr>.Inst.OnJoinedBattlefield(data, birthPoint);
-        }
+        MonoSingleton<BattlefieldMgr>.Inst.OnJoinedBattlefield(data, birthPoint);
     }
 
     /// <summary>

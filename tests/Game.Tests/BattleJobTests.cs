@@ -6,7 +6,6 @@ using GameServer;
 using Messegers;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 [Collection("Engine")]
@@ -25,8 +24,6 @@ public class BattleJobTests : IDisposable
         _trainingCampStage = _record.TrainingCampStage;
         TestHost.CopyShipped("Android", Application.persistentDataPath, _backend.Start());
         TestHost.WriteAsset("ui/font", "Arial.txt", "");
-        TestHost.WriteAsset("encrypted/scriptableconfig", "AudioConfig.json",
-            "{\"Data\":{\"_keys\":[\"GarageGuideMsg\"],\"_values\":[{\"Name\":\"GarageGuideMsg\",\"Volume\":1}]}}");
         TestHost.LoadBundles();
         new GameObject("TankPhotonPlugin").AddComponent<TankPhotonPlugin>();
     }
@@ -104,18 +101,10 @@ public class BattleJobTests : IDisposable
     }
 
     [Fact]
-    public void ALossWithBonusKillsStillShowsSpoilsAndBackGoesThroughLevel5ToTheGarage()
+    public void ALossWithBonusKillsStillShowsSpoils()
     {
         _record.TrainingCampStage = 4;
         BattleSetting.PrepareBattle(GameMode.TeamBattle_3V3, ActMode.None, true);
-        EngineHost.SceneBuilder = name =>
-        {
-            if (name == "Level5")
-            {
-                BuildLoadingLevel5();
-            }
-            return true;
-        };
         PageMgr.PageLoader = Loader.UIPrefabLoader;
         PageMgr.UIParent = new GameObject("UIParent", typeof(RectTransform)).transform;
         var result = new BattleResultStatus { gameResult = -1, rewardMedal = -3, teamPvpBonusKills = 2, rewardGold = 40, actMode = ActMode.None };
@@ -131,12 +120,46 @@ public class BattleJobTests : IDisposable
         Assert.False(page.DisplayChest);
         Assert.False(page.DisplayGold);
         Assert.Equal("-3", page.Medal);
+    }
 
+    [Fact]
+    public void TheRoomEndsTheBattleAtItsTimeWithItsResultAndBackGoesThroughLevel5ToTheGarageWhichAsksForTheProfile()
+    {
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":1001,\"UserAlias\":\"Tanker\","
+            + "\"OwnedTank\":\"[1]\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1,\\\"TTR_GA\\\":1,\\\"TTR_S\\\":4}\"}}");
+        Identifys.UserId = "1001";
+        AudioHelper.LoadAudioConfigData();
+        MonoSingleton<XLuaEnvManager>.Inst.LoadMainSctipt();
+        var connect = UnityEngine.Object.FindObjectOfType<TankPhotonPlugin>().gameObject.AddComponent<PhotonConnect>();
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        PageMgr.UIParent = new GameObject("Canvas", typeof(RectTransform)).transform;
+        EngineHost.SceneBuilder = Player.Program.BuildScene;
+        var sent = new List<string>();
+        MonoSingleton<Request>.Inst.OnBeforeFlushEvent += sent.Add;
+        BattleEntrance.EnterCommonMode();
+        connect.MaxGameTime = 5;
+        TestHost.StepUntil(() => MonoSingleton<BattlefieldMgr>.Exist() && MonoSingleton<BattlefieldMgr>.Inst.OtherTanks.Count == 5);
+
+        PhotonTank mine = MonoSingleton<BattlefieldMgr>.Inst.PlayerTank;
+        PhotonTank enemy = MonoSingleton<BattlefieldMgr>.Inst.OtherTanks.First(tank => tank.Camp != mine.Camp);
+        while (enemy.HP > 0)
+        {
+            mine.Fire(Vector3.zero, Quaternion.identity, Vector3.forward, new Dictionary<byte, object> { { 4, enemy.ActorNr }, { 11, 0f } });
+            EngineHost.Run(3);
+        }
+        Assert.Equal(1, MonoSingleton<BattlefieldMgr>.Inst.MyTeamScore);
+        TestHost.StepUntil(() => PageMgr.IsPageActice("GameOverPage"));
+        var page = (GameOverPage)PageMgr.GetPage("GameOverPage");
+        Assert.True(page.IsWin);
+        Assert.Contains(">1</color>", page.Score.Substring(0, page.Score.IndexOf(" : ")));
+        Assert.False(PhotonNetwork.inRoom);
+
+        EngineHost.Run(45);
         page.ClickBack();
-        EngineHost.Run(5);
+        TestHost.StepUntil(() => sent.Contains("UpdateUserProfile"));
         Assert.True(SceneManager.GetSceneByName("Level5").isLoaded);
         Assert.True(SceneManager.GetSceneByName("Level2").isLoaded);
-        Assert.Equal(ActMode.None, SGData.Get("lastPlayActMode2", SGData.DataScope.Game));
+        TestHost.StepUntil(() => SceneManager.GetSceneByName("CK").isLoaded);
     }
 
     [Fact]
@@ -162,22 +185,6 @@ public class BattleJobTests : IDisposable
         Assert.True(ProfileMgr.BattleRecordProfile.IsFinishGarageTutorial);
         Assert.False(TutorialMgr.Inst.IsWork);
         Assert.Null(GameObject.Find("GarageGuide"));
-    }
-
-    /// <summary>
-    /// The loading scene's root: the binding view, the font keeper with its two texts and the
-    /// level script.
-    /// </summary>
-    private static void BuildLoadingLevel5()
-    {
-        var go = new GameObject("Level5", typeof(RectTransform), typeof(UIBinding.RootModelView));
-        go.SetActive(false);
-        var fonts = go.AddComponent<LoadingFontMgr>();
-        fonts.LoadingText = Child(go.transform, "LoadingText").gameObject.AddComponent<Text>();
-        fonts.LoadingTipText = Child(go.transform, "LoadingTipText").gameObject.AddComponent<Text>();
-        fonts.LoadingText.font = fonts.LoadingTipText.font = new Font("Arial");
-        go.AddComponent<Level5>().LoadingFontMgr = fonts;
-        go.SetActive(true);
     }
 
     /// <summary>

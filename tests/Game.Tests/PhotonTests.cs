@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Messegers;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
@@ -20,6 +23,7 @@ public class PhotonTests : IDisposable
     public void Dispose()
     {
         TestHost.DisconnectPhoton();
+        EngineHost.SceneBuilder = null;
         PageMgr.PageLoader = null;
         PageMgr.UIParent = null;
         BattleSetting.PrepareBattle(GameMode.Unknown, ActMode.None, false);
@@ -27,7 +31,7 @@ public class PhotonTests : IDisposable
     }
 
     [Fact]
-    public void BattleRequestFindsNoRoomSoCreatesTheMatchRoomAndWaitsThereForTheServer()
+    public void BattleRequestCreatesTheMatchRoomWhosePluginSeatsTheAIItAsksForAndLoadsTheBattle()
     {
         MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":1001,\"UserAlias\":\"Tanker\","
             + "\"OwnedTank\":\"[1]\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1,\\\"TTR_S\\\":4}\"}}");
@@ -36,20 +40,31 @@ public class PhotonTests : IDisposable
         UnityEngine.Object.FindObjectOfType<TankPhotonPlugin>().gameObject.AddComponent<PhotonConnect>();
         PageMgr.PageLoader = Loader.UIPrefabLoader;
         PageMgr.UIParent = new GameObject("Canvas", typeof(RectTransform)).transform;
+        EngineHost.SceneBuilder = Player.Program.BuildScene;
 
         BattleEntrance.EnterCommonMode();
         TestHost.StepUntil(() => PhotonNetwork.inRoom);
-        EngineHost.Run(10);
-
         Room room = PhotonNetwork.room;
         Assert.True(PhotonNetwork.isMasterClient);
         Assert.Equal(6, room.MaxPlayers);
-        Assert.Equal(GameMode.TeamBattle_3V3, room.CustomProperties["M"]);
-        Assert.Equal((byte)0, room.CustomProperties["TC"]);
         Assert.Equal((byte)1, PhotonNetwork.player.CustomProperties["TID"]);
-        Assert.Equal("Tanker", PhotonNetwork.player.NickName);
-        Assert.False(MonoSingleton<GameRoomMgr>.Inst.GameStarted);
         Assert.True(PageMgr.IsPageActice("PopPage_VersusPage"));
+        TestHost.StepUntil(() => SceneManager.GetSceneByName("Level4").isLoaded);
+
+        GameRoomMgr roomMgr = MonoSingleton<GameRoomMgr>.Inst;
+        var asked = ((List<object>)MiniJSON.Json.Deserialize((string)room.CustomProperties["AI"])).Cast<Dictionary<string, object>>();
+        Assert.Equal(asked.Select(ai => Convert.ToInt32(ai["X0"])).OrderBy(id => id),
+            roomMgr.AllTankGameDatas().Where(data => data.IsAI == 1).Select(data => data.AiID).OrderBy(id => id));
+        Assert.Equal(6, roomMgr.AllTankGameDatas().Count);
+        Assert.Equal(3, roomMgr.AllTankGameDatas().Count(data => data.Camp == (byte)roomMgr.MyCamp));
+        Assert.False(room.IsOpen);
+        Assert.True(roomMgr.GameStarted);
+        Assert.Equal((TerrainName)room.CustomProperties["T"], roomMgr.TerrainName);
+        Assert.True(SceneManager.GetSceneByName("Level3").isLoaded);
+        Assert.True(SceneManager.GetSceneByName(roomMgr.TerrainName.ToString()).isLoaded);
+        Assert.True(PageMgr.IsPageActice("BattlePage"));
+        Assert.Equal(6, MonoSingleton<BattlefieldMgr>.Inst.AllTanks.Count());
+        Assert.Equal(PhotonNetwork.player.ID, MonoSingleton<BattlefieldMgr>.Inst.PlayerTank.ActorNr);
     }
 
     [Fact]

@@ -238,13 +238,10 @@ public class SocialJobTests : IDisposable
         TeamProcessor.CreatFriendlyBattle((int)GameMode.Melee);
         TestHost.StepUntil(() => PhotonNetwork.inRoom);
         TeamProcessor.CreatFriendlyBattle((int)GameMode.Melee);
-        EngineHost.Run(3);
         Assert.True(TeamProcessor.IsCreating);
         Assert.Equal((byte)1, PhotonNetwork.room.CustomProperties["FB"]);
         Assert.Equal(GameMode.Melee, PhotonNetwork.room.CustomProperties["M"]);
 
-        var seated = new[] { new TankGameData { ActorNr = PhotonNetwork.player.ID, Camp = 1 } };
-        PhotonNetwork.RaiseEvent(TankEventCode.PlayerJoinGame, seated, true, new RaiseEventOptions { Receivers = ReceiverGroup.All });
         TestHost.StepUntil(() => !TeamProcessor.IsCreating);
 
         var invite = Assert.IsType<BattleTextMessage>(Assert.Single(MonoSingletonAC<TeamMessageHandler>.Inst.DisplayMessages));

@@ -1,8 +1,9 @@
-// Stands in for PUN classic's PhotonHandler: the hidden object whose Update dispatches PhotonNetwork's queued callbacks and events, one batch a frame.
+// Stands in for PUN classic's PhotonHandler: the hidden object whose Update runs the rooms' plug-ins and dispatches PhotonNetwork's queued callbacks and events, one batch a frame.
 public sealed class PhotonHandler : UnityEngine.MonoBehaviour
 {
     private void Update()
     {
+        PhotonNetwork.UpdateRoomPlugins();
         PhotonNetwork.DispatchQueued();
     }
 }

@@ -250,14 +250,19 @@ public static class PhotonNetwork
                 return;
             }
             Room created = new Room(name, options);
+            if (options.Plugins != null && Array.Exists(options.Plugins, plugin => !string.IsNullOrEmpty(plugin)))
+            {
+                created.Plugin = new RoomPlugin(created);
+            }
             lock (Rooms)
             {
                 Rooms[name] = created;
             }
             EnterRoom(created, false, 0);
-            Debug.Log(string.Format("Photon: room '{0}' created on this machine with this client as master; the server plug-in [{1}] does not run here, so its events do not come.", name, options.Plugins == null ? string.Empty : string.Join(",", options.Plugins)));
+            Debug.Log(string.Format("Photon: room '{0}' created on this machine with this client as master; server plug-in [{1}]{2}.", name, options.Plugins == null ? string.Empty : string.Join(",", options.Plugins), created.Plugin == null ? " none" : " runs here"));
             SendMonoMessage("OnCreatedRoom", null);
             SendMonoMessage("OnJoinedRoom", null);
+            JoinPlugin();
         });
         return true;
     }
@@ -293,6 +298,7 @@ public static class PhotonNetwork
             {
                 EnterRoom(found, false, 0);
                 SendMonoMessage("OnJoinedRoom", null);
+                JoinPlugin();
             }
         });
         return true;
@@ -333,9 +339,9 @@ public static class PhotonNetwork
     }
 
     /// <summary>
-    /// Sends an event to the room's receivers. The content is serialized as for the wire; only
-    /// this client can receive it here (All, or MasterClient while this client is master), through
-    /// OnEventCall on a later frame.
+    /// Sends an event to the room's plug-in, if it has one, and to the room's receivers. The
+    /// content is serialized as for the wire; only this client can receive it here (All, or
+    /// MasterClient while this client is master), through OnEventCall on a later frame.
     /// </summary>
     public static bool RaiseEvent(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options)
     {
@@ -345,6 +351,10 @@ public static class PhotonNetwork
             return false;
         }
         byte[] data = Protocol.Serialize(eventContent);
+        if (_room.Plugin != null)
+        {
+            _room.Plugin.OnEvent(LocalPlayer.ID, eventCode, Protocol.Deserialize(data));
+        }
         byte receivers = (options ?? RaiseEventOptions.Default).ReceiverCode;
         if (receivers == ReceiversAll || (receivers == ReceiversMasterClient && isMasterClient))
         {
@@ -395,6 +405,51 @@ public static class PhotonNetwork
         found.Players.Remove(slot);
         EnterRoom(found, true, slot.ID);
         SendMonoMessage("OnJoinedRoom", null);
+        JoinPlugin();
+    }
+
+    private static void JoinPlugin()
+    {
+        if (inRoom && _room.Plugin != null)
+        {
+            _room.Plugin.OnJoin(LocalPlayer);
+        }
+    }
+
+    /// <summary>
+    /// Runs the plug-ins of the rooms kept here on the server's clock.
+    /// </summary>
+    internal static void UpdateRoomPlugins()
+    {
+        List<Room> rooms;
+        lock (Rooms)
+        {
+            rooms = new List<Room>(Rooms.Values);
+        }
+        foreach (Room kept in rooms)
+        {
+            if (kept.Plugin != null)
+            {
+                kept.Plugin.Update(DateTime.UtcNow);
+            }
+        }
+    }
+
+    /// <summary>
+    /// An event from a room's plug-in to one actor: it reaches this client on a later frame while
+    /// it is that actor in that room.
+    /// </summary>
+    internal static void SendFromServer(Room target, int actorId, byte eventCode, object content, int senderId)
+    {
+        byte[] data = Protocol.Serialize(content);
+        Enqueue(() =>
+        {
+            EventCallback callback = OnEventCall;
+            if (callback != null && inRoom && _room == target && LocalPlayer.ID == actorId)
+            {
+                callback(eventCode, Protocol.Deserialize(data), senderId);
+            }
+        });
     }
 
     private static Room FindRoom(string roomName)

@@ -15,6 +15,8 @@ public class Room
 
     internal DateTime EmptySince;
 
+    internal RoomPlugin Plugin;
+
     internal Room(string name, RoomOptions options)
     {
         Name = name;

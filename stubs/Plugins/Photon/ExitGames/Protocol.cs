@@ -7,6 +7,23 @@ using UnityEngine;
 
 namespace ExitGames.Client.Photon
 {
+    /// <summary>
+    /// A value of a registered custom type given as its type code and serialized bytes, as a
+    /// server writes one without knowing the client's type; it is read back as that type.
+    /// </summary>
+    internal sealed class CustomTypeValue
+    {
+        internal CustomTypeValue(byte code, byte[] data)
+        {
+            Code = code;
+            Data = data;
+        }
+
+        internal byte Code { get; private set; }
+
+        internal byte[] Data { get; private set; }
+    }
+
     public static class Protocol
     {
         private const byte TagNull = 0;
@@ -149,6 +166,28 @@ namespace ExitGames.Client.Photon
             if (type.IsEnum)
             {
                 WriteValue(stream, Convert.ChangeType(value, Enum.GetUnderlyingType(type)));
+                return;
+            }
+            if (value is CustomTypeValue)
+            {
+                CustomTypeValue raw = (CustomTypeValue)value;
+                stream.WriteByte(TagCustom);
+                stream.WriteByte(raw.Code);
+                WriteShort(stream, (short)raw.Data.Length);
+                stream.Write(raw.Data, 0, raw.Data.Length);
+                return;
+            }
+            if (value is CustomTypeValue[])
+            {
+                CustomTypeValue[] items = (CustomTypeValue[])value;
+                stream.WriteByte(TagArray);
+                stream.WriteByte(TagCustom);
+                stream.WriteByte(items.Length > 0 ? items[0].Code : (byte)0);
+                WriteInt(stream, items.Length);
+                foreach (CustomTypeValue item in items)
+                {
+                    WriteValue(stream, item);
+                }
                 return;
             }
             CustomType customType = FindCustom(type);
