@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: EventSystem, event data, the pointer handler interfaces and ExecuteEvents (real dispatch to components).
+// Stand-in for the Unity engine: EventSystem, event data, the pointer handler interfaces.
 using System;
 using System.Collections.Generic;
 
@@ -103,9 +103,5 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler
     {
         void OnPointerClick(PointerEventData eventData);
-    }
-
-    public static class ExecuteEvents
-    {
     }
 }
