@@ -123,11 +123,10 @@ public class SocialJobTests : IDisposable
     public void TappingTheVipAvatarWithoutVipGivesTheVipTip()
     {
         Profile("{'OwnAvatar':[],'Diamond':500,'Vip':0}");
-        var eventSystem = new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         new GameObject("TextTip", typeof(RectTransform)).AddComponent<UIComponent.TextTip>().transform.SetParent(PageMgr.UIParent, false);
         var page = (PopPage_ChooseAvatar)PageMgr.ShowPopPage("PopPage_ChooseAvatar");
         TestHost.StepUntil(() => page.VipList.Count > 0);
-        eventSystem.SetSelectedGameObject(page.transform.Find("grid").gameObject);
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(page.transform.Find("grid").gameObject);
         _sent.Clear();
 
         page.VipList.Items.First(avatar => avatar.Id == "301").Click();
@@ -344,7 +343,6 @@ public class SocialJobTests : IDisposable
     [Fact]
     public void TheSearchPageSearchesForTheTextTypedIntoItsField()
     {
-        TestHost.ShowPagesFromShippedViews();
         var page = (Social_SearchPage)PageMgr.ShowPopPage("Main_SocialPage").CurrentShownTabPage;
         EngineHost.Step();
 
@@ -360,14 +358,7 @@ public class SocialJobTests : IDisposable
     [Fact]
     public void ATeamIsCreatedUnderTheNameTypedIntoItsField()
     {
-        GameObject avPrefab = Resources.Load<GameObject>("AV");
-        AV av = avPrefab.GetComponent<AV>() ?? avPrefab.AddComponent<AV>();
-        GameObject realtimePrefab = Resources.Load<GameObject>("AVRealtimeBehavior");
-        av.AVPrefab = realtimePrefab.GetComponent<LeanCloud.Realtime.AVRealtimeBehavior>() ?? realtimePrefab.AddComponent<LeanCloud.Realtime.AVRealtimeBehavior>();
-        UnityEngine.Object.Instantiate(av);
-        AV.CreatClient(1001);
-        TestHost.StepUntil(() => AV.Connected);
-        TestHost.ShowPagesFromShippedViews();
+        TestHost.ConnectChatClient(1001);
         var social = (Main_SocialPage)PageMgr.ShowPopPage("Main_SocialPage");
         social.ClickTab(4);
         var page = (Social_CreatTeamPage)social.CurrentShownTabPage;

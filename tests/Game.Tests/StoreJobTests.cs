@@ -188,7 +188,7 @@ public class StoreJobTests : IDisposable
         ServerUpdates("{'GiftCodeExchange':{'USED-1':1}}");
         UGUIItemCollectionBinding.PrefabLoader = Loader.UIPrefabLoader;
         var activities = (Daily_ActivityPage)PageMgr.ShowPopPage("PopPage_Daily").CurrentShownTabPage;
-        activities.ActivityList.SelectedItem = System.Linq.Enumerable.First(activities.ActivityList.Items, a => a.type == ActivityType.GiftCode);
+        activities.ActivityList.SelectedItem = activities.ActivityList.Items.First(a => a.type == ActivityType.GiftCode);
         var page = (Activity_GiftCode)activities.CurrentShownTabPage;
         EngineHost.Step();
         var code = page.transform.Find("InputField").GetComponent<UnityEngine.UI.InputField>();

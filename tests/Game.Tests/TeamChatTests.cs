@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using LeanCloud.Realtime;
 using Messegers;
 using UnityEngine;
 using Xunit;
@@ -41,13 +40,7 @@ public class TeamChatTests : IDisposable
             { "TeamConvId", "team-conv" },
             { "Members", new Dictionary<string, object> { { "1001", new Dictionary<string, object> { { "n", "Tanker" } } } } }
         }, -1);
-        GameObject avPrefab = Resources.Load<GameObject>("AV");
-        AV av = avPrefab.GetComponent<AV>() ?? avPrefab.AddComponent<AV>();
-        GameObject realtimePrefab = Resources.Load<GameObject>("AVRealtimeBehavior");
-        av.AVPrefab = realtimePrefab.GetComponent<AVRealtimeBehavior>() ?? realtimePrefab.AddComponent<AVRealtimeBehavior>();
-        UnityEngine.Object.Instantiate(av);
-        AV.CreatClient(UserProfile.Inst.id);
-        TestHost.StepUntil(() => AV.Connected);
+        TestHost.ConnectChatClient(UserProfile.Inst.id);
 
         PageMgr.PageLoader = Loader.UIPrefabLoader;
         PageMgr.UIParent = new GameObject("UIParent", typeof(RectTransform)).transform;

@@ -125,6 +125,20 @@ internal static class TestHost
     }
 
     /// <summary>
+    /// Connects the team chat client of the player with the id, as Level1 does with its AV prefab.
+    /// </summary>
+    public static void ConnectChatClient(int id)
+    {
+        GameObject avPrefab = Resources.Load<GameObject>("AV");
+        AV av = avPrefab.GetComponent<AV>() ?? avPrefab.AddComponent<AV>();
+        GameObject realtimePrefab = Resources.Load<GameObject>("AVRealtimeBehavior");
+        av.AVPrefab = realtimePrefab.GetComponent<LeanCloud.Realtime.AVRealtimeBehavior>() ?? realtimePrefab.AddComponent<LeanCloud.Realtime.AVRealtimeBehavior>();
+        UnityEngine.Object.Instantiate(av);
+        AV.CreatClient(id);
+        StepUntil(() => AV.Connected);
+    }
+
+    /// <summary>
     /// The arguments of the call to the method, stepping frames until it is queued for the backend.
     /// </summary>
     public static object[] QueuedArgs(string method)
