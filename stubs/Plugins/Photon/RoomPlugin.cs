@@ -123,13 +123,7 @@ internal sealed class RoomPlugin
         if (eventCode == UpdatePlayerLoadStatusCode && content is byte)
         {
             sender.Loaded = (byte)content;
-            foreach (Seat seat in Players())
-            {
-                if (seat != sender)
-                {
-                    SendTo(seat.ActorNr, UpdatePlayerLoadStatusCode, content, senderId);
-                }
-            }
+            SendToOthers(sender, UpdatePlayerLoadStatusCode, content);
             if (_started)
             {
                 SendField(sender.ActorNr);
@@ -141,13 +135,7 @@ internal sealed class RoomPlugin
         }
         else if (eventCode == FireCode && _started)
         {
-            foreach (Seat seat in Players())
-            {
-                if (seat != sender)
-                {
-                    SendTo(seat.ActorNr, FireCode, content, senderId);
-                }
-            }
+            SendToOthers(sender, FireCode, content);
             Dictionary<byte, object> shot = content as Dictionary<byte, object>;
             if (shot != null && shot.ContainsKey((byte)0) && shot.ContainsKey(TargetKey))
             {
@@ -433,6 +421,20 @@ internal sealed class RoomPlugin
         foreach (Seat seat in Players())
         {
             SendTo(seat.ActorNr, eventCode, content, senderId);
+        }
+    }
+
+    /// <summary>
+    /// A client's event passed on to the other players, from that client.
+    /// </summary>
+    private void SendToOthers(Seat sender, byte eventCode, object content)
+    {
+        foreach (Seat seat in Players())
+        {
+            if (seat != sender)
+            {
+                SendTo(seat.ActorNr, eventCode, content, sender.ActorNr);
+            }
         }
     }
 
