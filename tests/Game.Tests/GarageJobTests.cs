@@ -63,8 +63,8 @@ public class GarageJobTests : IDisposable
         Assert.Equal(3, page.CostValue);
         Assert.True(page.MoneyEnough);
 
-        page.OnTapRecover();
-        ((DialogPage)PageMgr.GetPage("DialogPage", null, false)).OnTapRightBtn();
+        TestHost.Tap(page, "Button_Recover");
+        TestHost.Tap(PageMgr.GetPage("DialogPage", null, false), "Button_RightBtn");
         StepUntilAnswered("RecoverStamina");
 
         Assert.Equal(7, ProfileMgr.PlayerWallet.Diamond);

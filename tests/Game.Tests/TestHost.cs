@@ -125,6 +125,22 @@ internal static class TestHost
     }
 
     /// <summary>
+    /// Taps the button at the path under the view, as a finger does: a press, a release and a
+    /// click, each of which the button ignores when it is inactive or not interactable.
+    /// </summary>
+    public static void Tap(Component view, string path)
+    {
+        Transform node = path.Length == 0 ? view.transform : view.transform.Find(path);
+        Assert.True(node != null, "no button " + path + " in " + view.name);
+        var button = node.GetComponent<UnityEngine.UI.Button>();
+        Assert.True(button != null, "no button " + path + " in " + view.name);
+        var pointer = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+        button.OnPointerDown(pointer);
+        button.OnPointerUp(pointer);
+        button.OnPointerClick(pointer);
+    }
+
+    /// <summary>
     /// Connects the team chat client of the player with the id, as Level1 does with its AV prefab.
     /// </summary>
     public static void ConnectChatClient(int id)
