@@ -36,7 +36,7 @@ public class ActivityJobTests : IDisposable
     public void AReachedAchievementIsClaimedOnceFromTheAchievementTab()
     {
         var missions = (PopPage_MissionAchi)PageMgr.ShowPopPage("PopPage_MissionAchi");
-        missions.OnTapTab(new object[] { 2 });
+        TestHost.Tap(missions, "Tabs/Tab_Achievement");
         var page = (PopPage_Achievement)missions.CurrentShownTabPage;
         EngineHost.Step();
 

@@ -155,7 +155,7 @@ public class BattleJobTests : IDisposable
         Assert.False(PhotonNetwork.inRoom);
 
         EngineHost.Run(45);
-        page.ClickBack();
+        TestHost.Tap(page, "Button_Back");
         TestHost.StepUntil(() => sent.Contains("UpdateUserProfile"));
         Assert.True(SceneManager.GetSceneByName("Level5").isLoaded);
         Assert.True(SceneManager.GetSceneByName("Level2").isLoaded);

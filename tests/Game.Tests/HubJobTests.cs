@@ -65,7 +65,7 @@ public class HubJobTests : IDisposable
                 Assert.True(signIn.StandardModel.IsRegister);
                 Assert.Equal(5, signIn.StandardModel.SignInItemList.Count);
             }
-            PageMgr.Hide(popPage);
+            TestHost.Tap(PageMgr.GetPage(popPage), "Button_Close");
             TestHost.StepUntil(() => !PageMgr.GetPage(popPage, null, false).Shown);
         }
         // The hub's start computes the red dots: the day's new selection marks the store tab.

@@ -255,7 +255,7 @@ public class SocialJobTests : IDisposable
         Assert.True(bubble.CanPromote);
         Assert.Same(row.gameObject, page.StandardModel.lastClickItem);
         bubble.ClickPromote();
-        ((DialogPage)PageMgr.GetPage("DialogPage", null, false)).OnTapRightBtn();
+        TestHost.Tap(PageMgr.GetPage("DialogPage", null, false), "Button_RightBtn");
         Assert.Equal(new[] { "ChangeTeamMemberTitle" }, Sent());
     }
 

@@ -232,8 +232,8 @@ public class StoreJobTests : IDisposable
         UnityEngine.Object.FindObjectOfType<VungleAd>().RequestAd();
 
         var page = (PopPage_FreeDiamond)PageMgr.ShowPopPage("PopPage_FreeDiamond");
-        page.ClickVideo();
-        page.ClickOffers();
+        TestHost.Tap(page, "Button_Video");
+        TestHost.Tap(page, "Button_Offers");
 
         Assert.False(page.VideoAvailable);
         Assert.False(page.OffersAvailable);

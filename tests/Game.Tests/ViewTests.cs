@@ -84,4 +84,58 @@ public class ViewTests : IDisposable
         Assert.IsType<Social_Mail>(PageMgr.GetPage("Social_MailPage"));
         Assert.IsAssignableFrom<BattleControllerPage>(PageMgr.GetPage("BattlePage"));
     }
+
+    // Each button of a page view names an action of its page: a parameterless one, or with Params
+    // one taking object[].
+    [Fact]
+    public void EveryButtonOfAPageViewNamesAnActionOfItsPage()
+    {
+        var failures = new List<string>();
+        foreach (string name in PageNames)
+        {
+            foreach (UGUIButtonBinding button in PageMgr.GetPage(name, PageMgr.UIParent).GetComponentsInChildren<UGUIButtonBinding>(true))
+            {
+                ModelView view = button.GetComponentInParent<ModelView>();
+                bool found = button.Params != null && button.Params.Length > 0
+                    ? view.FindParamsAction(button.Path) != null
+                    : view.FindAction(button.Path) != null;
+                if (!found)
+                {
+                    failures.Add(name + ": " + button.Path);
+                }
+            }
+        }
+        Assert.Empty(failures);
+    }
+
+    // A tap on a view's button calls the page's action that its path names, with the binding's
+    // typed values for an action taking object[]; a path that names nothing is logged and calls
+    // nothing.
+    [Fact]
+    public void ATappedButtonCallsTheActionItsPathNames()
+    {
+        var settings = (PopPage_SettingsPage)PageMgr.ShowPopPage("PopPage_SettingsPage", null);
+        TestHost.StepUntil(() => settings.IsFinishedBringIn);
+
+        TestHost.Tap(settings, "Tabs/Tab_More");
+        Assert.Equal("Settings_MorePage", settings.CurrentShownTabPage.name);
+
+        var errors = new List<string>();
+        Application.LogCallback onLog = (condition, stackTrace, type) => errors.Add(condition);
+        Application.logMessageReceived += onLog;
+        try
+        {
+            settings.transform.Find("Tabs/Tab_News").GetComponent<UGUIButtonBinding>().Path = "ClickNothing";
+            TestHost.Tap(settings, "Tabs/Tab_News");
+        }
+        finally
+        {
+            Application.logMessageReceived -= onLog;
+        }
+        Assert.Contains("Failed to find Action ClickNothing", errors);
+        Assert.Equal("Settings_MorePage", settings.CurrentShownTabPage.name);
+
+        TestHost.Tap(settings, "Button_Close");
+        TestHost.StepUntil(() => !settings.Shown);
+    }
 }
