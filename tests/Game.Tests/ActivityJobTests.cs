@@ -43,8 +43,8 @@ public class ActivityJobTests : IDisposable
         AchievementModelItem row = page.Achievements.GetItem(0);
         Assert.Equal(page.Achievements.Count, page.scroll.content.childCount);
         Assert.True(row.CanReceiveReward);
-        row.ClickReceive();
-        row.ClickReceive();
+        TestHost.Tap(page.scroll.content.GetChild(0), "Button_Receive");
+        TestHost.Tap(page.scroll.content.GetChild(0), "Button_Receive");
 
         int marker = _sent.Count;
         MonoSingleton<Server>.Inst.HandRequest("CheckOnline", new object[] { new List<object>() });

@@ -117,7 +117,7 @@ public class GarageJobTests : IDisposable
         {
             index++;
         }
-        page.TankList.SelectedItem = page.TankList.GetItem(index);
+        TestHost.Tap(content.GetChild(index), "");
         Assert.True(page.BtnShow);
         Assert.Same(content.GetChild(index).Find("PlaceHold/Selected"), page.btns.parent);
 
@@ -198,7 +198,6 @@ public class GarageJobTests : IDisposable
         CfgDataCollection.GetCoatCfgData(false).LoadConfig();
         Reply("\"Diamond\":100,\"OwnedTank\":\"[1]\"");
         TankGarage.Inst.LoadTank(1);
-        var events = UnityEngine.EventSystems.EventSystem.current;
         var garage = PageMgr.GetPage("Main_GaragePage", PageMgr.UIParent, true);
         AbstractPage refit = garage.ShowTabPage("Garage_RefitPage");
         var page = (Refit_PaintingPage)PageMgr.GetPage("Refit_PaintingPage", null, false);
@@ -211,8 +210,7 @@ public class GarageJobTests : IDisposable
             index++;
         }
         Transform item = page.commonLayout.transform.GetChild(index);
-        events.SetSelectedGameObject(item.gameObject);
-        page.CommonList.SelectedItem = page.CommonList.GetItem(index);
+        TestHost.Tap(item, "");
         Assert.True(page.BtnShow);
         Assert.Equal(5, page.CurSelectCoatId);
         Assert.Same(item, page.btns.parent);
@@ -257,8 +255,7 @@ public class GarageJobTests : IDisposable
             }
         };
         Application.logMessageReceived += onLog;
-        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(page.layoutGroup.transform.GetChild(index).gameObject);
-        item.Click();
+        TestHost.Tap(page.layoutGroup.transform.GetChild(index), "");
         EngineHost.Run(3);
         Application.logMessageReceived -= onLog;
         Assert.Empty(thrown);

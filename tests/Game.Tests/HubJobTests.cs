@@ -174,6 +174,7 @@ public class HubJobTests : IDisposable
     public void ChoosingGermanShowsTheSettingsInGerman()
     {
         TestHost.ShowPagesFromShippedViews();
+        UGUIItemCollectionBinding.PrefabLoader = Loader.UIPrefabLoader;
         MonoSingleton<LanguageManager>.Inst.LoadLanguage();
         var settings = (PopPage_SettingsPage)PageMgr.ShowPopPage("PopPage_SettingsPage");
         EngineHost.Step();
@@ -182,13 +183,13 @@ public class HubJobTests : IDisposable
         {
             ((Settings_SettingPage)settings.CurrentShownTabPage).StandardModel.OnTapLanguage();
             EngineHost.Step();
-            foreach (Settings_LanguagePage.LanguageItemModel item in ((Settings_LanguagePage)settings.CurrentShownTabPage).LanguageList.Items)
+            var languages = (Settings_LanguagePage)settings.CurrentShownTabPage;
+            int german = 0;
+            while (languages.LanguageList.GetItem(german).SystemLanguage != SystemLanguage.German)
             {
-                if (item.SystemLanguage == SystemLanguage.German)
-                {
-                    item.Click();
-                }
+                german++;
             }
+            TestHost.Tap(languages.transform.Find("ScrollRect/Viewport/Content").GetChild(german), "");
             EngineHost.Step();
             var confirm = (DialogPage)PageMgr.GetPage("DialogPage", null, false);
             Assert.Equal("Change language", confirm.Title);
@@ -201,6 +202,7 @@ public class HubJobTests : IDisposable
         }
         finally
         {
+            UGUIItemCollectionBinding.PrefabLoader = null;
             MonoSingleton<LanguageManager>.Inst.SetLanguage(SystemLanguage.English);
         }
     }

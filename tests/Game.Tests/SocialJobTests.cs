@@ -126,10 +126,9 @@ public class SocialJobTests : IDisposable
         new GameObject("TextTip", typeof(RectTransform)).AddComponent<UIComponent.TextTip>().transform.SetParent(PageMgr.UIParent, false);
         var page = (PopPage_ChooseAvatar)PageMgr.ShowPopPage("PopPage_ChooseAvatar");
         TestHost.StepUntil(() => page.VipList.Count > 0);
-        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(page.transform.Find("grid").gameObject);
         _sent.Clear();
 
-        page.VipList.Items.First(avatar => avatar.Id == "301").Click();
+        TestHost.Tap(page.transform.Find("Vip").GetChild(page.VipList.Items.ToList().FindIndex(avatar => avatar.Id == "301")), "");
         page.OnTapBuy();
 
         Assert.False(page.IsOwn);
@@ -206,7 +205,8 @@ public class SocialJobTests : IDisposable
         Assert.True(page.GiftList.GetItem(1).YouReceivedVisible);
         Assert.False(page.GiftList.GetItem(1).ReceiveButtonVisible);
         Assert.True(page.GiftList.GetItem(2).GiftOverVisible);
-        page.GiftList.GetItem(0).OnTapReceive();
+        EngineHost.Step();
+        TestHost.Tap(page.transform.Find("Gifts").GetChild(0), "Button_Receive");
         Assert.Equal(new[] { "ReceiveTeamGift" }, Sent());
     }
 
@@ -223,8 +223,7 @@ public class SocialJobTests : IDisposable
         Assert.Equal(2, page.PickList.Count);
 
         Transform row = page.pickTrans.GetChild(1);
-        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(row.gameObject);
-        page.PickList.GetItem(1).Click();
+        TestHost.Tap(row, "");
 
         Assert.Equal(1, page.SelectIndex);
         Assert.True(page.BtnShow);
@@ -246,8 +245,7 @@ public class SocialJobTests : IDisposable
         Assert.Equal(2, page.StandardModel.TeamMembers.Count);
 
         Transform row = page.transform.Find("Members").GetChild(1);
-        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(row.gameObject);
-        page.StandardModel.TeamMembers.GetItem(1).Click();
+        TestHost.Tap(row, "");
 
         TeamMemberBubble bubble = page.StandardModel.Bubble;
         Assert.True(bubble.Visible);
