@@ -18,11 +18,6 @@ public class SocialJobTests : IDisposable
     public SocialJobTests()
     {
         TestHost.CopyShipped("Android", Application.persistentDataPath, _backend.Start());
-        TestHost.WriteAsset("encrypted/configfile", "actModeTicket.json", "{\"Melee\":{\"ff\":1,\"pri\":\"JB:100\"}}");
-        foreach (string table in new[] { "actModePeriod", "actModeStageReward", "actModeReward" })
-        {
-            TestHost.WriteAsset("encrypted/configfile", table + ".json", "{}");
-        }
         TestHost.LoadBundles();
         CfgDataCollection.GetMiscCfgData(false).LoadConfig();
         CfgDataCollection.GetTankEtcInfoCfgData(false).LoadConfig();
@@ -57,17 +52,19 @@ public class SocialJobTests : IDisposable
     [Fact]
     public void JoiningAnActModeIsFreeOnlyForTheFirstEntryOfAPeriod()
     {
-        Profile("{'ActMode':{'Melee':{'prd':1,'rpt':0}}}");
-        var act = new ActModel { actMode = ActMode.Melee, price = ProfileMgr.ActModeProfile.GetActModeRecord(ActMode.Melee).GetJoinPrice() };
+        string month = MonoSingleton<TimeManager>.Inst.ClientTrustyNowTime.ToString("yyyy-MM");
+        Profile("{'ActMode':{'Classic3v3':{'prd':1,'rpt':0,'mth':'" + month + "'}}}");
+        var events = PageMgr.ShowBaseTabPage("MainPage", "Main_EventsPage");
+        EngineHost.Step();
 
-        act.OnTapJoin();
+        TestHost.Tap(events.transform.Find("Challenge").GetChild(0), "Button_Join");
         var page = (PopPage_JoinAct)PageMgr.GetPage("PopPage_JoinAct");
         Assert.Equal(0, page.CostValue);
         page.OnTapJoin();
         Assert.Equal(new[] { "JoinActMode" }, Sent());
 
-        Profile("{'ActMode':{'Melee':{'prd':1,'rpt':1}}}");
-        PageMgr.ShowPopPage("PopPage_JoinAct", PageParam.Hash("actMode", ActMode.Melee));
+        Profile("{'ActMode':{'Classic3v3':{'prd':1,'rpt':1,'mth':'" + month + "'}}}");
+        PageMgr.ShowPopPage("PopPage_JoinAct", PageParam.Hash("actMode", ActMode.Classic3v3));
         Assert.Equal(100, page.CostValue);
     }
 
