@@ -18,11 +18,6 @@ public class SocialJobTests : IDisposable
     public SocialJobTests()
     {
         TestHost.CopyShipped("Android", Application.persistentDataPath, _backend.Start());
-        TestHost.WriteAsset("encrypted/configfile", "actModeTicket.json", "{\"Melee\":{\"ff\":1,\"pri\":\"JB:100\"}}");
-        foreach (string table in new[] { "actModePeriod", "actModeStageReward", "actModeReward" })
-        {
-            TestHost.WriteAsset("encrypted/configfile", table + ".json", "{}");
-        }
         TestHost.LoadBundles();
         CfgDataCollection.GetMiscCfgData(false).LoadConfig();
         CfgDataCollection.GetTankEtcInfoCfgData(false).LoadConfig();
@@ -57,17 +52,19 @@ public class SocialJobTests : IDisposable
     [Fact]
     public void JoiningAnActModeIsFreeOnlyForTheFirstEntryOfAPeriod()
     {
-        Profile("{'ActMode':{'Melee':{'prd':1,'rpt':0}}}");
-        var act = new ActModel { actMode = ActMode.Melee, price = ProfileMgr.ActModeProfile.GetActModeRecord(ActMode.Melee).GetJoinPrice() };
+        string month = MonoSingleton<TimeManager>.Inst.ClientTrustyNowTime.ToString("yyyy-MM");
+        Profile("{'ActMode':{'Classic3v3':{'prd':1,'rpt':0,'mth':'" + month + "'}}}");
+        var events = PageMgr.ShowBaseTabPage("MainPage", "Main_EventsPage");
+        EngineHost.Step();
 
-        act.OnTapJoin();
+        TestHost.Tap(events.transform.Find("Challenge").GetChild(0), "Button_Join");
         var page = (PopPage_JoinAct)PageMgr.GetPage("PopPage_JoinAct");
         Assert.Equal(0, page.CostValue);
         page.OnTapJoin();
         Assert.Equal(new[] { "JoinActMode" }, Sent());
 
-        Profile("{'ActMode':{'Melee':{'prd':1,'rpt':1}}}");
-        PageMgr.ShowPopPage("PopPage_JoinAct", PageParam.Hash("actMode", ActMode.Melee));
+        Profile("{'ActMode':{'Classic3v3':{'prd':1,'rpt':1,'mth':'" + month + "'}}}");
+        PageMgr.ShowPopPage("PopPage_JoinAct", PageParam.Hash("actMode", ActMode.Classic3v3));
         Assert.Equal(100, page.CostValue);
     }
 
@@ -126,10 +123,9 @@ public class SocialJobTests : IDisposable
         new GameObject("TextTip", typeof(RectTransform)).AddComponent<UIComponent.TextTip>().transform.SetParent(PageMgr.UIParent, false);
         var page = (PopPage_ChooseAvatar)PageMgr.ShowPopPage("PopPage_ChooseAvatar");
         TestHost.StepUntil(() => page.VipList.Count > 0);
-        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(page.transform.Find("grid").gameObject);
         _sent.Clear();
 
-        page.VipList.Items.First(avatar => avatar.Id == "301").Click();
+        TestHost.Tap(page.transform.Find("Vip").GetChild(page.VipList.Items.ToList().FindIndex(avatar => avatar.Id == "301")), "");
         page.OnTapBuy();
 
         Assert.False(page.IsOwn);
@@ -206,7 +202,8 @@ public class SocialJobTests : IDisposable
         Assert.True(page.GiftList.GetItem(1).YouReceivedVisible);
         Assert.False(page.GiftList.GetItem(1).ReceiveButtonVisible);
         Assert.True(page.GiftList.GetItem(2).GiftOverVisible);
-        page.GiftList.GetItem(0).OnTapReceive();
+        EngineHost.Step();
+        TestHost.Tap(page.transform.Find("Gifts").GetChild(0), "Button_Receive");
         Assert.Equal(new[] { "ReceiveTeamGift" }, Sent());
     }
 
@@ -223,8 +220,7 @@ public class SocialJobTests : IDisposable
         Assert.Equal(2, page.PickList.Count);
 
         Transform row = page.pickTrans.GetChild(1);
-        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(row.gameObject);
-        page.PickList.GetItem(1).Click();
+        TestHost.Tap(row, "");
 
         Assert.Equal(1, page.SelectIndex);
         Assert.True(page.BtnShow);
@@ -246,8 +242,7 @@ public class SocialJobTests : IDisposable
         Assert.Equal(2, page.StandardModel.TeamMembers.Count);
 
         Transform row = page.transform.Find("Members").GetChild(1);
-        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(row.gameObject);
-        page.StandardModel.TeamMembers.GetItem(1).Click();
+        TestHost.Tap(row, "");
 
         TeamMemberBubble bubble = page.StandardModel.Bubble;
         Assert.True(bubble.Visible);
