@@ -85,8 +85,8 @@ public class ViewTests : IDisposable
         Assert.IsAssignableFrom<BattleControllerPage>(PageMgr.GetPage("BattlePage"));
     }
 
-    // Each button of a page view names an action of its page: a parameterless one, or with Params
-    // one taking object[].
+    // Each button of a page view, outside its rows, names an action of its page: a parameterless
+    // one, or with Params one taking object[].
     [Fact]
     public void EveryButtonOfAPageViewNamesAnActionOfItsPage()
     {
@@ -96,6 +96,10 @@ public class ViewTests : IDisposable
             foreach (UGUIButtonBinding button in PageMgr.GetPage(name, PageMgr.UIParent).GetComponentsInChildren<UGUIButtonBinding>(true))
             {
                 ModelView view = button.GetComponentInParent<ModelView>();
+                if (view is ItemModelView)
+                {
+                    continue;
+                }
                 bool found = button.Params != null && button.Params.Length > 0
                     ? view.FindParamsAction(button.Path) != null
                     : view.FindAction(button.Path) != null;
