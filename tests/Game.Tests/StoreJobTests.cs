@@ -107,13 +107,18 @@ public class StoreJobTests : IDisposable
         TestHost.WriteAsset("encrypted/scriptableconfig", "ServerConfig.json", serverConfig.Replace("http://127.0.0.1:0/", backend.Start()));
         EngineHost.SceneBuilder = Player.Program.BuildScene;
         AudioHelper.LoadAudioConfigData();
+        UGUIItemCollectionBinding.PrefabLoader = Loader.UIPrefabLoader;
         try
         {
             LevelManager.LoadToLevel1();
             TestHost.StepUntil(() => PageMgr.GetPage("MainPage", null, false) is AbstractPage main && main.Shown);
             TestHost.StepUntil(() => MonoSingletonAC<IAPManagerGooglePlay>.Inst.BillingSupported());
 
-            new IapItem { ProductId = "diamond_1" }.Click();
+            AbstractPage main = PageMgr.GetPage("MainPage");
+            TestHost.Tap(main, "Grid_Toggles/Store");
+            TestHost.Tap(main.CurrentShownTabPage, "Tabs/Tab_Discount");
+            EngineHost.Step();
+            TestHost.Tap(main.CurrentShownTabPage.CurrentShownTabPage.transform.Find("Scroll View/Viewport/Content/Diamond").GetChild(0), "");
             Assert.Equal(IAPPurchaseState.PurchaseStarted, Singleton<IAPManager>.Inst.IAPPurchaseState);
             TestHost.StepUntil(() => Singleton<IAPManager>.Inst.IAPPurchaseState == IAPPurchaseState.PurchaseFailed);
         }
