@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Component singleton. Inst returns the live instance; with none in the scene it creates one on a
-/// GameObject of its own that is kept across scene loads. An instance placed in a scene lives with
-/// that scene. Construct runs when an instance wakes and Release when it is destroyed.
+/// GameObject of its own. An instance lives with the scene it is made or placed in, unless its
+/// Construct keeps it across scene loads. Construct runs when an instance wakes and Release when it
+/// is destroyed.
 /// </summary>
 public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
 {
@@ -19,7 +20,6 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
                 if (_inst == null)
                 {
                     var go = new GameObject(typeof(T).Name);
-                    DontDestroyOnLoad(go);
                     _inst = go.AddComponent<T>();
                 }
             }

@@ -24,6 +24,7 @@ public class Request : MonoSingleton<Request>
 
     protected override void Construct()
     {
+        DontDestroyOnLoad(gameObject);
         Inited = true;
     }
 

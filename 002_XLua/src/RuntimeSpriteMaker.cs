@@ -15,6 +15,7 @@ public class RuntimeSpriteMaker : MonoSingletonAC<RuntimeSpriteMaker>
 
     protected override void Construct()
     {
+        DontDestroyOnLoad(gameObject);
         IsProcessCompleted = true;
     }
 

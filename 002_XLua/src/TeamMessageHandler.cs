@@ -38,6 +38,7 @@ public class TeamMessageHandler : MonoSingletonAC<TeamMessageHandler>
 
     protected override void Construct()
     {
+        DontDestroyOnLoad(gameObject);
         AV.OnMessageReceived += OnMessageReceived;
     }
 

@@ -15,6 +15,7 @@ public class TimeManager : MonoSingleton<TimeManager>
 
     protected override void Construct()
     {
+        DontDestroyOnLoad(gameObject);
         ServerTimestamp = GetUnixTimeStamp(DateTime.UtcNow);
     }
 

@@ -15,6 +15,11 @@ public class TutorialMgr : MonoSingleton<TutorialMgr>
 
     public bool IsWork { get; private set; }
 
+    protected override void Construct()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+
     public bool IsInTrainingCamp()
     {
         return GetTrainingCampStage() < TrainingCampStageCount;

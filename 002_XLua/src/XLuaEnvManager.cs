@@ -15,6 +15,11 @@ public class XLuaEnvManager : MonoSingleton<XLuaEnvManager>
 
     public LuaFuncMgr FuncMgr { get; private set; }
 
+    protected override void Construct()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+
     protected override void Release()
     {
         Unload();

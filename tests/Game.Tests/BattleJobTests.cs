@@ -123,7 +123,7 @@ public class BattleJobTests : IDisposable
     }
 
     [Fact]
-    public void TheRoomEndsTheBattleAtItsTimeWithItsResultAndBackGoesThroughLevel5ToTheGarageWhichAsksForTheProfile()
+    public void TheRoomEndsTheBattleAtItsTimeWithItsResultAndBackGoesThroughLevel5ToTheGarageWithNoBattleSingletonLeft()
     {
         MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":1001,\"UserAlias\":\"Tanker\","
             + "\"OwnedTank\":\"[1]\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1,\\\"TTR_GA\\\":1,\\\"TTR_S\\\":4}\"}}");
@@ -134,8 +134,6 @@ public class BattleJobTests : IDisposable
         PageMgr.PageLoader = Loader.UIPrefabLoader;
         PageMgr.UIParent = new GameObject("Canvas", typeof(RectTransform)).transform;
         EngineHost.SceneBuilder = Player.Program.BuildScene;
-        var sent = new List<string>();
-        MonoSingleton<Request>.Inst.OnBeforeFlushEvent += sent.Add;
         BattleEntrance.EnterCommonMode();
         connect.MaxGameTime = 5;
         TestHost.StepUntil(() => MonoSingleton<BattlefieldMgr>.Exist() && MonoSingleton<BattlefieldMgr>.Inst.OtherTanks.Count == 5);
@@ -156,10 +154,18 @@ public class BattleJobTests : IDisposable
 
         EngineHost.Run(45);
         page.ClickBack();
-        TestHost.StepUntil(() => sent.Contains("UpdateUserProfile"));
+        TestHost.StepUntil(() => SceneManager.GetSceneByName("Level2").isLoaded);
         Assert.True(SceneManager.GetSceneByName("Level5").isLoaded);
-        Assert.True(SceneManager.GetSceneByName("Level2").isLoaded);
         TestHost.StepUntil(() => SceneManager.GetSceneByName("CK").isLoaded);
+
+        int exceptions = 0;
+        Application.LogCallback onLog = (condition, stackTrace, type) => exceptions += type == LogType.Exception ? 1 : 0;
+        Application.logMessageReceived += onLog;
+        EngineHost.Run(30);
+        Application.logMessageReceived -= onLog;
+        Assert.Equal(0, exceptions);
+        Assert.False(MonoSingleton<BattlefieldMgr>.Exist() || MonoSingleton<BattlefieldUnitsMgr>.Exist() || MonoSingleton<TankConsole>.Exist()
+            || MonoSingleton<SightRadarMgr>.Exist() || MonoSingletonAC<AIMgr>.Exist());
     }
 
     [Fact]

@@ -62,9 +62,13 @@ namespace UnityEngine
         /// <summary>Destroys every object and scene and clears the engine's statics.</summary>
         public static void Reset()
         {
-            foreach (GameObject root in SceneRegistry.AllRootGameObjects())
+            List<GameObject> roots;
+            while ((roots = SceneRegistry.AllRootGameObjects().FindAll(root => !Object.IsDead(root))).Count > 0)
             {
-                LifeCycle.Destroy(root);
+                foreach (GameObject root in roots)
+                {
+                    LifeCycle.Destroy(root);
+                }
             }
             foreach (ScriptableObject so in ScriptableObject.Live.ToArray())
             {

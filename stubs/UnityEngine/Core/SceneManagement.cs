@@ -207,9 +207,13 @@ namespace UnityEngine.SceneManagement
             {
                 return;
             }
-            foreach (GameObject root in data.roots.ToArray())
+            List<GameObject> roots;
+            while ((roots = data.roots.FindAll(root => !Object.IsDead(root))).Count > 0)
             {
-                LifeCycle.Destroy(root);
+                foreach (GameObject root in roots)
+                {
+                    LifeCycle.Destroy(root);
+                }
             }
             SceneRegistry.Forget(data);
             sceneUnloaded?.Invoke(new Scene(data));
