@@ -296,6 +296,26 @@ public class GarageJobTests : IDisposable
     }
 
     [Fact]
+    public void ATechUpgradePastLevel1AsksItsLevelsPriceAndGoesThroughOnlyWhenAfforded()
+    {
+        // The weapon's second tech slot (module A2) is at level 1; its level 2 costs 400 gold.
+        Reply("\"Gold\":399,\"OwnedTank\":\"[1]\",\"TankSubassembly\":\"{\\\"1\\\":{\\\"100\\\":2}}\",\"TankTechnology\":\"{\\\"1\\\":{\\\"102\\\":1}}\"");
+        var page = (PopPage_UpgradeTech)PageMgr.ShowPopPage("PopPage_UpgradeTech", Param("tankId", 1, "slotId", 2));
+        Assert.Equal(400, page.Price);
+        Assert.False(page.MoneyEnough);
+        page.OnTapUpgrade();
+        Assert.Equal(1, ProfileMgr.TankTechnologyProfile.GetTechnologyLevel(1, TankSubassemblyType.Weapon, 2));
+
+        page.Hide();
+        Reply("\"Gold\":400");
+        page = (PopPage_UpgradeTech)PageMgr.ShowPopPage("PopPage_UpgradeTech", Param("tankId", 1, "slotId", 2));
+        Assert.True(page.MoneyEnough);
+        page.OnTapUpgrade();
+        StepUntilAnswered("UpgradeTechnology");
+        Assert.Equal(2, ProfileMgr.TankTechnologyProfile.GetTechnologyLevel(1, TankSubassemblyType.Weapon, 2));
+    }
+
+    [Fact]
     public void TheSubassemblyTabListsTheTanksFivePartsAndItsWeaponOpensTheWeaponUpgrade()
     {
         // Tank 1 has its turret at level 1 and the other parts at level 0.

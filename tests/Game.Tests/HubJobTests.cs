@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using GameServer;
 using UnityEngine;
@@ -198,6 +199,12 @@ public class HubJobTests : IDisposable
             TestHost.ShowPagesFromShippedViews();
             settings = (PopPage_SettingsPage)PageMgr.ShowPopPage("PopPage_SettingsPage");
             Assert.Equal("Einstellungen", settings.StandardModel.Title);
+            EngineHost.Step();
+            Assert.Same(settings, PageMgr.ShowPopPage("PopPage_SettingsPage"));
+            PageMgr.Hide("PopPage_SettingsPage");
+            EngineHost.Run(30);
+            Assert.Single(PageMgr.UIParent.Cast<Transform>(), page => page.name == "PopPage_SettingsPage");
+            Assert.False(PageMgr.IsPageActice("PopPage_SettingsPage"));
         }
         finally
         {
