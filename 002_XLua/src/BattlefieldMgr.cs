@@ -91,9 +91,9 @@ public class BattlefieldMgr : MonoSingleton<BattlefieldMgr>
     {
         IsGameOver = false;
         _gameTimeSetAt = Time.realtimeSinceStartup;
-        SceneManager.MoveGameObjectToScene(gameObject, SceneManager.GetActiveScene());
+        SceneManager.MoveGameObjectToScene(gameObject, SceneManager.GetSceneByName(Constant.LEVEL4));
         MonoSingleton<BattlefieldUnitsMgr>.Inst.MakeSureExist();
-        SceneManager.MoveGameObjectToScene(MonoSingleton<BattlefieldUnitsMgr>.Inst.gameObject, SceneManager.GetActiveScene());
+        SceneManager.MoveGameObjectToScene(MonoSingleton<BattlefieldUnitsMgr>.Inst.gameObject, SceneManager.GetSceneByName(Constant.LEVEL4));
     }
 
     public static int JudgeMyTeamScore(int redTeamScore, int blueTeamScore)

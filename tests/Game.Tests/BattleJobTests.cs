@@ -169,6 +169,48 @@ public class BattleJobTests : IDisposable
     }
 
     [Fact]
+    public void ThePlayersTankFiresAShellFromTheShippedPrefabAndSendsTheShotToTheRoom()
+    {
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":1001,\"UserAlias\":\"Tanker\","
+            + "\"OwnedTank\":\"[1]\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1,\\\"TTR_GA\\\":1,\\\"TTR_S\\\":4}\"}}");
+        Identifys.UserId = "1001";
+        AudioHelper.LoadAudioConfigData();
+        MonoSingleton<XLuaEnvManager>.Inst.LoadMainSctipt();
+        UnityEngine.Object.FindObjectOfType<TankPhotonPlugin>().gameObject.AddComponent<PhotonConnect>();
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        PageMgr.UIParent = new GameObject("Canvas", typeof(RectTransform)).transform;
+        // The room's field comes once the terrain is in, before Level4, so the rig stands in the terrain.
+        EngineHost.SceneBuilder = name => (name.StartsWith("Level") || TestHost.BuildConsoleRig()) && Player.Program.BuildScene(name);
+        BattleEntrance.EnterCommonMode();
+        TestHost.StepUntil(() => MonoSingleton<TankConsole>.Exist() && MonoSingleton<TankConsole>.Inst.SystemsBooted);
+        var warnings = new List<string>();
+        Application.LogCallback onLog = (condition, stackTrace, type) => warnings.AddRange(type != LogType.Log ? new[] { condition } : new string[0]);
+        Application.logMessageReceived += onLog;
+
+        MonoSingleton<TankConsole>.Inst.FireControlSystem.Fire();
+
+        Application.logMessageReceived -= onLog;
+        Assert.Empty(warnings);
+        CannonBallForce shell = GameObject.Find("CannonBallForce(Clone)").GetComponent<CannonBallForce>();
+        Assert.True(shell.Collider.isTrigger);
+        Assert.NotEqual(Vector3.zero, shell.Rigidbody.velocity);
+        Assert.True(PhotonNetwork.inRoom);
+    }
+
+    [Fact]
+    public void OnTheTutorialPathTheBattlefieldOutlivesTheLoadingScenesUnload()
+    {
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        EngineHost.SceneBuilder = name => (name != "Level4" || TestHost.BuildConsoleRig()) && Player.Program.BuildScene(name);
+        MonoSingleton<TutorialMgr>.Inst.StartBattleTutorial();
+        TestHost.StepUntil(() => SceneManager.GetSceneByName("Level4").isLoaded && !SceneManager.GetSceneByName("Level3").isLoaded);
+        EngineHost.Run(3);
+
+        Assert.NotNull(MonoSingleton<BattlefieldMgr>.Inst.PlayerTank.TankGameObject);
+        Assert.Equal("Level4", MonoSingleton<BattlefieldUnitsMgr>.Inst.gameObject.scene.name);
+    }
+
+    [Fact]
     public void TheGarageGuideOfATraineeSkipsToTheBattleStepAndFinishesWhenTheMatchIsShown()
     {
         MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":1001,\"UserAlias\":\"Tanker\",\"Gold\":0,\"Metal\":0,\"UserAvatar\":\"101\","

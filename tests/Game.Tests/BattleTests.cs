@@ -187,8 +187,7 @@ public class BattleTests : IDisposable
 
     /// <summary>
     /// The battle scene: the canvas's UI parent with the HUD page shown in it, as Level4 shows it,
-    /// the event system, and the console with its systems beside it and the view's camera rig
-    /// (pivot, camera parent, camera with its cull distances) below it.
+    /// the event system, and the console rig.
     /// </summary>
     private static TankConsole BuildBattleScene()
     {
@@ -196,21 +195,7 @@ public class BattleTests : IDisposable
         PageMgr.PageLoader = Loader.UIPrefabLoader;
         PageMgr.ShowBasePage("BattlePage");
         new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem));
-        var go = new GameObject("TankConsole");
-        GameObject camera = Child(Child(Child(go.transform, "Pivot"), "CameraParent"), "Camera").gameObject;
-        camera.AddComponent<Camera>();
-        camera.AddComponent<CamLayerCullDistances>();
-        TankSystem[] systems =
-        {
-            go.AddComponent<TankControlSystem>(), go.AddComponent<TankViewSystem>(), go.AddComponent<TankTargetingSystem>(),
-            go.AddComponent<TankFireCalibrateSystem>(), go.AddComponent<TankFireControlSystem>()
-        };
-        var console = go.AddComponent<TankConsole>();
-        foreach (var system in systems)
-        {
-            system.Console = console;
-        }
-        return console;
+        return TestHost.BuildConsoleRig();
     }
 
     private static Transform Child(Transform parent, string name)

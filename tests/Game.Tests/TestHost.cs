@@ -125,6 +125,32 @@ internal static class TestHost
     }
 
     /// <summary>
+    /// The battle scene's console: its systems beside it (the fire control with its shot spread
+    /// curve) and the view's camera rig (pivot, camera parent, camera with its cull distances)
+    /// below it.
+    /// </summary>
+    public static TankConsole BuildConsoleRig()
+    {
+        var go = new GameObject("TankConsole");
+        Transform camera = new GameObject("Camera", typeof(Camera), typeof(CamLayerCullDistances)).transform;
+        camera.SetParent(new GameObject("CameraParent").transform, false);
+        camera.parent.SetParent(new GameObject("Pivot").transform, false);
+        camera.parent.parent.SetParent(go.transform, false);
+        TankSystem[] systems =
+        {
+            go.AddComponent<TankControlSystem>(), go.AddComponent<TankViewSystem>(), go.AddComponent<TankTargetingSystem>(),
+            go.AddComponent<TankFireCalibrateSystem>(), go.AddComponent<TankFireControlSystem>()
+        };
+        ((TankFireControlSystem)systems[4]).Curve = AnimationCurve.Linear(0f, 0f, 1f, 3f);
+        var console = go.AddComponent<TankConsole>();
+        foreach (var system in systems)
+        {
+            system.Console = console;
+        }
+        return console;
+    }
+
+    /// <summary>
     /// Connects the team chat client of the player with the id, as Level1 does with its AV prefab.
     /// </summary>
     public static void ConnectChatClient(int id)

@@ -6,7 +6,9 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
+        [SerializeField] bool m_IsTrigger;
+
+        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
 
         public Rigidbody attachedRigidbody => gameObject != null ? gameObject.GetComponentInParent<Rigidbody>() : null;
 
