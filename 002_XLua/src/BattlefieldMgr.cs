@@ -91,9 +91,9 @@ public class BattlefieldMgr : MonoSingleton<BattlefieldMgr>
     {
         IsGameOver = false;
         _gameTimeSetAt = Time.realtimeSinceStartup;
-        SceneManager.MoveGameObjectToScene(gameObject, SceneManager.GetActiveScene());
+        SceneManager.MoveGameObjectToScene(gameObject, SceneManager.GetSceneByName(Constant.LEVEL4));
         MonoSingleton<BattlefieldUnitsMgr>.Inst.MakeSureExist();
-        SceneManager.MoveGameObjectToScene(MonoSingleton<BattlefieldUnitsMgr>.Inst.gameObject, SceneManager.GetActiveScene());
+        SceneManager.MoveGameObjectToScene(MonoSingleton<BattlefieldUnitsMgr>.Inst.gameObject, SceneManager.GetSceneByName(Constant.LEVEL4));
     }
 
     public static int JudgeMyTeamScore(int redTeamScore, int blueTeamScore)
@@ -189,7 +189,7 @@ public class BattlefieldMgr : MonoSingleton<BattlefieldMgr>
     public void CloseBattlefield(string content)
     {
         IsGameOver = true;
-        SGData.Put(Constant.Mark_WaitMsg_UPDATE_PROFILE, Time.time);
+        SGData.Put(Constant.Mark_WaitMsg_UPDATE_PROFILE, Time.time, SGData.DataScope.Game);
         var result = string.IsNullOrEmpty(content) ? new BattleResultStatus() : JsonUtility.FromJson<BattleResultStatus>(content);
         Messenger<BattleResultStatus>.Broadcast("GameOver", result, MessengerMode.DONT_REQUIRE_LISTENER);
     }

@@ -198,7 +198,7 @@ public class Level2 : MonoBehaviour
     {
         // A positive wait time means the server has not yet returned the battle result, so the
         // profile is requested here. Pop takes the value out, so this runs only once.
-        var waitingTime = SGData.PopFloat("WaitMsg_UPDATE_PROFILE", -1f);
+        var waitingTime = SGData.PopFloat("WaitMsg_UPDATE_PROFILE", -1f, SGData.DataScope.Game);
         if (waitingTime > 0f)
         {
             Debugger.Log("服务端结算信息未返回,这里主动请求!");
