@@ -84,16 +84,21 @@ public class BattlefieldMgr : MonoSingleton<BattlefieldMgr>
     public int EnemyTeamScore { get { return SumScore(false); } }
 
     /// <summary>
-    /// Made on the battle's first use: it and the units manager it makes sure of go into the
-    /// battle's (active) scene, so both go when the battle's scenes unload.
+    /// Made on the battle's first use in the active scene, with the units manager it makes sure
+    /// of. Where Level4 is in, both go there: on the tutorial path the active scene is still the
+    /// loading scene, which unloads while the battle goes on. Both go with the battle's scenes.
     /// </summary>
     protected override void Construct()
     {
         IsGameOver = false;
         _gameTimeSetAt = Time.realtimeSinceStartup;
-        SceneManager.MoveGameObjectToScene(gameObject, SceneManager.GetSceneByName(Constant.LEVEL4));
         MonoSingleton<BattlefieldUnitsMgr>.Inst.MakeSureExist();
-        SceneManager.MoveGameObjectToScene(MonoSingleton<BattlefieldUnitsMgr>.Inst.gameObject, SceneManager.GetSceneByName(Constant.LEVEL4));
+        Scene battle = SceneManager.GetSceneByName(Constant.LEVEL4);
+        if (battle.isLoaded)
+        {
+            SceneManager.MoveGameObjectToScene(gameObject, battle);
+            SceneManager.MoveGameObjectToScene(MonoSingleton<BattlefieldUnitsMgr>.Inst.gameObject, battle);
+        }
     }
 
     public static int JudgeMyTeamScore(int redTeamScore, int blueTeamScore)

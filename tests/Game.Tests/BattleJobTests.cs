@@ -123,7 +123,7 @@ public class BattleJobTests : IDisposable
     }
 
     [Fact]
-    public void TheRoomEndsTheBattleAtItsTimeWithItsResultAndBackGoesThroughLevel5ToTheGarageWithNoBattleSingletonLeft()
+    public void TheRoomEndsTheBattleAtItsTimeWithItsResultAndBackGoesThroughLevel5ToTheGarageWhichAsksForTheProfileWithNoBattleSingletonLeft()
     {
         MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":1001,\"UserAlias\":\"Tanker\","
             + "\"OwnedTank\":\"[1]\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1,\\\"TTR_GA\\\":1,\\\"TTR_S\\\":4}\"}}");
@@ -134,6 +134,8 @@ public class BattleJobTests : IDisposable
         PageMgr.PageLoader = Loader.UIPrefabLoader;
         PageMgr.UIParent = new GameObject("Canvas", typeof(RectTransform)).transform;
         EngineHost.SceneBuilder = Player.Program.BuildScene;
+        var sent = new List<string>();
+        MonoSingleton<Request>.Inst.OnBeforeFlushEvent += sent.Add;
         BattleEntrance.EnterCommonMode();
         connect.MaxGameTime = 5;
         TestHost.StepUntil(() => MonoSingleton<BattlefieldMgr>.Exist() && MonoSingleton<BattlefieldMgr>.Inst.OtherTanks.Count == 5);
