@@ -125,14 +125,7 @@ public class BattleJobTests : IDisposable
     [Fact]
     public void TheRoomEndsTheBattleAtItsTimeWithItsResultAndBackGoesThroughLevel5ToTheGarageWhichAsksForTheProfileWithNoBattleSingletonLeft()
     {
-        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":1001,\"UserAlias\":\"Tanker\","
-            + "\"OwnedTank\":\"[1]\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1,\\\"TTR_GA\\\":1,\\\"TTR_S\\\":4}\"}}");
-        Identifys.UserId = "1001";
-        AudioHelper.LoadAudioConfigData();
-        MonoSingleton<XLuaEnvManager>.Inst.LoadMainSctipt();
-        var connect = UnityEngine.Object.FindObjectOfType<TankPhotonPlugin>().gameObject.AddComponent<PhotonConnect>();
-        PageMgr.PageLoader = Loader.UIPrefabLoader;
-        PageMgr.UIParent = new GameObject("Canvas", typeof(RectTransform)).transform;
+        PhotonConnect connect = PrepareOnlineBattle();
         EngineHost.SceneBuilder = Player.Program.BuildScene;
         var sent = new List<string>();
         MonoSingleton<Request>.Inst.OnBeforeFlushEvent += sent.Add;
@@ -173,14 +166,7 @@ public class BattleJobTests : IDisposable
     [Fact]
     public void ThePlayersTankFiresAShellFromTheShippedPrefabAndSendsTheShotToTheRoom()
     {
-        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":1001,\"UserAlias\":\"Tanker\","
-            + "\"OwnedTank\":\"[1]\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1,\\\"TTR_GA\\\":1,\\\"TTR_S\\\":4}\"}}");
-        Identifys.UserId = "1001";
-        AudioHelper.LoadAudioConfigData();
-        MonoSingleton<XLuaEnvManager>.Inst.LoadMainSctipt();
-        UnityEngine.Object.FindObjectOfType<TankPhotonPlugin>().gameObject.AddComponent<PhotonConnect>();
-        PageMgr.PageLoader = Loader.UIPrefabLoader;
-        PageMgr.UIParent = new GameObject("Canvas", typeof(RectTransform)).transform;
+        PrepareOnlineBattle();
         // The room's field comes once the terrain is in, before Level4, so the rig stands in the terrain.
         EngineHost.SceneBuilder = name => (name.StartsWith("Level") || TestHost.BuildConsoleRig()) && Player.Program.BuildScene(name);
         BattleEntrance.EnterCommonMode();
@@ -235,6 +221,23 @@ public class BattleJobTests : IDisposable
         Assert.True(ProfileMgr.BattleRecordProfile.IsFinishGarageTutorial);
         Assert.False(TutorialMgr.Inst.IsWork);
         Assert.Null(GameObject.Find("GarageGuide"));
+    }
+
+    /// <summary>
+    /// A player past the tutorials with tank 1, Lua loaded, the garage's PhotonConnect and a
+    /// canvas for the pages, ready for a battle from the start.
+    /// </summary>
+    private static PhotonConnect PrepareOnlineBattle()
+    {
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":1001,\"UserAlias\":\"Tanker\","
+            + "\"OwnedTank\":\"[1]\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1,\\\"TTR_GA\\\":1,\\\"TTR_S\\\":4}\"}}");
+        Identifys.UserId = "1001";
+        AudioHelper.LoadAudioConfigData();
+        MonoSingleton<XLuaEnvManager>.Inst.LoadMainSctipt();
+        var connect = UnityEngine.Object.FindObjectOfType<TankPhotonPlugin>().gameObject.AddComponent<PhotonConnect>();
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        PageMgr.UIParent = new GameObject("Canvas", typeof(RectTransform)).transform;
+        return connect;
     }
 
     /// <summary>

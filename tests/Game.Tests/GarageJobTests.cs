@@ -149,12 +149,7 @@ public class GarageJobTests : IDisposable
     [Fact]
     public void ABoughtTurretIsOwnedAndEquippedForTheTankInTheGarage()
     {
-        // Tank 1 has turrets 1 and 2; turret 2 costs 300 gold and takes barrels 1 and 2.
-        TestHost.WriteAsset("encrypted/configfile", "turretTree.json", "{\"1\":{\"t\":[1,2],\"b\":{\"1\":[1],\"2\":[1,2]}}}");
-        TestHost.WriteAsset("encrypted/configfile", "turretPrice.json", "{\"102\":\"JB:300\"}");
-        CfgDataCollection.GetTurretCfgData(false).LoadConfig();
-        Reply("\"Gold\":500,\"OwnedTank\":\"[1]\",\"Turret\":\"{}\"");
-        TankGarage.Inst.LoadTank(1);
+        GarageWithTankOneAndItsSecondTurretForSale();
 
         var page = (PopPage_BuyTurret)PageMgr.ShowPopPage("PopPage_BuyTurret", Param("turretId", 2));
         Assert.Equal(300, page.CostValue);
@@ -227,12 +222,7 @@ public class GarageJobTests : IDisposable
     [Fact]
     public void ATurretRowTappedInTheRefitListIsMarkedAndItsBuyOffersThatTurret()
     {
-        // Tank 1 has turrets 1 and 2; turret 2 costs 300 gold and takes barrels 1 and 2.
-        TestHost.WriteAsset("encrypted/configfile", "turretTree.json", "{\"1\":{\"t\":[1,2],\"b\":{\"1\":[1],\"2\":[1,2]}}}");
-        TestHost.WriteAsset("encrypted/configfile", "turretPrice.json", "{\"102\":\"JB:300\"}");
-        CfgDataCollection.GetTurretCfgData(false).LoadConfig();
-        Reply("\"Gold\":500,\"OwnedTank\":\"[1]\",\"Turret\":\"{}\"");
-        TankGarage.Inst.LoadTank(1);
+        GarageWithTankOneAndItsSecondTurretForSale();
         var garage = PageMgr.GetPage("Main_GaragePage", PageMgr.UIParent, true);
         var refit = (Garage_RefitPage)garage.ShowTabPage("Garage_RefitPage");
         refit.OnTapTab(new object[] { 2 });
@@ -351,6 +341,19 @@ public class GarageJobTests : IDisposable
 
         Assert.Equal(2, ProfileMgr.PropProfile.GetPropAmount(2));
         Assert.Equal(new List<int> { 2 }, ProfileMgr.PropProfile.GetEquipedProp());
+    }
+
+    /// <summary>
+    /// Tank 1 in the garage with 500 gold and no turret bought; it has turrets 1 and 2, and
+    /// turret 2 costs 300 gold and takes barrels 1 and 2.
+    /// </summary>
+    private static void GarageWithTankOneAndItsSecondTurretForSale()
+    {
+        TestHost.WriteAsset("encrypted/configfile", "turretTree.json", "{\"1\":{\"t\":[1,2],\"b\":{\"1\":[1],\"2\":[1,2]}}}");
+        TestHost.WriteAsset("encrypted/configfile", "turretPrice.json", "{\"102\":\"JB:300\"}");
+        CfgDataCollection.GetTurretCfgData(false).LoadConfig();
+        Reply("\"Gold\":500,\"OwnedTank\":\"[1]\",\"Turret\":\"{}\"");
+        TankGarage.Inst.LoadTank(1);
     }
 
     private static void Reply(string data)
