@@ -34,20 +34,20 @@ namespace UIBinding
         }
 
         /// <summary>
-        /// A public parameterless method of the context, e.g. OnTapClose.
+        /// A parameterless instance method of the context, public or not, e.g. OnTapClose.
         /// </summary>
         public static Action NodeToAction(IContext context, string name)
         {
-            var method = context.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+            var method = context.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             return method == null ? null : (Action)Delegate.CreateDelegate(typeof(Action), context, method);
         }
 
         /// <summary>
-        /// A public method of the context taking object[], e.g. OnTapTab(object[] param).
+        /// An instance method of the context taking object[], public or not, e.g. OnTapTab(object[] param).
         /// </summary>
         public static Action<object[]> NodeToParamsAction(IContext context, string name)
         {
-            var method = context.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public, null, new[] { typeof(object[]) }, null);
+            var method = context.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(object[]) }, null);
             return method == null ? null : (Action<object[]>)Delegate.CreateDelegate(typeof(Action<object[]>), context, method);
         }
 
