@@ -15,6 +15,7 @@ public class BGMController : MonoSingleton<BGMController>
 
     protected override void Construct()
     {
+        DontDestroyOnLoad(gameObject);
         Messenger<bool>.AddListener("SwitchMusic", OnSwitchMusic);
     }
 

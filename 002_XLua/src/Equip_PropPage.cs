@@ -21,11 +21,13 @@ public class Equip_PropPage : AbstractPage
     {
         Refresh();
         Messenger.AddListener("UserProfileUpdate", Refresh);
+        Messenger.AddListener("SwitchEquip", Refresh);
     }
 
     public override void OnDismiss()
     {
         Messenger.RemoveListener("UserProfileUpdate", Refresh);
+        Messenger.RemoveListener("SwitchEquip", Refresh);
         base.OnDismiss();
     }
 

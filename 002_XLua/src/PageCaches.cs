@@ -16,6 +16,10 @@ public class PageCaches : MonoSingleton<PageCaches>
     /// </summary>
     public AbstractPage GetPage(string pageName)
     {
+        if (_caches.ContainsKey(pageName) && _caches[pageName] == null)
+        {
+            _caches.Remove(pageName);
+        }
         if (!_caches.ContainsKey(pageName))
         {
             GameObject pageGo = GameObject.Find(pageName);
@@ -105,6 +109,7 @@ public class PageCaches : MonoSingleton<PageCaches>
 
     protected override void Construct()
     {
+        DontDestroyOnLoad(gameObject);
     }
 
     protected override void Release()

@@ -343,6 +343,23 @@ public class GarageJobTests : IDisposable
         Assert.Equal(new List<int> { 2 }, ProfileMgr.PropProfile.GetEquipedProp());
     }
 
+    [Fact]
+    public void APropEquippedFromItsRowIsShownEquippedAndCanBeUnwieldedAtOnce()
+    {
+        CfgDataCollection.GetPropCfgData(false).LoadConfig();
+        Reply("\"Prop\":\"{\\\"1\\\":1}\"");
+        var page = (Equip_PropPage)PageMgr.ShowBasePage("Equip_PropPage");
+        EngineHost.Step();
+        Transform row = page.transform.Find("Props").GetChild(0);
+
+        TestHost.Tap(row, "Button_Equip");
+        Assert.True(page.PropList.GetItem(0).IsEquiped);
+        TestHost.Tap(row, "Button_Unwield");
+
+        Assert.Empty(ProfileMgr.PropProfile.GetEquipedProp());
+        Assert.False(page.PropList.GetItem(0).IsEquiped);
+    }
+
     /// <summary>
     /// Tank 1 in the garage with 500 gold and no turret bought; it has turrets 1 and 2, and
     /// turret 2 costs 300 gold and takes barrels 1 and 2.

@@ -71,6 +71,20 @@ public class HubJobTests : IDisposable
         }
         // The hub's start computes the red dots: the day's new selection marks the store tab.
         Assert.True(GameObject.Find("Canvas/UIParent/MainPage/Grid_Toggles/Store/StoreMark").activeSelf);
+
+        // Level1 unloads once the garage is in; its page cache and music go on, so each tab
+        // page, preloaded or not, is made once.
+        TestHost.StepUntil(() => !SceneManager.GetSceneByName("Level1").isLoaded);
+        Assert.True(MonoSingleton<BGMController>.Inst.GetComponent<AudioSource>().clip != null);
+        foreach (string tab in new[] { "Store", "Events", "Social", "Battle", "Store", "Battle" })
+        {
+            TestHost.Tap(PageMgr.GetPage("MainPage"), "Grid_Toggles/" + tab);
+            EngineHost.Step();
+        }
+        foreach (string page in new[] { "Main_StorePage", "Main_EventsPage", "Main_SocialPage", "Main_BattlePage" })
+        {
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<AbstractPage>(true), p => p.name == page);
+        }
     }
 
     // Job 3: the server's answer to ReplaceAccount moves this device to the other account.
