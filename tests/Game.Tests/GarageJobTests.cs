@@ -127,6 +127,28 @@ public class GarageJobTests : IDisposable
         Assert.Equal(5000, buy.CostValue);
     }
 
+    // Use is shown only for an owned tank: it can't be tapped for tank 2 until the player owns it,
+    // and then it makes tank 2 the active tank.
+    [Fact]
+    public void UseCanBeTappedOnlyForAnOwnedTank()
+    {
+        Reply("\"Exp\":100000,\"OwnedTank\":\"[1]\"");
+        TankGarage.Inst.LoadTank(1);
+        var page = (Garage_TankPage)PageMgr.GetPage("Main_GaragePage", PageMgr.UIParent, true).ShowTabPage("Garage_TankPage");
+        TestHost.StepUntil(() => page.IsFinishInit);
+        Func<Transform> tankTwo = () => page.transform.Find("Scroll View/Viewport/Content")
+            .GetChild(Enumerable.Range(0, page.TankList.Count).First(i => page.TankList.GetItem(i).tankId == 2));
+
+        TestHost.Tap(tankTwo(), "");
+        EngineHost.Step();
+        Assert.False(TestHost.CanTap(page, "Button_Use"));
+
+        Reply("\"OwnedTank\":\"[1,2]\"");
+        TestHost.Tap(tankTwo(), "");
+        TestHost.Tap(page, "Button_Use");
+        Assert.Equal(2, ProfileMgr.LocalUserProfile.ActiveTank);
+    }
+
     [Fact]
     public void TankUpgradeTakesGoldAndBlueprintsOnlyOnceItsAnimationEndsAndRaisesTheLevel()
     {

@@ -185,7 +185,8 @@ public class SocialJobTests : IDisposable
     }
 
     // The team gift page offers a gift to claim only while copies are left and the player
-    // has not claimed it; its claim button sends ReceiveTeamGift.
+    // has not claimed it (a sold-out gift's claim button can't be tapped); its claim button sends
+    // ReceiveTeamGift.
     [Fact]
     public void TeamGiftPageOffersOnlyGiftsLeftToClaim()
     {
@@ -203,6 +204,7 @@ public class SocialJobTests : IDisposable
         Assert.False(page.GiftList.GetItem(1).ReceiveButtonVisible);
         Assert.True(page.GiftList.GetItem(2).GiftOverVisible);
         EngineHost.Step();
+        Assert.False(TestHost.CanTap(page.transform.Find("Gifts").GetChild(2), "Button_Receive"));
         TestHost.Tap(page.transform.Find("Gifts").GetChild(0), "Button_Receive");
         Assert.Equal(new[] { "ReceiveTeamGift" }, Sent());
     }

@@ -126,18 +126,29 @@ internal static class TestHost
 
     /// <summary>
     /// Taps the button at the path under the view, as a finger does: a press, a release and a
-    /// click, each of which the button ignores when it is inactive or not interactable.
+    /// click, each of which the button ignores when it is inactive or not interactable. A finger
+    /// presses only a button that is shown: active in the hierarchy, its graphic drawn.
     /// </summary>
     public static void Tap(Component view, string path)
     {
-        Transform node = path.Length == 0 ? view.transform : view.transform.Find(path);
-        Assert.True(node != null, "no button " + path + " in " + view.name);
-        var button = node.GetComponent<UnityEngine.UI.Button>();
-        Assert.True(button != null, "no button " + path + " in " + view.name);
+        Assert.True(CanTap(view, path), "no shown button " + path + " in " + view.name);
+        var button = (path.Length == 0 ? view.transform : view.transform.Find(path)).GetComponent<UnityEngine.UI.Button>();
         var pointer = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
         button.OnPointerDown(pointer);
         button.OnPointerUp(pointer);
         button.OnPointerClick(pointer);
+    }
+
+    public static bool CanTap(Component view, string path)
+    {
+        Transform node = path.Length == 0 ? view.transform : view.transform.Find(path);
+        var button = node == null ? null : node.GetComponent<UnityEngine.UI.Button>();
+        if (button == null || !button.gameObject.activeInHierarchy)
+        {
+            return false;
+        }
+        var graphic = button.targetGraphic != null ? button.targetGraphic : button.GetComponent<UnityEngine.UI.Graphic>();
+        return graphic == null || graphic.IsActive();
     }
 
     /// <summary>
