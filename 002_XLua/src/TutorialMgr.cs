@@ -64,6 +64,7 @@ public class TutorialMgr : MonoSingleton<TutorialMgr>
         }
         SceneManager.SetActiveScene(battleScene);
         LevelManager.UnloadLoadingScene();
+        yield return new WaitUntil(() => LevelManager.Progress >= 1f);
 
         MonoSingleton<GameRoomMgr>.Inst.StartGame(false);
         BattleGuide guide = new GameObject("BattleGuide").AddComponent<BattleGuide>();

@@ -199,6 +199,30 @@ public class BattleJobTests : IDisposable
     }
 
     [Fact]
+    public void TheTutorialsGuideUIGoesOnLevel4sCanvasAfterLevel3sUnloadAndItsThumbsPassTheHoldDeviceStep()
+    {
+        AudioHelper.LoadAudioConfigData();
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        EngineHost.SceneBuilder = name => (name != "Level4" || TestHost.BuildConsoleRig()) && Player.Program.BuildScene(name);
+        MonoSingleton<TutorialMgr>.Inst.StartBattleTutorial();
+        TestHost.StepUntil(() => GameObject.Find("Canvas/UIParent/BattlefiledGuideUI(Clone)") != null);
+        Transform guideUI = GameObject.Find("Canvas/UIParent/BattlefiledGuideUI(Clone)").transform;
+        Assert.Equal("Level4", guideUI.gameObject.scene.name);
+        Assert.False(SceneManager.GetSceneByName("Level3").isLoaded);
+
+        TestHost.StepSeconds(3.5f);
+        EngineHost.SetTouches(new Touch { fingerId = 1, tapCount = 1, phase = TouchPhase.Ended });
+        EngineHost.Step();
+        EngineHost.SetTouches();
+        Assert.True(guideUI.Find("HoldDevice").gameObject.activeSelf);
+        TestHost.Tap(guideUI, "ThumbLeft/Touch");
+        TestHost.Tap(guideUI, "ThumbRight/Touch");
+
+        Assert.False(guideUI.Find("HoldDevice").gameObject.activeSelf);
+        Assert.False(guideUI.Find("ThumbLeft").gameObject.activeSelf);
+    }
+
+    [Fact]
     public void TheGarageGuideOfATraineeSkipsToTheBattleStepAndFinishesWhenTheMatchIsShown()
     {
         MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":1001,\"UserAlias\":\"Tanker\",\"Gold\":0,\"Metal\":0,\"UserAvatar\":\"101\","

@@ -12,8 +12,6 @@ public class BattleTests : IDisposable
     public BattleTests()
     {
         TestHost.CopyShipped("Android", Application.persistentDataPath);
-        TestHost.WriteAsset("encrypted/scriptableconfig", "AudioConfig.json",
-            "{\"Data\":{\"_keys\":[\"TankMove\"],\"_values\":[{\"Name\":\"TankMove\",\"Volume\":1}]}}");
         TestHost.LoadBundles();
         AudioHelper.LoadAudioConfigData();
     }
@@ -84,6 +82,24 @@ public class BattleTests : IDisposable
         EngineHost.SetTouches(new Touch { fingerId = 3, position = stick, phase = TouchPhase.Ended });
         EngineHost.Step();
         Assert.True(console.NoInput);
+    }
+
+    [Fact]
+    public void TheHUDsFireButtonMakesAShellOnceReloadedAndItsTelescopeButtonTurnsSniperModeOn()
+    {
+        TankConsole console = BuildBattleScene();
+        var guide = new GameObject("BattleGuide").AddComponent<BattleGuide>();
+        guide.CreatePlayer();
+        UnityEngine.Object.Destroy(guide);
+        MonoSingleton<GameRoomMgr>.Inst.LoadingSceneUnloaded = true;
+        MonoSingleton<GameRoomMgr>.Inst.StartGame(false);
+        var page = PageMgr.GetPage("BattlePage");
+        TestHost.StepSeconds(5.5f);
+
+        TestHost.Tap(page, "BulletLoading");
+        Assert.NotNull(GameObject.Find("CannonBallForce(Clone)"));
+        TestHost.Tap(page, "TelescopeBtn");
+        Assert.True(console.InSniperMode);
     }
 
     [Fact]
