@@ -69,4 +69,20 @@ public class ActivityJobTests : IDisposable
             Assert.Equal("1/3", panel.ProgressLabel);
         }
     }
+
+    // Job 23: the collect panel's claim button claims its finished mission, and the fight panel's
+    // replace button, once confirmed, replaces that slot's mission.
+    [Fact]
+    public void AFinishedMissionIsClaimedAndAnotherReplacedByTheirPanelsButtons()
+    {
+        MonoSingleton<Server>.Inst.HandResponse(("{'method':'UpdateProfile','data':{'CommonTask':{'slot':{"
+            + "'Collect':{'id':1,'cur':3,'rwd':'JB:100'},'Fight':{'id':1,'cur':1,'rwd':'JB:100'}}}}}").Replace('\'', '"'));
+        AbstractPage page = PageMgr.ShowPopPage("PopPage_MissionLog");
+
+        TestHost.Tap(page, "collect/Button_Receive");
+        Assert.Equal(new object[] { "Collect" }, TestHost.QueuedArgs("ReceiveCommonTaskReward"));
+        TestHost.Tap(page, "fight/Button_Replace");
+        TestHost.Tap(PageMgr.GetPage("PopPage_ChangeMission", null, false), "Button_Confirm");
+        Assert.Equal(new object[] { "Fight" }, TestHost.QueuedArgs("ManualReplaceCommonTask"));
+    }
 }

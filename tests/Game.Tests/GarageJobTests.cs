@@ -319,7 +319,10 @@ public class GarageJobTests : IDisposable
         Assert.Equal(TankSubassemblyType.Turret, turret.SAType);
         Assert.Equal(1, turret.SALevel);
 
-        weapon.OnTapIcon(new object[] { 0 });
+        EngineHost.Step();
+        Transform rows = page.transform.Find("Scroll View/Viewport/Content");
+        Assert.Equal(5, rows.childCount);
+        TestHost.Tap(rows.GetChild(0), "MainModule");
         var upgrade = (PopPage_UpgradeSubassembly)PageMgr.GetPage("PopPage_UpgradeSubassembly", null, false);
         Assert.True(upgrade.Shown);
         Assert.Equal(100, upgrade.Price);

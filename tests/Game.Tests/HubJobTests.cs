@@ -35,6 +35,7 @@ public class HubJobTests : IDisposable
         CommandProcessor.ParamCollections.Remove("Store");
         CommandProcessor.ParamCollections.Remove("Events");
         PageMgr.PageLoader = null;
+        UGUIItemCollectionBinding.PrefabLoader = null;
         EngineHost.SceneBuilder = null;
         GameFuncMgr.Reset();
         Identifys.UserId = _previousUserId;
@@ -109,7 +110,7 @@ public class HubJobTests : IDisposable
         Assert.IsType<PopPage_LevelUp>(PageMgr.GetPage("Poppage_LevelUp", null, false));
     }
 
-    // Job 17: claiming today's new-player reward sends it to the server and closes the day.
+    // Job 17: today's tile of the sign-in pop-up claims the new-player reward, which closes the day.
     [Fact]
     public void ClaimingTheRegisterRewardMovesToTheNextDayAfterMidnight()
     {
@@ -117,8 +118,13 @@ public class HubJobTests : IDisposable
         MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"Zoom\":0,"
             + "\"RegisterReward\":\"{\\\"reg\\\":" + yesterday + ",\\\"rcv\\\":" + yesterday + ",\\\"day\\\":1}\"}}");
         Assert.False(ProfileMgr.RegisterRewardProfile.HasReceivedToday());
+        TestHost.ShowPagesFromShippedViews();
+        UGUIItemCollectionBinding.PrefabLoader = Loader.UIPrefabLoader;
+        AbstractPage signIn = PageMgr.ShowPopPage("PopPage_SevenDaySignIn");
+        EngineHost.Step();
 
-        PageHepler.Workflow_ReceiveRegisterReward(2);
+        TestHost.Tap(signIn.transform.Find("SignInItemList").GetChild(1), "");
+        Assert.Equal(new object[] { 2 }, TestHost.QueuedArgs("ReceiveRegisterReward"));
         TestHost.StepUntil(() => !MonoSingleton<Request>.Inst.Running);
 
         double wait;
@@ -160,6 +166,24 @@ public class HubJobTests : IDisposable
         Assert.False(new LocalSettings().MusicOn);
         Identifys.UserId = "8008";
         Assert.True(new LocalSettings().MusicOn);
+    }
+
+    // Job 34: the name typed into the rename pop-up is the one its confirm sends.
+    [Fact]
+    public void ANameTypedInTheRenamePopUpIsTheOneSentOnceConfirmed()
+    {
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":7007,\"UserAlias\":\"Tanker\",\"BattleRecord\":\"{\\\"TTR_RN\\\":1}\"}}");
+        TestHost.ShowPagesFromShippedViews();
+        AbstractPage rename = PageMgr.ShowPopPage("PopPage_ChangeName");
+        EngineHost.Step();
+        var field = rename.transform.Find("NameInputField").GetComponent<UnityEngine.UI.InputField>();
+        Assert.Equal("Tanker", field.text);
+
+        field.text = "Panzer";
+        TestHost.Tap(rename, "Button_UseNewName");
+        TestHost.Tap(PageMgr.GetPage("PopPage_ConfirmAlias", null, false), "Button_Confirm");
+
+        Assert.Equal(new object[] { "Panzer" }, TestHost.QueuedArgs("ChangeAlias"));
     }
 
     private static string InsideTheRegisterDays(string record)

@@ -160,6 +160,20 @@ public class StoreJobTests : IDisposable
         Assert.True(page.StandardModel.IsVip);
     }
 
+    // The gold pack's buy button reaches its page's private OnTapPurchase, which sends the pack's
+    // purchase while the diamonds cover its price.
+    [Fact]
+    public void AGoldPackIsBoughtByItsBuyButton()
+    {
+        ServerUpdates("{'Diamond':50}");
+        var page = PageMgr.ShowPopPage("PopPage_PurchaseGoldPackage", PageParam.Hash("Obj", new GoldItem { Index = 2, Price = 30 }));
+
+        TestHost.Tap(page, "Button_Purchase");
+
+        Assert.Equal(new object[] { 2 }, TestHost.QueuedArgs("PurchaseGold"));
+        Assert.False(page.Shown);
+    }
+
     [Fact]
     public void DailyRechargeRewardIsClaimedOnceAndOnlyForTodaysCharges()
     {

@@ -86,14 +86,19 @@ public class ViewTests : IDisposable
     }
 
     // Each button of a page view, outside its rows, names an action of its page: a parameterless
-    // one, or with Params one taking object[].
+    // one, or with Params one taking object[]; the mission log's panels once its OnCreate has made them.
     [Fact]
     public void EveryButtonOfAPageViewNamesAnActionOfItsPage()
     {
         var failures = new List<string>();
         foreach (string name in PageNames)
         {
-            foreach (UGUIButtonBinding button in PageMgr.GetPage(name, PageMgr.UIParent).GetComponentsInChildren<UGUIButtonBinding>(true))
+            AbstractPage page = PageMgr.GetPage(name, PageMgr.UIParent);
+            if (page is PopPage_MissionLog)
+            {
+                page.OnCreate();
+            }
+            foreach (UGUIButtonBinding button in page.GetComponentsInChildren<UGUIButtonBinding>(true))
             {
                 ModelView view = button.GetComponentInParent<ModelView>();
                 if (view is ItemModelView)
