@@ -39,6 +39,7 @@ public class SocialJobTests : IDisposable
         BattleSetting.PrepareBattle(GameMode.Unknown, ActMode.None, false);
         TeamProcessor.CurrentBattleId = null;
         Social_ChatPage.LastClickJoinOrCreateTime = 0f;
+        Social_ChatPage.LastClickCancelTime = 0f;
         Profile("{'TeamId':0,'Team':''}");
         PageMgr.PageLoader = null;
         PageMgr.UIParent = null;
@@ -249,7 +250,7 @@ public class SocialJobTests : IDisposable
         Assert.Equal("Mate", bubble.Alias);
         Assert.True(bubble.CanPromote);
         Assert.Same(row.gameObject, page.StandardModel.lastClickItem);
-        bubble.ClickPromote();
+        TestHost.Tap(page, "bubbleRect/Button_Promote");
         TestHost.Tap(PageMgr.GetPage("DialogPage", null, false), "Button_RightBtn");
         Assert.Equal(new[] { "ChangeTeamMemberTitle" }, Sent());
     }
@@ -261,15 +262,104 @@ public class SocialJobTests : IDisposable
     {
         Profile("{'TeamId':7,'Team':{'id':7,'Members':{'1001':{'t':4,'jt':0}}},'TeamEtc':{'bId':1},"
             + "'TeamPvpBonus':{'tag':2,'bonus':'BX1','bId':2,'players':{'1001':5}}}");
-        var chat = PageMgr.GetPage("Social_ChatPage", PageMgr.UIParent);
+        var chat = ((Main_SocialPage)PageMgr.ShowPopPage("Main_SocialPage")).CurrentShownTabPage;
         var chest = chat.GetComponentInChildren<TeamChestUIArea>();
         EngineHost.Step();
         Assert.Equal(3, chest.ChestState);
 
-        chest.ClickOpenChest();
+        TestHost.Tap(chat, "TeamChest/Button_OpenChest");
 
         Assert.True(PageMgr.GetPage("PopPage_Chest_Open", null, false).Shown);
         Assert.Equal(new[] { "ReceiveTeamPvpBonus" }, Sent());
+    }
+
+    // The chat tab's gift card claims the team's newest gift and its More opens the gift list.
+    [Fact]
+    public void TheChatTabsGiftCardClaimsTheGiftAndOpensTheGiftList()
+    {
+        long now = (long)MonoSingleton<TimeManager>.Inst.ServerTimestamp;
+        Profile("{'TeamId':7,'Team':{'id':7,'Members':{'1001':{'t':1}},'Gifts':[{'id':1,'q':5,'lc':3,'tid':1002,'t':" + now + "}]}}");
+        var chat = ((Main_SocialPage)PageMgr.ShowPopPage("Main_SocialPage")).CurrentShownTabPage;
+        EngineHost.Step();
+
+        TestHost.Tap(chat, "Gift/Button_Receive");
+        TestHost.Tap(chat, "Gift/Button_More");
+
+        Assert.Equal(new[] { "ReceiveTeamGift" }, Sent());
+        Assert.True(PageMgr.GetPage("PopPage_TeamGift", null, false).Shown);
+    }
+
+    // A teammate's blueprint request in the chat takes a blueprint of the player's through its
+    // donate button.
+    [Fact]
+    public void ATeammatesRequestInTheChatIsAnsweredByItsDonateButton()
+    {
+        CfgDataCollection.GetTankBlueprintCfgData(false).LoadConfig();
+        Profile("{'TeamId':7,'Team':{'id':7,'Members':{'1001':{'t':1},'1002':{'t':1}}},'TeamEtc':{'jt':0},'Blueprint':'{\\'1\\':3}'}");
+        var chat = (Social_ChatPage)((Main_SocialPage)PageMgr.ShowPopPage("Main_SocialPage")).CurrentShownTabPage;
+        MonoSingletonAC<TeamMessageHandler>.Inst.ProcessMessages(new DonationRequestMessage(1002, "Mate", 1, 1, 5, 0) { Id = "d1" });
+        TestHost.StepSeconds(1f);
+
+        TestHost.Tap(chat.FakeChatItemMgr.FakeChatItems[0].TeamDonationRequestItem, "Button_Donation");
+
+        Assert.Equal(new[] { "Donation" }, Sent());
+        Assert.Equal(2, ProfileMgr.BlueprintProfile.GetOwnBlueprint(1));
+    }
+
+    // The chat tab's cancel leaves the friendly battle that the player made: its invite is taken
+    // back from the team and Photon is left.
+    [Fact]
+    public void TheChatTabsCancelLeavesTheFriendlyBattle()
+    {
+        new GameObject("TankPhotonPlugin").AddComponent<TankPhotonPlugin>();
+        TestHost.ConnectChatClient(1001);
+        Profile("{'TeamId':7,'Team':{'id':7,'TeamConvId':'team-conv','Members':{'1001':{'t':4}}}}");
+        var chat = ((Main_SocialPage)PageMgr.ShowPopPage("Main_SocialPage")).CurrentShownTabPage;
+        TeamProcessor.CreatFriendlyBattle((int)GameMode.Melee);
+        TestHost.StepUntil(() => !TeamProcessor.IsCreating);
+        Social_ChatPage.LastClickJoinOrCreateTime = -10f;
+        EngineHost.Step();
+
+        TestHost.Tap(chat, "Button_CancelFriendlyBattle");
+
+        TestHost.StepUntil(() => PhotonNetwork.connectionState == ConnectionState.Disconnected);
+        Assert.Null(TeamProcessor.CurrentBattleId);
+        Assert.Empty(MonoSingletonAC<TeamMessageHandler>.Inst.DisplayMessages);
+    }
+
+    // A teammate's battle invite in the chat joins his room through its button; no such room is
+    // on this machine, so the join fails and the invite is taken down.
+    [Fact]
+    public void ATeammatesBattleInviteInTheChatJoinsHisRoom()
+    {
+        new GameObject("TankPhotonPlugin").AddComponent<TankPhotonPlugin>();
+        Profile("{'TeamId':7,'Team':{'id':7,'Members':{'1001':{'t':1},'1002':{'t':1}}}}");
+        var chat = (Social_ChatPage)((Main_SocialPage)PageMgr.ShowPopPage("Main_SocialPage")).CurrentShownTabPage;
+        long expireAt = MonoSingleton<TimeManager>.Inst.ServerTimestamp_MS + 60000;
+        MonoSingletonAC<TeamMessageHandler>.Inst.ProcessMessages(new BattleTextMessage { Id = "b1", FromClientId = AV.GetClientId(1002), RoomName = "TK_1", ExpireAt = expireAt });
+        Social_ChatPage.LastClickCancelTime = -10f;
+        TestHost.StepSeconds(1f);
+
+        TestHost.Tap(chat.FakeChatItemMgr.FakeChatItems[0].TeamBattleMsgItem, "Button_Join");
+
+        Assert.True(TeamProcessor.IsJoining);
+        TestHost.StepUntil(() => PhotonNetwork.connectionState == ConnectionState.Disconnected);
+        Assert.False(TeamProcessor.IsJoining);
+        Assert.Empty(MonoSingletonAC<TeamMessageHandler>.Inst.DisplayMessages);
+    }
+
+    // A row of the search results asks for that team's info.
+    [Fact]
+    public void ASearchResultRowAsksForThatTeamsInfo()
+    {
+        var page = (Social_SearchPage)PageMgr.ShowPopPage("Main_SocialPage").CurrentShownTabPage;
+        Reply("UpdateSearchTeamResult", "{'Teams':[{'id':5,'TeamName':'Tigers','TeamCount':30,'Members':{'2001':{}}}]}");
+        EngineHost.Step();
+        _sent.Clear();
+
+        TestHost.Tap(page.transform.Find("SearchResults").GetChild(0), "");
+
+        Assert.Equal(new object[] { 5 }, TestHost.QueuedArgs("GetTeamInfo"));
     }
 
     // The top players come in rank order and the "near you" list keeps only ranks 101 to

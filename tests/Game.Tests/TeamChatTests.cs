@@ -58,6 +58,24 @@ public class TeamChatTests : IDisposable
         Assert.Equal("hello team", item.TeamChatMsgItem.Msg);
     }
 
+    // An invite in the mail tab is accepted by its agree button, which answers the inviter's team.
+    [Fact]
+    public void AnInviteMailIsAcceptedByItsAgreeButton()
+    {
+        PageMgr.PageLoader = Loader.UIPrefabLoader;
+        PageMgr.UIParent = new GameObject("UIParent", typeof(RectTransform)).transform;
+        MonoSingletonAC<TeamMessageHandler>.Inst.ProcessMessages(new MailTextMessage { Id = "m1", Action = TEAM_OPERATION.INVITE.ToString(), TeamId = 7, SendAlias = "Boss" });
+        var social = (Main_SocialPage)PageMgr.ShowPopPage("Main_SocialPage");
+        social.ClickTab(5);
+        var mail = (Social_Mail)social.CurrentShownTabPage;
+        EngineHost.Step();
+        EngineHost.Step();
+
+        TestHost.Tap(mail.InviteMailItems[0], "Button_Agree");
+
+        Assert.Equal(new object[] { 7, "Boss", 1 }, TestHost.QueuedArgs("ProcessInvite"));
+    }
+
     [Fact]
     public void MailGoesToTheMailListAndAnInviteBecomesAnInviteMail()
     {

@@ -103,6 +103,18 @@ public class ViewTests : IDisposable
                 bool found = button.Params != null && button.Params.Length > 0
                     ? view.FindParamsAction(button.Path) != null
                     : view.FindAction(button.Path) != null;
+                if (!found && button.Path.Contains("/"))
+                {
+                    // A sub-model the page makes when it opens (its bubble, its gift card): the
+                    // member's declared type has the action.
+                    string[] nodes = button.Path.Split('/');
+                    Type type = typeof(ModelView).GetField("Context", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(view).GetType();
+                    for (int i = 0; i < nodes.Length - 1 && type != null; i++)
+                    {
+                        type = type.GetProperty(nodes[i]) == null ? null : type.GetProperty(nodes[i]).PropertyType;
+                    }
+                    found = type != null && type.GetMethod(nodes[nodes.Length - 1], Type.EmptyTypes) != null;
+                }
                 if (!found)
                 {
                     failures.Add(name + ": " + button.Path);
