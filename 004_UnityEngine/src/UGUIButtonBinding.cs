@@ -6,8 +6,8 @@ using UnityEngine.UI;
 using UIBinding;
 
 /// <summary>
-/// Calls the action that Path names when its Button is clicked: a public parameterless method of
-/// the context, or, when Params are given, a public method taking object[] with their values.
+/// Calls the action that Path names when its Button is clicked: a parameterless method of the
+/// context, public or not, or, when Params are given, its method taking object[] with their values.
 /// </summary>
 [RequireComponent(typeof(Button))]
 public class UGUIButtonBinding : BaseBinding
