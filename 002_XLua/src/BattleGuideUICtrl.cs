@@ -51,8 +51,7 @@ public class BattleGuideUICtrl
     #region ui of battlefiled
     public void InitGuideUI()
     {
-        // HUD elements are hidden before the guide prefab is created; HideAll looks them up by
-        // path with GameObject.Find, which only finds active objects.
+        // HUD elements are hidden before the guide prefab is created.
         HideAll();
         Transform uiParent = GameObject.Find("Canvas/UIParent").transform;
         GameObject prefab = Loader.UIPrefabLoader("BattlefiledGuideUI");
@@ -212,9 +211,9 @@ public class BattleGuideUICtrl
         string path = string.Empty;
         if (uiItemsDic.TryGetValue(uiName, out path))
         {
-            // GameObject.Find skips inactive objects, so once HideAll has hidden an item this
-            // lookup returns null for it.
-            GameObject obj = GameObject.Find(path);
+            // HideAll has hidden the item, so it is found through its active parent's transform.
+            int slash = path.LastIndexOf('/');
+            GameObject obj = GameObject.Find(path.Substring(0, slash)).transform.Find(path.Substring(slash + 1)).gameObject;
             obj.SetActive(isActive);
         }
     }

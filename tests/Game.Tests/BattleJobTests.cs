@@ -199,7 +199,7 @@ public class BattleJobTests : IDisposable
     }
 
     [Fact]
-    public void TheTutorialsGuideUIGoesOnLevel4sCanvasAfterLevel3sUnloadAndItsThumbsPassTheHoldDeviceStep()
+    public void TheTutorialsGuideUIGoesOnLevel4sCanvasAfterLevel3sUnloadAndThumbsSwipesAndMovesShowTheJoystickAndBringTheFirstEnemyInItsTutorialState()
     {
         AudioHelper.LoadAudioConfigData();
         PageMgr.PageLoader = Loader.UIPrefabLoader;
@@ -220,6 +220,24 @@ public class BattleJobTests : IDisposable
 
         Assert.False(guideUI.Find("HoldDevice").gameObject.activeSelf);
         Assert.False(guideUI.Find("ThumbLeft").gameObject.activeSelf);
+
+        GameObject slipArrow = guideUI.Find("SlipArrow").gameObject;
+        TestHost.StepUntil(() => slipArrow.activeSelf);
+        Swipe();
+        TestHost.StepUntil(() => !slipArrow.activeSelf);
+        TestHost.StepUntil(() => slipArrow.activeSelf);
+        Swipe();
+        TestHost.StepUntil(() => GameObject.Find("Canvas/UIParent/BattlePage/Joystick") != null);
+        // No wheel turns here, so the tank is put where the joystick would drive it: spot A, then B.
+        ITankActionBridge tank = MonoSingleton<BattlefieldMgr>.Inst.PlayerTank.ActionBridge;
+        tank.SetTankPositionAndRotation(new Vector3(122, 21.5f, 92), Quaternion.identity);
+        TestHost.StepSeconds(2.5f);
+        tank.SetTankPositionAndRotation(new Vector3(129, 21.5f, 30), Quaternion.identity);
+        TestHost.StepUntil(() => UnityEngine.Object.FindObjectOfType<AITankControl>() != null);
+        TestHost.StepSeconds(0.2f);
+
+        AITankControl enemy = UnityEngine.Object.FindObjectOfType<AITankControl>();
+        Assert.IsType<AITankState_TutorialNpc1>(enemy.AiEntity.MajorStateMachine.CurrentState);
     }
 
     [Fact]
@@ -300,6 +318,25 @@ public class BattleJobTests : IDisposable
             PhotonNetwork.JoinRoom(roomName);
         }
         TestHost.StepUntil(() => PhotonNetwork.inRoom);
+    }
+
+    /// <summary>
+    /// A finger on the right half of the screen goes back and forth for four seconds; the view
+    /// turns only once a stroke has gone LerpScaleGrowDistance (10 inches).
+    /// </summary>
+    private static void Swipe()
+    {
+        var position = new Vector2(950, 400);
+        EngineHost.SetTouches(new Touch { fingerId = 2, position = position, phase = TouchPhase.Began });
+        EngineHost.Step();
+        for (int i = 0; i < 120; i++)
+        {
+            position.x += i / 10 % 2 == 0 ? -50 : 50;
+            EngineHost.SetTouches(new Touch { fingerId = 2, position = position, phase = TouchPhase.Moved });
+            EngineHost.Step();
+        }
+        EngineHost.SetTouches();
+        EngineHost.Step();
     }
 
     private static void RaiseToAll(byte code, object content)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the player loop (one frame: Start, FixedUpdate, Update, coroutines, LateUpdate, destroys).
+// Stand-in for the Unity engine: the player loop (one frame: Start, FixedUpdate, Update, coroutines, the Starts of behaviours made meanwhile, LateUpdate, those again, end of frame, destroys).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -144,7 +144,9 @@ namespace UnityEngine
                 Invoker.Tick();
                 Coroutines.AfterUpdate();
                 AsyncOperation.TickAll();
+                RunStarts();
                 Broadcast("LateUpdate");
+                RunStarts();
                 Coroutines.EndOfFrame();
                 ProcessDestroys();
                 if (s_endOfFrameActions.Count > 0)
