@@ -85,8 +85,9 @@ public class BattlefieldMgr : MonoSingleton<BattlefieldMgr>
 
     /// <summary>
     /// Made on the battle's first use in the active scene, with the units manager it makes sure
-    /// of. Where Level4 is in, both go there: on the tutorial path the active scene is still the
-    /// loading scene, which unloads while the battle goes on. Both go with the battle's scenes.
+    /// of. Where Level4 is in, both go there, and the units manager's sight radar with them: on the
+    /// tutorial path the active scene is still the loading scene, which unloads while the battle
+    /// goes on. All go with the battle's scenes.
     /// </summary>
     protected override void Construct()
     {
@@ -98,6 +99,7 @@ public class BattlefieldMgr : MonoSingleton<BattlefieldMgr>
         {
             SceneManager.MoveGameObjectToScene(gameObject, battle);
             SceneManager.MoveGameObjectToScene(MonoSingleton<BattlefieldUnitsMgr>.Inst.gameObject, battle);
+            SceneManager.MoveGameObjectToScene(SightRadarMgr.InstAC.gameObject, battle);
         }
     }
 

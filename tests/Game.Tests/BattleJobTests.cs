@@ -186,7 +186,7 @@ public class BattleJobTests : IDisposable
     }
 
     [Fact]
-    public void OnTheTutorialPathTheBattlefieldOutlivesTheLoadingScenesUnload()
+    public void OnTheTutorialPathTheBattlefieldAndItsSightRadarOutliveTheLoadingScenesUnload()
     {
         PageMgr.PageLoader = Loader.UIPrefabLoader;
         EngineHost.SceneBuilder = name => (name != "Level4" || TestHost.BuildConsoleRig()) && Player.Program.BuildScene(name);
@@ -196,6 +196,7 @@ public class BattleJobTests : IDisposable
 
         Assert.NotNull(MonoSingleton<BattlefieldMgr>.Inst.PlayerTank.TankGameObject);
         Assert.Equal("Level4", MonoSingleton<BattlefieldUnitsMgr>.Inst.gameObject.scene.name);
+        Assert.True(MonoSingleton<SightRadarMgr>.Exist());
     }
 
     [Fact]
