@@ -186,6 +186,34 @@ public class BattleJobTests : IDisposable
     }
 
     [Fact]
+    public void ThePlayersViewFollowsItsTankOutlinesAnEnemyUnderTheCrosshairAndTheFireButtonsShotHitsItWithinTheTanksReload()
+    {
+        PrepareOnlineBattle();
+        EngineHost.SceneBuilder = name => (name.StartsWith("Level") || TestHost.BuildConsoleRig()) && Player.Program.BuildScene(name);
+        BattleEntrance.EnterCommonMode();
+        TestHost.StepUntil(() => MonoSingleton<TankConsole>.Exist() && MonoSingleton<TankConsole>.Inst.SystemsBooted
+            && MonoSingleton<BattlefieldMgr>.Inst.OtherTanks.Count == 5 && PageMgr.IsPageActice("BattlePage"));
+        TankConsole console = MonoSingleton<TankConsole>.Inst;
+        PhotonTank mine = MonoSingleton<BattlefieldMgr>.Inst.PlayerTank;
+        PhotonTank enemy = MonoSingleton<BattlefieldMgr>.Inst.OtherTanks.First(tank => tank.Camp != mine.Camp);
+        Transform camera = console.TankCamera.transform;
+        enemy.TankGameObject.transform.position = camera.position + camera.forward * 40f;
+        TestHost.StepSeconds(1f);
+
+        Assert.True(console.ViewSystem.FollowPlayer);
+        Assert.True(console.ViewSystem.IsOutlineTank);
+        Assert.Equal(60f / TankAttrMgr.Inst.CalcTankFinalAttr(mine.TankId).RateOfFire, mine.ReloadInterval, 3);
+        Assert.InRange(mine.ReloadInterval, 1f, 10f);
+        for (int shot = 0; shot < 3; shot++)
+        {
+            float hp = enemy.HP;
+            TestHost.StepSeconds(mine.ReloadInterval);
+            TestHost.Tap(PageMgr.GetPage("BattlePage"), "BulletLoading");
+            TestHost.StepUntil(() => enemy.HP < hp);
+        }
+    }
+
+    [Fact]
     public void OnTheTutorialPathTheBattlefieldOutlivesTheLoadingScenesUnload()
     {
         PageMgr.PageLoader = Loader.UIPrefabLoader;
