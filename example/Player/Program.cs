@@ -84,9 +84,9 @@ namespace Player
         }
 
         /// <summary>
-        /// Scene LevelN: a canvas (Canvas/UIParent, where the game finds its pages), an EventSystem
-        /// beside it and a GameObject carrying the LevelN script, woken last; other scenes
-        /// (terrains) load empty.
+        /// Scene LevelN: a canvas (Canvas/UIParent, where the game finds its pages; Level2's also
+        /// Canvas/UIParentTutorial, where the garage guide goes), an EventSystem beside it and a
+        /// GameObject carrying the LevelN script, woken last; other scenes (terrains) load empty.
         /// </summary>
         public static bool BuildScene(string name)
         {
@@ -100,6 +100,10 @@ namespace Player
             new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem));
             var level = new GameObject(name);
             Fill(level.AddComponent(script), UINode("UIParent", canvas.transform));
+            if (name == "Level2")
+            {
+                UINode("UIParentTutorial", canvas.transform);
+            }
             level.transform.SetAsLastSibling();
             return true;
         }

@@ -13,7 +13,7 @@ public class GarageJobTests : IDisposable
 {
     private static readonly long Now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
     private readonly string _root = TestHost.StartEngine(Path.Combine(TestHost.RepoRoot(), "Assets"));
-    private readonly BackendServer _backend = new BackendServer();
+    private readonly BackendServer _backend = new BackendServer(File.ReadAllText(Path.Combine(TestHost.RepoRoot(), "stubs", "GameServer", "TraineePlayer.json")));
     private readonly List<string> _answered = new List<string>();
     private string _flushing;
     private int _errors;
@@ -296,7 +296,7 @@ public class GarageJobTests : IDisposable
             int metal = ProfileMgr.PlayerWallet.Metal;
             _answered.Clear();
 
-            page.OnTapUpgrade();
+            TestHost.Tap(page, "Button");
             StepUntilAnswered("UpgradeSubassembly");
 
             Assert.Equal(metal - price, ProfileMgr.PlayerWallet.Metal);
@@ -383,6 +383,45 @@ public class GarageJobTests : IDisposable
 
         Assert.Empty(ProfileMgr.PropProfile.GetEquipedProp());
         Assert.False(page.PropList.GetItem(0).IsEquiped);
+    }
+
+    // From the start, a trainee back from the battle tutorial with its first chest (TraineePlayer.json):
+    // the garage guide goes on Level2's canvas over the main page, and a tap on each button it
+    // highlights, the chest's row and then the unlock, passes its step.
+    [Fact]
+    public void FromTheStartTheGarageGuidesTapsOnTheChestAndItsUnlockPassTheirSteps()
+    {
+        EngineHost.SceneBuilder = Player.Program.BuildScene;
+        try
+        {
+            LevelManager.LoadToLevel1();
+            TestHost.StepUntil(() => PageMgr.GetPage("MainPage", null, false) is AbstractPage main && main.Shown);
+            GameObject tutorial = GameObject.Find("Canvas/UIParentTutorial");
+            Assert.Equal("Level2", tutorial.scene.name);
+            GameObject arrow = tutorial.transform.GetChild(0).Find("ArrowParent").gameObject;
+
+            TestHost.StepUntil(() => GuideStep() == GarageGuideStep.g03_TapChest && arrow.activeSelf);
+            TestHost.Tap(Highlighted("MainPage/SubPage/Main_BattlePage/Anchor_Right/BattleChest_0/Contain/Image_Highlight"), "");
+            TestHost.StepUntil(() => GuideStep() == GarageGuideStep.g04_UnlockChest && arrow.activeSelf);
+            TestHost.Tap(Highlighted("PopPage_UnlockChest/Lock/Button_Ready"), "");
+            TestHost.StepUntil(() => GuideStep() == GarageGuideStep.g05_IntroChestTiming);
+        }
+        finally
+        {
+            EngineHost.SceneBuilder = null;
+        }
+    }
+
+    /// <summary>The button at or above the node under Canvas/UIParent that the garage guide highlights.</summary>
+    private static UnityEngine.UI.Button Highlighted(string path)
+    {
+        return GameObject.Find("Canvas/UIParent/" + path).GetComponentInParent<UnityEngine.UI.Button>();
+    }
+
+    private static GarageGuideStep GuideStep()
+    {
+        return (GarageGuideStep)typeof(GarageGuide).GetField("curStep", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .GetValue(UnityEngine.Object.FindObjectOfType<GarageGuide>());
     }
 
     /// <summary>
