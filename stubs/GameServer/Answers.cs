@@ -115,6 +115,7 @@ namespace GameServer
                 ["id"] = NumericId(uid),
                 ["CreateDate"] = DateTime.UnixEpoch.AddSeconds(now).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
                 ["Exp"] = 0,
+                ["UserAvatar"] = "101",
             };
         }
 
