@@ -192,10 +192,13 @@ public class BattleJobTests : IDisposable
         EngineHost.SceneBuilder = name => (name.StartsWith("Level") || TestHost.BuildConsoleRig()) && Player.Program.BuildScene(name);
         BattleEntrance.EnterCommonMode();
         TestHost.StepUntil(() => MonoSingleton<TankConsole>.Exist() && MonoSingleton<TankConsole>.Inst.SystemsBooted
-            && MonoSingleton<BattlefieldMgr>.Inst.OtherTanks.Count == 5 && PageMgr.IsPageActice("BattlePage"));
+            && MonoSingleton<BattlefieldMgr>.Inst.OtherTanks.Count == 5 && PageMgr.IsPageActice("BattlePage")
+            && MonoSingleton<BattlefieldMgr>.Inst.OtherTanks.All(tank => tank.TankGameObject.GetComponent<AITankControl>().AiEntity != null));
         TankConsole console = MonoSingleton<TankConsole>.Inst;
         PhotonTank mine = MonoSingleton<BattlefieldMgr>.Inst.PlayerTank;
         PhotonTank enemy = MonoSingleton<BattlefieldMgr>.Inst.OtherTanks.First(tank => tank.Camp != mine.Camp);
+        // The AI's paths are not what this test checks: the AI tanks stand still and hold their fire.
+        MonoSingleton<BattlefieldUnitsMgr>.Inst.ShutdownAllAI();
         Transform camera = console.TankCamera.transform;
         enemy.TankGameObject.transform.position = camera.position + camera.forward * 40f;
         TestHost.StepSeconds(1f);
@@ -207,9 +210,12 @@ public class BattleJobTests : IDisposable
         for (int shot = 0; shot < 3; shot++)
         {
             float hp = enemy.HP;
+            float dealt = mine.TotalDamage;
             TestHost.StepSeconds(mine.ReloadInterval);
+            Assert.True(console.ViewSystem.IsOutlineTank);
             TestHost.Tap(PageMgr.GetPage("BattlePage"), "BulletLoading");
-            TestHost.StepUntil(() => enemy.HP < hp);
+            TestHost.StepUntil(() => mine.TotalDamage > dealt);
+            Assert.Equal(hp - (mine.TotalDamage - dealt), enemy.HP, 3);
         }
     }
 
