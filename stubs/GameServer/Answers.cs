@@ -106,7 +106,8 @@ namespace GameServer
 
         /// <summary>
         /// A player who has just started, with no progress: the numeric id is the requesting id when
-        /// it is a number, else a stable number made from it; created now.
+        /// it is a number, else a stable number made from it; created now, with the tutorial's tank 1
+        /// and full reputation (Unix seconds of its creation), so it may start a battle.
         /// </summary>
         private static JsonObject NewPlayer(string uid, double now)
         {
@@ -116,6 +117,8 @@ namespace GameServer
                 ["CreateDate"] = DateTime.UnixEpoch.AddSeconds(now).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
                 ["Exp"] = 0,
                 ["UserAvatar"] = "101",
+                ["OwnedTank"] = new JsonArray(1),
+                ["Reputation"] = new JsonObject { ["time"] = (long)now, ["value"] = 100 },
             };
         }
 

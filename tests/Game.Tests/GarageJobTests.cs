@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using GameServer;
 using Messegers;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [Collection("Engine")]
@@ -409,6 +411,51 @@ public class GarageJobTests : IDisposable
         finally
         {
             EngineHost.SceneBuilder = null;
+        }
+    }
+
+    // From the start, a new player (the backend's record for an account it has none of) back from the
+    // battle tutorial and named: the garage guide goes to g20, and a tap on the battle tab's button
+    // it highlights starts the battle, whose versus page ends the guide with FinishGarageTutorial.
+    [Fact]
+    public void FromTheStartANewPlayersTapOnTheBattleButtonTheGarageGuideHighlightsStartsTheBattleAndEndsTheGuide()
+    {
+        var backend = new BackendServer();
+        string serverConfig = File.ReadAllText(Path.Combine(TestHost.RepoRoot(), "Assets", "StreamingAssets", "Android", "encrypted", "scriptableconfig", "ServerConfig.json"));
+        TestHost.WriteAsset("encrypted/scriptableconfig", "ServerConfig.json", serverConfig.Replace("http://127.0.0.1:0/", backend.Start()));
+        // A fresh install past Level0 (its Lua loaded): every profile store is made anew; the
+        // tutorial's end and the rename set their flags.
+        MonoSingleton<XLuaEnvManager>.Inst.LoadMainSctipt();
+        FieldInfo[] stores = typeof(ProfileMgr).GetFields(BindingFlags.NonPublic | BindingFlags.Static);
+        object[] kept = stores.Select(store => store.GetValue(null)).ToArray();
+        Array.ForEach(stores, store => store.SetValue(null, null));
+        ProfileMgr.BattleRecordProfile.IsFinishBattleTutorial = true;
+        ((BattleRecordProfile)ProfileMgr.BattleRecordProfile).TTR_Rename = true;
+        EngineHost.SceneBuilder = Player.Program.BuildScene;
+        try
+        {
+            LevelManager.LoadToLevel1();
+            TestHost.StepUntil(() => PageMgr.GetPage("MainPage", null, false) is AbstractPage main && main.Shown);
+            GameObject arrow = GameObject.Find("Canvas/UIParentTutorial").transform.GetChild(0).Find("ArrowParent").gameObject;
+            TestHost.StepUntil(() => GuideStep() == GarageGuideStep.g20_StartBattle && arrow.activeSelf);
+
+            TestHost.Tap(Highlighted("MainPage/SubPage/Main_BattlePage/Button_Battle"), "");
+            Assert.True(PageMgr.IsPageActice("PopPage_VersusPage"));
+            StepUntilAnswered("FinishGarageTutorial");
+            Assert.Null(UnityEngine.Object.FindObjectOfType<GarageGuide>());
+            // The battle loads; Photon's message queue, paused for the load, runs again.
+            TestHost.StepUntil(() => SceneManager.GetSceneByName("Level4").isLoaded);
+        }
+        finally
+        {
+            EngineHost.SceneBuilder = null;
+            TestHost.DisconnectPhoton();
+            BattleSetting.PrepareBattle(GameMode.Unknown, ActMode.None, false);
+            for (int i = 0; i < stores.Length; i++)
+            {
+                stores[i].SetValue(null, kept[i]);
+            }
+            backend.Stop();
         }
     }
 
