@@ -421,8 +421,7 @@ public class GarageJobTests : IDisposable
     public void FromTheStartANewPlayersTapOnTheBattleButtonTheGarageGuideHighlightsStartsTheBattleAndEndsTheGuide()
     {
         var backend = new BackendServer();
-        string serverConfig = File.ReadAllText(Path.Combine(TestHost.RepoRoot(), "Assets", "StreamingAssets", "Android", "encrypted", "scriptableconfig", "ServerConfig.json"));
-        TestHost.WriteAsset("encrypted/scriptableconfig", "ServerConfig.json", serverConfig.Replace("http://127.0.0.1:0/", backend.Start()));
+        TestHost.UseBackend(backend.Start());
         // A fresh install past Level0 (its Lua loaded): every profile store is made anew; the
         // tutorial's end and the rename set their flags.
         MonoSingleton<XLuaEnvManager>.Inst.LoadMainSctipt();

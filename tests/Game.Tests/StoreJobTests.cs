@@ -103,8 +103,7 @@ public class StoreJobTests : IDisposable
     {
         string repo = TestHost.RepoRoot();
         var backend = new BackendServer(File.ReadAllText(Path.Combine(repo, "stubs", "GameServer", "SamplePlayer.json")));
-        string serverConfig = File.ReadAllText(Path.Combine(repo, "Assets", "StreamingAssets", "Android", "encrypted", "scriptableconfig", "ServerConfig.json"));
-        TestHost.WriteAsset("encrypted/scriptableconfig", "ServerConfig.json", serverConfig.Replace("http://127.0.0.1:0/", backend.Start()));
+        TestHost.UseBackend(backend.Start());
         EngineHost.SceneBuilder = Player.Program.BuildScene;
         AudioHelper.LoadAudioConfigData();
         UGUIItemCollectionBinding.PrefabLoader = Loader.UIPrefabLoader;

@@ -112,6 +112,16 @@ internal static class TestHost
     }
 
     /// <summary>
+    /// Installs the shipped server settings pointed at the backend at baseUrl, as CopyShipped
+    /// points the whole copy.
+    /// </summary>
+    public static void UseBackend(string baseUrl)
+    {
+        string shipped = Path.Combine(RepoRoot(), "Assets", "StreamingAssets", "Android", "encrypted", "scriptableconfig", "ServerConfig.json");
+        WriteAsset("encrypted/scriptableconfig", "ServerConfig.json", File.ReadAllText(shipped).Replace("http://127.0.0.1:0/", baseUrl));
+    }
+
+    /// <summary>
     /// Pages go under Canvas/UIParent, with an EventSystem beside the canvas, and load from the
     /// shipped ui/prefabs bundle, as in the game.
     /// </summary>
