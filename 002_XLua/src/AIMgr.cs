@@ -56,15 +56,15 @@ public class AIMgr : MonoSingletonAC<AIMgr>
         }
 
 
-        // The flags are inverted: true means the tank is still moving (not Idle or
-        // AvoidObstaclePending), so "true" marks the one doing the pushing.
-        bool isStopByCollisionA = !IsStopByCollision(entityA);
-        bool isStopByCollisionB = !IsStopByCollision(entityB);
+        // True means the tank is stopped (Idle or AvoidObstaclePending), so "false" marks the
+        // one doing the pushing.
+        bool isStopByCollisionA = IsStopByCollision(entityA);
+        bool isStopByCollisionB = IsStopByCollision(entityB);
 
         AITankEntity blockEntity = null;
         AITankEntity stopEntity = null;
 
-        // Only A still moving means A drove into B: A is recorded as the blocker and B as the one
+        // Only B still moving means B drove into A: A is recorded as the blocker and B as the one
         // it stops.
         if (isStopByCollisionA && !isStopByCollisionB)
         {
