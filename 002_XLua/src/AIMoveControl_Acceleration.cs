@@ -298,7 +298,7 @@ public class AIMoveControl_Acceleration : MonoBehaviour, IAIMoveControl
                         {
                             curMarginalVelocity = 0;
                         }
-                        Vector3 targetVelocity = myTrans.forward;
+                        Vector3 targetVelocity = IsReversing ? -myTrans.forward : myTrans.forward;
                         if (groundNum < 3)
                         {
                             targetVelocity += Vector3.down;
