@@ -116,11 +116,12 @@ public class AITankState_AvoidObstaclePending : IAITankState
             Vector3 targetPos = curPos + avoidAngleDir.normalized * maxDis;
             targetPos = TerrainUtils.SearchTerrainSurface(targetPos);
 
+            Vector3 sideDir = Vector3.Cross(entity.AITrans.up, avoidAngleDir).normalized;
             Vector3[] hitRayOriginArray = new Vector3[3]
             {
                 curPos,
-                curPos + entity.AITrans.right * hitDisTemp * 0.5f,
-                curPos + entity.AITrans.right * -hitDisTemp * 0.5f,
+                curPos + sideDir * hitDisTemp * 0.5f,
+                curPos + sideDir * -hitDisTemp * 0.5f,
             };
 
             for (int r = 0; r < hitRayOriginArray.Length; ++r)
