@@ -146,7 +146,7 @@ public class AITankState_BreakAway : IAITankState, IAIBasicState
             // 直线行进直到脱离危险区域
             Vector3 nowPos = entity.AITrans.position;
             float sqrMagnitude2 = (nowPos - enterPos).sqrMagnitude;
-            if (sqrMagnitude2 > breakAwayDis)
+            if (sqrMagnitude2 > breakAwayDis * breakAwayDis)
             {
                 step = 3;
             }
