@@ -29,7 +29,7 @@ public class AITankState_NearDisCloseTo : IAITankState, IAIBasicState
     {
         get
         {
-            return AITankStateType.NearDisKeepAway;
+            return AITankStateType.NearDisCloseTo;
         }
     }
     /// <summary>
