@@ -51,6 +51,7 @@ public class AITankState_NearDisRandomForward : IAITankState, IAIBasicState
         Vector3 nextPos = curPos;
 
         bool foundProperDest = false;
+        bool physicsBlocked = false;
         bool isForward = false;
         if (entity.AttackTarget != null)
         {
@@ -83,7 +84,7 @@ public class AITankState_NearDisRandomForward : IAITankState, IAIBasicState
                 Ray ray = new Ray(detectList[i], candidateForward);
                 if (Physics.Raycast(ray, out hitInfo, detectDis, layerMask_ForMove))
                 {
-                    foundProperDest = true;
+                    physicsBlocked = true;
                     break;
                 }
             }
@@ -103,10 +104,10 @@ public class AITankState_NearDisRandomForward : IAITankState, IAIBasicState
         }
 
         UnityEngine.AI.NavMeshHit navMeshHit = default(UnityEngine.AI.NavMeshHit);
-        if (!foundProperDest)
+        if (!physicsBlocked)
         {
             // The NavMesh raycast runs only when no physics ray hit anything within the 25 units.
-            foundProperDest = UnityEngine.AI.NavMesh.Raycast(curPos, nextPos, out navMeshHit, UnityEngine.AI.NavMesh.AllAreas);
+            foundProperDest = !UnityEngine.AI.NavMesh.Raycast(curPos, nextPos, out navMeshHit, UnityEngine.AI.NavMesh.AllAreas);
         }
 
         // When neither check succeeds, this state goes on the ignore list, so the reselect that
