@@ -16,6 +16,8 @@ public class AITankState_OverRangeTrace : IAITankState, IAIBasicState
 
     private Vector3 destPosition = Vector3.zero;
 
+    private bool destChosen;
+
     private float lastCheckTargetTime;
 
     private float lastCheckIfCanStopMoveTime;
@@ -46,6 +48,7 @@ public class AITankState_OverRangeTrace : IAITankState, IAIBasicState
         // picks the first destination.
         lastCheckTargetTime = 0;
         lastCheckIfCanStopMoveTime = UnityEngine.Time.time;
+        destChosen = false;
 
         // This subscription must be matched by the removal in Exit, or an inactive state would
         // still reselect whenever the tank is hit.
@@ -134,7 +137,7 @@ public class AITankState_OverRangeTrace : IAITankState, IAIBasicState
         float sightRange2 = Mathf.Pow(entity.AttackTargetEntity.Proxy.SightRange, 2);
 
 
-        bool ifDestPosValid = true;
+        bool ifDestPosValid = destChosen;
 
 
         //判断移动坐标点是否有效
@@ -142,8 +145,8 @@ public class AITankState_OverRangeTrace : IAITankState, IAIBasicState
         float destToTargetDistanceSqr = destToTarget.sqrMagnitude;
 
         // The destination is dropped if it sits inside the target's sight or has no clear
-        // environment line to the target. Before the first search it is still the zero vector, so
-        // it is tested like any other point.
+        // environment line to the target. Before the first search of this entry no destination is
+        // held, so a search always runs.
         if (ifDestPosValid && destToTargetDistanceSqr < sightRange2)
         {
             ifDestPosValid = false;
@@ -262,6 +265,7 @@ public class AITankState_OverRangeTrace : IAITankState, IAIBasicState
         if (hasProper)//倘若找到候选落点 且为有效点
         {
             destPosition = TerrainUtils.SearchTerrainSurface(dest);
+            destChosen = true;
             entity.MoveControl.StartMove(destPosition, false);
 
 
