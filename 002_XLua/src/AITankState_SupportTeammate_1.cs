@@ -101,7 +101,7 @@ public class AITankState_SupportTeammate_1 : IAITankState, IAIBasicState
         if (needSupportTarget != null)
         {
             // 设置单位自身攻击目标
-            entity.SetAttackTarget(teammate);
+            entity.SetAttackTarget(FindUnitByTransform(needSupportTarget));
 
             // 计算需要前往协助的地点
             Vector3 targetPosition = needSupportTarget.position;
@@ -153,5 +153,16 @@ public class AITankState_SupportTeammate_1 : IAITankState, IAIBasicState
     }
 
     #endregion 状态函数
+
+    private ObjectEntity FindUnitByTransform(Transform trans)
+    {
+        List<ObjectEntity> allUnits = MonoSingleton<BattlefieldUnitsMgr>.Inst.AllAliveMembers;
+        for (int i = 0; i < allUnits.Count; i++)
+        {
+            if (allUnits[i].EntityTrans == trans)
+                return allUnits[i];
+        }
+        return null;
+    }
 
 }
