@@ -126,8 +126,8 @@ public abstract class AbstractPage : MonoBehaviourContext
         PageType = pageType;
 
         // Showing a page that is already open only refreshes it. It does not replay the entry
-        // animation or raise the bring-in events again.
-        if (Shown)
+        // animation or raise the bring-in events again. A page still closing is brought in again.
+        if (Shown && !_dismiss)
         {
             OnRefresh();
         }
@@ -139,6 +139,7 @@ public abstract class AbstractPage : MonoBehaviourContext
             SetActive(gameObject, true);
 
             Shown = true;
+            _dismiss = false;
             BringIn();
         }
     }
@@ -221,6 +222,14 @@ public abstract class AbstractPage : MonoBehaviourContext
     public bool IsFinishedBringIn
     {
         get { return _finishedBringIn; }
+    }
+
+    /// <summary>
+    /// True while the exit animation plays: the page is still Shown, but a Show brings it in again.
+    /// </summary>
+    public bool IsDismissing
+    {
+        get { return _dismiss; }
     }
 
     void FinishBringIn()

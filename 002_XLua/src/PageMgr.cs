@@ -101,9 +101,10 @@ public static class PageMgr
 
     public static void RefreshPopPage(string pageName, PageParam param = null)
     {
-        // Refreshes only a page that already exists and is currently shown; it never creates one.
+        // Refreshes only a page that already exists and is currently shown; it never creates one,
+        // nor reopens a page that is closing.
         AbstractPage page = PageMgr.GetPage(pageName, PageMgr.UIParent, false);
-        if (!((UnityEngine.Object)page != (UnityEngine.Object)null) || !page.Shown)
+        if (!((UnityEngine.Object)page != (UnityEngine.Object)null) || !page.Shown || page.IsDismissing)
             return;
         page.Show(pageName, PageType.PopPage, param);
     }
@@ -123,7 +124,7 @@ public static class PageMgr
         AbstractPage page = PageMgr.GetPage(parentPageName, PageMgr.UIParent, false);
         // Refresh only when the parent page is shown and its shown tab is the named page. Other
         // tabs are left alone.
-        if (!((UnityEngine.Object)page != (UnityEngine.Object)null) || !page.Shown || (!((UnityEngine.Object)page.CurrentShownTabPage != (UnityEngine.Object)null) || !(page.CurrentShownTabPage.name == pageName)))
+        if (!((UnityEngine.Object)page != (UnityEngine.Object)null) || !page.Shown || page.IsDismissing || (!((UnityEngine.Object)page.CurrentShownTabPage != (UnityEngine.Object)null) || !(page.CurrentShownTabPage.name == pageName)))
             return;
         // The parent is shown again before its tab so the parent gets the new param first.
         page.Show(parentPageName, PageType.PopPage, param);
