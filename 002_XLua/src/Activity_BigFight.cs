@@ -181,8 +181,12 @@ public class Activity_BigFight : AbstractPage
         }
 
         var list = taskPeriod.taskList;
-        // Walks the current rows, not the config list. If the period now has fewer tasks than
-        // rows, list[i] goes out of range.
+        // Walks the current rows; a period with a different task count rebuilds the rows instead.
+        if (list.Count != TaskList.Count)
+        {
+            Refresh();
+            return;
+        }
         int count = TaskList.Count;
 
         for (int i = 0; i < count; ++i)

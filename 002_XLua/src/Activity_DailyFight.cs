@@ -137,8 +137,13 @@ public class Activity_DailyFight : AbstractPage
             return;
         }
         System.Collections.Generic.List<RewardTaskCfgItem> taskList = activePeriod.taskList;
-        // Walks the rows already built by Refresh and assumes the active period still has at least
-        // as many tasks, otherwise taskList[i] goes out of range.
+        // Walks the rows already built by Refresh; a period with a different task count rebuilds
+        // the rows instead.
+        if (taskList.Count != TaskList.Count)
+        {
+            this.Refresh();
+            return;
+        }
         int count = TaskList.Count;
         for (int i = 0; i < count; i++)
         {

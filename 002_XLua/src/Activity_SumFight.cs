@@ -192,7 +192,8 @@ public class Activity_SumFight : AbstractPage {
     }
 
     /// <summary>
-    /// Assumes the rows still match the active period's list index by index.
+    /// Pairs the rows with the active period's list index by index; a period with a different
+    /// task count rebuilds the rows instead.
     /// </summary>
     private void RefreshState() {
         scrolled = false;
@@ -200,6 +201,10 @@ public class Activity_SumFight : AbstractPage {
         if (activePeriod == null)
             return;
         List<RewardTaskCfgItem> taskList = activePeriod.taskList;
+        if (taskList.Count != TaskList.Count) {
+            Refresh();
+            return;
+        }
         int count = TaskList.Count;
         for (int i = 0; i < count; i++) {
             SumFightModel item = TaskList.GetItem(i);
