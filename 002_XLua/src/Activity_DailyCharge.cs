@@ -100,9 +100,9 @@ public class Activity_DailyCharge : AbstractPage
             if (model.PositionIndex == 0)
             {
                 this.scrolled = true;
-                // This line runs before the null check below, so a page with no scroll assigned
-                // fails here when row 0 is claimable.
-                this.scroll.verticalNormalizedPosition = 1f;
+                // A page with no scroll assigned skips the jump to the top.
+                if (this.scroll != null)
+                    this.scroll.verticalNormalizedPosition = 1f;
             }
 
             if (this.scroll != null)
@@ -200,8 +200,13 @@ public class Activity_DailyCharge : AbstractPage
         }
 
         List<RewardTaskCfgItem> taskList = currentPeroid.taskList;
-        // Loops over the existing rows, not the config list, so it assumes the period's task list
-        // is at least as long as the rows built by Refresh.
+        // Loops over the existing rows; a period with a different task count rebuilds the rows
+        // instead.
+        if (taskList.Count != this.TaskList.Count)
+        {
+            Refresh();
+            return;
+        }
         int currentPeroidTaskListCount = this.TaskList.Count;
 
         //找到

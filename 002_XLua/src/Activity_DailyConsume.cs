@@ -210,7 +210,12 @@ public class Activity_DailyConsume : AbstractPage
         }
 
         List<RewardTaskCfgItem> taskList = currentPeroid.taskList;
-        // Assumes the active period still has at least as many tasks as there are rows.
+        // A period with a different task count rebuilds the rows instead.
+        if (taskList.Count != this.TaskList.Count)
+        {
+            Refresh();
+            return;
+        }
         int currentPeroidTaskListCount = this.TaskList.Count;
 
         //找到
