@@ -201,8 +201,8 @@ public class Activity_FestivalExchange : AbstractPage
 	}
 
 	/// <summary>
-	/// Updates only the states of the existing rows. It assumes the active period still has at
-	/// least as many vouchers as TaskList has rows, or vouchers[i] throws.
+	/// Updates only the states of the existing rows. If the active period no longer matches the
+	/// rows, the whole list is rebuilt instead.
 	/// </summary>
 	private void RefreshState()
 	{
@@ -214,10 +214,20 @@ public class Activity_FestivalExchange : AbstractPage
 			return;
 		}
 		System.Collections.Generic.List<FestivalExchangeVoucher> vouchers = period.voucherList;
+		if (vouchers.Count != TaskList.Count)
+		{
+			Refresh();
+			return;
+		}
 		for (int i = 0; i < TaskList.Count; i++)
 		{
 			ExchangeModel model = TaskList.GetItem(i);
 			FestivalExchangeVoucher voucher = vouchers[i];
+			if (model.voucherId != voucher.voucherId)
+			{
+				Refresh();
+				return;
+			}
 			GetState(model, voucher);
 		}
 	}
