@@ -184,8 +184,13 @@ public class Activity_SumCharge : AbstractPage
             return;
         }
         var taskList = cfg.taskList;
-        // Loops over existing rows and indexes taskList with them, so the new period must have at
-        // least as many tasks as rows.
+        // Loops over existing rows and indexes taskList with them; a period with a different task
+        // count rebuilds the rows instead.
+        if (taskList.Count != TaskList.Count)
+        {
+            Refresh();
+            return;
+        }
         var n = TaskList.Count;
 
         for (int i = 0; i < n; i++)

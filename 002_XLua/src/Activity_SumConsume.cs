@@ -192,8 +192,8 @@ public class Activity_SumConsume : AbstractPage {
     }
 
     /// <summary>
-    /// Updates only states and titles, pairing each existing row with the task at the same index,
-    /// so the row count must not exceed the period's task list.
+    /// Updates only states and titles, pairing each existing row with the task at the same index;
+    /// a period with a different task count rebuilds the rows instead.
     /// </summary>
     private void RefreshState() {
         scrolled = false;
@@ -201,6 +201,10 @@ public class Activity_SumConsume : AbstractPage {
         if (activePeriod == null)
             return;
         List<RewardTaskCfgItem> taskList = activePeriod.taskList;
+        if (taskList.Count != TaskList.Count) {
+            Refresh();
+            return;
+        }
         int count = TaskList.Count;
         for (int i = 0; i < count; i++) {
             SumConsumeModel item = TaskList.GetItem(i);
