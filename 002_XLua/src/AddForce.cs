@@ -27,7 +27,7 @@ public class AddForce : MonoBehaviour
         {
             _rigidbody.AddRelativeTorque(Force, ForceMode);
         }
-        else if (Input.GetKey(KeyCode.T))
+        else if (Input.GetKey(KeyCode.O))
         {
             _rigidbody.AddForceAtPosition(Force, Position, ForceMode);
         }
