@@ -131,12 +131,13 @@ public class AppUpdateMgr : MonoBehaviour
 					if (localpath.EndsWith("Textures")) outputPath = PathUtils.PathCombine(outputPath, "Textures");
 					Loom.StartSingleThread(() =>
 					{
-						if (SharpZip.DecomparessFile(localpath, outputPath))
+						if (!SharpZip.DecomparessFile(localpath, outputPath))
 						{
-							// A failed unpack never decrements count, so the wait below never
-							// ends.
-							count--;
+							Debug.LogError("uncompress failed : " + localpath);
 						}
+						// Every unpack decrements count, whether it succeeds or not, so the wait
+						// below ends.
+						Interlocked.Decrement(ref count);
 					});
 				}
 
@@ -483,7 +484,7 @@ public class AppUpdateMgr : MonoBehaviour
 				var sourcePath = PathUtils.PathCombine(Application.temporaryCachePath, path);
 				if (File.Exists(sourcePath))
 				{
-					processCount++;
+					Interlocked.Increment(ref processCount);
 					var needPatch = false;
 					string newSha1 = null;
 					var fileObjs = _downloadList[path] as Dictionary<string, object>;
@@ -511,18 +512,18 @@ public class AppUpdateMgr : MonoBehaviour
 								if (!string.Equals(newSha1, patchedSha1, StringComparison.OrdinalIgnoreCase))
 								{
 									Debug.LogErrorFormat("pathed result dont match the orginal, patchedSha1 : {0}, newSha1 : {1}, oldSha1 : {2}, sourceSha1: {3}", patchedSha1, newSha1, FileHashUtils.SHA1File(oldFile), FileHashUtils.SHA1File(sourcePath));
-									failedCount++;
+									Interlocked.Increment(ref failedCount);
 								}
 							}
 							catch (Exception)
 							{
-								failedCount++;
+								Interlocked.Increment(ref failedCount);
 							}
 							finally
 							{
 								// Runs on a worker thread, so processCount and failedCount are
-								// changed from several threads without locking.
-								processCount--;
+								// changed atomically.
+								Interlocked.Decrement(ref processCount);
 								File.Delete(sourcePath);
 							}
 						});
@@ -530,7 +531,7 @@ public class AppUpdateMgr : MonoBehaviour
 					else
 					{
 						File.Move(sourcePath, PathUtils.PathCombine(outputFolder, path));
-						processCount--;
+						Interlocked.Decrement(ref processCount);
 					}
 				}
 			}
@@ -538,7 +539,7 @@ public class AppUpdateMgr : MonoBehaviour
 			if (failedCount > 0)
 			{
 				Debug.LogError("Diff Patch Has Some Failed CheckAssetUpdate Again");
-				StartCoroutine(CheckAssetUpdate());
+				yield return StartCoroutine(CheckAssetUpdate());
 				yield break;
 			}
 			// Output is staged completely before anything is moved into persistent data, so a
