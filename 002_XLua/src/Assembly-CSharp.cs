@@ -185,6 +185,10 @@ public class DonationProfile : IDonationProfile
                         requests.Add(timeKey, new Dictionary<string, object> { { tankKey, 0 } });
                     }
                     Dictionary<string, object> tanks = requests[timeKey] as Dictionary<string, object>;
+                    if (tanks != null && !tanks.ContainsKey(tankKey))
+                    {
+                        tanks.Add(tankKey, 0);
+                    }
                     // SubBlueprint runs last in the condition, so the blueprint is only deducted
                     // once the tank entry is known to exist.
                     if (tanks != null && tanks.ContainsKey(tankKey) && ProfileMgr.BlueprintProfile.SubBlueprint(tankId, 1))
@@ -547,6 +551,7 @@ public class FestivalLoginRwdProfile : IFestivalLoginRwdProfile
         }
         if (festival.id != this.id)
         {
+            this.id = festival.id;
             this.lastReceiveTime = 0d;
             this.receivedDayIdx = 0;
         }
