@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -90,8 +91,13 @@ public class AutoPopPageManager : MonoBehaviour
             }
             DateTime dateTime = MonoSingleton<TimeManager>.Inst.ClientTrustyNowTime;
             // Parses the string that ResetState writes with "MM/dd/yyyy hh:mm:ss"; parsing uses
-            // the current culture, and a value it cannot read throws here.
-            DateTime oldDateTime = DateTime.Parse(LastShowTime);
+            // the invariant culture, and a value it cannot read counts as a new day.
+            DateTime oldDateTime;
+            if (!DateTime.TryParseExact(LastShowTime, "MM/dd/yyyy hh:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out oldDateTime))
+            {
+                _isNewDay = true;
+                return _isNewDay;
+            }
             if (oldDateTime.Day == dateTime.Day && oldDateTime.Month == dateTime.Month && oldDateTime.Year == dateTime.Year)
             {
                 _isNewDay = false;
@@ -251,7 +257,7 @@ public class AutoPopPageManager : MonoBehaviour
         DateTime dateTime = MonoSingleton<TimeManager>.Inst.ClientTrustyNowTime;
         // "hh" is a 12-hour clock with no AM/PM; only the date part is read back, so this has no
         // effect on the day test.
-        LastShowTime = dateTime.ToString("MM/dd/yyyy hh:mm:ss");
+        LastShowTime = dateTime.ToString("MM/dd/yyyy hh:mm:ss", CultureInfo.InvariantCulture);
       
         curShowPageIndex = -1;
         curShowPage = null;
