@@ -37,7 +37,7 @@ public abstract class BaseEntity : MonoBehaviour
     {
         OnHide();
     }
-	void OnDestory(){
+	void OnDestroy(){
 		Destory();
 	}
     protected virtual void Destory(){
