@@ -141,9 +141,13 @@ public class BattleChestProfile : IBattleChestProfile
             // The timer starts locally from server time before the request is sent, so the
             // countdown shows at once.
             chest.startTime = MonoSingleton<TimeManager>.Inst.ServerTimestamp;
-            // Unlike SimulateGenerateBattleChest, no VIP reduction is applied to the duration
+            // As in SimulateGenerateBattleChest, the VIP reduction is applied to the duration
             // here.
-            chest.sustain = CfgDataCollection.GetSupplyBoxCfgData(true).GetUnlockSusutain(chest.chestId);
+            var sustain = CfgDataCollection.GetSupplyBoxCfgData(true).GetUnlockSusutain(chest.chestId);
+            sustain -= ProfileMgr.VipProfile.IsVip()
+                ? Mathf.CeilToInt(sustain*CfgDataCollection.GetMiscCfgData(true).VipChestSpdUp)
+                : 0;
+            chest.sustain = sustain;
             MonoSingleton<Server>.Inst.HandRequest("UnlockBattleChestSlot", new object[] {slotId});
             return true;
         }

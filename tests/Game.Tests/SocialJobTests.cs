@@ -82,11 +82,11 @@ public class SocialJobTests : IDisposable
         Assert.Equal(new[] { "ManualReplaceCommonTask" }, Sent());
     }
 
-    // Only one battle chest counts down at a time.
+    // Only one battle chest counts down at a time; a player without VIP waits the full time.
     [Fact]
     public void OnlyOneBattleChestUnlocksAtATime()
     {
-        Profile("{'BattleChest':{'slots':{'s1':{'st':1,'q':1},'s2':{'st':1,'q':2}}}}");
+        Profile("{'Vip':0,'BattleChest':{'slots':{'s1':{'st':1,'q':1},'s2':{'st':1,'q':2}}}}");
 
         Assert.True(ProfileMgr.BattleChestProfile.UnlockChest("s1"));
         Assert.False(ProfileMgr.BattleChestProfile.UnlockChest("s2"));
