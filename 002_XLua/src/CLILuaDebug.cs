@@ -173,12 +173,14 @@ local Identifys = CS.Identifys;
             }
             if (CacheLocalVariable)
             {
-                string[] statements = job.Data.Split(new[] { '\n', ';' });
+                string[] statements = job.Data.Split('\n')
+                    .Where(line => line.Length > 0 && !char.IsWhiteSpace(line[0]))
+                    .SelectMany(line => line.Split(';')).ToArray();
                 var localVariables = statements.Select(statement => statement.Trim()).Where(str => str.StartsWith("local "));
                 foreach (string local in localVariables)
                 {
                     string[] assign = local.Split(new[] { '=' }, 2);
-                    if (assign != null && assign.Length == 2)
+                    if (assign != null && assign.Length == 2 && Compiles(local))
                     {
                         string variable = assign[0].Replace("local", string.Empty).Trim();
                         _cachedLocalVariables[variable] = local;
@@ -193,6 +195,19 @@ local Identifys = CS.Identifys;
         }
     }
 
+
+    private bool Compiles(string statement)
+    {
+        try
+        {
+            using (_luaenv.LoadString(statement)) { }
+            return true;
+        }
+        catch (LuaException)
+        {
+            return false;
+        }
+    }
 
     public void ClearCache()
     {

@@ -1,4 +1,4 @@
-// Stands in for xLua's LuaBase, LuaTable and DelegateBridgeBase: handles on Lua values kept in the registry.
+// Stands in for xLua's LuaBase, LuaTable, LuaFunction and DelegateBridgeBase: handles on Lua values kept in the registry.
 using System;
 using System.Linq;
 using System.Linq.Expressions;
@@ -69,6 +69,13 @@ namespace XLua
                 lua.SetTop(oldTop);
                 return value == null ? default(TValue) : (TValue)value;
             }
+        }
+    }
+
+    public class LuaFunction : LuaBase
+    {
+        public LuaFunction(int reference, LuaEnv luaenv) : base(reference, luaenv)
+        {
         }
     }
 

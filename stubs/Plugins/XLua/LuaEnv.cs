@@ -64,6 +64,18 @@ namespace XLua
             }
         }
 
+        /// <summary>Compiles a chunk without running it; a chunk that doesn't compile throws.</summary>
+        public LuaFunction LoadString(string chunk, string chunkName = "chunk", LuaTable env = null)
+        {
+            lock (luaEnvLock)
+            {
+                int oldTop = _lua.GetTop();
+                if (_lua.LoadString(chunk, chunkName) != LuaStatus.OK)
+                    ThrowExceptionFromError(oldTop);
+                return new LuaFunction(_lua.Ref(LuaRegistry.Index), this);
+            }
+        }
+
         /// <summary>
         /// Adds a searcher for require: the loader gets the module name and returns the chunk's
         /// bytes, or null when it has no such module.

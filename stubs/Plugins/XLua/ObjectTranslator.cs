@@ -71,7 +71,7 @@ return guard,
         private readonly Dictionary<Type, TypeInfo> _types = new Dictionary<Type, TypeInfo>();
         private readonly Dictionary<string, MethodGroup> _methodGroups = new Dictionary<string, MethodGroup>();
         private readonly Dictionary<string, Type> _typeNames = new Dictionary<string, Type>();
-        private readonly List<LuaFunction> _keepAlive = new List<LuaFunction>();
+        private readonly List<KeraLua.LuaFunction> _keepAlive = new List<KeraLua.LuaFunction>();
         private int _cacheRef, _guardRef, _clsIndexRef, _clsNewIndexRef, _clsCallRef;
 
         internal int ErrorMarkRef;
@@ -123,9 +123,9 @@ return guard,
 
         #region functions handed to Lua
 
-        private LuaFunction Guarded(LuaDLL.lua_CSFunction f)
+        private KeraLua.LuaFunction Guarded(LuaDLL.lua_CSFunction f)
         {
-            LuaFunction raw = L =>
+            KeraLua.LuaFunction raw = L =>
             {
                 try
                 {
@@ -143,7 +143,7 @@ return guard,
         }
 
         /// <summary>Pushes a C# function, wrapped so that its luaL_error raises a Lua error.</summary>
-        internal void PushGuarded(KeraLua.Lua lua, LuaFunction raw)
+        internal void PushGuarded(KeraLua.Lua lua, KeraLua.LuaFunction raw)
         {
             lua.RawGetInteger(LuaRegistry.Index, _guardRef);
             lua.PushCFunction(raw);
