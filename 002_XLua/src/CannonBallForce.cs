@@ -140,7 +140,7 @@ public class CannonBallForce : MonoBehaviour
             currentLayer == LayerMgr.Layer_Outline || //
             currentLayer == LayerMgr.Layer_PlayerTankBody)
         {
-            ObjectPoolManager.destroyPooled(gameObject);
+            DoAfterExplosion();
         }
         else
         {
