@@ -54,6 +54,7 @@ public abstract class ChatMsgItem : MonoBehaviourContext {
     private Tween _scaleInTween;
     private Tween _scaleOutTween;
     private Tween _fadeTween;
+    private System.Action _scaleOutCb;
 
     /// <summary>
     /// Silently does nothing, and never invokes cb, when the config or RectTransform is missing or
@@ -78,6 +79,10 @@ public abstract class ChatMsgItem : MonoBehaviourContext {
 
         if (forward)
         {
+            if (_scaleOutTween != null && _scaleOutTween.IsPlaying())
+            {
+                _scaleOutTween.Pause();
+            }
             // Tweens are built once with auto-kill off and reused; a repeat call while playing
             // jumps to the end instead of restarting.
             if (_scaleInTween != null)
@@ -129,6 +134,7 @@ public abstract class ChatMsgItem : MonoBehaviourContext {
         }
         else
         {
+            _scaleOutCb = cb;
             if (_scaleOutTween != null)
             {
                 if (_scaleOutTween.IsPlaying())
@@ -142,17 +148,17 @@ public abstract class ChatMsgItem : MonoBehaviourContext {
             }
             else
             {
-                // The callback is captured only when this tween is first built, so cb passed on
-                // later calls is ignored.
+                // The callback is read from a field on completion, so the cb passed on the
+                // latest call is the one invoked.
                 _scaleOutTween = DOTween
                     .To(() => 1f, x => transform.localScale = Vector3.one * x, 0f, _animationCfgData.ChatItemScaleDuration)
                     .SetEase(_animationCfgData.ChatItemScaleCurve)
                     .OnComplete(() =>
                     {
                         this.gameObject.SetActive(false);
-                        if (cb != null)
+                        if (_scaleOutCb != null)
                         {
-                            cb();
+                            _scaleOutCb();
                         }
                     })
                     .SetAutoKill(false);
