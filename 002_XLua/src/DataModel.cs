@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using MiniJSON;
 
 /// <summary>
@@ -243,7 +244,7 @@ public class TurretCfgData : ITurretCfgData, ICfgData
 			{
 				int key = int.Parse(item.Key);
 				// The format is "attr:value,attr:value", where attr is the integer TankAttrType.
-				// For example, "2:1.5" maps type 2 to 1.5. float.Parse uses the current culture.
+				// For example, "2:1.5" maps type 2 to 1.5. float.Parse uses the invariant culture.
 				string[] array = item.Value.ToString().Split(',');
 				Dictionary<TankAttrType, float> dictionary2 = new Dictionary<TankAttrType, float>();
 				string[] array2 = array;
@@ -251,7 +252,7 @@ public class TurretCfgData : ITurretCfgData, ICfgData
 				{
 					string[] array3 = text.Split(':');
 					TankAttrType key2 = (TankAttrType)int.Parse(array3[0]);
-					float value = float.Parse(array3[1]);
+					float value = float.Parse(array3[1], CultureInfo.InvariantCulture);
 					dictionary2[key2] = value;
 				}
 				attrDic[key] = dictionary2;
