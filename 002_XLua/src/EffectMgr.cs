@@ -85,7 +85,7 @@ public class EffectMgr : MonoSingletonAC<EffectMgr>
                 {
                     var str = "CannonballsStrik_Q";
                     var original = GetPrefab(str);
-                    var rotation2 = Quaternion.Euler(raycastHit.normal);
+                    var rotation2 = Quaternion.LookRotation(raycastHit.normal);
                     var gameObject = ObjectPoolManager.createPooled(original, zero, rotation2);
                     DestroyPoolObjectDelay(gameObject, 3f);
                     AudioHelper.PlayClip("CannonHitBuilding", zero);
