@@ -113,15 +113,20 @@ public class FreeCamera : MonoSingleton<FreeCamera>
 		_cameraOriginalDist = Mathf.Abs (CameraInitZ);
 		CameraCurrentDist = _cameraOriginalDist;
 
-		// Start dereferences _target here before the null check below, so a target must be
-		// assigned before Start runs.
-		_lookAngle = _target.eulerAngles.y - 205; // 这里锁的是角度,所以改了prefab里的角度 这里也要更改
+		// The look angle is taken from the target only when one is assigned before Start runs.
+		if (_target != null)
+		{
+			_lookAngle = _target.eulerAngles.y - 205; // 这里锁的是角度,所以改了prefab里的角度 这里也要更改
+		}
 
 		_tiltAngle = PivotInitEulerX;
 
-		// Overwrites the inspector DPI so that swipe and pinch deltas are measured in inches
-		// rather than pixels.
-		DPI = Screen.dpi;
+		// Overwrites the inspector DPI, when the device reports one, so that swipe and pinch
+		// deltas are measured in inches rather than pixels.
+		if (Screen.dpi > 0)
+		{
+			DPI = Screen.dpi;
+		}
 
 		if (_target != null)
 		{
@@ -141,6 +146,7 @@ public class FreeCamera : MonoSingleton<FreeCamera>
 	/// </summary>
 	private void LateUpdate()
 	{
+		FollowTarget ();
 		HandleRotate ();
 		ZoomCamera ();
 		ZoomReturn ();
@@ -233,8 +239,7 @@ public class FreeCamera : MonoSingleton<FreeCamera>
 					// A positive value means the fingers spread apart. For example, 100 px of
 					// spread at 326 dpi gives about 0.31.
 					_scrollWheel = currentDistance - oldDistance;
-					// On a device that reports Screen.dpi as 0, this division produces Infinity or
-					// NaN.
+					// On a device that reports Screen.dpi as 0, the inspector DPI is used here.
 					_scrollWheel /= DPI;
 					_oldPosition1 = tempPosition1;
 					_oldPosition2 = tempPosition2;
