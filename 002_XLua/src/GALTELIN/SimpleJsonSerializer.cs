@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System;
 using System.Reflection;
+using System.Globalization;
 using UnityEngine;
 using MiniJSON;
 namespace GALTELIN
@@ -41,14 +42,14 @@ namespace GALTELIN
                 }
                 else if (fieldType == typeof(string))
                 {
-                    dict[key] = "string^" + fieldValue.ToString();
+                    dict[key] = "string^" + fieldValue;
                 }
                 else if (fieldType == typeof(Vector3))
                 {
                     Vector3 tempVect3 = (Vector3)fieldValue;
                     // Stored as three comma-separated components, e.g. (1, 2.5, 0) gives
                     // "Vector3^1,2.5,0".
-                    dict[key] = "Vector3^" + tempVect3.x + "," + tempVect3.y + "," + tempVect3.z;
+                    dict[key] = "Vector3^" + tempVect3.x.ToString(CultureInfo.InvariantCulture) + "," + tempVect3.y.ToString(CultureInfo.InvariantCulture) + "," + tempVect3.z.ToString(CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -96,9 +97,9 @@ namespace GALTELIN
                             Vector3 tempVect3;
                             // Expects the x,y,z layout that Serialize writes.
                             string[] tempDiv = tempVal.Split(',');
-                            tempVect3.x = float.Parse(tempDiv[0]);
-                            tempVect3.y = float.Parse(tempDiv[1]);
-                            tempVect3.z = float.Parse(tempDiv[2]);
+                            tempVect3.x = float.Parse(tempDiv[0], CultureInfo.InvariantCulture);
+                            tempVect3.y = float.Parse(tempDiv[1], CultureInfo.InvariantCulture);
+                            tempVect3.z = float.Parse(tempDiv[2], CultureInfo.InvariantCulture);
                             field.SetValue(obj, tempVect3);
                             break;
                     }
