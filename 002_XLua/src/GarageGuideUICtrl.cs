@@ -417,7 +417,7 @@ public class GarageGuideUICtrl
         }, (v) =>
         {
             msgAnchor.anchoredPosition = v;
-        }, DisplayMsgAnchorPos, 0.5f).SetEase(Ease.OutExpo).OnStepComplete(()=> {
+        }, DisplayMsgAnchorPos, 0.5f).SetEase(Ease.OutExpo).SetTarget(msgAnchor).OnStepComplete(()=> {
             if (sustain > 0)
                 delayingInvokeEventId = Invoker.Inst.InvokeDelay(HideGuideMsg, sustain);
         });
@@ -441,7 +441,7 @@ public class GarageGuideUICtrl
         }, (v) =>
         {
             msgAnchor.anchoredPosition = v;
-        }, HidenMsgAnchorPos, 0.5f).SetEase(Ease.OutExpo);
+        }, HidenMsgAnchorPos, 0.5f).SetEase(Ease.OutExpo).SetTarget(msgAnchor);
     }
 
     /// <summary>
