@@ -598,6 +598,7 @@ public class Garage_TankPage : AbstractPage
 		if (_clickScrollBlankUpTime > _clickScrollBlankDownTime && _clickScrollBlankUpTime - _clickScrollBlankDownTime < 0.5f)
 		{
 			BtnShow = false;
+			_clickScrollBlankUpTime = _clickScrollBlankDownTime + 0.6f;
 			GarageTankModel model = TankList.GetItem(selectedIndex);
 			Transform child = scroll.content.GetChild(selectedIndex);
 			ControlBtn(model, child, false);

@@ -493,6 +493,7 @@ public class Refit_PaintingPage : AbstractPage
                 && (_clickScrollBlankUpTime - _clickScrollBlankDownTime) < 0.5f)
             {
                 BtnShow = false;
+                _clickScrollBlankUpTime = _clickScrollBlankDownTime + 0.6f;
                 selectModel.SelectSize = originSize;
             }
         }

@@ -417,6 +417,7 @@ public class Refit_TankEquipPage : AbstractPage<Refit_TankEquipPageModel>
             if (_clickScrollBlankUpTime > _clickScrollBlankDownTime && _clickScrollBlankUpTime - _clickScrollBlankDownTime < 0.5F)
             {
                 ResetBottom();
+                _clickScrollBlankUpTime = _clickScrollBlankDownTime + 0.6f;
             }
         }
     }
