@@ -32,8 +32,10 @@ public class LiteSideCalc : MonoBehaviour {
 			if(off_value<Box.size.z*0.1f){
 				side = offset.z>0?SideCalcType.Front:SideCalcType.Back;
 			}
-			if(Mathf.Abs(Mathf.Abs(offset.x) - half_collider.x)<off_value){
+			float x_off = Mathf.Abs(Mathf.Abs(offset.x) - half_collider.x);
+			if(x_off<off_value){
 				side = offset.x>0?SideCalcType.Right:SideCalcType.Left;
+				off_value = x_off;
 			}
 			if(Mathf.Abs(Mathf.Abs(offset.y) - half_collider.y)<off_value){
 				side = offset.y>0?SideCalcType.Up:SideCalcType.Down;
