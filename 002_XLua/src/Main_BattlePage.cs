@@ -501,6 +501,7 @@ public class Main_BattlePage : AbstractPage
 
     private void RefreshTraingCamp()
     {
+        var wasInTrainingCamp = IsInTrainingCamp;
         IsInTrainingCamp = TutorialMgr.Inst.IsInTrainingCamp();
         if (IsInTrainingCamp)
         {
@@ -527,6 +528,10 @@ public class Main_BattlePage : AbstractPage
             {
                 TrainingCampProgress = (float)(trainingStage) / totalStage;
             }
+        }
+        else if (wasInTrainingCamp)
+        {
+            ShowSomeUIAfterTrainingCamp();
         }
         BattleBtnTxt = IsInTrainingCamp ? LanguageManager.GetValue("Training") : LanguageManager.GetValue("PvP");
     }
@@ -577,5 +582,17 @@ public class Main_BattlePage : AbstractPage
             Debug.LogError(e.StackTrace);
         }
 
+    }
+
+    private void ShowSomeUIAfterTrainingCamp()
+    {
+        foreach (var kv in uiItemsDic)
+        {
+            var ui = transform.Find(kv.Value);
+            if (ui != null)
+            {
+                ui.gameObject.SetActive(true);
+            }
+        }
     }
 }
