@@ -262,9 +262,10 @@ public static class MathUtil
 		Transform tr = box.transform;
 		Vector3 pos = tr.position;
 		Vector3 boxCenter = tr.TransformPoint(box.center);
-		// Half sizes are in local units; transform scale is not applied, though centre and axes
-		// are in world space.
-		Vector3 halfSize = box.size*0.5f;
+		// Half sizes are scaled by the transform's world scale, so centre, axes and sizes
+		// are all in world space.
+		Vector3 scale = tr.lossyScale;
+		Vector3 halfSize = Vector3.Scale(box.size*0.5f,new Vector3(Mathf.Abs(scale.x),Mathf.Abs(scale.y),Mathf.Abs(scale.z)));
 		Vector3 forward = tr.forward;
 		Vector3 right = tr.right;
 		Vector3 up = tr.up;
