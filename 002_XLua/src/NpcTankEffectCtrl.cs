@@ -213,6 +213,7 @@ public class NpcTankEffectCtrl : ITankEffectCtrl
     private float cacheWheelMoveDeltaDis_L = 0f;
     private float cacheWheelMoveDeltaDis_R = 0f;
     private float cacheTrackTextureMoveDeltaDis = 0f;
+    private float cacheTrackTextureMoveDeltaDis_R = 0f;
 
     public void UpdateTrackRoll(WheelSide wheelSide, float wheelMoveDelta)
     {
@@ -243,9 +244,10 @@ public class NpcTankEffectCtrl : ITankEffectCtrl
     {
         if (trackRendererMaterial == null) { return; }
         // Movement is summed every call so no distance is lost on frames that skip the material
-        // write. Both sides share this one accumulator, so the first side written on an even frame
-        // takes the other side's pending distance too.
-        cacheTrackTextureMoveDeltaDis += moveDeltaDis;
+        // write. Each side keeps its own accumulator.
+        bool isLeft = trackRendererMaterial == trackRendererMaterialLeft;
+        float cacheDis = (isLeft ? cacheTrackTextureMoveDeltaDis : cacheTrackTextureMoveDeltaDis_R) + moveDeltaDis;
+        if (isLeft) cacheTrackTextureMoveDeltaDis = cacheDis; else cacheTrackTextureMoveDeltaDis_R = cacheDis;
         if(Time.frameCount % RollTrackTextureIntervalFrame != 0)
         {
             return;
@@ -254,17 +256,17 @@ public class NpcTankEffectCtrl : ITankEffectCtrl
         {
             // Offset advances by accumulated distance / 50, wrapped into [0,1). Example: 10 units
             // of travel moves the offset by 0.2.
-            lastTrackTextureOffset.x = Mathf.Repeat(lastTrackTextureOffset.x + cacheTrackTextureMoveDeltaDis * trackScrollSpeedMultiplier / 50f, 1f);
+            lastTrackTextureOffset.x = Mathf.Repeat(lastTrackTextureOffset.x + cacheDis * trackScrollSpeedMultiplier / 50f, 1f);
         }
         else if (trackScrollMeshAxis == TrackScrollMeshAxis.Y)
         {
-            lastTrackTextureOffset.y = Mathf.Repeat(lastTrackTextureOffset.y + cacheTrackTextureMoveDeltaDis * trackScrollSpeedMultiplier / 50f, 1f);
+            lastTrackTextureOffset.y = Mathf.Repeat(lastTrackTextureOffset.y + cacheDis * trackScrollSpeedMultiplier / 50f, 1f);
         }
         trackRendererMaterial.SetTextureOffset(_mainTexId, lastTrackTextureOffset);
         // The normal map is shifted by the same offset so the surface detail stays aligned with
         // the albedo.
         trackRendererMaterial.SetTextureOffset(_bumpMapId, lastTrackTextureOffset);
-        cacheTrackTextureMoveDeltaDis = 0f;
+        if (isLeft) cacheTrackTextureMoveDeltaDis = 0f; else cacheTrackTextureMoveDeltaDis_R = 0f;
     }
 
     private void UpdateWheelRotation(WheelSide wheelSide, float moveDeltaDis)
