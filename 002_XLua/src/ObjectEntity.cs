@@ -24,9 +24,9 @@ public abstract class ObjectEntity
     private static readonly Comparison<Vector4> DistComparsion = DistFurther;
     /// <summary>
     /// Sorts by w (squared horizontal distance) in descending order, so the farthest candidate
-    /// comes first. It never returns 0; ties count as "x first".
+    /// comes first. Ties compare as equal.
     /// </summary>
-    private static int DistFurther(Vector4 x, Vector4 y) { return x.w < y.w ? 1 : -1; }
+    private static int DistFurther(Vector4 x, Vector4 y) { return y.w.CompareTo(x.w); }
 
     public EntityBooter Boot
     {
