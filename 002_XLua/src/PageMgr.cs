@@ -54,6 +54,8 @@ public static class PageMgr
 
     public static AbstractPage ShowBasePage(string pageName, PageParam param = null)
     {
+        if ((UnityEngine.Object)PageMgr.GetPage(pageName, PageMgr.UIParent, true) == (UnityEngine.Object)null)
+            return (AbstractPage)null;
         // The old base page is hidden only when UIParent is unchanged and the name differs, so
         // re-showing the same base page does not hide and show it again.
         if (PageMgr._currentBasePage != null && PageMgr.UIParent.gameObject.GetInstanceID() == PageMgr._currentBasePage.ParentId && PageMgr._currentBasePage.PageName != pageName)
