@@ -81,6 +81,7 @@ public class Personal_ReputationPage : AbstractPage
     public override void OnDismiss()
     {
         base.OnDismiss();
+        this.CancelInvoke("Refresh");
         if (!this.Param.ContainsKey("reputationProfile"))
             return;
         this.Param.Remove("reputationProfile");

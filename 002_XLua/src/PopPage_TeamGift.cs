@@ -68,8 +68,14 @@ public class PopPage_TeamGift : AbstractPage
     {
         UpdateGiftList();
         // The per-second update starts one second after opening because the list was just built;
-        // it is not cancelled in this class.
+        // OnDismiss cancels it.
         InvokeRepeating("UpdatePerSec", 1f, 1f);
+    }
+
+    public override void OnDismiss()
+    {
+        base.OnDismiss();
+        CancelInvoke("UpdatePerSec");
     }
 
     /// <summary>
