@@ -11,8 +11,8 @@ public static class PhotonHelper
     private static DelegateBridge __Hotfix0_JoinFriendlyBattleRoom;
 
     /// <summary>
-    /// A client already in the ConnectingToMasterserver state goes straight to room creation; any
-    /// other state sets auth and properties, then connects.
+    /// A client already in the ConnectedToMaster state goes straight to room creation; one still
+    /// connecting waits for the master; any other state sets auth and properties, then connects.
     /// </summary>
     public static void CreateFriendlyBattle(GameMode gameMode, System.Action success, System.Action failed)
     {
@@ -25,9 +25,17 @@ public static class PhotonHelper
         {
             BattleSetting.PrepareBattle(gameMode, ActMode.None, true, true);
 
-            if (PhotonNetwork.connectionStateDetailed == ClientState.ConnectingToMasterserver)
+            if (PhotonNetwork.connectionStateDetailed == ClientState.ConnectedToMaster)
             {
                 CreateFriendlyBattleRoom(gameMode, success, failed);
+            }
+            else if (PhotonNetwork.connectionStateDetailed == ClientState.ConnectingToMasterserver)
+            {
+                TankPhotonPlugin.RegisterConnectedToMasterEvent(() =>
+                {
+                    CreateFriendlyBattleRoom(gameMode, success, failed);
+                });
+                TankPhotonPlugin.RegisterFailedToConnectToPhotonEvent(failed);
             }
             else
             {
@@ -104,11 +112,19 @@ public static class PhotonHelper
 
             Debug.Log("JoinFriendlyBattle : " + PhotonNetwork.connectionStateDetailed);
 
-            // Same state check as CreateFriendlyBattle: ConnectingToMasterserver skips auth and
+            // Same state check as CreateFriendlyBattle: ConnectedToMaster skips auth and
             // goes straight to the join.
-            if (PhotonNetwork.connectionStateDetailed == ClientState.ConnectingToMasterserver)
+            if (PhotonNetwork.connectionStateDetailed == ClientState.ConnectedToMaster)
             {
                 JoinFriendlyBattleRoom(roomName, success, failed);
+            }
+            else if (PhotonNetwork.connectionStateDetailed == ClientState.ConnectingToMasterserver)
+            {
+                TankPhotonPlugin.RegisterConnectedToMasterEvent(() =>
+                {
+                    JoinFriendlyBattleRoom(roomName, success, failed);
+                });
+                TankPhotonPlugin.RegisterFailedToConnectToPhotonEvent(failed);
             }
             else
             {
