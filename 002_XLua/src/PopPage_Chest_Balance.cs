@@ -107,9 +107,9 @@ public class PopPage_Chest_Balance : AbstractPage
         // Taps are ignored during the half second before the sequence is created.
         if (coroutine != null) return;
 
-        // A tap while the sequence has played speeds it up by timeScale, 2 by default; any other
+        // A tap while the sequence is playing speeds it up by timeScale, 2 by default; any other
         // tap closes the dialog.
-        if (dOTweenSequence.sequence.playedOnce)
+        if (dOTweenSequence.sequence.IsPlaying())
         {
             dOTweenSequence.sequence.timeScale = timeScale;
         }
