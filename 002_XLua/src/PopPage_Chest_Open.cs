@@ -109,6 +109,8 @@ public class PopPage_Chest_Open : AbstractPage
         if(Param.ContainsKey("chestId"))
         {
             this.chestId = (int)Param["chestId"];
+            this.onShow = null;
+            this.callChestContent = null;
             if(Param.ContainsKey("onShow"))
             {
                 this.onShow = (System.Action)Param["onShow"];
