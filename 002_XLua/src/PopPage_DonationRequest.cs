@@ -256,6 +256,7 @@ public class PopPage_DonationRequest : AbstractPage
             {
                 BtnShow = false;
                 selectMark.sizeDelta = originSize;
+                _clickScrollBlankUpTime = _clickScrollBlankDownTime + 0.6f;
 
                 _lastClickItem.ShowProgress = true;
             }
@@ -535,6 +536,44 @@ public class PopPage_DonationRequest : AbstractPage
         {
             BanCount = r;
         }
+        if (SelectIndex >= 0)
+        {
+            RefreshSelection();
+        }
+    }
+
+    /// <summary>
+    /// Moves the selection mark to the slot that now holds the selected unit, or clears the
+    /// selection when that unit is no longer listed.
+    /// </summary>
+    private void RefreshSelection()
+    {
+        int reason = 0;
+        bool couldRequest = CanRequest;
+        CanRequest = CanRequestOnTank(_selectedTankId, out reason);
+        var list = CanRequest ? PickList : BanList;
+        for (int i = 0; i < list.Count; i++)
+        {
+            var item = list.GetItem(i);
+            if (!item.IsEmpty && item.TankId == _selectedTankId)
+            {
+                // A unit that moved to another slot is not the object tapped last, so a tap on
+                // its new slot opens the buttons rather than toggling them.
+                if (item.Index != SelectIndex || CanRequest != couldRequest)
+                {
+                    _lastClickGo = null;
+                }
+                _lastClickItem = item;
+                item.ShowProgress = !BtnShow;
+                SelectIndex = item.Index;
+                PlaceBtn(CanRequest ? pickTrans : banTrans);
+                return;
+            }
+        }
+        _lastClickGo = null;
+        SelectIndex = -1;
+        selectMark.gameObject.SetActive(false);
+        BtnShow = false;
     }
 
     public override void OnDismiss()
