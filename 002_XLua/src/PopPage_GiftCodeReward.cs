@@ -24,11 +24,10 @@ public class PopPage_GiftCodeReward : AbstractPage
 
     private void Refresh()
     {
-        // Fills exactly the first two rows. With fewer than two rewards nothing is filled, and
-        // entries past the second are ignored.
-        if (this.rewardContent.Count >= 2)
+        // Fills at most the first two rows; entries past the second are ignored.
+        if (this.rewardContent.Count > 0)
         {
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < Mathf.Min(2, this.rewardContent.Count); i++)
             {
                 GiftCodeModel item = UIBinding.UIBindingHelper.GetItem(i, this.GiftList);
                 RewardContentItem rewardContentItem = this.rewardContent[i];
@@ -37,6 +36,8 @@ public class PopPage_GiftCodeReward : AbstractPage
                 item.RwdIcon = UIDataUtils.GetCurrencySprite(rewardContentItem.k1, 0);
                 item.RwdCount = $"x{rewardContentItem.amount}";
             }
+            // Rows left from an earlier code with more rewards are dropped.
+            PageHepler.RemoveMoreoutItem(Mathf.Min(2, this.rewardContent.Count), this.GiftList);
         }
     }
 
