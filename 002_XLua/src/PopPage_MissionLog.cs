@@ -793,6 +793,7 @@ public class PopPage_MissionLog : AbstractPage
 		}
 		if (!isCountDown)
 		{
+			this.Gift.IsCountDown = isCountDown;
 			int maxGiftId = this.freeChest.MaxGiftId;
 			// Gift items are numbered from 1 to MaxGiftId, while the list indices run from 0. For
 			// example, MaxGiftId 7 fills indices 0 to 6 with ids 1 to 7, and any surplus items are
@@ -806,8 +807,7 @@ public class PopPage_MissionLog : AbstractPage
 		}
 		else
 		{
-			// IsCountDown is only ever set to true here and never reset on this page, so the
-			// non-countdown branch leaves the earlier value as it was.
+			// IsCountDown is set to true here, and the non-countdown branch sets it back to false.
 			this.Gift.IsCountDown = isCountDown;
 			// The countdown text is a snapshot taken at refresh time. Gift.DoTiming in
 			// RefreshPerSec handles the per-second updates.
