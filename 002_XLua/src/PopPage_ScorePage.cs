@@ -190,8 +190,8 @@ public class PopPage_ScorePage : AbstractPage<PopPage_ScorePageModel>
 
     /// <summary>
     /// Rows are matched to tanks purely by order. This assumes AllTanks keeps the same order and
-    /// team split as in OnCreate. If a team has fewer tanks than rows, Dequeue on the empty queue
-    /// throws InvalidOperationException.
+    /// team split as in OnCreate. If a team has fewer tanks than rows, the extra rows keep their
+    /// last values.
     /// </summary>
     private void RefreshData()
     {
@@ -211,11 +211,13 @@ public class PopPage_ScorePage : AbstractPage<PopPage_ScorePageModel>
         // enumerated.
         foreach (var item in StandardModel.MyTeam.Items)
         {
+            if (MyTeam.Count == 0) break;
             SetData(MyTeam.Dequeue(),item);
         }
 
         foreach (var item in StandardModel.OtherTeam.Items)
         {
+            if (OtherTeam.Count == 0) break;
             SetData(OtherTeam.Dequeue(), item);
         }
     }
