@@ -227,6 +227,7 @@ public class PopPage_SetCoat : AbstractPage
                 this._clickScrollBlankUpTime - this._clickScrollBlankDownTime < 0.5f)
             {
                 this.BtnShow = false;
+                this._clickScrollBlankUpTime = this._clickScrollBlankDownTime + 0.6f;
                 this.selectMark.sizeDelta = originSize;
                 // BtnShow is only true after OnItemSelect has set _lastClickItem, so it is not
                 // null here.
