@@ -198,10 +198,12 @@ public class PopPage_VersusPage : AbstractPage
             for (int i = GameModeExtend.GetSingleCampNumber(_photonConnect.GameMode); i < BlueTeam.Count; i++)
             {
                 BlueTeam.GetItem(i).Visible = false;
+                BlueTeam.GetItem(i).JoinedRoom = false;
             }
             for (int i = GameModeExtend.GetSingleCampNumber(_photonConnect.GameMode); i < RedTeam.Count; i++)
             {
                 RedTeam.GetItem(i).Visible = false;
+                RedTeam.GetItem(i).JoinedRoom = false;
             }
         }
 
@@ -370,12 +372,11 @@ public class PopPage_VersusPage : AbstractPage
             lastQuantity = quantity;
         }
 
-        // Slots are only ever set to joined here, never cleared; OnBringIn resets them all to not
-        // joined. Slots at or past the team's Count are never touched.
+        // Slots below the shown count are set to joined and the rest are cleared here; OnBringIn
+        // resets them all to not joined. Slots at or past the team's Count are never touched.
         for (int i = 0; i < team.Count; i++)
         {
-            if (i < lastQuantity)
-                team.GetItem(i).JoinedRoom = true;
+            team.GetItem(i).JoinedRoom = i < lastQuantity;
         }
 
         return needCall;
