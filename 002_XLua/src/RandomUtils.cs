@@ -44,9 +44,10 @@ public static class RandomUtils
 
 		for (int count = 0; count < chooseCnt; count++) {
 			// Without repeat, total shrinks as entries are taken, so the roll only spans the
-			// weight still available while taken entries keep their slots in totalProb.
+			// weight still available and is shifted past the slots taken entries keep in totalProb.
 			float rand = UnityEngine.Random.Range (0f, total);
 			for(int i = 0; i < totalProb.Length; i++){
+				if (done [i]) { rand += prob [i]; continue; }
 				if(!done[i] && rand < totalProb[i]){
 					if (!repeat) {
 						done [i] = true;
