@@ -276,18 +276,18 @@ public class Ranking_LastTopPlayer : AbstractPage
                 }
             }
 
-            // Runs after the first insertion, so index 50 is counted in the already-shifted list.
-            // A placeholder is added here only when more than 50 entries exist at that point.
-            if (players.Count > 50)
+            // Runs after the first insertion, so the 51st player is at index 51 of the shifted list.
+            // A placeholder is added here only when more than 51 entries exist at that point.
+            if (players.Count > 51)
             {
-                if (players[50].rank != -1)
+                if (players[51].rank != -1)
                 {
                     var tmpPlayer = new Leaderboard
                     {
                         rank = -1,
                     };
                     players.Add(tmpPlayer);
-                    players.Insert(50, tmpPlayer);
+                    players.Insert(51, tmpPlayer);
                 }
             }
 

@@ -301,18 +301,18 @@ public class Ranking_TopPlayerPage : AbstractPage
             }
         }
 
-        // A second divider goes in at index 50. This check runs after the index-10 insert, so the
-        // positions already include that divider.
-        if (players.Count > 50)
+        // A second divider goes in at index 51, before the 51st row. This check runs after the
+        // index-10 insert, so the positions already include that divider.
+        if (players.Count > 51)
         {
-            if (players[50].rank != -1)
+            if (players[51].rank != -1)
             {
                 Leaderboard divideLeaderboard = new Leaderboard();
                 divideLeaderboard.rank = -1;
 
                 players.Add(divideLeaderboard);
 
-                players.Insert(50, divideLeaderboard);
+                players.Insert(51, divideLeaderboard);
             }
         }
 

@@ -136,7 +136,7 @@ public class Ranking_TopTeamPage : AbstractPage
     /// <summary>
     /// Inserts rank -1 entries as divider rows before the 11th and 51st teams. A divider is also
     /// appended at the end each time, and the check on the current entry stops a second divider at
-    /// the same slot. With 60 teams, indices 10 and 50 become dividers and the list grows to 64.
+    /// the same slot. With 60 teams, indices 10 and 51 become dividers and the list grows to 64.
     /// </summary>
     private void GetTeams(List<TeamLeaderboard> teams)
     {
@@ -152,14 +152,14 @@ public class Ranking_TopTeamPage : AbstractPage
                 teams.Insert(10, data);
             }
         }
-        if (teams.Count > 50)
+        if (teams.Count > 51)
         {
-            var split2 = teams[50];
+            var split2 = teams[51];
             if (split2.rank != -1)
             {
                 var data = new TeamLeaderboard() { rank = -1 };
                 teams.Add(data);
-                teams.Insert(50, data);
+                teams.Insert(51, data);
             }
         }
         //刷新排行榜数据
