@@ -76,6 +76,10 @@ public class Social_ChatPage : AbstractPage
         Gift = new GiftModel();
         InputField.onEndEdit.AddListener(text =>
         {
+            if (string.IsNullOrEmpty(text))
+            {
+                return;
+            }
             if (AV.Connected)
             {
                 // The send is rate limited by real time since the last successful send. The input
