@@ -96,8 +96,8 @@ public class Social_Mail : AbstractPage
             AV.ReadMsg(UserProfile.Inst.MailConvId);
         }
 
-        // Counts every child of the content, including hidden leftovers.
-        MailCount = Content.childCount;
+        // Counts only the items shown in this refresh, not hidden leftovers.
+        MailCount = inviteCount + actionCount;
     }
 
     /// <summary>
