@@ -172,8 +172,8 @@ public class Social_TeamInfoPage : AbstractPage<Social_TeamInfoModel>
 
     public override void OnDismiss()
     {
-        // Visible is set back to true on dismiss.
-        StandardModel.Bubble.Visible = true;
+        // Visible is set back to false on dismiss.
+        StandardModel.Bubble.Visible = false;
     }
 
     /// <summary>
