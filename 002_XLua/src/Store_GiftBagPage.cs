@@ -560,10 +560,10 @@ public class Store_GiftBagPage : AbstractPage
 		{
 			this.NoviceGiftOpen = false;
 		}
-		else
+		else if (this.NoviceGift.Count > 0)
 		{
-			// Assumes OnCreate added the item; if the page opened in the training camp or after
-			// expiry and the window is now open, GetItem(0) is read on an empty collection.
+			// Only updates the item OnCreate added; if the page opened in the training camp or
+			// after expiry, the collection is empty and nothing is updated.
 			NoviceGiftItem item = this.NoviceGift.GetItem(0);
 			item.RemainingTime = (LanguageManager.GetValue("LeftIn") + MonoSingleton<LanguageManager>.Inst.GetLanguageSpace() + DataTimeEx.GetTimeStr(timeSpan));
 			if (ProfileMgr.IAPRecordProfile.GetTimes(DataType.XSLB, 1) >= 1)
