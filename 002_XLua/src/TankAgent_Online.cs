@@ -200,6 +200,7 @@ public partial class TankAgent_Online : PhotonTank, IPunObservable
         EntityBooter booter = tank.GetComponent<EntityBooter>();
         booter.InitMember("Npc", this);
         ActionBridge = new TankActionBridge_AI(tank, keeper);
+        _lerpModulus = CfgDataCollection.GetPhotonCfgData(true).ExtrapolationLerpModulus;
     }
 
     private void InitBoot_PlayerMirror()
