@@ -85,7 +85,7 @@ public class CoatCfgData : ICoatCfgData, ICfgData
                     ':'
                 });
                 coatCfgInfo.effectType = (TankAttrType)int.Parse(array[0]);
-                coatCfgInfo.effectValue = float.Parse(array[1]);
+                coatCfgInfo.effectValue = float.Parse(array[1], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
     }

@@ -94,7 +94,7 @@ public class TankArmorCfgData : ITankArmorCfgData, ICfgData
                 {
                     string[] values = attr.Split(':');
                     TankAttrType attrType = (TankAttrType)int.Parse(values[0]);
-                    float value = float.Parse(values[1]);
+                    float value = float.Parse(values[1], System.Globalization.CultureInfo.InvariantCulture);
                     addInAttr[attrType] = value;
                 }
                 attrDic[id] = addInAttr;
