@@ -153,9 +153,8 @@ public class TankBlueprintCfgData : ITankBlueprintCfgData, ICfgData
         int UpgradeRewardExp = 0;
         if (!_tankBlueprintData.UpgradeRewardExpDic.TryGetValue(row, out UpgradeRewardExp))
         {
-            // This also returns int.MaxValue on a miss, so a caller adding it to an experience
-            // total can overflow.
-            UpgradeRewardExp = int.MaxValue;
+            // A missing row grants no experience.
+            UpgradeRewardExp = 0;
         }
         
         return UpgradeRewardExp;
