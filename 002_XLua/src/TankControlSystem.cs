@@ -478,9 +478,9 @@ public sealed class TankControlSystem : TankSystem
 	public void OnFixedUpdate()
 	{
 		bool lockEngine = false;
-		// lockEngine is assigned false on both paths, so the engine lock never takes effect here.
+		// lockEngine is set while the collision detector's engine lock time is still ahead.
 		if (Time.time < _collisionDetecter.LockEngineUtil)
-			lockEngine = false;
+			lockEngine = true;
 		if (!lockEngine)
 		{
 			//按下wasd或者任意方向键时触发   或者没有按下任意方向键  小车速度为0  下一帧发力
