@@ -111,8 +111,8 @@ public sealed class TankFireCalibrateSystem : TankSystem
         var rotateSpeed = Mathf.Abs(Console.AngleVelocity * Mathf.Rad2Deg);
         var trunSpeed = Mathf.Abs(Console.TurretAngleVelocity);
         var currentTPM = GetTPM(moveSpeed, rotateSpeed, trunSpeed);
-        // Differences of 0.001 or less are ignored, so tiny speed jitter neither restarts
-        // shrinking nor bumps the spread.
+        // Differences of 0.001 or less count as settled and end any shrink, so tiny speed jitter
+        // does not bump the spread.
         if (Mathf.Abs(currentTPM - CurrentTPM) > 0.001f)
         {
             if (currentTPM > CurrentTPM)
@@ -141,6 +141,10 @@ public sealed class TankFireCalibrateSystem : TankSystem
                                  Mathf.Exp((Time.time - _beginTargetingTime) / TargetingDuration);
                 }
             }
+        }
+        else
+        {
+            InTaregting = false;
         }
         // Keeps the spread in [MinTPM, MaxTPM] whatever path was taken above, including the decay
         // going below MinTPM.
