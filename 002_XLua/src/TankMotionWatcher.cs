@@ -67,6 +67,11 @@ public class TankMotionWatcher:MonoBehaviour
     void EvaluateMoveSpeed()
     {
         Vector3 currentPos = myTrans.position;
+        if (Time.deltaTime <= 0f)
+        {
+            lastPosition = currentPos;
+            return;
+        }
         Vector3 delta = (currentPos - lastPosition);
         Vector3 forward = myTrans.TransformDirection(Vector3.forward);
 
@@ -86,6 +91,11 @@ public class TankMotionWatcher:MonoBehaviour
     void EvaluateRotateSpeed()
     {
         Vector3 currentEulerAngle = myTrans.eulerAngles;
+        if (Time.deltaTime <= 0f)
+        {
+            lastEulerAngle = currentEulerAngle;
+            return;
+        }
         float lastY = MathUtil.PruneAngleTo_0_360(lastEulerAngle.y);
         float currentY = MathUtil.PruneAngleTo_0_360(currentEulerAngle.y);
 
