@@ -63,9 +63,8 @@ public sealed class TeamBattleMsgItem : ChatTextMsgItem
         _hostName = msg.FromClientId;
 
         Msg = LanguageManager.GetValue("BattleWithMe", LocalizeUtils.GetGameMode(_gameMode));
-        // Matches by substring of the client id, so a short user id can also match other ids that
-        // contain it.
-        IsMe = _hostName.Contains(UserProfile.Inst.id.ToString());
+        // Matches only when the client id is exactly the local user's client id.
+        IsMe = _hostName == AV.GetClientId(UserProfile.Inst.id);
         Alias = IsMe ? LanguageManager.GetValue("YOU") : msg.SendAlias;
         // Remaining seconds; goes negative once expired.
         LeftTime = MonoSingleton<LanguageManager>.Inst.GetLanguageSpace() + TimeFormatter.FormatTime((_expireAt - MonoSingleton<TimeManager>.Inst.ServerTimestamp_MS) / 1000d, TimeFormatter.TimeUnitType.t1);
@@ -108,7 +107,7 @@ public sealed class TeamBattleMsgItem : ChatTextMsgItem
                     // Shown as present/max, e.g. "3/4".
                     BattleMembers = string.Format("{0}/{1}", MonoSingleton<GameRoomMgr>.Inst.AllTankGameDatas().Count,
                         MonoSingleton<GameRoomMgr>.Inst.MaxPlayers);
-                    if (_hostName.Contains(UserProfile.Inst.id.ToString()))
+                    if (_hostName == AV.GetClientId(UserProfile.Inst.id))
                     {
                         // _isHost is only set while inside this room, so the cancel above depends
                         // on a prior tick in the room.
