@@ -11,6 +11,7 @@ public class UGUIRollTextBinding : UGUITextBinding
     public int dotAmount = 3;
     public float duration = 3;
     private string curValue = string.Empty;
+    private Tween rollTween;
     /// <summary>
     /// Appends a run of dotAmount localized dots that a string tween reveals from empty to full,
     /// for example "", ".", "..", "...". The run loops forever with loopType.
@@ -26,8 +27,17 @@ public class UGUIRollTextBinding : UGUITextBinding
             {
                 sb_dot.Append(str);
             }
-            DOTween.To(() => curValue = string.Empty, str1 => curValue = str1, sb_dot.ToString(), duration).SetLoops(-1, loopType).SetEase(animationCurve).SetAutoKill(false).OnUpdate(() =>
+            if (rollTween != null)
+            {
+                rollTween.Kill();
+            }
+            rollTween = DOTween.To(() => curValue = string.Empty, str1 => curValue = str1, sb_dot.ToString(), duration).SetLoops(-1, loopType).SetEase(animationCurve).SetAutoKill(false).OnUpdate(() =>
              {
+                 if (this == null)
+                 {
+                     rollTween.Kill();
+                     return;
+                 }
                  Label.text = newValue + curValue;
              });
         }
