@@ -36,7 +36,8 @@ public class UIParticleSystem: MaskableGraphic
             // lists.
             UnRegister();
             m_Id = value;
-            Register();
+            if (isActiveAndEnabled)
+                Register();
         }
     }
 
@@ -168,6 +169,8 @@ public class UIParticleSystem: MaskableGraphic
     }
 
     UIVertex[] m_Quad = new UIVertex[4];
+
+    Coroutine m_EmitCoroutine;
 
     Vector4 m_ImageUV = Vector4.zero;
 
@@ -498,11 +501,12 @@ public class UIParticleSystem: MaskableGraphic
     /// <summary>
     /// Overlays the particle colour onto the graphic colour, then moves towards the graphic colour
     /// by BlendRatio. A ratio of 0 gives the pure overlay and 1 gives the graphic colour. Alpha
-    /// starts at 0, so the result's alpha is the graphic alpha times the ratio.
+    /// starts at the particle alpha, so the result's alpha moves from it to the graphic alpha.
     /// </summary>
     private Color Blend(Color color1, Color color2)
     {
         Color c = new Color();
+        c.a = color2.a;
         c.r = OverlayBlendMode(color1.r, color2.r);
         c.g = OverlayBlendMode(color1.g, color2.g);
         c.b = OverlayBlendMode(color1.b, color2.b);
@@ -529,11 +533,14 @@ public class UIParticleSystem: MaskableGraphic
                 m_pSystem.Simulate(0f, false, false, true);
                 m_pSystem.time = 0.0f;
                 m_pSystem.Play();
-                StopCoroutine(Emit());
+                if (m_EmitCoroutine != null)
+                    StopCoroutine(m_EmitCoroutine);
             }
             else if (m_PlayMode == AutoPlayMode.Customize)
             {
-                StartCoroutine(Emit());
+                if (m_EmitCoroutine != null)
+                    StopCoroutine(m_EmitCoroutine);
+                m_EmitCoroutine = StartCoroutine(Emit());
             }
         }
     }
