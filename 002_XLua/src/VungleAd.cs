@@ -133,6 +133,13 @@ public class VungleAd : VideoAd
     {
         if (_inited)
         {
+            string currentDate = TimeManager.Inst.ServerDateTimeAtServerTimezone.ToString("yyyy-MM-dd");
+            if (_vungleShowRecord.Date != currentDate)
+            {
+                _vungleShowRecord.Date = currentDate;
+                _vungleShowRecord.Count = 0;
+            }
+
             // No ad loads once the cap is reached.
             if (!ShowCountOverflow())
             {
