@@ -140,8 +140,9 @@ public class WeaponProfile : IWeaponProfile
         int amount = GetWeaponAmount(tankEtcCfg.TankType, activeWeaponId);
         amount -= 1;
 
-        // The store only works if this tank type already has an entry; it is not created here.
-        weaponDic[tankType][activeWeaponId] = amount < 0 ? 0 : amount;
+        // The store is skipped if this tank type has no entry; it is not created here.
+        if (weaponDic.ContainsKey(tankType))
+            weaponDic[tankType][activeWeaponId] = amount < 0 ? 0 : amount;
 
         // Running out drops to the default weapon and tells listeners it switched automatically.
         if (amount <= 0)
