@@ -45,7 +45,7 @@ public class WheelModelCtl : MonoBehaviour
             float tankScaleY = transform.localScale.y;
             // The ray reaches (suspension + radius + groundOffset) × scaleY, which is 0.6 with the
             // defaults at scale 1.
-            if (Physics.Raycast(wheelPos, -tempTrans.up, out hit, (suspensionDistance + radius + groundOffset) * tankScaleY) && hit.transform.root != transform)
+            if (Physics.Raycast(wheelPos, -tempTrans.up, out hit, (suspensionDistance + radius + groundOffset) * tankScaleY) && hit.transform.root != transform.root)
             {
                 // On a hit the wheel centre sits radius + groundOffset above the ground. On a miss
                 // it hangs at full suspension below rest.
