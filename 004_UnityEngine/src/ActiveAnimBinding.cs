@@ -11,6 +11,7 @@ public class ActiveAnimBinding : BooleanBinding {
     {
         if (newValue)
         {
+            transform.DOKill();
             gameObject.SetActive(true);
             // Scale is driven from 0 up to 1, so a panel shown while shrinking restarts from zero
             // size.
