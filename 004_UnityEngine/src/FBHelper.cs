@@ -111,8 +111,8 @@ public static class FBHelper
         string baseUrl = GameConfig.Url.Replace("index", "FBShare");
 
         AVFile file = new AVFile(filename, data, "image/jpeg");
-        // On upload failure the exception is only logged and callback is not called.
-        file.SaveAsync().ContinueWith(t =>
+        // On upload failure the exception is logged and callback reports failure.
+        file.SaveAsync().ContinueWith(t => LM.Loom.DispatchToMainThread(() =>
         {
             if (!t.IsFaulted)
             {
@@ -128,8 +128,12 @@ public static class FBHelper
             else
             {
                 Debug.LogException(t.Exception);
+                if(callback != null)
+                {
+                    callback(false, t.Exception.Message);
+                }
             }
-        });
+        }));
     }
 
     private static void LogInWithReadPermissions(List<string> permissions, Action<bool, string> callback)
