@@ -68,6 +68,7 @@ public class GameConfig : ScriptableObject
         }
         set
         {
+            if (!_loaded) LoadConfig();
             _inst.CurrentConfig.ChannelId = value;
         }
     }
