@@ -33,11 +33,13 @@ public static class ScrollViewCenter
                 // Out-of-range indexes are clamped to the first or last child.
                 index = Mathf.Clamp(index, 0, ScrollRect.content.childCount - 1);
 
-                // Normalised position 1 is the top, so index 0 maps to 1 and the last maps to 0;
-                // with 5 children index 1 gives 0.75.
+                // Vertically, normalised position 1 is the top, so index 0 maps to 1 and the last maps to 0;
+                // with 5 children index 1 gives 0.75. Horizontally, 0 is the left end, so index 0 maps to 0.
                 float progress = ScrollRect.content.childCount > 1
-                    ? 1 - index / (ScrollRect.content.childCount - 1f)
-                    : 1f;
+                    ? (ScrollRect.vertical
+                        ? 1 - index / (ScrollRect.content.childCount - 1f)
+                        : index / (ScrollRect.content.childCount - 1f))
+                    : (ScrollRect.vertical ? 1f : 0f);
 
                 // A running tween is killed first so two scrolls never fight over the position.
                 if (_tweener != null && _tweener.IsPlaying())
