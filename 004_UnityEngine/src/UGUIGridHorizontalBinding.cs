@@ -38,7 +38,7 @@ public class UGUIGridHorizontalBinding : SingleBinding
 			float cellWidth = totalWidth / count;
 
 			//在去掉整个GridGroup的padding后,把cell都放到界面中心
-			float leftPadding = cellWidth - grid.cellSize.x / 2;
+			float leftPadding = (cellWidth - grid.cellSize.x) / 2;
 
 			//cell之间的间隔
 			float spacing = cellWidth - grid.cellSize.x;
