@@ -65,6 +65,18 @@ public class AITests : IDisposable
         Assert.Equal(AITankStateType.AvoidCrowd, machine.CurrentStateType);
     }
 
+    [Fact]
+    public void ATankSupportingATeammateAimsAtTheEnemyNearIt()
+    {
+        AITankEntity ai = AddAITank(1001, 1, Vector3.zero);
+        AddAITank(1002, 1, new Vector3(20, 0, 0));
+        AITankEntity enemy = AddAITank(1003, 2, new Vector3(40, 0, 0));
+
+        ai.MajorStateMachine.EnterState(ai.InstanceState<AITankState_SupportTeammate_1>());
+
+        Assert.Same(enemy.TankEntity, ai.AttackTargetEntity);
+    }
+
     private static AITankEntity AddAITank(int actorNr, byte camp, Vector3 position)
     {
         var gameData = new TankGameData();
