@@ -77,6 +77,20 @@ public class AITests : IDisposable
         Assert.Same(enemy.TankEntity, ai.AttackTargetEntity);
     }
 
+    [Fact]
+    public void ATankWithAClearWayAheadDrivesOnTowardItsTarget()
+    {
+        AITankEntity ai = AddAITank(1001, 1, Vector3.zero);
+        AITankEntity enemy = AddAITank(1002, 2, new Vector3(0, 0, 60));
+        ai.SetAttackTarget(enemy.TankEntity);
+
+        ai.MajorStateMachine.EnterState(ai.InstanceState<AITankState_NearDisRandomForward>());
+        EngineHost.Step();
+
+        Assert.Equal(AITankStateType.NearDisRandomForward, ai.MajorStateMachine.CurrentStateType);
+        Assert.True(ai.MoveControl.IsMoving);
+    }
+
     private static AITankEntity AddAITank(int actorNr, byte camp, Vector3 position)
     {
         var gameData = new TankGameData();
