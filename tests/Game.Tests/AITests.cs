@@ -91,6 +91,21 @@ public class AITests : IDisposable
         Assert.True(ai.MoveControl.IsMoving);
     }
 
+    [Fact]
+    public void TwoIdleTanksThatTouchStayWhereTheyAre()
+    {
+        AITankEntity a = AddAITank(1001, 1, Vector3.zero);
+        AITankEntity b = AddAITank(1002, 1, new Vector3(4, 0, 0));
+        a.MajorStateMachine.EnterState(a.InstanceState<AITankState_Idle>());
+        b.MajorStateMachine.EnterState(b.InstanceState<AITankState_Idle>());
+
+        MonoSingleton<AIMgr>.Inst.PostProcessingAICollisionAI(b, a);
+        TestHost.StepSeconds(1f);
+
+        Assert.Equal(AITankStateType.Idle, a.MajorStateMachine.CurrentStateType);
+        Assert.Equal(AITankStateType.Idle, b.MajorStateMachine.CurrentStateType);
+    }
+
     private static AITankEntity AddAITank(int actorNr, byte camp, Vector3 position)
     {
         var gameData = new TankGameData();
