@@ -159,4 +159,23 @@ public class ViewTests : IDisposable
         TestHost.Tap(settings, "Button_Close");
         TestHost.StepUntil(() => !settings.Shown);
     }
+
+    // A pop-up with an entry animation, closed and opened again before its exit animation ends,
+    // plays its entry again and stays open.
+    [Fact]
+    public void APopUpShownAgainWhileItClosesStaysOpen()
+    {
+        AbstractPage settings = PageMgr.GetPage("PopPage_SettingsPage", PageMgr.UIParent, true);
+        settings.gameObject.AddComponent<PageScaleTweener>();
+        PageMgr.ShowPopPage("PopPage_SettingsPage", null);
+        TestHost.StepUntil(() => settings.IsFinishedBringIn);
+
+        TestHost.Tap(settings, "Button_Close");
+        PageMgr.ShowPopPage("PopPage_SettingsPage", null);
+        TestHost.StepSeconds(1f);
+
+        Assert.True(settings.Shown);
+        Assert.True(settings.gameObject.activeSelf);
+        Assert.True(settings.IsFinishedBringIn);
+    }
 }
