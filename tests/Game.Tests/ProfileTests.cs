@@ -55,6 +55,22 @@ public class ProfileTests : IDisposable
         Assert.Equal(1, ProfileMgr.LocalUserProfile.ActiveTank);
     }
 
+    // A weapon still equipped after a reload that no longer lists the tank's type is used up on
+    // firing, and the tank falls back to its default weapon.
+    [Fact]
+    public void FiringAWeaponLeftEquippedAfterAReloadWithoutItsTankTypeFallsBackToTheDefault()
+    {
+        var profile = new WeaponProfile();
+        TankType type = CfgDataCollection.GetTankEtcInfoCfgData().GetTankEtcInfo(ProfileMgr.LocalUserProfile.ActiveTank).TankType;
+        profile.LoadProfile("{\"" + type + "\":{\"1\":3}}");
+        Assert.True(profile.SetActiveWeapon(1));
+        profile.LoadProfile("{}");
+
+        profile.DecreaseActiveWeaponAmount();
+
+        Assert.Equal(0, profile.GetActiveWeapon());
+    }
+
     [Fact]
     public void DailyDonationsLapseOnceTheWindowSinceTheLastDonationHasPassed()
     {
