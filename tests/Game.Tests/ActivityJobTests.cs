@@ -32,6 +32,22 @@ public class ActivityJobTests : IDisposable
         TestHost.StopEngine(_root);
     }
 
+    // Job 18: once day 1 of a new festival is claimed, the festival login offers day 2 and waits
+    // for tomorrow instead of offering day 1 again.
+    [Fact]
+    public void AClaimedFestivalLoginDayIsNotOfferedAgain()
+    {
+        var profile = new FestivalLoginRwdProfile();
+        profile.LoadProfile("{\"id\":0}");
+        double timeToWait;
+        Assert.Equal(1, profile.GetActiveRewardDayIdx(out timeToWait));
+
+        profile.ReceiveFestivalLoginRwd(1);
+
+        Assert.Equal(2, profile.GetActiveRewardDayIdx(out timeToWait));
+        Assert.True(timeToWait > 0);
+    }
+
     [Fact]
     public void AReachedAchievementIsClaimedOnceFromTheAchievementTab()
     {
