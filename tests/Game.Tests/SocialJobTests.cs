@@ -275,6 +275,22 @@ public class SocialJobTests : IDisposable
         Assert.Equal(new[] { "ReceiveTeamPvpBonus" }, Sent());
     }
 
+    // The opened chest's summary closes on a tap once its rewards have played, and its close
+    // action runs.
+    [Fact]
+    public void TheChestSummaryClosesOnATapOnceItsRewardsHavePlayed()
+    {
+        bool closed = false;
+        var rewards = new List<RewardContentItem> { new RewardContentItem { k1 = "JB", amount = 10 } };
+        var page = PageMgr.ShowPopPage("PopPage_Chest_Balance", PageParam.Hash("rewardContent", rewards, "handle", (Action)(() => closed = true)));
+        TestHost.StepSeconds(2f);
+
+        TestHost.Tap(page, "Button_Close");
+
+        Assert.False(page.Shown);
+        Assert.True(closed);
+    }
+
     // The chat tab's gift card claims the team's newest gift and its More opens the gift list.
     [Fact]
     public void TheChatTabsGiftCardClaimsTheGiftAndOpensTheGiftList()
