@@ -88,6 +88,28 @@ public class HubJobTests : IDisposable
         }
     }
 
+    // Job 4: the battle tab hides its ranking, mission, daily and medal buttons in the training
+    // camp and shows them again when it is brought in after the camp's last stage.
+    [Fact]
+    public void TheBattleTabShowsItsButtonsAgainOnceTheTrainingCampIsOver()
+    {
+        TestHost.ShowPagesFromShippedViews();
+        AudioHelper.LoadAudioConfigData();
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"id\":7007,\"UserAvatar\":\"101\",\"BattleRecord\":\"{\\\"TTR_BT\\\":1,\\\"TTR_S\\\":3}\"}}");
+        var battle = PageMgr.ShowBaseTabPage("MainPage", "Main_BattlePage");
+        EngineHost.Step();
+        Assert.False(battle.transform.Find("Buttons/Button_Mission").gameObject.activeSelf);
+
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"BattleRecord\":\"{\\\"TTR_BT\\\":1,\\\"TTR_S\\\":4}\"}}");
+        TestHost.Tap(PageMgr.GetPage("MainPage"), "Grid_Toggles/Events");
+        EngineHost.Step();
+        TestHost.Tap(PageMgr.GetPage("MainPage"), "Grid_Toggles/Battle");
+        EngineHost.Step();
+
+        Assert.True(battle.transform.Find("Buttons/Button_Mission").gameObject.activeSelf);
+        Assert.True(battle.transform.Find("Buttons/Button_Ranking").gameObject.activeSelf);
+    }
+
     // Job 3: the server's answer to ReplaceAccount moves this device to the other account.
     [Fact]
     public void ReplacingTheAccountSwitchesTheUserAndReloadsLevel1()
