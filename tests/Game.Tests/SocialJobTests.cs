@@ -366,6 +366,27 @@ public class SocialJobTests : IDisposable
         Assert.Empty(MonoSingletonAC<TeamMessageHandler>.Inst.DisplayMessages);
     }
 
+    // Only the player's own client id makes an invite his: his own shows as YOU, while a
+    // teammate whose id contains his (11001 holds 1001) is joined through its button.
+    [Fact]
+    public void AnInviteIsThePlayersOwnOnlyWhenItComesFromHisClientId()
+    {
+        new GameObject("TankPhotonPlugin").AddComponent<TankPhotonPlugin>();
+        Profile("{'TeamId':7,'Team':{'id':7,'Members':{'1001':{'t':1},'11001':{'t':1}}}}");
+        var chat = (Social_ChatPage)((Main_SocialPage)PageMgr.ShowPopPage("Main_SocialPage")).CurrentShownTabPage;
+        long expireAt = MonoSingleton<TimeManager>.Inst.ServerTimestamp_MS + 60000;
+        MonoSingletonAC<TeamMessageHandler>.Inst.ProcessMessages(new BattleTextMessage { Id = "b0", FromClientId = AV.GetClientId(1001), RoomName = "TK_0", ExpireAt = expireAt });
+        MonoSingletonAC<TeamMessageHandler>.Inst.ProcessMessages(new BattleTextMessage { Id = "b1", FromClientId = AV.GetClientId(11001), RoomName = "TK_1", ExpireAt = expireAt });
+        Social_ChatPage.LastClickCancelTime = -10f;
+        TestHost.StepSeconds(1f);
+
+        Assert.True(chat.FakeChatItemMgr.FakeChatItems[0].TeamBattleMsgItem.IsMe);
+        TestHost.Tap(chat.FakeChatItemMgr.FakeChatItems[1].TeamBattleMsgItem, "Button_Join");
+
+        Assert.True(TeamProcessor.IsJoining);
+        TestHost.StepUntil(() => PhotonNetwork.connectionState == ConnectionState.Disconnected);
+    }
+
     // A row of the search results asks for that team's info.
     [Fact]
     public void ASearchResultRowAsksForThatTeamsInfo()
