@@ -50,4 +50,27 @@ public class BootTests : IDisposable
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Android", "encrypted", "scriptableconfig", "AppUpdateSettings.json")));
         Assert.True(ABManager.Loaded);
     }
+
+    // An archive that fails to unpack is logged and the start still goes on to Level1.
+    [Fact]
+    public void AnArchiveThatFailsToUnpackDoesNotStopTheStart()
+    {
+        foreach (string file in Directory.GetFiles(Application.streamingAssetsPath, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(Application.persistentDataPath, Path.GetRelativePath(Application.streamingAssetsPath, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target);
+        }
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "CompressedAssets"), "not a zip");
+        PlayerPrefs.SetInt("StreamingAssetsSynced", 1);
+        SceneManager.LoadScene("Level0");
+
+        var clock = Stopwatch.StartNew();
+        while (SceneManager.GetActiveScene().name != "Level1")
+        {
+            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(20), "Level1 not reached within 20 s");
+            EngineHost.Step();
+            System.Threading.Thread.Sleep(2);
+        }
+    }
 }
