@@ -96,6 +96,20 @@ public class StoreJobTests : IDisposable
         Assert.Equal(new[] { "weekly_card", "monthly_card" }, senior.MothlyCard.Items.Select(c => c.productId));
     }
 
+    // A new player still in the training camp can open the gift-bag tab: the starter pack is not
+    // offered yet and the other packs are listed.
+    [Fact]
+    public void TheGiftBagTabOpensWhileThePlayerIsInTheTrainingCamp()
+    {
+        ServerUpdates("{'id':1001,'OwnedTank':[1],'BattleRecord':{'TTR_S':1},'CreateDate':'" + DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss") + "'}");
+        AbstractPage store = PageMgr.GetPage("Main_StorePage", PageMgr.UIParent, true);
+
+        var gifts = (Store_GiftBagPage)store.ShowTabPage("Store_GiftBagPage");
+
+        Assert.False(gifts.NoviceGiftOpen);
+        Assert.Equal("team_supply_1", gifts.TeamSupplyPackageList.GetItem(0).ProductId);
+    }
+
     // Job 12, from the start: billing connects after the garage has set the product ids, so it
     // counts as supported, and a diamond purchase reaches the billing service, which answers unpaid.
     [Fact]
