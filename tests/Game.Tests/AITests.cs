@@ -65,6 +65,47 @@ public class AITests : IDisposable
         Assert.Equal(AITankStateType.AvoidCrowd, machine.CurrentStateType);
     }
 
+    [Fact]
+    public void ATankSupportingATeammateAimsAtTheEnemyNearIt()
+    {
+        AITankEntity ai = AddAITank(1001, 1, Vector3.zero);
+        AddAITank(1002, 1, new Vector3(20, 0, 0));
+        AITankEntity enemy = AddAITank(1003, 2, new Vector3(40, 0, 0));
+
+        ai.MajorStateMachine.EnterState(ai.InstanceState<AITankState_SupportTeammate_1>());
+
+        Assert.Same(enemy.TankEntity, ai.AttackTargetEntity);
+    }
+
+    [Fact]
+    public void ATankWithAClearWayAheadDrivesOnTowardItsTarget()
+    {
+        AITankEntity ai = AddAITank(1001, 1, Vector3.zero);
+        AITankEntity enemy = AddAITank(1002, 2, new Vector3(0, 0, 60));
+        ai.SetAttackTarget(enemy.TankEntity);
+
+        ai.MajorStateMachine.EnterState(ai.InstanceState<AITankState_NearDisRandomForward>());
+        EngineHost.Step();
+
+        Assert.Equal(AITankStateType.NearDisRandomForward, ai.MajorStateMachine.CurrentStateType);
+        Assert.True(ai.MoveControl.IsMoving);
+    }
+
+    [Fact]
+    public void TwoIdleTanksThatTouchStayWhereTheyAre()
+    {
+        AITankEntity a = AddAITank(1001, 1, Vector3.zero);
+        AITankEntity b = AddAITank(1002, 1, new Vector3(4, 0, 0));
+        a.MajorStateMachine.EnterState(a.InstanceState<AITankState_Idle>());
+        b.MajorStateMachine.EnterState(b.InstanceState<AITankState_Idle>());
+
+        MonoSingleton<AIMgr>.Inst.PostProcessingAICollisionAI(b, a);
+        TestHost.StepSeconds(1f);
+
+        Assert.Equal(AITankStateType.Idle, a.MajorStateMachine.CurrentStateType);
+        Assert.Equal(AITankStateType.Idle, b.MajorStateMachine.CurrentStateType);
+    }
+
     private static AITankEntity AddAITank(int actorNr, byte camp, Vector3 position)
     {
         var gameData = new TankGameData();

@@ -82,11 +82,11 @@ public class SocialJobTests : IDisposable
         Assert.Equal(new[] { "ManualReplaceCommonTask" }, Sent());
     }
 
-    // Only one battle chest counts down at a time.
+    // Only one battle chest counts down at a time; a player without VIP waits the full time.
     [Fact]
     public void OnlyOneBattleChestUnlocksAtATime()
     {
-        Profile("{'BattleChest':{'slots':{'s1':{'st':1,'q':1},'s2':{'st':1,'q':2}}}}");
+        Profile("{'Vip':0,'BattleChest':{'slots':{'s1':{'st':1,'q':1},'s2':{'st':1,'q':2}}}}");
 
         Assert.True(ProfileMgr.BattleChestProfile.UnlockChest("s1"));
         Assert.False(ProfileMgr.BattleChestProfile.UnlockChest("s2"));
@@ -275,6 +275,22 @@ public class SocialJobTests : IDisposable
         Assert.Equal(new[] { "ReceiveTeamPvpBonus" }, Sent());
     }
 
+    // The opened chest's summary closes on a tap once its rewards have played, and its close
+    // action runs.
+    [Fact]
+    public void TheChestSummaryClosesOnATapOnceItsRewardsHavePlayed()
+    {
+        bool closed = false;
+        var rewards = new List<RewardContentItem> { new RewardContentItem { k1 = "JB", amount = 10 } };
+        var page = PageMgr.ShowPopPage("PopPage_Chest_Balance", PageParam.Hash("rewardContent", rewards, "handle", (Action)(() => closed = true)));
+        TestHost.StepSeconds(2f);
+
+        TestHost.Tap(page, "Button_Close");
+
+        Assert.False(page.Shown);
+        Assert.True(closed);
+    }
+
     // The chat tab's gift card claims the team's newest gift and its More opens the gift list.
     [Fact]
     public void TheChatTabsGiftCardClaimsTheGiftAndOpensTheGiftList()
@@ -348,6 +364,27 @@ public class SocialJobTests : IDisposable
         TestHost.StepUntil(() => PhotonNetwork.connectionState == ConnectionState.Disconnected);
         Assert.False(TeamProcessor.IsJoining);
         Assert.Empty(MonoSingletonAC<TeamMessageHandler>.Inst.DisplayMessages);
+    }
+
+    // Only the player's own client id makes an invite his: his own shows as YOU, while a
+    // teammate whose id contains his (11001 holds 1001) is joined through its button.
+    [Fact]
+    public void AnInviteIsThePlayersOwnOnlyWhenItComesFromHisClientId()
+    {
+        new GameObject("TankPhotonPlugin").AddComponent<TankPhotonPlugin>();
+        Profile("{'TeamId':7,'Team':{'id':7,'Members':{'1001':{'t':1},'11001':{'t':1}}}}");
+        var chat = (Social_ChatPage)((Main_SocialPage)PageMgr.ShowPopPage("Main_SocialPage")).CurrentShownTabPage;
+        long expireAt = MonoSingleton<TimeManager>.Inst.ServerTimestamp_MS + 60000;
+        MonoSingletonAC<TeamMessageHandler>.Inst.ProcessMessages(new BattleTextMessage { Id = "b0", FromClientId = AV.GetClientId(1001), RoomName = "TK_0", ExpireAt = expireAt });
+        MonoSingletonAC<TeamMessageHandler>.Inst.ProcessMessages(new BattleTextMessage { Id = "b1", FromClientId = AV.GetClientId(11001), RoomName = "TK_1", ExpireAt = expireAt });
+        Social_ChatPage.LastClickCancelTime = -10f;
+        TestHost.StepSeconds(1f);
+
+        Assert.True(chat.FakeChatItemMgr.FakeChatItems[0].TeamBattleMsgItem.IsMe);
+        TestHost.Tap(chat.FakeChatItemMgr.FakeChatItems[1].TeamBattleMsgItem, "Button_Join");
+
+        Assert.True(TeamProcessor.IsJoining);
+        TestHost.StepUntil(() => PhotonNetwork.connectionState == ConnectionState.Disconnected);
     }
 
     // A row of the search results asks for that team's info.
