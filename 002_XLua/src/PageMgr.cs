@@ -24,7 +24,7 @@ public static class PageMgr
     private static AbstractPage Show(string pageName, PageType pageType, PageParam param)
     {
         AbstractPage abstractPage = PageMgr.GetPage(pageName, PageMgr.UIParent, true);
-        if ((UnityEngine.Object)abstractPage != (UnityEngine.Object)null)
+        if (abstractPage != null)
         {
             // Each listener list is cleared before adding, so showing a cached page again leaves
             // one PageMgr handler per event instead of stacking duplicates.
@@ -47,14 +47,14 @@ public static class PageMgr
     public static AbstractPage Hide(string pageName)
     {
         AbstractPage page = PageMgr.GetPage(pageName, (Transform)null, false);
-        if ((UnityEngine.Object)page != (UnityEngine.Object)null)
+        if (page != null)
             page.Hide();
         return page;
     }
 
     public static AbstractPage ShowBasePage(string pageName, PageParam param = null)
     {
-        if ((UnityEngine.Object)PageMgr.GetPage(pageName, PageMgr.UIParent, true) == (UnityEngine.Object)null)
+        if (PageMgr.GetPage(pageName, PageMgr.UIParent, true) == null)
             return (AbstractPage)null;
         // The old base page is hidden only when UIParent is unchanged and the name differs, so
         // re-showing the same base page does not hide and show it again.
@@ -106,7 +106,7 @@ public static class PageMgr
         // Refreshes only a page that already exists and is currently shown; it never creates one,
         // nor reopens a page that is closing.
         AbstractPage page = PageMgr.GetPage(pageName, PageMgr.UIParent, false);
-        if (!((UnityEngine.Object)page != (UnityEngine.Object)null) || !page.Shown || page.IsDismissing)
+        if (page == null || !page.Shown || page.IsDismissing)
             return;
         page.Show(pageName, PageType.PopPage, param);
     }
@@ -126,7 +126,7 @@ public static class PageMgr
         AbstractPage page = PageMgr.GetPage(parentPageName, PageMgr.UIParent, false);
         // Refresh only when the parent page is shown and its shown tab is the named page. Other
         // tabs are left alone.
-        if (!((UnityEngine.Object)page != (UnityEngine.Object)null) || !page.Shown || page.IsDismissing || (!((UnityEngine.Object)page.CurrentShownTabPage != (UnityEngine.Object)null) || !(page.CurrentShownTabPage.name == pageName)))
+        if (page == null || !page.Shown || page.IsDismissing || (page.CurrentShownTabPage == null || !(page.CurrentShownTabPage.name == pageName)))
             return;
         // The parent is shown again before its tab so the parent gets the new param first.
         page.Show(parentPageName, PageType.PopPage, param);
@@ -143,25 +143,25 @@ public static class PageMgr
         if (!string.IsNullOrEmpty(pageName))
         {
             AbstractPage page1 = PageCaches.InstAC.GetPage(pageName);
-            if ((UnityEngine.Object)page1 != (UnityEngine.Object)null)
+            if (page1 != null)
             {
                 // A null parent keeps the cached page where it is, which is how Hide looks up a
                 // page without moving it.
-                if ((UnityEngine.Object)parentTransform != (UnityEngine.Object)null)
+                if (parentTransform != null)
                     page1.transform.SetParent(parentTransform, false);
                 return page1;
             }
             if (createIfNot && PageMgr.PageLoader != null)
             {
                 GameObject gameObject1 = PageMgr.PageLoader(pageName);
-                if ((UnityEngine.Object)gameObject1 != (UnityEngine.Object)null)
+                if (gameObject1 != null)
                 {
                     GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject1, parentTransform);
-                    if ((UnityEngine.Object)gameObject2 != (UnityEngine.Object)null)
+                    if (gameObject2 != null)
                     {
                         gameObject2.name = pageName;
                         AbstractPage component = gameObject2.GetComponent<AbstractPage>();
-                        if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+                        if (component != null)
                         {
                             PageCaches.InstAC.Add(pageName, component);
                             return component;
@@ -180,15 +180,15 @@ public static class PageMgr
     public static void PreLoadPage(string pageName)
     {
         AbstractPage page = PageCaches.InstAC.GetPage(pageName);
-        if (!((UnityEngine.Object)page == (UnityEngine.Object)null) || PageMgr.PageLoader == null)
+        if (page != null || PageMgr.PageLoader == null)
             return;
         GameObject gameObject1 = PageMgr.PageLoader(pageName);
         GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject1, PageMgr.UIParent);
-        if (!((UnityEngine.Object)gameObject2 != (UnityEngine.Object)null))
+        if (gameObject2 == null)
             return;
         gameObject2.name = pageName;
         AbstractPage component = gameObject2.GetComponent<AbstractPage>();
-        if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+        if (component != null)
             PageCaches.InstAC.Add(pageName, component);
         // Deactivated even when no AbstractPage was found. Such an object is not cached, so it
         // stays in the hierarchy unused.
@@ -220,7 +220,7 @@ public static class PageMgr
         if (!string.IsNullOrEmpty(pageName))
         {
             AbstractPage page = PageCaches.InstAC.GetPage(pageName);
-            if ((UnityEngine.Object)page != (UnityEngine.Object)null && page.gameObject.activeInHierarchy)
+            if (page != null && page.gameObject.activeInHierarchy)
                 return true;
         }
         return false;

@@ -52,7 +52,7 @@ public class Settings_SettingPageModel : AbstractMode
       // is not found the rename popup stays up alone.
       PageMgr.ShowPopPage("PopPage_ChangeName");
       PopPage_SettingsPage page = PageMgr.GetPage("PopPage_SettingsPage") as PopPage_SettingsPage;
-      if ((UnityEngine.Object) page == (UnityEngine.Object) null)
+      if (page == null)
         return;
       page.Hide();
     }

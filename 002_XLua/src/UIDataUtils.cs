@@ -434,16 +434,16 @@ public static class UIDataUtils {
         // The bubble is anchored to whatever UI object the EventSystem currently has selected.
         // With no selection the method returns the world origin.
         GameObject gameObject = EventSystem.current.currentSelectedGameObject;
-        if (!((UnityEngine.Object)gameObject != (UnityEngine.Object)null))
+        if (gameObject == null)
             return Vector3.zero;
         // A selected object carrying an EmptyGraphic is measured by its own or its nearest
         // ancestor's Image. Other objects must carry an Image themselves. If no Image is found,
         // graphic is null and the next access throws.
-        Graphic graphic = (Graphic)gameObject.GetComponent<EmptyGraphic>();
-        if ((UnityEngine.Object)graphic != (UnityEngine.Object)null)
-            graphic = (Graphic)gameObject.GetComponentInParent<Image>();
+        Graphic graphic = gameObject.GetComponent<EmptyGraphic>();
+        if (graphic != null)
+            graphic = gameObject.GetComponentInParent<Image>();
         else
-            graphic = (Graphic)gameObject.GetComponent<Image>();
+            graphic = gameObject.GetComponent<Image>();
         Vector3[] v = new Vector3[4];
         // GetWorldCorners fills the corners in the order bottom-left, top-left, top-right,
         // bottom-right. So Top takes the midpoint of 1 and 2, and every corner other than Center
