@@ -248,8 +248,8 @@ public partial class TankAgent_Online : PhotonTank, IPunObservable
     {
         if (IsMyself)
         {
-            // Event 13 with reliable delivery; only the owner sends it.
-            PhotonNetwork.RaiseEvent(13, null, true, RaiseEventOptions.Default);
+            // Sent with reliable delivery; only the owner sends it.
+            PhotonNetwork.RaiseEvent(TankEventCode.ReviveNow, null, true, RaiseEventOptions.Default);
         }
     }
 
