@@ -32,7 +32,7 @@ public class ActivityJobTests : IDisposable
         TestHost.StopEngine(_root);
     }
 
-    // Job 18: once day 1 of a new festival is claimed, the festival login offers day 2 and waits
+    // Once day 1 of a new festival is claimed, the festival login offers day 2 and waits
     // for tomorrow instead of offering day 1 again.
     [Fact]
     public void AClaimedFestivalLoginDayIsNotOfferedAgain()
@@ -86,7 +86,7 @@ public class ActivityJobTests : IDisposable
         }
     }
 
-    // Job 23: the collect panel's claim button claims its finished mission, and the fight panel's
+    // The collect panel's claim button claims its finished mission, and the fight panel's
     // replace button, once confirmed, replaces that slot's mission.
     [Fact]
     public void AFinishedMissionIsClaimedAndAnotherReplacedByTheirPanelsButtons()

@@ -157,7 +157,7 @@ public class BattleTests : IDisposable
         Assert.Equal(2, result.EnemyScore);
     }
 
-    // Job 37: a state that kills a tank breaks it and plays its explosion, which comes from the
+    // A state that kills a tank breaks it and plays its explosion, which comes from the
     // effects bundle as a placeholder, and the battle goes on.
     [Fact]
     public void AStateThatKillsATankBreaksItAndPlaysItsExplosion()

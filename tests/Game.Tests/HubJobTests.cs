@@ -88,7 +88,7 @@ public class HubJobTests : IDisposable
         }
     }
 
-    // Job 4: the battle tab hides its ranking, mission, daily and medal buttons in the training
+    // The battle tab hides its ranking, mission, daily and medal buttons in the training
     // camp and shows them again when it is brought in after the camp's last stage.
     [Fact]
     public void TheBattleTabShowsItsButtonsAgainOnceTheTrainingCampIsOver()
@@ -110,7 +110,7 @@ public class HubJobTests : IDisposable
         Assert.True(battle.transform.Find("Buttons/Button_Ranking").gameObject.activeSelf);
     }
 
-    // Job 3: the server's answer to ReplaceAccount moves this device to the other account.
+    // The server's answer to ReplaceAccount moves this device to the other account.
     [Fact]
     public void ReplacingTheAccountSwitchesTheUserAndReloadsLevel1()
     {
@@ -123,7 +123,7 @@ public class HubJobTests : IDisposable
         TestHost.StepUntil(() => SceneManager.GetActiveScene().name == "Level1");
     }
 
-    // Job 4: the store tab opens at the configured level, and the level-up lights its red dot.
+    // The store tab opens at the configured level, and the level-up lights its red dot.
     [Fact]
     public void ReachingTheStoreLevelOpensTheStoreAndMarksItsTab()
     {
@@ -146,7 +146,7 @@ public class HubJobTests : IDisposable
         Assert.IsType<PopPage_LevelUp>(PageMgr.GetPage("Poppage_LevelUp", null, false));
     }
 
-    // Job 17: today's tile of the sign-in pop-up claims the new-player reward, which closes the day.
+    // Today's tile of the sign-in pop-up claims the new-player reward, which closes the day.
     [Fact]
     public void ClaimingTheRegisterRewardMovesToTheNextDayAfterMidnight()
     {
@@ -169,7 +169,7 @@ public class HubJobTests : IDisposable
         Assert.True(ProfileMgr.RegisterRewardProfile.HasReceivedToday());
     }
 
-    // Job 22: a read bulletin with a hide time stays listed until that time has passed.
+    // A read bulletin with a hide time stays listed until that time has passed.
     [Fact]
     public void ACheckedBulletinIsHiddenOnceItsHideTimeHasPassed()
     {
@@ -186,7 +186,7 @@ public class HubJobTests : IDisposable
         Assert.Empty(ProfileMgr.BulletinProfile.GetAllNeedDisplayBulletin());
     }
 
-    // Job 35: the music toggle is kept for this user and mutes the background music.
+    // The music toggle is kept for this user and mutes the background music.
     [Fact]
     public void TappingMusicOffIsStoredForTheUserAndMutesTheBgm()
     {
@@ -204,7 +204,7 @@ public class HubJobTests : IDisposable
         Assert.True(new LocalSettings().MusicOn);
     }
 
-    // Job 34: the name typed into the rename pop-up is the one its confirm sends.
+    // The name typed into the rename pop-up is the one its confirm sends.
     [Fact]
     public void ANameTypedInTheRenamePopUpIsTheOneSentOnceConfirmed()
     {
@@ -230,7 +230,7 @@ public class HubJobTests : IDisposable
         return player.ToJsonString();
     }
 
-    // Job 35: choosing German in the language list, once confirmed, reloads the game in German.
+    // Choosing German in the language list, once confirmed, reloads the game in German.
     [Fact]
     public void ChoosingGermanShowsTheSettingsInGerman()
     {
@@ -274,7 +274,7 @@ public class HubJobTests : IDisposable
         }
     }
 
-    // Job 3: with a local player set for the sign-in service, Login signs in and checks the
+    // With a local player set for the sign-in service, Login signs in and checks the
     // account, the device page then shows the player signed in but not bound, and the binding
     // confirm sends BindingAccount; the backend's BindingSuccess opens the device choice.
     [Fact]

@@ -110,7 +110,7 @@ public class StoreJobTests : IDisposable
         Assert.Equal("team_supply_1", gifts.TeamSupplyPackageList.GetItem(0).ProductId);
     }
 
-    // Job 12, from the start: billing connects after the garage has set the product ids, so it
+    // From the start: billing connects after the garage has set the product ids, so it
     // counts as supported, and a diamond purchase reaches the billing service, which answers unpaid.
     [Fact]
     public void FromTheStartADiamondPurchaseReachesBillingAndComesBackUnpaid()
