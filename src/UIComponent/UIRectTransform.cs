@@ -72,7 +72,7 @@ namespace UIComponent
 			{
 				for (int i = 0; i < rectCorners.Length; i++)
 				{
-					rectCorners[i] = Vector2.zero + new Vector2(CornersOffset[i][0] * Width / 2, CornersOffset[i][1] * Height / 2);
+					rectCorners[i] = new Vector2(CornersOffset[i][0] * Width / 2, CornersOffset[i][1] * Height / 2);
 
 					for (int j = 0; j < 2; j++)
 					{
