@@ -141,13 +141,7 @@ public class BattleChestProfile : IBattleChestProfile
             // The timer starts locally from server time before the request is sent, so the
             // countdown shows at once.
             chest.startTime = MonoSingleton<TimeManager>.Inst.ServerTimestamp;
-            // As in SimulateGenerateBattleChest, the VIP reduction is applied to the duration
-            // here.
-            var sustain = CfgDataCollection.GetSupplyBoxCfgData(true).GetUnlockSusutain(chest.chestId);
-            sustain -= ProfileMgr.VipProfile.IsVip()
-                ? Mathf.CeilToInt(sustain*CfgDataCollection.GetMiscCfgData(true).VipChestSpdUp)
-                : 0;
-            chest.sustain = sustain;
+            chest.sustain = GetUnlockSustain(chest.chestId);
             MonoSingleton<Server>.Inst.HandRequest("UnlockBattleChestSlot", new object[] {slotId});
             return true;
         }
@@ -189,18 +183,25 @@ public class BattleChestProfile : IBattleChestProfile
             chest.chestId = chestId;
             chest.league = leagueLevel;
             chest.startTime = 0;
-            var sustain = CfgDataCollection.GetSupplyBoxCfgData(true).GetUnlockSusutain(chestId);
-            // VIP removes the ceiling of the speed-up share. For example, 3600 with 0.25 loses 900
-            // and gives 2700.
-            sustain -= ProfileMgr.VipProfile.IsVip()
-                ? Mathf.CeilToInt(sustain*CfgDataCollection.GetMiscCfgData(true).VipChestSpdUp)
-                : 0;
-            chest.sustain = sustain;
+            chest.sustain = GetUnlockSustain(chestId);
             // Advances only when a chest was placed, so the next roll uses the next sequence
             // index.
             ++nextChestOrdId;
         }
 
         return chest;
+    }
+
+    /// <summary>
+    /// The chest's unlock time, less the VIP speed-up for a VIP player: VIP removes the ceiling of
+    /// the speed-up share. For example, 3600 with 0.25 loses 900 and gives 2700.
+    /// </summary>
+    private static int GetUnlockSustain(int chestId)
+    {
+        var sustain = CfgDataCollection.GetSupplyBoxCfgData(true).GetUnlockSusutain(chestId);
+        sustain -= ProfileMgr.VipProfile.IsVip()
+            ? Mathf.CeilToInt(sustain*CfgDataCollection.GetMiscCfgData(true).VipChestSpdUp)
+            : 0;
+        return sustain;
     }
 }
