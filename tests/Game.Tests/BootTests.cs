@@ -37,15 +37,7 @@ public class BootTests : IDisposable
     [Fact]
     public void Level0SyncsTheAssetsAsksTheUpdateServerAndLoadsLevel1()
     {
-        SceneManager.LoadScene("Level0");
-
-        var clock = Stopwatch.StartNew();
-        while (SceneManager.GetActiveScene().name != "Level1")
-        {
-            Assert.True(clock.Elapsed < TimeSpan.FromSeconds(20), "Level1 not reached within 20 s");
-            EngineHost.Step();
-            System.Threading.Thread.Sleep(2);
-        }
+        StepUntilLevel1();
 
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Android", "encrypted", "scriptableconfig", "AppUpdateSettings.json")));
         Assert.True(ABManager.Loaded);
@@ -63,8 +55,13 @@ public class BootTests : IDisposable
         }
         File.WriteAllText(Path.Combine(Application.persistentDataPath, "CompressedAssets"), "not a zip");
         PlayerPrefs.SetInt("StreamingAssetsSynced", 1);
-        SceneManager.LoadScene("Level0");
+        StepUntilLevel1();
+    }
 
+    /// <summary>Loads Level0 and runs frames until the start has gone on to Level1.</summary>
+    private static void StepUntilLevel1()
+    {
+        SceneManager.LoadScene("Level0");
         var clock = Stopwatch.StartNew();
         while (SceneManager.GetActiveScene().name != "Level1")
         {
