@@ -12,8 +12,8 @@ namespace UIBinding
     {
         protected IContext Context;
         /// <summary>
-        /// Keys are CachePathPrefix plus path. The caches are never cleared here, so a result found
-        /// for one context is still returned after the context changes.
+        /// Keys are CachePathPrefix plus path. A view whose context is replaced clears them
+        /// (ClearCaches), so no result found for the old context is returned.
         /// </summary>
         readonly Dictionary<string, Collection> _cacheCollections = new Dictionary<string, Collection>();
         readonly Dictionary<string, System.Action> _cacheActions = new Dictionary<string, System.Action>();
@@ -25,6 +25,14 @@ namespace UIBinding
         /// their prefixes differ.
         /// </summary>
         protected string CachePathPrefix = string.Empty;
+
+        protected void ClearCaches()
+        {
+            _cacheCollections.Clear();
+            _cacheActions.Clear();
+            _cacheParamsActions.Clear();
+            _cacheProperties.Clear();
+        }
 
 		/// <summary>
 		/// Find any property by path

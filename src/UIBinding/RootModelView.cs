@@ -24,12 +24,20 @@ namespace UIBinding
         }
 
 	    /// <summary>
-	    /// Unless rewrite is true, the first context set is kept and later calls are ignored.
+	    /// Unless rewrite is true, the first context set is kept and later calls are ignored. A
+	    /// rewrite drops the paths found for the old context and binds the bindings again.
 	    /// </summary>
 	    public void SetContext(IContext context, bool rewrite = false)
         {
 	        if(rewrite)
+	        {
                 Context = context;
+                ClearCaches();
+                foreach (var binding in GetBindings(gameObject))
+                {
+                    binding.OnContextChange();
+                }
+	        }
 			else if (Context == null)
                 Context = context;
         }

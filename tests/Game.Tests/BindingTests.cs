@@ -84,4 +84,42 @@ public class BindingTests : IDisposable
         Assert.NotNull(page.FindProperty("Subtitle"));
         Assert.Null(view.FindProperty("Subtitle"));
     }
+    [Fact]
+    public void AContextSetAgainWithRewriteRebindsTheViewToTheNewModel()
+    {
+        var view = new GameObject("SignInDay").AddComponent<RootModelView>();
+        var first = new SignInItem();
+        view.SetContext(first);
+        var label = NewLabel(view.transform, "ItemName");
+        EngineHost.Step();
+
+        var second = new SignInItem();
+        view.SetContext(second, true);
+        second.ItemName = "Gold";
+        first.ItemName = "Silver";
+
+        Assert.Equal("Gold", label.text);
+    }
+
+    [Fact]
+    public void AScaleBindingScalesItsObjectToEachBoundValue()
+    {
+        var view = new GameObject("SignInDay").AddComponent<RootModelView>();
+        var item = new SignInItem();
+        view.SetContext(item);
+        var icon = new GameObject("Icon", typeof(RectTransform));
+        icon.transform.SetParent(view.transform);
+        icon.GetComponent<RectTransform>().sizeDelta = new Vector2(100, 50);
+        icon.AddComponent<UGUILocalScaleBinding>().Path = "IconScale";
+        EngineHost.Step();
+
+        item.IconScale = new Vector3(0.8f, 0.8f, 0.8f);
+        EngineHost.Step();
+        item.IconScale = new Vector3(0.4f, 0.4f, 0.4f);
+        EngineHost.Step();
+
+        Assert.Equal(new Vector3(0.4f, 0.4f, 0.4f), icon.transform.localScale);
+        Assert.Equal(new Vector3(0.4f, 0.4f, 0.4f), item.IconScale);
+        Assert.Equal(new Vector2(100, 50), icon.GetComponent<RectTransform>().sizeDelta);
+    }
 }
