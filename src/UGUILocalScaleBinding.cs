@@ -10,11 +10,7 @@ public class UGUILocalScaleBinding : PollingVector3Binding
 
     protected override void ApplyNewPollingValue(Vector3 newValue)
     {
-        // Multiplies the current sizeDelta rather than setting localScale, so each applied value
-        // compounds on the last.
-        Vector2 sizeDelta = GetComponent<RectTransform>().sizeDelta;
-        sizeDelta = Vector3.Scale(sizeDelta, newValue);
-        GetComponent<RectTransform>().sizeDelta = sizeDelta;
+        transform.localScale = newValue;
     }
 
     protected override Vector3 GetValue()
