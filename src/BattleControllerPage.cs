@@ -889,12 +889,14 @@ public class BattleControllerPage : AbstractPage
     IEnumerator PlayTankPropAnim(int propId)
     {
         var spriteNameList = UIDataUtils.GetPropAnimIcons(propId);
-        // Each sprite is shown for a single frame; PropAnimInterval is not read here.
+        // Each sprite is shown for PropAnimInterval seconds, and the animation only while it plays.
+        PropAnimVisible = true;
         for (int i = 0; i < spriteNameList.Count; i++)
         {
             PropAnimIcon = spriteNameList[i];
-            yield return null;
+            yield return new WaitForSeconds(PropAnimInterval);
         }
+        PropAnimVisible = false;
     }
 
     IEnumerator ReloadTankProp()
