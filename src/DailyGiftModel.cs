@@ -181,7 +181,7 @@ public class DailyGiftModel : ItemContext
                 return;
             var cfg = profile.GetDailyGift(SlotId);
             var missionLog = PageMgr.GetPage("PopPage_MissionLog", null, true) as PopPage_MissionLog;
-            if (cfg.FreeGiftType == DailyGiftType.Gift)
+            if (cfg.FreeGiftType == DailyGiftType.GenResource)
             {
                 // Reuses the "x5" amount text as "+5" for the floating reward tip.
                 MonoSingletonAC<TipsMar>.Inst.CreateRewardTip((Num.Replace('x', '+')), RwdPos, 0);
@@ -196,8 +196,8 @@ public class DailyGiftModel : ItemContext
                     }
                 }
             }
-            // ScoreAnim is also passed as the workflow callback, so Gift claims can show the score
-            // tip twice.
+            // ScoreAnim is also passed as the workflow callback: chest and blueprint claims show
+            // the score tip once their reward pop-up is done.
             PageHepler.Workflow_ReceiveDailyGift(ScoreAnim);
         }
     }
