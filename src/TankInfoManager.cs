@@ -139,8 +139,8 @@ public class TankInfoManager : MonoSingleton<TankInfoManager> {
             Damage = cfg.GetAddAttr(rarity, level, TankUpgradeEffect.Damage),
             Hp = cfg.GetAddAttr(rarity, level, TankUpgradeEffect.Armor),
             ROF = cfg.GetAddAttr(rarity, level, TankUpgradeEffect.ROF),
-            Speed = cfg.GetAddAttr(rarity, level, TankUpgradeEffect.ROF),
-            Angular = cfg.GetAddAttr(rarity, level, TankUpgradeEffect.ROF),
+            Speed = 0,
+            Angular = 0,
         };
         return model;
     }
