@@ -225,9 +225,9 @@ public static class TeamProcessor
                 {
                     // The block page is hidden only on failure; on success it stays up, and the
                     // server response path has to hide it.
-                    BlockPage.Hide();
                     Loom.DispatchToMainThread(() =>
                     {
+                        BlockPage.Hide();
                         DialogPage.Show("Error", "CreateTeamFailed", "Ok", null, true);
                     }, false, true);
                 }
