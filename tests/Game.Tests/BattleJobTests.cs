@@ -186,9 +186,11 @@ public class BattleJobTests : IDisposable
     }
 
     [Fact]
-    public void ThePlayersViewFollowsItsTankOutlinesAnEnemyUnderTheCrosshairAndTheFireButtonsShotHitsItWithinTheTanksReload()
+    public void ThePlayersViewFollowsItsTankOutlinesAnEnemyUnderTheCrosshairAndTheFireButtonsShotHitsItWithinTheTanksReloadAndTheTankPropButtonShowsEachSpriteForItsInterval()
     {
         PrepareOnlineBattle();
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"Prop\":\"{\\\"1\\\":2}\"}}");
+        ProfileMgr.PropProfile.EquipProp(1);
         EngineHost.SceneBuilder = name => (name.StartsWith("Level") || TestHost.BuildConsoleRig()) && Player.Program.BuildScene(name);
         BattleEntrance.EnterCommonMode();
         TestHost.StepUntil(() => MonoSingleton<TankConsole>.Exist() && MonoSingleton<TankConsole>.Inst.SystemsBooted
@@ -217,6 +219,17 @@ public class BattleJobTests : IDisposable
             TestHost.StepUntil(() => mine.TotalDamage > dealt);
             Assert.Equal(hp - (mine.TotalDamage - dealt), enemy.HP, 3);
         }
+
+        var page = (BattleControllerPage)PageMgr.GetPage("BattlePage");
+        List<string> sprites = UIDataUtils.GetPropAnimIcons(1);
+        TestHost.Tap(page, "TankProp");
+        TestHost.StepSeconds(page.PropAnimInterval / 2);
+        Assert.True(page.PropAnimVisible);
+        Assert.Equal(sprites[0], page.PropAnimIcon);
+        TestHost.StepSeconds(page.PropAnimInterval);
+        Assert.Equal(sprites[1], page.PropAnimIcon);
+        TestHost.StepSeconds(page.PropAnimInterval * (sprites.Count - 1));
+        Assert.False(page.PropAnimVisible);
     }
 
     [Fact]
