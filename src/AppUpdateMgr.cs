@@ -269,8 +269,9 @@ public class AppUpdateMgr : MonoBehaviour
 			{
 				var filename = Path.GetFileName(filePath);
 				// Skips dot files such as .DS_Store. Keys flatten the relative path with '_', e.g.
-				// Android/ui/main.ab becomes Android_ui_main.ab. DownloadAssets reverses this, so
-				// real file names containing '_' would map to the wrong path.
+				// Android/ui/main.ab becomes Android_ui_main.ab. DownloadAssets maps a key back to
+				// the installed file it flattens; only a new file's key is unflattened by replacing
+				// every '_', so a new file whose name contains '_' would map to the wrong path.
 				if (filename != null && !filename.StartsWith("."))
 				{
 					var fileMd5 = FileHashUtils.SHA1File(filePath);
@@ -480,7 +481,7 @@ public class AppUpdateMgr : MonoBehaviour
 					PlayerPrefs.DeleteKey("StreamingAssetsUncompressed");
 					PlayerPrefs.Save();
 				}
-				var localPath = path.Replace('_', Path.DirectorySeparatorChar);
+				var localPath = LocalPathOfKey(path);
 				var sourcePath = PathUtils.PathCombine(Application.temporaryCachePath, path);
 				if (File.Exists(sourcePath))
 				{
@@ -549,7 +550,7 @@ public class AppUpdateMgr : MonoBehaviour
 				var fileName = Path.GetFileName(path);
 				if (fileName != null && !fileName.StartsWith("."))
 				{
-					var targetPath = PathUtils.PathCombine(Application.persistentDataPath, fileName.Replace('_', Path.DirectorySeparatorChar));
+					var targetPath = PathUtils.PathCombine(Application.persistentDataPath, LocalPathOfKey(fileName));
 					if (!IsInsideFolder(Application.persistentDataPath, targetPath))
 					{
 						Debug.LogError("asset path outside data folder : " + fileName);
@@ -568,6 +569,19 @@ public class AppUpdateMgr : MonoBehaviour
 			yield return StartCoroutine(LoadAssetbundle());
 			yield return StartCoroutine(LoadingLevel.WaitForFilled(0.7f));
 		}
+	}
+
+	/// <summary>
+	/// The path, relative to persistent data, of the installed file whose key (flattened as
+	/// CheckAssetUpdate does) is this one; a key with no installed file replaces every '_'.
+	/// </summary>
+	private static string LocalPathOfKey(string key)
+	{
+		var platformPath = PathUtils.PathCombine(Application.persistentDataPath, AppSettings.GetPlatform());
+		return Directory.GetFiles(platformPath, "*.*", SearchOption.AllDirectories)
+			.Select(filePath => filePath.Replace(Application.persistentDataPath + Path.DirectorySeparatorChar, string.Empty))
+			.FirstOrDefault(localPath => localPath.Replace(Path.DirectorySeparatorChar, '_') == key)
+			?? key.Replace('_', Path.DirectorySeparatorChar);
 	}
 
 	private static bool IsDownloadKeyInsideFolders(string key)

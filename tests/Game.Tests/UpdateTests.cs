@@ -5,16 +5,16 @@ using Xunit;
 
 public class UpdateTests
 {
-    private const string Old = "The quick brown fox jumps over the lazy dog.\n"
+    internal const string Old = "The quick brown fox jumps over the lazy dog.\n"
         + "The quick brown fox jumps over the lazy dog.\n"
         + "The quick brown fox jumps over the lazy dog.\n";
 
-    private const string New = "The quick brown cat jumps over the lazy dog!\n"
+    internal const string New = "The quick brown cat jumps over the lazy dog!\n"
         + "The quick brown cat jumps over the lazy dog!\n"
         + "and then some new text\n";
 
     // Made by the bsdiff tool from Old to New.
-    private const string Patch = "QlNESUZGNDAvAAAAAAAAADIAAAAAAAAAcQAAAAAAAABCWmg5MUFZJlNZx2nybAAACPIASAAAIAABAEAgADDNAMGhjJMfF3JFOFCQx2nybEJaaDkxQVkmU1kBu2D3AAAAYADABgQAGAYgADEMCBKAepe8WAJiL4u5IpwoSADdsHuAQlpoOTFBWSZTWU9hRXYAAANRgAAQYAAmQ4zAIAAxAAAGppo09GiJ4mzAeq2QilbYw4Pi7kinChIJ7CiuwA==";
+    internal const string Patch = "QlNESUZGNDAvAAAAAAAAADIAAAAAAAAAcQAAAAAAAABCWmg5MUFZJlNZx2nybAAACPIASAAAIAABAEAgADDNAMGhjJMfF3JFOFCQx2nybEJaaDkxQVkmU1kBu2D3AAAAYADABgQAGAYgADEMCBKAepe8WAJiL4u5IpwoSADdsHuAQlpoOTFBWSZTWU9hRXYAAANRgAAQYAAmQ4zAIAAxAAAGppo09GiJ4mzAeq2QilbYw4Pi7kinChIJ7CiuwA==";
 
     private static string Apply(byte[] patch)
     {
