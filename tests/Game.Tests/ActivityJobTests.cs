@@ -101,4 +101,25 @@ public class ActivityJobTests : IDisposable
         TestHost.Tap(PageMgr.GetPage("PopPage_ChangeMission", null, false), "Button_Confirm");
         Assert.Equal(new object[] { "Fight" }, TestHost.QueuedArgs("ManualReplaceCommonTask"));
     }
+
+    // A claimable daily gift of a general resource, claimed from its row in the mission log, floats
+    // its amount and its score and makes the log wait before its next refresh.
+    [Fact]
+    public void ClaimingAResourceDailyGiftFromItsRowFloatsItsAmountAndScore()
+    {
+        MonoSingleton<Server>.Inst.HandResponse("{\"method\":\"UpdateProfile\",\"data\":{\"DailyGift\":"
+            + "\"{\\\"gift\\\":{\\\"1\\\":{\\\"rwd\\\":\\\"JB:500\\\",\\\"st\\\":0,\\\"jf\\\":20}}}\"}}");
+        new GameObject("TextTip", typeof(RectTransform)).AddComponent<UIComponent.TextTip>().transform.SetParent(PageMgr.UIParent, false);
+        var page = (PopPage_MissionLog)PageMgr.ShowPopPage("PopPage_MissionLog");
+        Transform list = page.gift.Find("List");
+        TestHost.StepUntil(() => page.IsFinishedBringIn && list.childCount > 0);
+        Assert.Equal(0f, page.receiveDelay);
+
+        TestHost.Tap(list.GetChild(0), "Button_Receive");
+
+        Assert.Equal(0.8f, page.receiveDelay);
+        Func<string[]> tips = () => Array.ConvertAll(UIComponent.TextTip.Inst.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text);
+        TestHost.StepUntil(() => tips().Length >= 2);
+        Assert.Equal(new[] { "+500", "+20" }, tips());
+    }
 }
