@@ -894,7 +894,7 @@ public class BattleControllerPage : AbstractPage
         for (int i = 0; i < spriteNameList.Count; i++)
         {
             PropAnimIcon = spriteNameList[i];
-            yield return new WaitForSeconds(PropAnimInterval);
+            yield return Yielders.GetWaitForSeconds(PropAnimInterval);
         }
         PropAnimVisible = false;
     }
