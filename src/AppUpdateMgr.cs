@@ -472,6 +472,7 @@ public class AppUpdateMgr : MonoBehaviour
 				Directory.Delete(outputFolder, true);
 			}
 			Directory.CreateDirectory(outputFolder);
+			var installedFiles = InstalledFilesByKey();
 			foreach (string path in downloadPaths)
 			{
 				// A new CompressedAssets means it has to be unpacked again, even on later
@@ -481,7 +482,7 @@ public class AppUpdateMgr : MonoBehaviour
 					PlayerPrefs.DeleteKey("StreamingAssetsUncompressed");
 					PlayerPrefs.Save();
 				}
-				var localPath = LocalPathOfKey(path);
+				var localPath = LocalPathOfKey(installedFiles, path);
 				var sourcePath = PathUtils.PathCombine(Application.temporaryCachePath, path);
 				if (File.Exists(sourcePath))
 				{
@@ -550,7 +551,7 @@ public class AppUpdateMgr : MonoBehaviour
 				var fileName = Path.GetFileName(path);
 				if (fileName != null && !fileName.StartsWith("."))
 				{
-					var targetPath = PathUtils.PathCombine(Application.persistentDataPath, LocalPathOfKey(fileName));
+					var targetPath = PathUtils.PathCombine(Application.persistentDataPath, LocalPathOfKey(installedFiles, fileName));
 					if (!IsInsideFolder(Application.persistentDataPath, targetPath))
 					{
 						Debug.LogError("asset path outside data folder : " + fileName);
@@ -572,16 +573,28 @@ public class AppUpdateMgr : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The path, relative to persistent data, of the installed file whose key (flattened as
-	/// CheckAssetUpdate does) is this one; a key with no installed file replaces every '_'.
+	/// The installed files' paths, relative to persistent data, by their keys (flattened as
+	/// CheckAssetUpdate does); where two paths flatten alike, the first listed is kept.
 	/// </summary>
-	private static string LocalPathOfKey(string key)
+	private static Dictionary<string, string> InstalledFilesByKey()
 	{
+		var installedFiles = new Dictionary<string, string>();
 		var platformPath = PathUtils.PathCombine(Application.persistentDataPath, AppSettings.GetPlatform());
-		return Directory.GetFiles(platformPath, "*.*", SearchOption.AllDirectories)
-			.Select(filePath => filePath.Replace(Application.persistentDataPath + Path.DirectorySeparatorChar, string.Empty))
-			.FirstOrDefault(localPath => localPath.Replace(Path.DirectorySeparatorChar, '_') == key)
-			?? key.Replace('_', Path.DirectorySeparatorChar);
+		foreach (string filePath in Directory.GetFiles(platformPath, "*.*", SearchOption.AllDirectories))
+		{
+			var localPath = filePath.Replace(Application.persistentDataPath + Path.DirectorySeparatorChar, string.Empty);
+			installedFiles.TryAdd(localPath.Replace(Path.DirectorySeparatorChar, '_'), localPath);
+		}
+		return installedFiles;
+	}
+
+	/// <summary>
+	/// The installed file's path for this key; a key with no installed file replaces every '_'.
+	/// </summary>
+	private static string LocalPathOfKey(Dictionary<string, string> installedFiles, string key)
+	{
+		string localPath;
+		return installedFiles.TryGetValue(key, out localPath) ? localPath : key.Replace('_', Path.DirectorySeparatorChar);
 	}
 
 	private static bool IsDownloadKeyInsideFolders(string key)
